@@ -1,0 +1,9 @@
+using System;
+
+namespace Midalin.Mwus.Client.DataModel
+{
+    public class AnchorContainer
+    {
+        public DateTime? Anchor { get; set; }
+    }
+}

@@ -1,0 +1,18 @@
+namespace LANRITOR.AutoUpdate.Platform
+{
+    /// <summary>
+    /// NotSpecified is zero, so an unset value reads as NotSpecified.
+    /// </summary>
+    public enum ProductType
+    {
+        NotSpecified,
+
+        ServiceCenter,
+
+        OnsiteManager,
+
+        CloudCare,
+
+        DiagnosticCollector
+    }
+}

@@ -1,0 +1,8 @@
+namespace Midalin.MW.Business.UnifiedAV.Enums
+{
+	public enum SyberaInstallBrand
+	{
+		MIDALIN,
+		VELRAREN
+	}
+}

@@ -1,0 +1,8 @@
+namespace Midalin.MW.Business.UnifiedAV.Enums
+{
+	public enum SyberaInstallPlatformType
+	{
+		WIN,
+		WIN_SERVER
+	}
+}

@@ -1,0 +1,10 @@
+namespace Midalin.MW.Business.UnifiedAV.Enums
+{
+	public enum SyberaOsType
+	{
+		WIN_WKS,
+		WIN_SRV,
+		MAC,
+		ALL
+	}
+}

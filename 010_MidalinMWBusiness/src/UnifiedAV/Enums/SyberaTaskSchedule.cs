@@ -1,0 +1,11 @@
+namespace Midalin.MW.Business.UnifiedAV.Enums
+{
+	public enum SyberaTaskSchedule
+	{
+		ONCE,
+		HOURLY,
+		DAILY,
+		WEEKLY,
+		MONTHLY
+	}
+}

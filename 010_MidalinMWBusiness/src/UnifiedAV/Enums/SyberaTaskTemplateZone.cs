@@ -1,0 +1,8 @@
+namespace Midalin.MW.Business.UnifiedAV.Enums
+{
+	public enum SyberaTaskTemplateZone
+	{
+		GMT,
+		DEVICE_LOCAL
+	}
+}

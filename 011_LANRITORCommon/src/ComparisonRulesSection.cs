@@ -1,0 +1,13 @@
+using System.Configuration;
+
+namespace LANRITOR.Common
+{
+    public class ComparisonRulesSection : ConfigurationSection
+    {
+        [ConfigurationProperty("Rules")]
+        public ComparisonRuleElementCollection Rules
+        {
+            get { return ((ComparisonRuleElementCollection)(base["Rules"])); }
+        }
+    }
+}

@@ -1,0 +1,16 @@
+namespace LANRITOR.Common.OMInstall {
+    
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.0.30319.1")]
+    [System.SerializableAttribute()]
+    public enum EComponentProductName {
+        
+        WSUS,
+        
+        SqlExpress,
+        
+        SqlTool,
+        
+        OM,
+    }
+}

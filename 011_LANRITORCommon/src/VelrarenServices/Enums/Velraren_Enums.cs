@@ -1,0 +1,99 @@
+namespace LANRITOR.Common.VelrarenServices.Enums
+{
+    public enum ServiceID
+    {
+        /// <summary>
+        /// Values are sparse, jumping from 1 to 13, so new members need explicit numbers.
+        /// </summary>
+        Common = 0,
+
+        Antivirus = 1,
+
+        VPN = 13,
+
+        ASM = 14,
+
+        InsightsService = 15,
+
+        WebSecurity = 16,
+
+        DeviceControl = 17,
+    }
+
+    //   MidalinServiceIntegrationManager
+    //Defines MIDALIN SerrviceIntegrationManager enums used as arguments and/or return values in interface methods.
+
+
+    public enum MidalinApi2ThreatStateFlags : long
+    {
+        /// <summary>
+        /// These are single-bit flags, meant to be combined with bitwise OR. Zero means no flag is
+        /// set.
+        /// </summary>
+        AVGAPI2_THREAT_STATE_FLAG_UNDEFINED = 0x0000000000000000,
+
+        AVGAPI2_THREAT_STATE_FLAG_CLEAN = 0x0000000000000001,
+
+        AVGAPI2_THREAT_STATE_FLAG_INFECTED = 0x0000000000000002,
+
+        AVGAPI2_THREAT_STATE_FLAG_MOVED = 0x0000000000000004,
+
+        AVGAPI2_THREAT_STATE_FLAG_DELETED = 0x0000000000000008,
+
+        AVGAPI2_THREAT_STATE_FLAG_PE_DEFINED = 0x0000000000000010,
+
+        AVGAPI2_THREAT_STATE_FLAG_RESTORED = 0x0000000000000020,
+
+        AVGAPI2_THREAT_STATE_FLAG_CLEANED = 0x0000000000000040,
+
+        AVGAPI2_THREAT_STATE_FLAG_LOCKED = 0x0000000000000080,
+
+        AVGAPI2_THREAT_STATE_FLAG_WARNING = 0x0000000000000100,
+
+        AVGAPI2_THREAT_STATE_FLAG_REBOOT = 0x0000000000000200,
+
+        AVGAPI2_THREAT_STATE_FLAG_STRIPED = 0x0000000000000400,
+
+        AVGAPI2_THREAT_STATE_FLAG_WHITELISTED = 0x0000000000000800,
+
+        AVGAPI2_THREAT_STATE_FLAG_HIDDEN = 0x0000000000001000,
+
+        AVGAPI2_THREAT_STATE_FLAG_RENAMED = 0x0000000000002000,
+
+        AVGAPI2_THREAT_STATE_FLAG_NOT_REMOVABLE = 0x0000000000004000,
+
+        AVGAPI2_THREAT_STATE_FLAG_OBJECT_MISSING = 0x0000000000008000,
+
+        AVGAPI2_THREAT_STATE_FLAG_WEB_SHIELD_BLOCKED = 0x0000000000010000,
+
+        AVGAPI2_THREAT_STATE_FLAG_IDP_DETECTED = 0x0000000000020000,
+
+        AVGAPI2_THREAT_STATE_FLAG_IDP_ALLOWED = 0x0000000000040000,
+
+        AVGAPI2_THREAT_STATE_FLAG_IDP_REMOVING = 0x0000000000080000,
+
+        AVGAPI2_THREAT_STATE_FLAG_IDP_REBOOT = 0x0000000000100000,
+
+        AVGAPI2_THREAT_STATE_FLAG_IDP_QUARANTINED = 0x0000000000200000,
+
+        AVGAPI2_THREAT_STATE_FLAG_FALSE_ALARM = 0x0000000000400000,
+
+        AVGAPI2_THREAT_STATE_FLAG_WHITELISTED_HEALABLE = 0x0000000000800000,
+
+        AVGAPI2_THREAT_STATE_FLAG_ROOTKIT_EXC_DEFINED = 0x0000000001000000,
+
+        AVGAPI2_THREAT_STATE_FLAG_REPORTED = 0x0000000002000000,
+
+        /// <summary>
+        /// Bits 26 to 28 (0x04000000 to 0x10000000) are unused; the vault states use bits 29 to 31.
+        /// </summary>
+        THREAT_STATE_RESTORED_FROM_VIRUS_VAULT = 0x0000000020000000,
+
+        THREAT_STATE_ADDED_TO_VIRUS_VAULT = 0x0000000040000000,
+
+        /// <summary>
+        /// 0x80000000 does not fit in an int, which is why the underlying type is long.
+        /// </summary>
+        THREAT_STATE_REMOVED_FROM_VIRUS_VAULT = 0x0000000080000000
+    }
+}

@@ -1,0 +1,59 @@
+using System;
+using LANRITOR.Common;
+using System.IO;
+using System.Windows.Media.Animation;
+using LANRITOR.Setup;
+using LANRITOR.DataAccess.Sql;
+using AutoUpdate;
+using Midalin.MW.Install.Business;
+
+
+namespace MWInstallManager
+{
+    class Unzip
+    {
+        public static bool Unzip_7z(string strFileName, string strOutputdir)
+        {
+            bool bOK = true;
+			string strExeDir = SetupHelper.GetCurrentDir();
+            string str7ZFile = Path.Combine(strExeDir, "7z.exe");
+            string strFullFileName = Path.Combine(strExeDir, strFileName);
+
+            FileInfo fi = new FileInfo(strFileName);
+            string strArg = "";
+            if (fi.Extension.Equals(".7z"))
+            {
+                strArg = string.Format("x \"{0}\" -t7z -r -aoa -y -o\"{1}\"", strFullFileName, strOutputdir);
+            }
+
+            SetupHelper.StartHiddenPocess(str7ZFile, strArg, strExeDir);
+
+            return bOK;
+        }
+      
+        public static bool Unzip_zip(string strFileName, string strOutputdir)
+        {
+            bool bOK = true;
+			string strExeDir = SetupHelper.GetCurrentDir();
+            string str7ZFile = Path.Combine(strExeDir, "7z.exe");
+            string strFullFileName = Path.Combine(strExeDir, strFileName);
+
+            FileInfo fi = new FileInfo(strFileName);
+            string strArg = "";
+            if (fi.Extension.Equals(".zip"))
+            {
+                strArg = string.Format("x \"{0}\" -tzip -r -aoa -y -o\"{1}\"", strFullFileName, strOutputdir);
+            }
+        
+            SetupHelper.StartHiddenPocess(str7ZFile, strArg, strExeDir);
+
+            return bOK;
+        }
+      
+        public static string GetUnzipFolder()
+        {
+			string strExeDir = SetupHelper.GetCurrentDir();
+            return Path.Combine(SetupHelper.GetCurrentDir(), "unzip");
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+
+
+namespace LANRITOR.NetworkTools.MW
+{
+    public class MwDiscoveryDeviceGuid
+    {
+        public Guid? DeviceGuid { get; set; }
+    }
+}

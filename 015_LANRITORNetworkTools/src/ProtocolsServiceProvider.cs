@@ -1,0 +1,7 @@
+namespace LANRITOR.NetworkTools
+{
+	public class ProtocolsServiceProvider
+	{
+		public static IProtocolsServiceProvider CurrentProvider;
+	}
+}

@@ -1,0 +1,44 @@
+using System;
+
+namespace LANRITOR.Communication.Commands
+{
+    [Obsolete("This enum is obsolete MW 12.0 and it is used for backward compatibility with older OMs.")]
+    public enum AntivirusCommandError
+    {
+        NoError,
+        UnKnown_Error,
+        ERR_SETUP_NO_PERMISSION = 70,
+        ERR_SETUP_NO_CREDENTIALS = 138,
+        ERR_SETUP_COMMAND = 201,
+        ERR_SETUP_COPY = 202,
+        ERR_SETUP_FILTER_INSTALL = 203,
+        ERR_SETUP_LOGON_PATH = 204,
+        ERR_SETUP_MEMORY = 205,
+        ERR_SETUP_MODULES = 206,
+        ERR_SETUP_NAME = 207,
+        ERR_SETUP_PASSWORD = 208,
+        ERR_SETUP_REGISTER_SERVICE = 209,
+        ERR_SETUP_UNINSTALL_ENTRY = 210,
+        ERR_SETUP_REGISTRY = 211,
+        ERR_SETUP_PREV_VERSION = 212,
+        ERR_SETUP_INSTALL_CONFIG = 226,
+        ERR_SETUP_DOWNLOAD_INSTALL_POLICY = 287,
+        ERR_SETUP_DELETE_OLB_DATA = 327,
+        IDS_AV_REQUIRES_REBOOT2 = 345,
+        ERR_SETUP_COPY_FAILED_FORMAT = 1020,
+        ERR_SETUP_TIMEOUT = 2000,
+        ERR_FILE_NOT_FOUND = 2001,
+        ERR_MIDALIN_CC_DETECTED = 2002,
+        ERR_REBOOT_PENDING = 2003,
+        ERR_AV_INSTALL_TIMEOUT = 2004,
+        ERR_AV_DOWNLOAD_ERROR = 2005,
+        ERR_AV_INSTALL_ERROR = 2006,
+        ERR_AV_INSTALL_OR_UNINSTALL_NEEDS_REBOOT = 2007,
+        ERR_CC_NOT_UNINSTALLED = 2008,
+        ERR_AV_NOT_UNINSTALLED = 2009,
+        ERR_DEVICE_LOST_CONTACT = 2010,
+        WRN_WAITING_FOR_ASSIGN_SYBERA_POLICY = 2011,
+        ERR_TIMEOUT_WAITING_FOR_ASSIGN_SYBERA_POLICY = 2012,
+        ERR_ADMIN_SHARE = 9
+    }
+}

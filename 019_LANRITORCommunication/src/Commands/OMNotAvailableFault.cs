@@ -1,0 +1,14 @@
+using System.Runtime.Serialization;
+
+
+namespace LANRITOR.Communication.Commands
+{
+    /// <summary>
+    /// No members; the fault type itself signals that the target is unreachable.
+    /// </summary>
+    [DataContract]
+    public class OMNotAvailableFault
+    {
+        public OMNotAvailableFault() { }
+    }
+}

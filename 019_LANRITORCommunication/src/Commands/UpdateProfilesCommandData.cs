@@ -1,0 +1,11 @@
+using System;
+using System.Data;
+
+namespace LANRITOR.Communication.Commands
+{
+    [Serializable]
+    public class UpdateProfilesCommandData : CommandData
+    {
+        public DataSet UpdateProfilesData { get; set; }
+    }
+}

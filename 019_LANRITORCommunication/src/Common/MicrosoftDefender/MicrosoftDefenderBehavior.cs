@@ -1,0 +1,9 @@
+namespace LANRITOR.Communication.Common.MicrosoftDefender
+{
+    public enum MicrosoftDefenderBehavior
+    {
+        VirusDefinitionUpdate,
+        QuickScan,
+        FullScan
+    }
+}

@@ -1,0 +1,8 @@
+namespace LANRITOR.Communication.Common.MicrosoftDefender
+{
+    public enum MicrosoftDefenderFeature
+    {
+        AntiVirus,
+        RealTimeProtection
+    }
+}

@@ -1,0 +1,11 @@
+using System.ServiceModel.Configuration;
+
+namespace LANRITOR.Communication.Wcf
+{
+	public class NetHttpBindingCollectionElement : StandardBindingCollectionElement<MWNetHttpBinding, NetHttpBindingElement>
+	{
+	  public NetHttpBindingCollectionElement()
+	  {
+	  }
+	}
+}

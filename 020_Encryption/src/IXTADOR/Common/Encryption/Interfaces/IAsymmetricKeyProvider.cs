@@ -1,0 +1,7 @@
+namespace IXTADOR.Common.Encryption.Interfaces
+{
+    public interface IAsymmetricKeyProvider
+    {
+        string GetKey();
+    }
+}

@@ -1,0 +1,7 @@
+namespace IXTADOR.Common.Encryption.Interfaces
+{
+    public interface ISymmetricKeyProvider
+    {
+        SymmetricKey GetKey();
+    }
+}

@@ -1,0 +1,10 @@
+namespace IXTADOR.Common.DataContracts
+{
+  public enum EmailValidationResult
+  {
+    Unknown = 0,
+    EmailLinkExpired,
+    MismatchedUserEmailGuid,
+    Valid
+  }
+}

@@ -1,0 +1,43 @@
+using System.Configuration;
+
+namespace MWDiagnosticCollector.Collectors
+{
+    using Microsoft.Win32;
+
+    internal class DMLogCollector:LogCollector
+    {
+        public DMLogCollector()
+        {
+          this.Name = "DM";
+        }       
+
+        /// <summary>
+        /// Turns the service ImagePath, such as "c:\x\bin\mwexpertsystem.exe", into "c:\x\logs\";
+        /// if IsDebug is missing, key is null or ImagePath is absent, this throws.
+        /// </summary>
+        public override string GetLogFolderPath()
+        {
+            var logPath = string.Empty;
+            var regPath = @"SYSTEM\CurrentControlSet\Services\MWExpertSystem";
+            using (var key = Registry.LocalMachine.OpenSubKey(regPath))
+            {
+                string scPath = key.GetValue("ImagePath").ToString();
+                if (!string.IsNullOrEmpty(scPath))
+                {
+                    if (ConfigurationManager.AppSettings["IsDebug"].ToLower() == "true")
+                    {
+                        scPath = scPath.ToLower().Replace(@"\debug\mwexpertsystem.exe", @"\logs\");
+                    }
+                    else if (ConfigurationManager.AppSettings["IsDebug"].ToLower() == "false")
+                    {
+                        scPath = scPath.ToLower().Replace(@"\bin\mwexpertsystem.exe", @"\logs\");
+                    }
+                }
+                // Removes the quotes the service ImagePath may carry. The path is lower-cased only
+                // when IsDebug is "true" or "false".
+                logPath = scPath.Replace("\"", "");
+            }
+            return logPath;
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Midalin.MW.Install.Business.PreUpgrade
+{
+    public enum ProductInitial : uint
+    {
+        SC,
+        OM
+    }
+}

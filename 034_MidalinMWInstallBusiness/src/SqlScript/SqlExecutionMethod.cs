@@ -1,0 +1,11 @@
+namespace Midalin.MW.Install.Business.SqlScript
+{
+    public enum SqlExecutionMethod
+    {
+        SMO,
+        
+        PrmQueryList_InTransaction,
+
+        PrmQueryList
+    }
+}

@@ -1,0 +1,10 @@
+namespace Midalin.MW.Install.Business.UpgradeDatabase
+{
+    public enum DBProductInitial : int
+    {
+        SCMaster,
+        SCData,
+        OM,
+        DM
+    }
+}

@@ -1,0 +1,7 @@
+namespace Midalin.MW.Install.Business.UpgradeDatabase.Interfaces
+{
+    interface ISqlcmdUtilityLocator
+    {
+        string GetPath();
+    }
+}

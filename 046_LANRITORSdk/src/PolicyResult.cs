@@ -1,0 +1,7 @@
+namespace LANRITOR.Sdk
+{
+    public class PolicyResult : ActionResult
+    {
+        public int PolicyID;
+    }
+}

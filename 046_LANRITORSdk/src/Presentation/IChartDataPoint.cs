@@ -1,0 +1,7 @@
+namespace LANRITOR.Sdk.Presentation
+{
+    public abstract class IChartDataPoint
+    {
+        internal abstract void SubclassLock();
+    }
+}

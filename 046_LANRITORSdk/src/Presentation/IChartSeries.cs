@@ -1,0 +1,7 @@
+namespace LANRITOR.Sdk.Presentation
+{
+    public abstract class IChartSeries
+    {
+        internal abstract void SubclassLock();
+    }
+}

@@ -1,0 +1,7 @@
+namespace LANRITOR.Sdk.Presentation
+{
+    public abstract class IContentLayout
+    {
+        internal abstract void SubclassLock();
+    }
+}

@@ -1,0 +1,7 @@
+namespace LANRITOR.Sdk.Presentation
+{
+    public abstract class IDisplaytext
+    {
+        internal abstract void SubclassLock();
+    }
+}

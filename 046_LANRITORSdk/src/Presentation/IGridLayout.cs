@@ -1,0 +1,6 @@
+namespace LANRITOR.Sdk.Presentation
+{
+    public abstract class IGridLayout : IContentLayout
+    {
+    }
+}

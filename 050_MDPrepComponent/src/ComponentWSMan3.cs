@@ -1,0 +1,198 @@
+using System.IO;
+using System.Diagnostics;
+using System.Windows.Forms;
+using System.Xml.XPath;
+
+using MWComUtilities;
+using LANRITOR.Setup;
+
+namespace MDPrep.Component
+{
+    public class ComponentWSMan3 : ComponentWSMan
+    {
+        bool requireReboot;
+
+        string downloadUrlKey;
+
+        string _packagefilePath;
+
+        string productName = "Windows Management Framework 3.0";
+
+        public ComponentWSMan3()
+        {
+        }
+
+        public override void Install(Process installProcess)
+        {
+            string exePath = "";
+            string arguments = "";
+
+            SetupLog.Info(string.Format(GetInstallResourceManager().GetString("IDS_Installing"), productName));
+
+            if (OSVersionHelper.IsOSVersionAbove62())
+                return;
+
+            if (OSVersionHelper.IsOSVersionAbove6())
+            {
+                exePath = "wusa.exe";
+                arguments = string.Format("\"{0}\" /quiet /norestart", PackageFilePath);
+            }
+
+            SetupLog.Info(string.Format(GetInstallResourceManager().GetString("IDS_Installing"), productName));
+            SetupLog.Info("exePath = " + exePath);
+            SetupLog.Info("arguments = " + arguments);
+
+            installProcess.StartInfo.FileName = exePath;
+            installProcess.StartInfo.Arguments = arguments;
+            installProcess.StartInfo.UseShellExecute = false;
+            installProcess.StartInfo.CreateNoWindow = true;
+            installProcess.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
+            installProcess.Start();
+
+            if (installProcess.WaitForExit(1800000))
+            {
+                if (installProcess.ExitCode == 3010)
+                {
+                    SetupLog.Info(string.Format("ExitCode = 3010 - Require a reboot for {0} installation.", productName));
+                    requireReboot = true;
+                }
+                else if (installProcess.ExitCode == 2359302 || installProcess.ExitCode == 1)
+                {
+                    SetupLog.Info(string.Format("ExitCode = {0} - The machine might be under a pending reboot.", installProcess.ExitCode));
+                    requireReboot = true;
+                }
+                else
+                {
+                    SetupLog.Info(string.Format("{0} installation ExitCode = {1} ", productName, installProcess.ExitCode.ToString()));
+                }
+            }
+            else
+            {
+                LastError = string.Format(GetInstallResourceManager().GetString("IDS_OMAbortedDueToTimeout"), productName);
+                SetupLog.Fatal(LastError);
+            }
+        }
+
+        public override bool IsInstallOK()
+        {
+            return HelpUtils.IsWSMan30OK();
+        }
+
+        public override bool Download()
+        {
+            if (!OSVersionHelper.IsOSVersionAbove62())
+            {
+                SetupLog.Info(string.Format(GetInstallResourceManager().GetString("IDS_Downloading"), productName));
+                return DownloadPackage(PackageFilePath, DownloadUrlKey);
+            }
+            else
+            {
+                return true;
+            }
+
+        }
+
+        private string LastError { get; set; }
+
+        public override string GetLastError()
+        {
+            return LastError;
+        }
+
+        public override string GetProductName()
+        {
+            return productName;
+        }
+
+        public override string GetDestinationFolder()
+        {
+            return null;
+        }
+
+        public override bool RequireReboot()
+        {
+            return requireReboot;
+        }
+
+        public string DownloadUrlKey
+        {
+            get
+            {
+                if (string.IsNullOrEmpty(downloadUrlKey))
+                {
+                    EInstallSupportSettingName settingName = EInstallSupportSettingName.DownloadUrlX64;
+
+                    if (Is64BitOperatingSystem())
+                    {
+                        if (OSVersionHelper.IsOSVersionAbove61())
+                        {
+                            settingName = EInstallSupportSettingName.DownloadUrlX64Win2008R2;
+                        }
+                        else
+                        {
+                            settingName = EInstallSupportSettingName.DownloadUrlX64Win2008;
+                        }
+                    }
+                    else
+                    {
+                        if (OSVersionHelper.IsOSVersionAbove61())
+                        {
+                            settingName = EInstallSupportSettingName.DownloadUrlX86Win2008R2;
+                        }
+                        else
+                        {
+                            settingName = EInstallSupportSettingName.DownloadUrlX86Win2008;
+                        }
+                    }
+
+                    downloadUrlKey = SupportProvider.GetSettingValue(EInstallSupportGroupName.OMGroup,
+                        EInstallSupportProductName.WSMan, settingName);
+                }
+
+                return downloadUrlKey;
+            }
+        }
+
+        protected string PackageFilePath
+        {
+            get
+            {
+                if (string.IsNullOrEmpty(_packagefilePath))
+                {
+                    _packagefilePath = PackageRoot;
+
+                    if (Is64BitOperatingSystem())
+                    {
+                        _packagefilePath = Path.Combine(_packagefilePath, "x64");
+                        
+                        if (OSVersionHelper.IsOSVersionAbove61())
+                        {
+                            _packagefilePath = Path.Combine(_packagefilePath, "Windows6.1-KB2506143-x64.msu");
+                        }
+                        else
+                        {
+                            _packagefilePath = Path.Combine(_packagefilePath, "Windows6.0-KB2506146-x64.msu");
+                        }
+                    }
+                    else
+                    {
+                        _packagefilePath = Path.Combine(_packagefilePath, "x86");
+
+                        if (OSVersionHelper.IsOSVersionAbove61())
+                        {
+                            _packagefilePath = Path.Combine(_packagefilePath, "Windows6.1-KB2506143-x86.msu");
+                        }
+                        else
+                        {
+                            _packagefilePath = Path.Combine(_packagefilePath, "Windows6.0-KB2506146-x86.msu");
+                        }
+                    }
+                }
+
+                CreatePath(_packagefilePath);
+
+                return _packagefilePath;
+            }
+        }
+    }
+}
