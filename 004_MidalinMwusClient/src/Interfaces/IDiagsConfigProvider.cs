@@ -1,0 +1,9 @@
+namespace Midalin.Mwus.Client.Interfaces
+{
+    /// <summary>
+    /// Provides configuration parameters for DiagsApi
+    /// </summary>
+    public interface IDiagsConfigProvider : IBaseUrlProvider
+    {
+    }
+}
