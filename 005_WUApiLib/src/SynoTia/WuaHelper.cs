@@ -1,4 +1,8 @@
 using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.InteropServices;
 using WUApiLib;
 
 namespace SynoTia
@@ -15,7 +19,7 @@ namespace SynoTia
         {
             // Creates the session through its COM class id, because the embedded interop types
             // expose only interfaces.
-            var updateSessionInstance = Type.GetTypeFromCLSID(new Guid("4CB43D7F-7EEE-4906-8698-60DA1C38F2FE"));
+            var updateSessionInstance = GetTypeFromCLSID(new Guid("4CB43D7F-7EEE-4906-8698-60DA1C38F2FE"));
             updateSession = (UpdateSession)Activator.CreateInstance(updateSessionInstance);
         }
 
@@ -95,7 +99,7 @@ namespace SynoTia
             var startTime = DateTime.Now;
             // This class id creates an empty UpdateCollection. The same id is used for every new
             // collection in this class.
-            var downloadedUpdates = (UpdateCollection)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("13639463-00DB-4646-803D-528026140D88")));
+            var downloadedUpdates = (UpdateCollection)Activator.CreateInstance(GetTypeFromCLSID(new Guid("13639463-00DB-4646-803D-528026140D88")));
 
             for (int i = 0; i < updateCollection.Count; i++)
             {
@@ -109,7 +113,7 @@ namespace SynoTia
 
             if (updateCollection.Count > 0)
             {
-                var updatesToDownload = (UpdateCollection)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("13639463-00DB-4646-803D-528026140D88")));
+                var updatesToDownload = (UpdateCollection)Activator.CreateInstance(GetTypeFromCLSID(new Guid("13639463-00DB-4646-803D-528026140D88")));
 
                 foreach (IUpdate update in updateCollection)
                 {
@@ -163,7 +167,7 @@ namespace SynoTia
         {
             Logger.Info("Installing updates now...");
             var startTime = DateTime.Now;
-            var notInstalledUpdates = (UpdateCollection)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("13639463-00DB-4646-803D-528026140D88")));
+            var notInstalledUpdates = (UpdateCollection)Activator.CreateInstance(GetTypeFromCLSID(new Guid("13639463-00DB-4646-803D-528026140D88")));
 
             if (updatesToInstall.Count > 0)
             {
@@ -220,7 +224,7 @@ namespace SynoTia
             Logger.Info("Starting DETECTNOW...");
             var approvedUpdates = GetAvailableUpdates(updateId);
             Logger.Info($"Number of Approved Updates: {approvedUpdates.Count}");
-            var updatesToInstall = (UpdateCollection)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("13639463-00DB-4646-803D-528026140D88")));
+            var updatesToInstall = (UpdateCollection)Activator.CreateInstance(GetTypeFromCLSID(new Guid("13639463-00DB-4646-803D-528026140D88")));
 
             foreach (IUpdate approvedUpdate in approvedUpdates)
             {
@@ -256,7 +260,7 @@ namespace SynoTia
         /// </summary>
         private void EnableUpdateServices()
         {
-            var type = Type.GetTypeFromCLSID(new Guid("BFE18E9C-6D87-4450-B37C-E02F0B373803"));
+            var type = GetTypeFromCLSID(new Guid("BFE18E9C-6D87-4450-B37C-E02F0B373803"));
             IAutomaticUpdates automaticUpdates = (AutomaticUpdates)Activator.CreateInstance(type);
 
             if (!automaticUpdates.ServiceEnabled)
@@ -265,6 +269,23 @@ namespace SynoTia
                 automaticUpdates.EnableService();
                 Logger.Info("Update services enabled successfully.");
             }
+        }
+
+        /// <summary>
+        /// The class of a Windows Update Agent CLSID: the COM class on Windows. Where there is no
+        /// COM (Mono elsewhere), the class that carries the CLSID in the stand-in agent
+        /// WindowsUpdateAgent.dll beside this program.
+        /// </summary>
+        private static Type GetTypeFromCLSID(Guid clsid)
+        {
+            if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+            {
+                return Type.GetTypeFromCLSID(clsid);
+            }
+
+            var agent = Assembly.LoadFrom(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "WindowsUpdateAgent.dll"));
+            return agent.GetTypes().FirstOrDefault(t => t.IsClass && t.GUID == clsid)
+                ?? throw new COMException("Class not registered: " + clsid, unchecked((int)0x80040154));
         }
     }
 }
