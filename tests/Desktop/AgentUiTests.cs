@@ -1,0 +1,104 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using Xunit;
+
+namespace LANRITOR.Tests.Desktop
+{
+    /// <summary>agentui's prompts under Xvfb: the answer is the exit code. Clicks go through xdotool.</summary>
+    public class AgentUiTests
+    {
+        static int Run(params string[] args)
+        {
+            string output;
+            return ProgramRunner.Run("agentui.exe", ProgramRunner.NewDir(), out output, args);
+        }
+
+        static string Xdotool(string args)
+        {
+            var psi = new ProcessStartInfo("xdotool", args) { UseShellExecute = false, RedirectStandardOutput = true };
+            using (var p = Process.Start(psi))
+            {
+                string output = p.StandardOutput.ReadToEnd();
+                p.WaitForExit();
+                return output.Trim();
+            }
+        }
+
+        // Starts agentui, waits for its window by title and clicks at a point of the window, then, if
+        // menuDy is not 0, that far above the click (a choice of the menu the click opened).
+        static int Click(string title, int x, int y, int menuDy, out string output, params string[] args)
+        {
+            string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "agentui.exe");
+            var psi = new ProcessStartInfo("mono", "\"" + exe + "\" " + string.Join(" ", args))
+            {
+                UseShellExecute = false,
+                RedirectStandardOutput = true,
+            };
+            using (var p = Process.Start(psi))
+            {
+                string window = Xdotool("search --sync --onlyvisible --name " + title).Split('\n')[0];
+                Xdotool("mousemove --window " + window + " " + x + " " + y + " click 1");
+                if (menuDy != 0)
+                    Xdotool("mousemove_relative -- 30 " + menuDy + " click 1");
+                output = p.StandardOutput.ReadToEnd();
+                if (!p.WaitForExit(30000)) { p.Kill(); throw new TimeoutException(title); }
+                return p.ExitCode;
+            }
+        }
+
+        [Fact]
+        public void FewerThanTwoArguments_ExitsZeroWithoutDialog()
+        {
+            Assert.Equal(0, Run("-dialog"));
+        }
+
+        [Fact]
+        public void ConsentDialog_AllowAndReject_AnswerByExitCode()
+        {
+            string output;
+            string[] args = { "-dialog", "prc", "-timeout", "30", "-email", "a@b.c", "-message", "printer" };
+            Assert.Equal(97, Click("prcDialog", 314, 406, 0, out output, args));
+            Assert.Equal(100, Click("prcDialog", 508, 406, 0, out output, args));
+        }
+
+        [Fact]
+        public void ConsentDialog_CountdownEnds_WithTimeoutCode()
+        {
+            Assert.Equal(116, Run("-dialog", "prc", "-timeout", "2", "-email", "a@b.c"));
+        }
+
+        [Fact]
+        public void ConsentDialog_NonNumericTimeout_Fails()
+        {
+            Assert.NotEqual(0, Run("-dialog", "prc", "-timeout", "soon"));
+        }
+
+        [Fact]
+        public void RestartPrompt_CountdownEnds_WithTimeoutCode()
+        {
+            Assert.Equal(116, Run("-dialog", "reboot", "-timeout", "2", "-requestor", "Bob"));
+        }
+
+        [Fact]
+        public void RestartPrompt_NowAndPostpone_AnswerByExitCode()
+        {
+            string output;
+            Assert.Equal(97, Click("restartForm", 110, 241, 0, out output, "-dialog", "shutdown", "-postpone", "1"));
+            Assert.Equal(112, Click("restartForm", 260, 241, -85, out output, "-dialog", "reboot", "-postpone", "1"));
+            Assert.Equal("15", output.Trim());
+        }
+
+        [Fact]
+        public void DcNotification_ClosesAfterTimeout_WithZero()
+        {
+            Assert.Equal(0, Run("-dialog", "dc-notification", "-timeout", "1"));
+        }
+
+        [Fact]
+        public void OpenBackupUi_WithoutWaitingBackupUi_ExitsOne()
+        {
+            Assert.Equal(1, Run("-dialog", "open-backup-ui", "-x", "y"));
+        }
+    }
+}
