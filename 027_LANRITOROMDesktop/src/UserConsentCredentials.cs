@@ -3,7 +3,6 @@ namespace LANRITOR.OM.Desktop
     using System.Runtime.Serialization;
     using System.Security;
 
-    using LANRITOR.Business.Administration.Common;
 
     /// <summary>
     /// Data contract exchanged with the caller of OMDesktopService; both members are optional, so
