@@ -63,18 +63,18 @@ namespace LANRITOR.NetworkTools.Snmp {
             IManager mgr = null;
 
             switch(version) {
-                case MwSnmpVersion.v1:
+                case MwSnmpVersion.SnmpVersion1:
                     // For v1 and v2c, options must be SNMPAuthenticationOptions12c. Any other type
                     // makes the as-cast yield null, and reading Community then throws
                     // NullReferenceException instead of the ApplicationException below.
                     mgr = mgrFactory.GetVersion1Manager((options as SNMPAuthenticationOptions12c).Community);
                     break;
-                case MwSnmpVersion.v2c:
+                case MwSnmpVersion.SnmpVersion2c:
                     mgr = mgrFactory.GetVersion2CManager(
                                (options as SNMPAuthenticationOptions12c).Community);
 
                     break;
-                case MwSnmpVersion.v3:
+                case MwSnmpVersion.SnmpVersion3:
 
                     // For v3, a direct cast is used, so an options object of the wrong type throws
                     // InvalidCastException.
