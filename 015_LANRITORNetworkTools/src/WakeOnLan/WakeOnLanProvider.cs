@@ -11,6 +11,11 @@ namespace LANRITOR.NetworkTools.WakeOnLan
     /// </summary>
     public class WakeOnLanProvider : IWakeOnLanProvider
     {
+        /// <summary>
+        /// Where the magic packets go; the broadcast address unless a host points it elsewhere.
+        /// </summary>
+        public static IPAddress BroadcastAddress = IPAddress.Broadcast;
+
         static WakeOnLanProvider()
         {
         }
@@ -40,7 +45,7 @@ namespace LANRITOR.NetworkTools.WakeOnLan
 
                     using (UdpClient client = new UdpClient(new IPEndPoint(IPAddress.Parse(ip), 0)))
                     {
-                        client.Connect(IPAddress.Broadcast, 13);
+                        client.Connect(BroadcastAddress, 13);
                         client.Send(target.ToArray(), target.Count);
                     }
                 }
