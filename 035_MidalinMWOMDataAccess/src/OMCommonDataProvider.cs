@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using LANRITOR.Security.Cryptography;
 using System.Data.SqlClient;
 using System.Data.Common;
 

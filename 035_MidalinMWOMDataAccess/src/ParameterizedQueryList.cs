@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Data.Common;
 using System.Transactions;
-using Microsoft.Practices.EnterpriseLibrary.Data;
 
 namespace Midalin.MW.OM.DataAccess
 {

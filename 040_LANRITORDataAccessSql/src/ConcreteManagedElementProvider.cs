@@ -393,7 +393,7 @@ namespace LANRITOR.DataAccess.Sql
         protected virtual void UpdateManagedElementAndAttributes(bool insertOMRowVersion, ManagedElementSpecification spec)
         {
             // NoChange returns before the type is looked up, so no SQL runs.
-            if (spec.ChangeType == ChangeType.NoChange)
+            if (spec.ChangeType == ChangeType.Unchanged)
             {
                 return;
             }
@@ -403,7 +403,7 @@ namespace LANRITOR.DataAccess.Sql
                 throw new ApplicationException("You cannot update a new Managed Element. You must insert it");
             }
 
-            if (spec.ChangeType == ChangeType.Delete)
+            if (spec.ChangeType == ChangeType.Deleted)
             {
                 throw new ApplicationException("You cannot update a Deleted Managed Element. You must delete it");
             }
@@ -431,7 +431,7 @@ namespace LANRITOR.DataAccess.Sql
                 if (columnName != null)
                 {
                     // only deleted attributes are cleared; unchanged values that are missing from the return are kept
-                    if (attribute.ChangeType == ChangeType.Delete)
+                    if (attribute.ChangeType == ChangeType.Deleted)
                     {
                         // This overwrites the caller's attribute value with DBNull.Value so the
                         // column is cleared.
@@ -720,6 +720,36 @@ namespace LANRITOR.DataAccess.Sql
             }
             return meSpec;
         }
+
+        #region Element lookups without the element type
+        // Each type keeps its elements in a table of its own, so an element cannot be found
+        // from its guid or device alone, and the XML load is a SQL Server procedure.
+
+        public virtual ManagedElementSpecification GetManagedElement(Guid managedElementGuid)
+        {
+            throw new NotSupportedException("The managed element type is needed to find its table.");
+        }
+
+        public virtual void DeleteManagedElement(Guid managedElementGuid)
+        {
+            throw new NotSupportedException("The managed element type is needed to find its table.");
+        }
+
+        public virtual void DeleteAllManagedElementsByDevice(Guid deviceGuid)
+        {
+            throw new NotSupportedException("The managed element type is needed to find its table.");
+        }
+
+        public virtual void DeleteAllOSXManagedElementsByDevice(Guid deviceGuid)
+        {
+            throw new NotSupportedException("The managed element type is needed to find its table.");
+        }
+
+        public virtual DataSet ProcessManagedElementFromXml(string xmlDeleteMEAndDATA_byMETypeGuidAndDeviceGuid, string xmlDeleteMEAndDATA_byMEGuid, string xmlDeleteDATA_byMEGuidAndMEATypeGuidAndDateCreated, string xmlInsertME_withDATA, string xmlUpdateDATA, string xmlChecksumInput)
+        {
+            throw new NotSupportedException("The XML load runs on the SQL Server managed element provider.");
+        }
+        #endregion
 
         #region Methods needed for checksum validations
 

@@ -134,6 +134,40 @@ namespace LANRITOR.DataAccess.Sql
                               );
         }
 
+        public void UpdateCustomEventType(CustomEventType customEventType)
+        {
+            sqlDataProvider.ExecuteNonQuery(CommandType.Text,
+                                @"UPDATE dbo.CustomEventType SET TypeName = @typeName, SchemaName = @schemaName
+                                WHERE CustomEventTypeGuid = @eventTypeGuid;",
+                                new SqlParameter("eventTypeGuid", customEventType.TypeGuid),
+                                new SqlParameter("typeName", customEventType.Name),
+                                new SqlParameter("schemaName", customEventType.Schema)
+            );
+
+            foreach (var attributeType in customEventType.GetAttributes())
+            {
+                UpdateCustomEventAttributeType(attributeType);
+            }
+        }
+
+        public void UpdateCustomEventAttributeType(CustomEventAttributeType customEventAttributeType)
+        {
+            sqlDataProvider.ExecuteNonQuery(CommandType.Text,
+                                @"UPDATE dbo.CustomEventAttributeType SET AttributeTypeName = @name, DataTypeID = @datatype
+                                 WHERE CustomEventAttributeTypeGuid = @atg;",
+                                new SqlParameter("atg", customEventAttributeType.TypeGuid),
+                                new SqlParameter("@name", customEventAttributeType.Name),
+                                new SqlParameter("datatype", customEventAttributeType.DataType)
+                              );
+        }
+
+        /// <summary>
+        /// Types are read from the database on every call, so there is no cache to refresh.
+        /// </summary>
+        public void RefreshCacheForSchema(string schemaName)
+        {
+        }
+
         public void DeleteCustomEventType(string schemaName, string tableName)
         {
             var eventType = GetCustomEventType(schemaName, tableName);

@@ -388,11 +388,11 @@ namespace LANRITOR.DataAccess.Sql
         public void UpdateManagedElementAndAttributes(ManagedElementSpecification spec)
         {
             // test for a new managed element
-            if (spec.ChangeType == ChangeType.NoChange)
+            if (spec.ChangeType == ChangeType.Unchanged)
                 return;
-            if (spec.ChangeType == ChangeType.Add)
+            if (spec.ChangeType == ChangeType.New)
                 throw new ApplicationException("You cannot update a new Managed Element. You must insert it");
-            if (spec.ChangeType == ChangeType.Delete)
+            if (spec.ChangeType == ChangeType.Deleted)
                 throw new ApplicationException("You cannot update a Deleted Managed Element. You must delete it");
 
             // update the list for add, update, delete
@@ -404,15 +404,15 @@ namespace LANRITOR.DataAccess.Sql
             // type, such as NoChange, are left out of every list.
             foreach (var element in spec.GetAttributes())
             {
-                if (element.ChangeType == ChangeType.Delete)
+                if (element.ChangeType == ChangeType.Deleted)
                 {
                     deleted.Add(element);
                 }
-                else if (element.ChangeType == ChangeType.Update)
+                else if (element.ChangeType == ChangeType.Modified)
                 {
                     updated.Add(element);
                 }
-                else if (element.ChangeType == ChangeType.Add)
+                else if (element.ChangeType == ChangeType.New)
                 {
                     added.Add(element);
                 }
@@ -526,6 +526,21 @@ namespace LANRITOR.DataAccess.Sql
 
 
             return dataSet;
+        }
+
+        public List<ManagedElementSpecification> GetManagedElementsByType(string schemaName, string tableName)
+        {
+            return GetManagedElementsByType(GetManagedElementType(schemaName, tableName).ManagedElementTypeGuid);
+        }
+
+        public List<ManagedElementSpecification> GetManagedElementsByTypeAndDevice(string schemaName, string tableName, Guid deviceGuid)
+        {
+            return GetManagedElementsByTypeAndObject(GetManagedElementType(schemaName, tableName).ManagedElementTypeGuid, deviceGuid);
+        }
+
+        public List<ManagedElementSpecification> GetManagedElementsByTypeAndSite(string schemaName, string tableName, Guid siteGuid)
+        {
+            return GetManagedElementsByTypeAndSite(GetManagedElementType(schemaName, tableName).ManagedElementTypeGuid, siteGuid);
         }
 
         /// <summary>

@@ -6,7 +6,6 @@ using System.Data;
 using LANRITOR.Common;
 using LANRITOR.Common.DbMetadata;
 using log4net;
-using Midalin.MW.OM.Dtos.Discovery;
 
 namespace Midalin.MW.OM.DataAccess.Discovery
 {

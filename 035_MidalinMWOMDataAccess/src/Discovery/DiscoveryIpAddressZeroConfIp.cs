@@ -1,7 +1,6 @@
 using System.Diagnostics;
 
 using LANRITOR.Common.DbMetadata;
-using LANRITOR.Common.DbValueHelp;
 using LANRITOR.DataAccess.Sql;
 using log4net;
 

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 
 using LANRITOR.Common.DbMetadata;
-using LANRITOR.Common.DbValueHelp;
 using LANRITOR.DataAccess.Sql;
 using log4net;
 

@@ -1,0 +1,93 @@
+// Stand-in for SQL Server Compact's SqlCeConnection: opens the database file named by
+// "Data Source" as a SQLite database (Mono.Data.Sqlite). Other SQL CE keywords (Password,
+// Max Database Size, ...) are not used by SQLite and are dropped.
+using System.Data.Common;
+using Mono.Data.Sqlite;
+
+namespace System.Data.SqlServerCe
+{
+    public sealed class SqlCeConnection : DbConnection
+    {
+        private string connectionString;
+        internal SqliteConnection Inner;
+
+        public SqlCeConnection() { }
+
+        public SqlCeConnection(string connectionString)
+        {
+            ConnectionString = connectionString;
+        }
+
+        public override string ConnectionString
+        {
+            get { return connectionString; }
+            set
+            {
+                connectionString = value;
+                var builder = new DbConnectionStringBuilder { ConnectionString = value ?? "" };
+                object dataSource;
+                if (!builder.TryGetValue("Data Source", out dataSource))
+                    builder.TryGetValue("DataSource", out dataSource);
+                var sqlite = new SqliteConnectionStringBuilder { DataSource = (string)dataSource };
+                Inner = new SqliteConnection(sqlite.ConnectionString);
+            }
+        }
+
+        public override string Database { get { return ""; } }
+        public override string DataSource { get { return Inner.DataSource; } }
+        public override string ServerVersion { get { return Inner.ServerVersion; } }
+        public override ConnectionState State { get { return Inner.State; } }
+
+        public override void ChangeDatabase(string databaseName) { throw new NotSupportedException(); }
+
+        /// <summary>Opening inside a TransactionScope enlists the connection, as SQL CE does.</summary>
+        public override void Open() { Inner.Open(); }
+
+        public override void Close() { Inner.Close(); }
+
+        public override void EnlistTransaction(System.Transactions.Transaction transaction)
+        {
+            Inner.EnlistTransaction(transaction);
+        }
+
+        protected override DbTransaction BeginDbTransaction(IsolationLevel isolationLevel)
+        {
+            return new SqlCeTransaction(this, Inner.BeginTransaction(isolationLevel == IsolationLevel.Unspecified ? IsolationLevel.Serializable : isolationLevel));
+        }
+
+        public new SqlCeTransaction BeginTransaction() { return (SqlCeTransaction)BeginDbTransaction(IsolationLevel.Unspecified); }
+
+        public new SqlCeCommand CreateCommand() { return new SqlCeCommand(null, this); }
+
+        protected override DbCommand CreateDbCommand() { return CreateCommand(); }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && Inner != null)
+                Inner.Dispose();
+            base.Dispose(disposing);
+        }
+    }
+
+    public sealed class SqlCeTransaction : DbTransaction
+    {
+        private readonly SqlCeConnection connection;
+        internal readonly SqliteTransaction Inner;
+
+        internal SqlCeTransaction(SqlCeConnection connection, SqliteTransaction inner)
+        {
+            this.connection = connection;
+            Inner = inner;
+        }
+
+        protected override DbConnection DbConnection { get { return connection; } }
+        public override IsolationLevel IsolationLevel { get { return Inner.IsolationLevel; } }
+        public override void Commit() { Inner.Commit(); }
+        public override void Rollback() { Inner.Rollback(); }
+    }
+
+    public class SqlCeException : DbException
+    {
+        public SqlCeException(string message, Exception inner) : base(message, inner) { }
+    }
+}
