@@ -4,7 +4,6 @@ using System.Linq;
 using LANRITOR.DataAccess.Sql.Sdk;
 using LANRITOR.DataAccess.Sql;
 using LANRITOR.Common;
-using LANRITOR.Common.Logging;
 
 namespace LANRITOR.Sdk.Common.DataAccess
 {
