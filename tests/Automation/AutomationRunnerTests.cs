@@ -1,0 +1,117 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Xml;
+using Xunit;
+
+namespace LANRITOR.Tests.Automation
+{
+    /// <summary>
+    /// MWAutomationRunner started as a process. Its scripts run through "cmd.exe", here the stand-in
+    /// from stubs/CmdExe, which lies in the tests' folder, the runner's working folder.
+    /// </summary>
+    public class AutomationRunnerTests
+    {
+        static XmlNodeList Run(string config, out int code, out string output)
+        {
+            string file = Path.Combine(ProgramRunner.NewDir(), "task.xml");
+            File.WriteAllText(file, "<AutomatedTaskExecution>" + config + "</AutomatedTaskExecution>");
+            code = ProgramRunner.Run("MWAutomationRunner.exe", AppDomain.CurrentDomain.BaseDirectory, out output, file);
+            var doc = new XmlDocument();
+            if (output.StartsWith("<AutomatedTaskExecutionResults>"))
+                doc.LoadXml(output);
+            return doc.SelectNodes("/AutomatedTaskExecutionResults/AutomatedTaskExecutionResult");
+        }
+
+        static string Script(int timeout, int type, string commandLine)
+        {
+            return "<ExecutionType>1</ExecutionType><TimeoutInMilliseconds>" + timeout + "</TimeoutInMilliseconds>" +
+                   "<Script><ScriptCommandLine>" + commandLine + "</ScriptCommandLine><ScriptType>" + type + "</ScriptType></Script>";
+        }
+
+        static string Text(XmlNode result, string name) { return result[name].InnerText; }
+
+        static string Decoded(XmlNode result, string name) { return Encoding.UTF8.GetString(Convert.FromBase64String(Text(result, name))); }
+
+        [Fact]
+        public void Script_ResultHoldsItsOutputAndExitCode()
+        {
+            int code; string output;
+            var results = Run(Script(30000, 0, "echo hello; echo oops 1&gt;&amp;2; exit 3"), out code, out output);
+
+            Assert.Equal(0, code);
+            var r = Assert.Single(results.Cast<XmlNode>());
+            Assert.Equal("1", Text(r, "Status"));
+            Assert.Equal("3", Text(r, "ReturnCode"));
+            Assert.Equal("hello", Decoded(r, "StdOut").Trim());
+            Assert.Equal("oops", Decoded(r, "StdErr").Trim());
+        }
+
+        [Fact]
+        public void Script_OutrunningTheTimeout_IsTimeoutWithoutReturnCode()
+        {
+            int code; string output;
+            var r = Run(Script(1000, 0, "sleep 3; echo late"), out code, out output)[0];
+
+            Assert.Equal("2", Text(r, "Status"));
+            Assert.Equal("", Text(r, "ReturnCode"));
+            Assert.Equal("", Text(r, "StdOut"));
+        }
+
+        [Fact]
+        public void MissingConfigFile_ExitsOneWithTheReason()
+        {
+            string output;
+            int code = ProgramRunner.Run("MWAutomationRunner.exe", AppDomain.CurrentDomain.BaseDirectory, out output, "/nonexistent/task.xml");
+
+            Assert.Equal(1, code);
+            Assert.Contains("Config file /nonexistent/task.xml not found.", output);
+        }
+
+        [Fact]
+        public void PythonScript_WithoutPythonInTheRegistry_IsSystemError()
+        {
+            int code; string output;
+            var r = Run(Script(30000, 12, "%ApplicationPath% job.py"), out code, out output)[0];
+
+            Assert.Equal("3", Text(r, "Status"));
+            Assert.Equal("28", Text(r, "SystemErrorCode"));
+            Assert.Equal("", Text(r, "ActualStartTime"));
+        }
+
+        static string Node(char id, int? index, string commandLine)
+        {
+            return "<PackageNode><NodeGuid>00000000-0000-0000-0000-00000000000" + id + "</NodeGuid>" +
+                   (index.HasValue ? "<Index>" + index + "</Index>" : "") +
+                   "<ScriptType>0</ScriptType><ScriptCommandLine>" + commandLine + "</ScriptCommandLine></PackageNode>";
+        }
+
+        static string Chain(char source, int check, string value, int action, char dest, int index)
+        {
+            return "<PackageChainItem><SourcePackageNode>00000000-0000-0000-0000-00000000000" + source + "</SourcePackageNode>" +
+                   "<CheckType>" + check + "</CheckType><CheckValue>" + value + "</CheckValue><ActionType>" + action + "</ActionType>" +
+                   (action == 1 ? "<DestPackageNode>00000000-0000-0000-0000-00000000000" + dest + "</DestPackageNode>" : "") +
+                   "<Index>" + index + "</Index></PackageChainItem>";
+        }
+
+        [Fact]
+        public void Package_NodesRunInTheOrderTheChainGives_UntilExitPackage()
+        {
+            // a (root 1) goes to c (return code 0, chain index 1), then to b (regex on output, index 2), not
+            // to d (return code 5); b's return code is not 7, so the package ends before root d.
+            string config = "<ExecutionType>2</ExecutionType><TimeoutInMilliseconds>60000</TimeoutInMilliseconds><Package>" +
+                Node('a', 1, "echo alpha") + Node('b', null, "echo b") + Node('c', null, "exit 4") + Node('d', 2, "echo d") +
+                "</Package><PackageChainItems>" +
+                Chain('a', 12, "al+pha", 1, 'b', 2) + Chain('a', 1, "0", 1, 'c', 1) + Chain('a', 1, "5", 1, 'd', 3) +
+                Chain('b', 2, "7", 2, ' ', 1) +
+                "</PackageChainItems>";
+            int code; string output;
+            var results = Run(config, out code, out output).Cast<XmlNode>().ToList();
+
+            Assert.Equal(0, code);
+            Assert.Equal(new[] { "a", "c", "b" }, results.Select(r => Text(r, "PackageNodeGuid").Substring(35)));
+            Assert.Equal("4", Text(results[1], "ReturnCode"));
+        }
+    }
+}
