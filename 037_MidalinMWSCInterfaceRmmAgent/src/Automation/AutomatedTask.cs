@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text;
 using LANRITOR.Common;
 using LANRITOR.Communication.Commands;
+using CommandData = LANRITOR.Communication.Commands.CommandData;
 using Midalin.MW.SCInterface.RmmAgent.Monitoring;
 using Midalin.MW.SCInterface.RmmAgent.Scheduling; 
 

@@ -376,7 +376,7 @@ namespace Midalin.MW.SCInterface.RmmAgent.Scheduling.AutomationScheduling
                 runFrequency = (DaySchedule.RunFrequency)this.Interval.Value.Hours;
             }
             
-            daySchedule.SetDaySchedule(this.StartDateUtc.Value, runFrequency, this.EndTimeUtc, this.EndDateUtc, this.TimeZoneIDUTC);
+            daySchedule.SetDaySchedule(this.StartDateUtc.Value, runFrequency, this.EndTimeUtc, this.EndDateUtc, TimeZoneIDUTC);
 
             return daySchedule;
         }

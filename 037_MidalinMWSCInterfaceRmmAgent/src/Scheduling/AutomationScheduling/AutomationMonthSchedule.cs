@@ -366,11 +366,11 @@ namespace Midalin.MW.SCInterface.RmmAgent.Scheduling.AutomationScheduling
             {
                 // The legacy schedule is given the UTC start and end values together with the UTC
                 // zone id.
-                monthSchedule.SetMonthSchedule(this.StartRunDateTimeUtc, (WeekOfMonth)this.WeekIntervalModePositionIndex, this.WeekIntervalModeDayOfWeek, this.EndDateTimeUtc, this.TimeZoneIDUTC);
+                monthSchedule.SetMonthSchedule(this.StartRunDateTimeUtc, (WeekOfMonth)this.WeekIntervalModePositionIndex, this.WeekIntervalModeDayOfWeek, this.EndDateTimeUtc, TimeZoneIDUTC);
             }
             else
             {
-                monthSchedule.SetMonthSchedule(this.StartRunDateTimeUtc, this.MonthDays[0], this.EndDateTimeUtc, this.TimeZoneIDUTC);
+                monthSchedule.SetMonthSchedule(this.StartRunDateTimeUtc, this.MonthDays[0], this.EndDateTimeUtc, TimeZoneIDUTC);
             }
 
             return monthSchedule;

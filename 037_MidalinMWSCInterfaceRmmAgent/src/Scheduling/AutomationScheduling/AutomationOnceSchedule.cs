@@ -123,18 +123,18 @@ namespace Midalin.MW.SCInterface.RmmAgent.Scheduling.AutomationScheduling
             {
                 if (this.RunTimeUtc.HasValue)
                 {
-                    onceSchedule.SetOnceScheduleRunNow(this.RunTimeUtc.Value, this.TimeZoneIDUTC);
+                    onceSchedule.SetOnceScheduleRunNow(this.RunTimeUtc.Value, TimeZoneIDUTC);
                 }
                 else
                 {
                     // Without a stored UTC time, the legacy run-now schedule uses the current UTC
                     // time.
-                    onceSchedule.SetOnceScheduleRunNow(DateTime.UtcNow, this.TimeZoneIDUTC);
+                    onceSchedule.SetOnceScheduleRunNow(DateTime.UtcNow, TimeZoneIDUTC);
                 }
             }
             else
             {
-                onceSchedule.SetOnceScheduleRunOnce(this.RunTimeUtc.Value, this.RunAfterDeviceReboot, this.TimeZoneIDUTC);
+                onceSchedule.SetOnceScheduleRunOnce(this.RunTimeUtc.Value, this.RunAfterDeviceReboot, TimeZoneIDUTC);
             }
 
             return onceSchedule;
