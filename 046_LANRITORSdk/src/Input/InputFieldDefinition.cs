@@ -17,7 +17,7 @@ namespace LANRITOR.Sdk.Input
         /// <summary>
         /// Indicates that this object should be locked from further changes.
         /// </summary>
-        internal abstract void SubclassLock();
+        internal virtual void SubclassLock() { }
 
         /// <summary>Gets the parameter key.</summary>
         public String Key

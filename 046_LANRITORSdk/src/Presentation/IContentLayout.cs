@@ -2,6 +2,6 @@ namespace LANRITOR.Sdk.Presentation
 {
     public abstract class IContentLayout
     {
-        internal abstract void SubclassLock();
+        internal virtual void SubclassLock() { }
     }
 }

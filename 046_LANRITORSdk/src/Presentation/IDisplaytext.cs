@@ -2,6 +2,6 @@ namespace LANRITOR.Sdk.Presentation
 {
     public abstract class IDisplaytext
     {
-        internal abstract void SubclassLock();
+        internal virtual void SubclassLock() { }
     }
 }
