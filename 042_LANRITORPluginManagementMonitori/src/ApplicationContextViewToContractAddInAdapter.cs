@@ -70,6 +70,37 @@ namespace LANRITOR.PluginManagement.Monitoring.AddInSideAdapters
             return ILoggerAddInAdapter.ViewToContractAdapter(_view.GetLogger());
         }
 
+        // The V1 view has no counterpart for the following contract operations.
+        public virtual Contracts.DeviceInfo GetDeviceInfo(Contracts.Device device)
+        {
+            throw new NotSupportedException("GetDeviceInfo is not part of the V1 application context");
+        }
+
+        public virtual void SynchronizeCustomObjects(Guid deviceGuid, string objectName, List<Contracts.CustomObject> customObjects)
+        {
+            throw new NotSupportedException("SynchronizeCustomObjects is not part of the V1 application context");
+        }
+
+        public virtual List<Contracts.CustomObject> GetCustomObject(Guid deviceGuid, string objectName)
+        {
+            throw new NotSupportedException("GetCustomObject is not part of the V1 application context");
+        }
+
+        public virtual void CreateEvent(Guid deviceGuid, string eventName, Dictionary<string, object> properties, DateTime utcTimeStamp)
+        {
+            throw new NotSupportedException("CreateEvent is not part of the V1 application context");
+        }
+
+        public virtual Contracts.ISnmpProvider GetSnmpProvider()
+        {
+            throw new NotSupportedException("GetSnmpProvider is not part of the V1 application context");
+        }
+
+        public virtual void ExecuteScript(Guid deviceGuid, string script, ScriptType type, out int returnCode, out string stdout, out string stderr, params string[] args)
+        {
+            throw new NotSupportedException("ExecuteScript is not part of the V1 application context");
+        }
+
         /// <summary>
         /// Lets ApplicationContextAddInAdapter unwrap this adapter without creating a new one.
         /// </summary>

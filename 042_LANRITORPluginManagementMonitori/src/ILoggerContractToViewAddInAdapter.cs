@@ -32,7 +32,7 @@ namespace LANRITOR.PluginManagement.Monitoring.AddInSideAdapters
 
         public void LogWarning(Type type, string warning)
         {
-            _contract.Log(Contracts.LogLevel.Warning, warning);
+            _contract.Log(Contracts.LogLevel.Warn, warning);
         }
 
         public void LogInfo(Type type, string info)

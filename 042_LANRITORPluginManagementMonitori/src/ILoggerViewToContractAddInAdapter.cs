@@ -48,7 +48,7 @@ namespace LANRITOR.PluginManagement.Monitoring.AddInSideAdapters
         }
 
         /// <summary>
-        /// SoftwareDebug has no view counterpart and is logged as Debug. Any level not listed is
+        /// Trace has no view counterpart and is logged as Debug. Any level not listed is
         /// silently dropped. The Type passed is always null because the contract carries no source
         /// type.
         /// </summary>
@@ -65,10 +65,10 @@ namespace LANRITOR.PluginManagement.Monitoring.AddInSideAdapters
                 case Contracts.LogLevel.Info:
                     _view.LogInfo(null, message);
                     break;
-                case Contracts.LogLevel.SoftwareDebug:
+                case Contracts.LogLevel.Trace:
                     _view.LogDebug(null, message);
                     break;
-                case Contracts.LogLevel.Warning:
+                case Contracts.LogLevel.Warn:
                     _view.LogWarning(null, message);
                     break;
             }

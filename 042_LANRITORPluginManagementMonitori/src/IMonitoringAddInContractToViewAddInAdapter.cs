@@ -38,6 +38,22 @@ namespace LANRITOR.PluginManagement.Monitoring.AddInSideAdapters
             return IPollingMonitorAddInAdapter.ContractToViewAdapter(_contract.CreatePollingMonitorForDevice(new Contracts.Device { DeviceGuid = monitoredObjectGuid }, monitorType));
         }
 
+        // The contract carries no version, type name or monitor types of the add-in.
+        public Version GetVersion()
+        {
+            throw new NotSupportedException("GetVersion is not part of the monitoring contract");
+        }
+
+        public string GetPluginTypeName()
+        {
+            throw new NotSupportedException("GetPluginTypeName is not part of the monitoring contract");
+        }
+
+        public System.Collections.Generic.List<string> GetSupportedMonitorTypes()
+        {
+            throw new NotSupportedException("GetSupportedMonitorTypes is not part of the monitoring contract");
+        }
+
         internal Contracts.IMonitoringExtention GetSourceContract()
         {
             return _contract;

@@ -74,6 +74,14 @@ namespace LANRITOR.PluginManagement.Monitoring.AddInSideAdapters
         }
 
         /// <summary>
+        /// The V1 view polls without a context, and the contract needs the host's context.
+        /// </summary>
+        public void Poll()
+        {
+            throw new NotSupportedException("A contract polling monitor needs the host's monitoring context");
+        }
+
+        /// <summary>
         /// The dictionary goes to the contract as it is, so its keys and values must be able to
         /// cross the boundary.
         /// </summary>

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 
-namespace LANRITOR.PluginManagement.Monitoring
+namespace AddInView
 {
     /// <summary>
     ///  Contract to monitoring system application data.

@@ -1,6 +1,6 @@
 using System;
 
-namespace LANRITOR.PluginManagement.Monitoring
+namespace AddInView
 {
     /// <summary>
     /// An interface to an event logger.

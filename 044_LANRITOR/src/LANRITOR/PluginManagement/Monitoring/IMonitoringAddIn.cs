@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.AddIn.Pipeline;
 
-namespace LANRITOR.PluginManagement.Monitoring
+namespace AddInView
 {
     /// <summary>
     /// Functions to be implemented by monitoring add-ins.

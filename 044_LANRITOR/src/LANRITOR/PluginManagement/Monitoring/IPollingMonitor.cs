@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace LANRITOR.PluginManagement.Monitoring
+namespace AddInView
 {
     /// <summary>
     /// Functions implemented by polling monitor.

@@ -1,7 +1,7 @@
 using System;
 using Microsoft.Win32;
 
-namespace LANRITOR.PluginManagement.Monitoring
+namespace AddInView
 {
     /// <summary>
     /// An interface to Windows Management Instrumentation.
