@@ -24,26 +24,8 @@ namespace LANRITOR.PluginManagement.Monitoring.HostSideAdapters
 
         public void Log(LogLevel level, string message)
         {
-            // Only the five listed levels are forwarded; any other value is dropped silently
-            // without logging.
-            switch (level)
-            {
-                case LogLevel.NODE:
-                    this._view.Log(HostView.LogLevel.NODE, message);
-                    break;
-                case LogLevel.INFO:
-                    this._view.Log(HostView.LogLevel.INFO, message);
-                    break;
-                case LogLevel.ERROR:
-                    this._view.Log(HostView.LogLevel.ERROR, message);
-                    break;
-                case LogLevel.CRITICAL:
-                    this._view.Log(HostView.LogLevel.CRITICAL, message);
-                    break;
-                case LogLevel.DEBUG:
-                    this._view.Log(HostView.LogLevel.DEBUG, message);
-                    break;
-            }
+            // The contract and host view list the same levels at the same values, so the level maps by value.
+            this._view.Log((HostView.LogLevel)(int)level, message);
         }
 
         /// <summary>
@@ -52,24 +34,7 @@ namespace LANRITOR.PluginManagement.Monitoring.HostSideAdapters
         /// </summary>
         public void Log(LogLevel level, string message, string exMessage, string stackTrace)
         {
-            switch (level)
-            {
-                case LogLevel.NODE:
-                    this._view.Log(HostView.LogLevel.NODE, message, exMessage, stackTrace);
-                    break;
-                case LogLevel.INFO:
-                    this._view.Log(HostView.LogLevel.INFO, message, exMessage, stackTrace);
-                    break;
-                case LogLevel.ERROR:
-                    this._view.Log(HostView.LogLevel.ERROR, message, exMessage, stackTrace);
-                    break;
-                case LogLevel.CRITICAL:
-                    this._view.Log(HostView.LogLevel.CRITICAL, message, exMessage, stackTrace);
-                    break;
-                case LogLevel.DEBUG:
-                    this._view.Log(HostView.LogLevel.DEBUG, message, exMessage, stackTrace);
-                    break;
-            }
+            this._view.Log((HostView.LogLevel)(int)level, message, exMessage, stackTrace);
         }
     }
 }

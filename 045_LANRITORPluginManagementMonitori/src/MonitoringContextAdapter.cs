@@ -245,12 +245,12 @@ namespace LANRITOR.PluginManagement.Monitoring.HostSideAdapters
                 {
                     DeviceGuid = v.DeviceGuid,
                     DnsName = v.DnsName,
-                    Status = v.Status,
+                    Status = (DeviceStatus)v.Status,
                     IPAddresses = v.IPAddresses.ConvertAll(ip => new IPAddressInfo
                     {
                         Address = ip.Address,
                         MacAddress = ip.MacAddress,
-                        Status = ip.Status
+                        Status = (IPAddressStatus)ip.Status
                     })
                 };
             }
@@ -268,16 +268,8 @@ namespace LANRITOR.PluginManagement.Monitoring.HostSideAdapters
         {
             try
             {
-                // Defaults to unknown, so a contract value not listed below is sent to the host as
-                // unknown rather than rejected.
-                HostView.ScriptType scriptType = HostView.ScriptType.unknown;
-                switch (type)
-                {
-                    case ScriptType.unknown: scriptType = HostView.ScriptType.unknown; break;
-                    case ScriptType.cmd: scriptType = HostView.ScriptType.cmd; break;
-                    case ScriptType.ps1: scriptType = HostView.ScriptType.ps1; break;
-                    case ScriptType.bat: scriptType = HostView.ScriptType.bat; break;
-                }
+                // The contract and host view list the same script types at the same values, so the type maps by value.
+                HostView.ScriptType scriptType = (HostView.ScriptType)(int)type;
 
 
                 _view.ExecuteScript(deviceGuid, script, scriptType, out returnCode, out stdout, out stderr, args);
