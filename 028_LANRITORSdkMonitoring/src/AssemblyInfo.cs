@@ -14,3 +14,5 @@ using System.Runtime.InteropServices;
 [assembly: ComVisible(false)]
 [assembly: AssemblyVersion("23.3.0.0")]
 [assembly: AssemblyFileVersion("23.3.0.23")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("LANRITOR.PluginManagement.Monitoring.AddInSideAdapterV2")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Midalin.MW.OM.MWExpertSystem.Business")]

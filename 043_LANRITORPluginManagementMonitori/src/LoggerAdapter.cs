@@ -28,31 +28,17 @@ namespace LANRITOR.PluginManagement.Monitoring.AddInSideAdapterV2
 
         public void Log(LANRITOR.Sdk.Monitoring.Diagnostics.LogLevel level, string message)
         {
-            // An SDK level not listed here is dropped silently, with no log written.
-            switch (level)
-            {
-                case LANRITOR.Sdk.Monitoring.Diagnostics.LogLevel.Error: this._contract.Log(Contracts.LogLevel.Error, message); return;
-                case LANRITOR.Sdk.Monitoring.Diagnostics.LogLevel.Warning: this._contract.Log(Contracts.LogLevel.Warning, message); return;
-                case LANRITOR.Sdk.Monitoring.Diagnostics.LogLevel.Info: this._contract.Log(Contracts.LogLevel.Info, message); return;
-                case LANRITOR.Sdk.Monitoring.Diagnostics.LogLevel.Debug: this._contract.Log(Contracts.LogLevel.Debug, message); return;
-                case LANRITOR.Sdk.Monitoring.Diagnostics.LogLevel.Fatal: this._contract.Log(Contracts.LogLevel.Fatal, message); return;
-            }
+            // The SDK and the contract list the same levels at the same values, so the level maps by value.
+            this._contract.Log((Contracts.LogLevel)(int)level, message);
         }
 
         /// <summary>
         /// The exception is flattened to its message and stack trace as strings before crossing the
-        /// boundary. A null ex throws NullReferenceException for any listed level.
+        /// boundary. A null ex throws NullReferenceException.
         /// </summary>
         public void Log(LogLevel level, string message, Exception ex)
         {
-            switch (level)
-            {
-                case LANRITOR.Sdk.Monitoring.Diagnostics.LogLevel.Error: this._contract.Log(Contracts.LogLevel.Error, message, ex.Message, ex.StackTrace); return;
-                case LANRITOR.Sdk.Monitoring.Diagnostics.LogLevel.Warning: this._contract.Log(Contracts.LogLevel.Warning, message, ex.Message, ex.StackTrace); return;
-                case LANRITOR.Sdk.Monitoring.Diagnostics.LogLevel.Info: this._contract.Log(Contracts.LogLevel.Info, message, ex.Message, ex.StackTrace); return;
-                case LANRITOR.Sdk.Monitoring.Diagnostics.LogLevel.Debug: this._contract.Log(Contracts.LogLevel.Debug, message, ex.Message, ex.StackTrace); return;
-                case LANRITOR.Sdk.Monitoring.Diagnostics.LogLevel.Fatal: this._contract.Log(Contracts.LogLevel.Fatal, message, ex.Message, ex.StackTrace); return;
-            }
+            this._contract.Log((Contracts.LogLevel)(int)level, message, ex.Message, ex.StackTrace);
         }
     }
 }

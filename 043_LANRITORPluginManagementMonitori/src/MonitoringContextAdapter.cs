@@ -136,14 +136,14 @@ namespace LANRITOR.PluginManagement.Monitoring.AddInSideAdapterV2
 				{
 					DeviceGuid = info.DeviceGuid,
 					DnsName = info.DnsName,
-					Status = info.Status,
+					Status = (DeviceStatus)info.Status,
 					IPAddresses = info.IPAddresses.ConvertAll<LanritorIPAddressInfo>(delegate(GaltafenIPAddressInfo ip)
 					{
 						return new LanritorIPAddressInfo()
 						{
 							_address = ip.Address,
 							_macAddress = ip.MacAddress,
-							_status = ip.Status
+							_status = (IPAddressStatus)ip.Status
 						};
 					})
 				};
@@ -154,15 +154,8 @@ namespace LANRITOR.PluginManagement.Monitoring.AddInSideAdapterV2
 		{
             try
             {
-				// PowerShell is the default, so a script type not matched below runs as
-				// PowerShell.
-				GaltafenScriptType scriptType = GaltafenScriptType.PowerShell;
-				switch (type)
-				{
-					case LanritorScriptType.PowerShell: scriptType = GaltafenScriptType.PowerShell; break;
-					case LanritorScriptType.BashScript: scriptType = GaltafenScriptType.BashScript; break;
-					case LanritorScriptType.Python: scriptType = GaltafenScriptType.Python; break;
-				}
+				// The SDK and the contract list the same script types at the same values, so the type maps by value.
+				GaltafenScriptType scriptType = (GaltafenScriptType)(int)type;
 				ScriptResult result = new ScriptResult();
 				// The out parameters write straight into the result's fields.
 				this._contract.ExecuteScript(device._deviceGuid, script, scriptType, out result.retcode, out result.stdout, out result.stderr, args);
