@@ -12,5 +12,9 @@ namespace LANRITOR.PluginManagement.Monitoring.HostView
 			: base("Internal Error in Service Center", inner)
 		{
 		}
+
+		protected InternalMonitoringError(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) : base(info, context)
+		{
+		}
 	}
 }

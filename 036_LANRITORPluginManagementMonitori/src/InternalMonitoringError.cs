@@ -12,5 +12,7 @@ namespace LANRITOR.PluginManagement.Monitoring.Contracts
             : base("Internal Error in Service Center", inner)
         {
         }
+
+        protected InternalMonitoringError(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) : base(info, context) {}
     }
 }
