@@ -7,7 +7,7 @@ namespace IXTADOR.Common.DataContracts
     /// Proxy settings for the onsite manager. The list is created empty so that callers can add
     /// entries without a null check.
     /// </summary>
-    public class OMProxySettings
+    public partial class OMProxySettings
     {
         public List<AllowedConnection> AllowedConnections { get; set; }
         public OMProxySettings()

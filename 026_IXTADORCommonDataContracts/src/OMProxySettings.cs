@@ -8,7 +8,7 @@ namespace IXTADOR.Common.DataContracts
     /// values.
     /// </summary>
     [DataContract]
-    public class OMProxySettings
+    public partial class OMProxySettings
     {
         [DataMember]
         public bool EnableProxy { get; set; }

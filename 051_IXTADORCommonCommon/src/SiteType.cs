@@ -8,6 +8,7 @@ namespace IXTADOR.Common.Common
         LA = 1,
         OM = 2,
         Customer = 3,
+        ManagedEdgeSite = 4,
         Other = 99
     }
 }

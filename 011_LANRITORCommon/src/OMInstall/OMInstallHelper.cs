@@ -1,4 +1,5 @@
 using System;
+using IXTADOR.Common.Common;
 using System.Security.Cryptography;
 
 using Microsoft.Win32;
