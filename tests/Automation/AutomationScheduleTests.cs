@@ -1,0 +1,58 @@
+using System;
+using Midalin.MW.SCInterface.RmmAgent.Scheduling;
+using Midalin.MW.SCInterface.RmmAgent.Scheduling.AutomationScheduling;
+using Xunit;
+
+namespace LANRITOR.Tests.Automation
+{
+    /// <summary>Next run times (UTC) of automation schedules entered in a device's time zone.</summary>
+    public class AutomationScheduleTests
+    {
+        static DateTime Utc(int y, int mo, int d, int h, int mi) { return new DateTime(y, mo, d, h, mi, 0, DateTimeKind.Utc); }
+
+        [Fact]
+        public void Daily_KeepsTheLocalTime_AcrossTheDaylightSavingChange()
+        {
+            var s = new AutomationDaySchedule();
+            s.SetDaySchedule(new DateTime(2024, 3, 1, 9, 0, 0), DaySchedule.RunFrequency.OnceADay, null, null, "Eastern Standard Time");
+
+            Assert.Equal(Utc(2024, 3, 6, 14, 0), s.GetNextRunTimeAfter(Utc(2024, 3, 5, 20, 0), true));
+            Assert.Equal(Utc(2024, 3, 11, 13, 0), s.GetNextRunTimeAfter(Utc(2024, 3, 11, 0, 0), true));
+        }
+
+        [Fact]
+        public void Daily_EndsAfterItsEndDate()
+        {
+            var s = new AutomationDaySchedule();
+            s.SetDaySchedule(new DateTime(2024, 3, 1, 9, 0, 0), DaySchedule.RunFrequency.OnceADay, null, new DateTime(2024, 3, 3), "UTC");
+
+            Assert.Equal(Utc(2024, 3, 3, 9, 0), s.GetNextRunTimeAfter(Utc(2024, 3, 2, 10, 0), true));
+            Assert.Null(s.GetNextRunTimeAfter(Utc(2024, 3, 3, 10, 0), true));
+        }
+
+        [Fact]
+        public void Weekly_LocalEveningFallsOnTheNextUtcDay()
+        {
+            var days = new WeekSchedule.DaysOfWeekConfig();
+            days.SetScheduleByDayOfWeek(DayOfWeek.Wednesday);
+            var s = new AutomationWeekSchedule();
+            s.SetWeekSchedule(new DateTime(2024, 1, 1, 20, 0, 0), days, null, "Pacific Standard Time");
+
+            // Wednesday 20:00 in Los Angeles is Thursday 04:00 UTC.
+            Assert.Equal(Utc(2024, 1, 11, 4, 0), s.GetNextRunTimeAfter(Utc(2024, 1, 8, 0, 0), true));
+            Assert.Equal(Utc(2024, 1, 18, 4, 0), s.GetNextRunTimeAfter(Utc(2024, 1, 11, 4, 0), true));
+        }
+
+        [Fact]
+        public void Monthly_DayOfMonthAndWeekOfMonth_InSummerTime()
+        {
+            var byDay = new AutomationMonthSchedule();
+            byDay.SetMonthSchedule(new DateTime(2024, 1, 15, 8, 0, 0), 15, null, "W. Europe Standard Time");
+            Assert.Equal(Utc(2024, 7, 15, 6, 0), byDay.GetNextRunTimeAfter(Utc(2024, 6, 16, 0, 0), true));
+
+            var byWeek = new AutomationMonthSchedule();
+            byWeek.SetMonthSchedule(new DateTime(2024, 1, 1, 8, 0, 0), MonthSchedule.WeekOfMonth.Second, DayOfWeek.Tuesday, null, "W. Europe Standard Time");
+            Assert.Equal(Utc(2024, 7, 9, 6, 0), byWeek.GetNextRunTimeAfter(Utc(2024, 6, 16, 0, 0), true));
+        }
+    }
+}
