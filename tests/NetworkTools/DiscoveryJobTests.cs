@@ -1,6 +1,3 @@
-// Needs 011's CompressionHelper in the build (MwDiscoveryServer/Client stay out of 015 until then):
-// define NETWORKTOOLS_DISCOVERY, or drop this #if, once they are in.
-#if NETWORKTOOLS_DISCOVERY
 using System;
 using System.Collections.Generic;
 using System.Threading;
@@ -35,4 +32,4 @@ namespace LANRITOR.Tests.NetworkTools
         }
     }
 }
-#endif
+
