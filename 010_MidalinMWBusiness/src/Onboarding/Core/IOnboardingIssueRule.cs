@@ -19,7 +19,11 @@ namespace Midalin.MW.Business.Onboarding.Core
 		/// </summary>
 		Unknown = 0,
 		ConditionMet = 1,
-		ConditionNotMet = 2
+		ConditionNotMet = 2,
+		/// <summary>
+		/// The rule has nothing to say about the onboardable; the runner leaves the result out.
+		/// </summary>
+		None = 3
 	}
 
 	/// <summary>
