@@ -3,10 +3,6 @@ namespace Midalin.MW.Business.DataProvider.Additoinal
 {
 }
 
-namespace Midalin.MW.Business.DataProvider.UAV
-{
-}
-
 namespace Midalin.MW.Business.ProvisionServiceClient
 {
 }

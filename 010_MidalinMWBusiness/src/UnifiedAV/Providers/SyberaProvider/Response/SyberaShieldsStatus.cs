@@ -21,6 +21,7 @@ namespace Midalin.MW.Business.UnifiedAV.Providers.SyberaProvider.Response
 		public ShieldStatuses ShieldStatuses { get; set; }
 	}
 
+	[DataContract]
 	public class ShieldStatuses
 	{
 
