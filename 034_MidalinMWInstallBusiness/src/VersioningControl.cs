@@ -12,7 +12,7 @@ namespace LANRITOR.Setup
         public static string GetCurrentFileVersion()
         {
             Assembly entry = Assembly.GetEntryAssembly() ?? Assembly.GetExecutingAssembly();
-            return FileVersionInfo.GetVersionInfo(entry.Location).FileVersion;
+            return FileVersionInfo.GetVersionInfo(entry.Location).FileVersion ?? entry.GetName().Version.ToString();
         }
 
         public static Version GetCurrentRunningAssemblyFileVersion()
