@@ -56,7 +56,7 @@ class ConfigurationHelper
         string strResult = string.Empty;
         try
         {
-            RegistryKey key = Registry.LocalMachine.OpenSubKey(LANRITOR.Common.Utils.RegistryRedirectionFor64bitMode(@"SOFTWARE\QuaveNo\Managed Workplace\Onsite Manager\Install"));
+            RegistryKey key = Registry.LocalMachine.OpenSubKey(LANRITOR.Common.Utils.RegistryRedirectionFor64bitMode(@"SOFTWARE\Level Platforms\Managed Workplace\Onsite Manager\Install"));
             if (key != null)
             {
                 if (isDM)
@@ -89,7 +89,7 @@ class ConfigurationHelper
         }
         catch (Exception ex)
         {
-            LANRITOR.Setup.SetupLog.Warn("Exception while getting connection string from registry - SOFTWARE\\QuaveNo\\Managed Workplace\\Onsite Manager\\Install" + Environment.NewLine + ex.ToString());
+            LANRITOR.Setup.SetupLog.Warn("Exception while getting connection string from registry - SOFTWARE\\Level Platforms\\Managed Workplace\\Onsite Manager\\Install" + Environment.NewLine + ex.ToString());
         }
         finally
         {

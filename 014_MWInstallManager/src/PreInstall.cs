@@ -224,7 +224,7 @@ namespace MWInstallManager
             string strPath = "";
             try
             {
-                strPath = @"SOFTWARE\QuaveNo\Managed Workplace\Onsite Manager\Install";
+                strPath = @"SOFTWARE\Level Platforms\Managed Workplace\Onsite Manager\Install";
                 RegistryKey omKey = Registry.LocalMachine.OpenSubKey(Utils.RegistryRedirectionFor64bitMode(strPath), true);
                 if (omKey != null)
                 {

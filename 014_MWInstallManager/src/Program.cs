@@ -21,7 +21,7 @@ namespace MWInstallManager
     /// </summary>
     static class Program
     {
-        private const string RegPathOMInstall = @"SOFTWARE\QuaveNo\Managed Workplace\Onsite Manager\Install";
+        private const string RegPathOMInstall = @"SOFTWARE\Level Platforms\Managed Workplace\Onsite Manager\Install";
         private const string XmlFileNameDMConfigureSettings = "DMConfigureSettings.xml";
 
         /// <summary>

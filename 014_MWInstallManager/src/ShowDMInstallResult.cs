@@ -12,7 +12,7 @@ namespace MWInstallManager
     /// </summary>
     public class ShowDMInstallResult
     {
-        private const string RegPathOMInstall = @"SOFTWARE\QuaveNo\Managed Workplace\Onsite Manager\Install";
+        private const string RegPathOMInstall = @"SOFTWARE\Level Platforms\Managed Workplace\Onsite Manager\Install";
 
         private MWInstallResourceManager _resourceManager = new MWInstallResourceManager();
 

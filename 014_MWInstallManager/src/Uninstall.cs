@@ -19,7 +19,7 @@ namespace MWInstallManager
 
             try
             {
-                string productcode = Utils.ReadRegistryValue(Utils.RegistryRedirectionFor64bitMode("SOFTWARE\\QuaveNo\\Managed Workplace\\Onsite Manager\\Install"), "ProductCode");
+                string productcode = Utils.ReadRegistryValue(Utils.RegistryRedirectionFor64bitMode("SOFTWARE\\Level Platforms\\Managed Workplace\\Onsite Manager\\Install"), "ProductCode");
                 if (String.IsNullOrEmpty(productcode))
                 {
                     strOutFriendlyError = "Could not uninstall  Managed Workplace Device Manager because the product code could not be found. Please uninstall it manually";
@@ -70,7 +70,7 @@ namespace MWInstallManager
 
                 Microsoft.Win32.RegistryKey key;
 
-                key = (Microsoft.Win32.Registry.LocalMachine).OpenSubKey(Utils.RegistryRedirectionFor64bitMode("SOFTWARE\\QuaveNo\\Managed Workplace\\Onsite Manager\\Install"),true);
+                key = (Microsoft.Win32.Registry.LocalMachine).OpenSubKey(Utils.RegistryRedirectionFor64bitMode("SOFTWARE\\Level Platforms\\Managed Workplace\\Onsite Manager\\Install"),true);
                 if (key != null)
                 {
                     try

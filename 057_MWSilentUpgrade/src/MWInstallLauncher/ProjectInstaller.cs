@@ -14,7 +14,7 @@ namespace MWInstallLauncher
     /// RunInstaller(true) lets InstallUtil and setup custom actions find this installer class.
     /// </summary>
     [RunInstaller(true)]
-    public class ProjectInstaller : Installer
+    public class ProjectInstaller : System.Configuration.Install.Installer
     {
         private System.ComponentModel.IContainer components;
         private System.ServiceProcess.ServiceController serviceController1;
@@ -33,7 +33,7 @@ namespace MWInstallLauncher
             SetupLog.Info("Installing MWInstallLauncher Windows Service...");
 
             //Create reg key the service will use to save what account action .exe should be run as on reboot
-            WriteRegistryValue(@"SOFTWARE\QuaveNo\Managed Workplace\Onsite Manager\Install", "MWInstallLauncher_Install_UserName", Environment.UserName);
+            WriteRegistryValue(@"SOFTWARE\Level Platforms\Managed Workplace\Onsite Manager\Install", "MWInstallLauncher_Install_UserName", Environment.UserName);
             // The user name is written before base.Install, so it stays recorded even if service
             // registration then fails.
             base.Install(stateSaver);
@@ -93,8 +93,8 @@ namespace MWInstallLauncher
         //Wow6432Node Node is added to key strings if running on a 64 bit machine...
         private string RegistryRedirectionFor64bitMode(string strKey)
         {
-            // IntPtr.Size is 8 only in a 64-bit process. Example: SOFTWARE\QuaveNo\Managed
-            // Workplace becomes SOFTWARE\Wow6432Node\QuaveNo\Managed Workplace. Keys not starting
+            // IntPtr.Size is 8 only in a 64-bit process. Example: SOFTWARE\Level Platforms\Managed
+            // Workplace becomes SOFTWARE\Wow6432Node\Level Platforms\Managed Workplace. Keys not starting
             // with SOFTWARE\, or already holding Wow6432Node, are returned unchanged. Both checks
             // ignore case.
             if (IntPtr.Size == 8)

@@ -16,7 +16,7 @@ namespace MWSilentUpgrade
     public class MWInstallLauncherrService : ServiceBase
     {
         // Constants for reading/writing to Registry
-        private const string MWKey = @"SOFTWARE\QuaveNo\Managed Workplace";
+        private const string MWKey = @"SOFTWARE\Level Platforms\Managed Workplace";
         private const string OMKey = MWKey + @"\Onsite Manager";
         private const string OMInstallKey = OMKey + @"\Install";
 
