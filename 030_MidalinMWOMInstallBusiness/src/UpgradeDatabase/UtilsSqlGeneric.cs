@@ -139,20 +139,20 @@ namespace Midalin.MW.OMInstall.Business.UpgradeDatabase
         #region Common method for upgrade and new install
         public static void ExecSQLInTransaction(ParameterizedQueryList qList, bool runTwice, string pathToLog)
         {
-            AppendLog(string.Format("Executing {0}", pathToLog), LogPriority.Info, false);
+            AppendLog(string.Format("Executing {0}", pathToLog), LogPriority.INFO, false);
             // The first pass runs inside a TransactionScope that is never completed, so it is
             // rolled back when disposed. This proves the script runs without errors before the
             // real pass.
             if (runTwice)
             {
-                AppendLog(string.Format("\tNext: run first time {0} to test ROLLBACK", pathToLog), LogPriority.Info, false);
+                AppendLog(string.Format("\tNext: run first time {0} to test ROLLBACK", pathToLog), LogPriority.INFO, false);
                 using (TransactionScope transactionScope = new TransactionScope())
                 {
                     // The recursive call with runTwice false reaches ExecuteInTransaction, which
                     // joins the enclosing uncompleted scope.
                     ExecSQLInTransaction(qList, false, pathToLog);
                 }
-                AppendLog(string.Format("\tNext: run second time {0} to COMPLETE", pathToLog), LogPriority.Info, false);
+                AppendLog(string.Format("\tNext: run second time {0} to COMPLETE", pathToLog), LogPriority.INFO, false);
             }
             // Serializable isolation keeps concurrent readers from seeing the upgrade half
             // applied.
@@ -160,7 +160,7 @@ namespace Midalin.MW.OMInstall.Business.UpgradeDatabase
         }
         public static void ExecSQL(ParameterizedQueryList qList, string pathToLog)
         {
-            AppendLog(string.Format("Executing without transaction {0}", pathToLog), LogPriority.Info, false);
+            AppendLog(string.Format("Executing without transaction {0}", pathToLog), LogPriority.INFO, false);
             qList.Execute();
         }
         /// <summary>
@@ -246,15 +246,15 @@ namespace Midalin.MW.OMInstall.Business.UpgradeDatabase
             switch (priority)
             {
 
-                case LogPriority.Info:
+                case LogPriority.INFO:
                     SetupLog.Info(message);
                     break;
 
-                case LogPriority.Warn:
+                case LogPriority.WARN:
                     SetupLog.Warn(message);
                     break;
 
-                case LogPriority.Fatal:
+                case LogPriority.FATAL:
                     SetupLog.Fatal(message);
                     break;
 

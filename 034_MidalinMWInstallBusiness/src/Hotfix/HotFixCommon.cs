@@ -7,7 +7,6 @@ using System.Linq;
 using System.Security.Cryptography;
 using LANRITOR.Common;
 using LANRITOR.Setup;
-using Microsoft.SqlServer.Management.Smo;
 using Microsoft.ApplicationBlocks.Data;
 
 

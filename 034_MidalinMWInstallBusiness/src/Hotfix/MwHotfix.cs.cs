@@ -3,7 +3,6 @@ using System.Xml;
 using System.Collections.Generic;
 using System.IO;
 using System.Security.Cryptography;
-using LANRITOR.Security;
 using LANRITOR.Common;
 using SetupLog = LANRITOR.Setup.SetupLog;
 using LANRITOR.Setup;

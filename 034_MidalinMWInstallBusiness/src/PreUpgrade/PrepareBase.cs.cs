@@ -9,9 +9,7 @@ using System.Security.Principal;
 using System.Management;
 using Microsoft.Win32;
 using System.Data.SqlClient;
-using Microsoft.Practices.EnterpriseLibrary.Data;
 using System.Data;
-using LANRITOR.Security;
 
 using LANRITOR.Setup;
 using LANRITOR.Common;

@@ -1,10 +1,6 @@
 using System;
 using System.Runtime.Serialization;
 using System.Xml.Schema;
-using Midalin.MW.Install.Common;
-using Midalin.MW.Install.Common.EntityModels;
-using Midalin.MW.Install.Common.EntityModels.Install;
-using Midalin.MW.Install.Common.Utilities;
 
 namespace Midalin.MW.Install.Business.SqlScript
 {

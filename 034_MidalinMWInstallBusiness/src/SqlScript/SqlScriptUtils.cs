@@ -315,13 +315,13 @@ namespace Midalin.MW.Install.Business.SqlScript
             }
             switch (priority)
             {
-                case LogPriority.Info:
+                case LogPriority.INFO:
                     SetupLog.Info(message);
                     break;
-                case LogPriority.Warn:
+                case LogPriority.WARN:
                     SetupLog.Warn(message);
                     break;
-                case LogPriority.Fatal:
+                case LogPriority.FATAL:
                     SetupLog.Fatal(message);
                     break;
                 default:

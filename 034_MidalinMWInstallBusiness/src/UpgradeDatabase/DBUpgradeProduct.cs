@@ -1,4 +1,3 @@
-using LANRITOR.Security;
 using LANRITOR.Setup;
 using Microsoft.ApplicationBlocks.Data;
 using System.Data.SqlClient;

@@ -4,7 +4,6 @@ using System.Reflection;
 using System.Security.Cryptography;
 using Microsoft.Win32;
 using LANRITOR.Setup;
-using LANRITOR.Security;
 using System.Linq;
 
 namespace Midalin.MW.Install.Business.UpgradeDatabase
