@@ -5,17 +5,13 @@ using System.Management;
 using Microsoft.Win32;
 using System.Windows.Forms;
 using System.Security.AccessControl;
-using System.Data.SqlServerCe;
 using System.Data.SqlClient;
 using System.ServiceProcess;
 
 using Microsoft.ApplicationBlocks.Data;
-using Microsoft.Practices.EnterpriseLibrary.Data;
 
 using LANRITOR.Common;
-using LANRITOR.Security;
 using LANRITOR.Setup;
-using LANRITOR.Setup.WcfProxy;
 
 namespace Midalin.MW.Install.Business
 { 

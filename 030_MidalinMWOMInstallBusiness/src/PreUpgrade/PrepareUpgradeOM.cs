@@ -191,7 +191,7 @@ namespace Midalin.MW.OMInstall.Business.PreUpgrade
                 if (!ret1)
                 {
                     //20xx: Kill processes launched by OM to free up locks on files within the bin directory. Then try to delete again.
-                    OMInstall.CleanUpChildProcessesLaunchedByOM();
+                    Midalin.MW.Install.Business.OMInstall.CleanUpChildProcessesLaunchedByOM();
                     // The five-second pause gives the killed processes time to exit and release
                     // their file handles. Without it the retry can hit the same locks.
                     System.Threading.Thread.Sleep(5000);  //wait for shutdown
@@ -278,7 +278,7 @@ namespace Midalin.MW.OMInstall.Business.PreUpgrade
                 if (!ret1)
                 {
                     //20xx: Kill processes launched by OM to free up locks on files within the bin directory. Then try to delete again.
-                    OMInstall.CleanUpChildProcessesLaunchedByOM();
+                    Midalin.MW.Install.Business.OMInstall.CleanUpChildProcessesLaunchedByOM();
                     System.Threading.Thread.Sleep(5000);  //wait for shutdown
                     ret1 = DeleteApplicationFolder(Path.Combine(InstallRootDir, "Lighttpd"), out outError);
                 }
