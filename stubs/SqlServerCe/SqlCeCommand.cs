@@ -1,9 +1,9 @@
 // Stand-in for SQL Server Compact's SqlCeCommand, SqlCeParameter and SqlCeDataAdapter: the
-// command text runs unchanged on SQLite (Mono.Data.Sqlite); parameters are bound by name.
+// command text runs unchanged on SQLite (System.Data.SQLite); parameters are bound by name.
 using System.Collections;
 using System.Collections.Generic;
 using System.Data.Common;
-using Mono.Data.Sqlite;
+using System.Data.SQLite;
 
 namespace System.Data.SqlServerCe
 {
@@ -34,17 +34,17 @@ namespace System.Data.SqlServerCe
         public override void Prepare() { }
         protected override DbParameter CreateDbParameter() { return new SqlCeParameter(); }
 
-        private SqliteCommand CreateInner()
+        private SQLiteCommand CreateInner()
         {
             if (CommandType != CommandType.Text)
                 throw new SqlCeException("SQL Server Compact runs text commands only", null);
-            var command = new SqliteCommand(CommandText, connection.Inner);
+            var command = new SQLiteCommand(CommandText, connection.Inner);
             if (transaction != null)
                 command.Transaction = transaction.Inner;
             foreach (SqlCeParameter p in parameters)
             {
                 string name = p.ParameterName.StartsWith("@") ? p.ParameterName : "@" + p.ParameterName;
-                command.Parameters.Add(new SqliteParameter(name, p.Value ?? DBNull.Value));
+                command.Parameters.Add(new SQLiteParameter(name, p.Value ?? DBNull.Value));
             }
             return command;
         }

@@ -1,15 +1,15 @@
 // Stand-in for SQL Server Compact's SqlCeConnection: opens the database file named by
-// "Data Source" as a SQLite database (Mono.Data.Sqlite). Other SQL CE keywords (Password,
+// "Data Source" as a SQLite database (System.Data.SQLite). Other SQL CE keywords (Password,
 // Max Database Size, ...) are not used by SQLite and are dropped.
 using System.Data.Common;
-using Mono.Data.Sqlite;
+using System.Data.SQLite;
 
 namespace System.Data.SqlServerCe
 {
     public sealed class SqlCeConnection : DbConnection
     {
         private string connectionString;
-        internal SqliteConnection Inner;
+        internal SQLiteConnection Inner;
 
         public SqlCeConnection() { }
 
@@ -28,8 +28,8 @@ namespace System.Data.SqlServerCe
                 object dataSource;
                 if (!builder.TryGetValue("Data Source", out dataSource))
                     builder.TryGetValue("DataSource", out dataSource);
-                var sqlite = new SqliteConnectionStringBuilder { DataSource = (string)dataSource };
-                Inner = new SqliteConnection(sqlite.ConnectionString);
+                var sqlite = new SQLiteConnectionStringBuilder { DataSource = (string)dataSource };
+                Inner = new SQLiteConnection(sqlite.ConnectionString);
             }
         }
 
@@ -72,9 +72,9 @@ namespace System.Data.SqlServerCe
     public sealed class SqlCeTransaction : DbTransaction
     {
         private readonly SqlCeConnection connection;
-        internal readonly SqliteTransaction Inner;
+        internal readonly SQLiteTransaction Inner;
 
-        internal SqlCeTransaction(SqlCeConnection connection, SqliteTransaction inner)
+        internal SqlCeTransaction(SqlCeConnection connection, SQLiteTransaction inner)
         {
             this.connection = connection;
             Inner = inner;
