@@ -56,7 +56,7 @@ namespace LANRITOR.ManagementTools.Server.FileManager
 
             #region Sorting
 
-            if (sortProperty == FileDirectorySortProperty.Default)
+            if (sortProperty == FileDirectorySortProperty.Name)
             {
                 Func<FileSystemInfo, string> sortingFunction = (fsi) => fsi.Name;
                 fsiList = GetFileSystemInfos(directoryInfo, sortingFunction, sortDirection,
