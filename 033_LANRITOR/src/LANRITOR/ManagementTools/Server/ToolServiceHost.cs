@@ -42,7 +42,7 @@ namespace LANRITOR.ManagementTools.Server
             }
 
             behaviour.HttpGetEnabled = true;
-            behaviour.MetadataExporter.PolicyVersion = PolicyVersion.Policy15;
+            MetadataPolicy.UsePolicy15(behaviour);
             host.Description.Behaviors.Add(behaviour);
 
             host.AddServiceEndpoint(typeof(LANRITOR.ManagementTools.Entities.IWindowsServiceManagement), binding, serviceLocator.GetEndpointAddress(typeof(LANRITOR.ManagementTools.Entities.IWindowsServiceManagement), port));

@@ -42,7 +42,7 @@ namespace LANRITOR.ManagementTools.Server.FileManager
 
             // HTTP GET metadata relies on the http base address passed to the ServiceHost above.
             smb.HttpGetEnabled = true;
-            smb.MetadataExporter.PolicyVersion = System.ServiceModel.Description.PolicyVersion.Policy15;
+            MetadataPolicy.UsePolicy15(smb);
             host.Description.Behaviors.Add(smb);
 
             host.AddServiceEndpoint(typeof(IFileManager), binding, 

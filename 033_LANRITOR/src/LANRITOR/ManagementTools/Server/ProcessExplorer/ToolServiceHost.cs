@@ -53,7 +53,7 @@ namespace LANRITOR.ManagementTools.Server.ProcessExplorer
 
 			// Serves WSDL by HTTP GET at the base address.
 			mBehave.HttpGetEnabled = true;
-			mBehave.MetadataExporter.PolicyVersion = PolicyVersion.Policy15;
+			MetadataPolicy.UsePolicy15(mBehave);
 			host.Description.Behaviors.Add(mBehave);
 
 			host.AddServiceEndpoint(typeof(IProcessManagement), binding, serviceLocator.GetEndpointAddress(typeof(IProcessManagement), port));

@@ -52,7 +52,7 @@ namespace LANRITOR.ManagementTools.Server.RebootService
 
 			// Serves WSDL by HTTP GET at the base address.
 			mBehave.HttpGetEnabled = true;
-			mBehave.MetadataExporter.PolicyVersion = PolicyVersion.Policy15;
+			MetadataPolicy.UsePolicy15(mBehave);
 			host.Description.Behaviors.Add(mBehave);
 
 			host.AddServiceEndpoint(typeof(IReBootService), binding, serviceLocator.GetEndpointAddress(typeof(IReBootService), port));

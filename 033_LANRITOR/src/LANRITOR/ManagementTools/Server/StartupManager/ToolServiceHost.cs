@@ -43,7 +43,7 @@ namespace LANRITOR.ManagementTools.Server.StartupManager
             //to expose metadata over HTTP GET...
             smb.HttpGetEnabled = true;
             // Metadata is exported using WS-Policy 1.5.
-            smb.MetadataExporter.PolicyVersion = PolicyVersion.Policy15;
+            MetadataPolicy.UsePolicy15(smb);
             host.Description.Behaviors.Add(smb);
 
             //Add a service endpoint

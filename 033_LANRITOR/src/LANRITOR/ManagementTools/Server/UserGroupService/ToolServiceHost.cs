@@ -40,7 +40,7 @@ namespace LANRITOR.ManagementTools.Server.UserGroupService
                 smb = new ServiceMetadataBehavior();
             }
             smb.HttpGetEnabled = true;
-            smb.MetadataExporter.PolicyVersion = PolicyVersion.Policy15;
+            MetadataPolicy.UsePolicy15(smb);
             host.Description.Behaviors.Add(smb);
 
             host.AddServiceEndpoint(
