@@ -19,24 +19,31 @@ namespace Midalin.MW.OM.Business
     public class OMAdminProxy : AdminProxy, IServiceConfigurationProvider
     {
 
+        private readonly LANRITOR.Security.Authentication.IAuthenticationHeaderService authenticationHeaderService;
+
         public OMAdminProxy()
         {
             AppendClientIDToUrl = true;
         }
 
+        public OMAdminProxy(LANRITOR.Security.Authentication.IAuthenticationHeaderService authenticationHeaderService) : this()
+        {
+            this.authenticationHeaderService = authenticationHeaderService;
+        }
+
         public override IOMCommandServiceV6 GetOMCommandService()
         {
-            return new OMCommandServiceClient(this, "OMCommandEndpoint");
+            return new OMCommandServiceClient(this, "OMCommandEndpoint", authenticationHeaderService);
         }
 
         public override IOMInstallerServiceV8 GetInstallerService()
         {
-            return new InstallerServiceClient(this, "InstallerEndpoint");
+            return new InstallerServiceClient(this, "InstallerEndpoint", authenticationHeaderService);
         }
 
         public override ITransmissionControllerV6 GetTransmissionControllerService()
         {
-            return new TransmissionControllerServiceClient(this, "TransmissionControllerEndpoint");
+            return new TransmissionControllerServiceClient(this, "TransmissionControllerEndpoint", authenticationHeaderService);
         }
 
         public override IBridgeV6 GetBridgeService()
