@@ -4,6 +4,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using LANRITOR.Common.Snmp;
 using LANRITOR.NetworkTools;
 using LANRITOR.NetworkTools.Dns;
 using LANRITOR.NetworkTools.Icmp;
@@ -63,8 +64,8 @@ namespace LANRITOR.Tests.NetworkTools
 
         static SnmpManager Snmp(string version)
         {
-            ManagerFactory factory = new ManagerFactory();
-            return new SnmpManager(version == "1" ? factory.GetVersion1Manager("public") : factory.GetVersion2CManager("public"), factory);
+            return SnmpManagerFactory.Instance().CreateSNMPManager(version == "1" ? MwSnmpVersion.SnmpVersion1 : MwSnmpVersion.SnmpVersion2c,
+                new SNMPAuthenticationOptions12c { Community = "public" });
         }
 
         [Fact]

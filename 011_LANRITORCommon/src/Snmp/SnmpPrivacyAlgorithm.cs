@@ -11,6 +11,7 @@ namespace LANRITOR.Common.Snmp
         TripleDES,
         AES128,
         AES192,
-        AES256
+        AES256,
+        None
     }
 }
