@@ -10,7 +10,7 @@ namespace LANRITOR.Common
 {
     public class CodeCompiler
     {
-        public static object Execute(string source, string className, string functionName, object[] parameters)
+        public static object Execute(string source, string className, string functionName, params object[] parameters)
         {
             // Compiles on every call, and each call loads a new in-memory assembly into the
             // AppDomain.

@@ -1,5 +1,5 @@
 -- The on-site manager MWData tables that the data layer's jobs read and write (settings,
--- certificates, managed element types, discovered devices), in plain SQL that SQL Server Compact
+-- certificates, managed element types, discovered devices, the change marks the service watches), in plain SQL that SQL Server Compact
 -- and SQLite (behind the SQL CE stand-in) both run. Each statement ends with a semicolon.
 CREATE TABLE [MWConfig] (
     [Key] NVARCHAR(100) NOT NULL PRIMARY KEY,
@@ -48,4 +48,8 @@ CREATE TABLE [DiscoveryDevice] (
     [MergeAlgorithm] NVARCHAR(200) NULL,
     [ClassificationAlgorithm] NVARCHAR(200) NULL,
     [IsLocal] BIT NULL
+);
+CREATE TABLE [MWDataChange] (
+    [TableName] NVARCHAR(128) NOT NULL PRIMARY KEY,
+    [ChangeNumber] INT NOT NULL DEFAULT 0
 );

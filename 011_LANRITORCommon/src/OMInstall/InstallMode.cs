@@ -6,6 +6,6 @@ namespace LANRITOR.Common.OMInstall{
         /// changes them.
         /// </summary>
         Full,
-        Image
+        Image, OM_Normal
     }
 }

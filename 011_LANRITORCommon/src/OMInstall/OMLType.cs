@@ -7,6 +7,6 @@ namespace LANRITOR.Common.OMInstall
         /// </summary>
         DMD=1,
         DMS,
-        MacDM
+        MacDM, Core
     }
 }
