@@ -1,0 +1,136 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using LANRITOR.Common;
+using LANRITOR.DataAccess.Sql;
+using LANRITOR.ExpertSystem.ManagerNS;
+using log4net.Appender;
+using log4net.Config;
+using Midalin.MW.OM.DataAccess;
+using Xunit;
+
+namespace LANRITOR.Tests.Service
+{
+    /// <summary>
+    /// The MWExpertSystem service's core on a SQL CE database (the stand-in over SQLite) made from
+    /// the shipped schema, reached the way the service reaches it: through the connection string
+    /// provider that its Init sets.
+    /// </summary>
+    [Collection("MWData database")]
+    public class ServiceTests : IDisposable
+    {
+        private readonly string databaseFile = Path.Combine(Path.GetTempPath(), "MWData-" + Guid.NewGuid().ToString("N") + ".sdf");
+
+        private void UseDatabase(string file)
+        {
+            ConnectionStringProvider.CurrentProvider = new DefaultConnectionStringProvider(
+                "Data Source=" + file + "; Password=; Max Database Size=512;", DefaultConnectionStringProvider.DB_PROVIDER_SQLCE35);
+        }
+
+        private void CreateDatabase()
+        {
+            UseDatabase(databaseFile);
+            string schema = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Schema", "MWData.sql"));
+            foreach (string statement in schema.Split(';'))
+            {
+                if (statement.Trim().Length > 0)
+                {
+                    using (var connection = new System.Data.SqlServerCe.SqlCeConnection("Data Source=" + databaseFile))
+                    {
+                        connection.Open();
+                        var command = connection.CreateCommand();
+                        command.CommandText = statement;
+                        command.ExecuteNonQuery();
+                    }
+                }
+            }
+        }
+
+        public void Dispose()
+        {
+            WatchMwData.StopWatch();
+            File.Delete(databaseFile);
+        }
+
+        [Fact]
+        public void DbConnectionTestFailsUntilTheDatabaseIsThereAndThenReadsTheSite()
+        {
+            UseDatabase(Path.Combine(Path.GetTempPath(), "no-such-dir-" + Guid.NewGuid().ToString("N"), "MWData.sdf"));
+            Assert.ThrowsAny<Exception>(() => DataBaseUtil.TestDbConnection());
+
+            CreateDatabase();
+            DataBaseUtil.TestDbConnection();
+            Assert.Equal(Guid.Empty, DataBaseUtil.GetSiteGUID());
+            Guid site = Guid.NewGuid();
+            OMCommonDataProvider.SetValueInMWConfig("InstallationID", site.ToString());
+            Assert.Equal(site, DataBaseUtil.GetSiteGUID());
+        }
+
+        private void SetChangeNumber(string table, int number)
+        {
+            SqlHelperGeneric.ExecuteNonQuery(new ParameterizedQuery("DELETE FROM [MWDataChange] WHERE [TableName] = @table",
+                SqlHelperGeneric.CreateDbParameterNVarchar("@table", 128, table)));
+            SqlHelperGeneric.ExecuteNonQuery(new ParameterizedQuery("INSERT INTO [MWDataChange] ([TableName], [ChangeNumber]) VALUES (@table, @number)",
+                SqlHelperGeneric.CreateDbParameterNVarchar("@table", 128, table), SqlHelperGeneric.CreateDbParameterInt("@number", number)));
+        }
+
+        [Fact]
+        public void WatchReportsOnlyTheTablesMarkedChangedAfterItsFirstRead()
+        {
+            CreateDatabase();
+            DataBaseUtil.TestDbConnection();
+            SetChangeNumber("PatchAgentConfigurations", 1);
+            SetChangeNumber("Devices", 1);
+
+            DBChangedEventArgs seen = null;
+            var changed = new ManualResetEventSlim();
+            EventHandler<DBChangedEventArgs> handler = (sender, args) => { seen = args; changed.Set(); };
+            Manager.DbChanged += handler;
+            try
+            {
+                WatchMwData.StartWatch(podPassthroughDelayMilliseconds: 10, initialChangeInterval: 0);
+                Assert.False(changed.Wait(2500));
+
+                SetChangeNumber("PatchAgentConfigurations", 2);
+                Assert.True(changed.Wait(5000));
+                Assert.Equal(new[] { "PatchAgentConfigurations" }, seen.ChangedTables);
+            }
+            finally
+            {
+                Manager.DbChanged -= handler;
+            }
+        }
+
+        [Fact]
+        public void LogEntriesReachLog4NetThroughTraceWhileTheTraceLevelLetsErrorsThrough()
+        {
+            var memory = new MemoryAppender();
+            BasicConfigurator.Configure(memory);
+            var traceListener = new Log4NetTraceListener();
+            var entryListener = new MwLogEntryTraceListener();
+            Trace.Listeners.Add(traceListener);
+            OMLogger.Instance.Listeners.Add(entryListener);
+            try
+            {
+                MwDiagnostics.TraceLevelGlobal.Level = TraceLevel.Off;
+                MWLogger.Write(MWErrorCode.E10006, "hidden entry");
+
+                MwDiagnostics.TraceLevelGlobal.Level = TraceLevel.Error;
+                MWLogger.Write(MWErrorCode.E10006, "entry from another part");
+                OMLogger.Write((MWErrorCode)Error.LogUnhandledException, new InvalidOperationException("unhandled entry"));
+
+                string[] traced = memory.GetEvents().Where(e => e.LoggerName == "Trace").Select(e => e.RenderedMessage).ToArray();
+                Assert.DoesNotContain(traced, m => m.Contains("hidden entry"));
+                Assert.Contains(traced, m => m.Contains("entry from another part"));
+                Assert.Contains(traced, m => m.Contains("unhandled entry") && m.Contains("UnhandledException"));
+            }
+            finally
+            {
+                OMLogger.Instance.Listeners.Remove(entryListener);
+                Trace.Listeners.Remove(traceListener);
+            }
+        }
+    }
+}
