@@ -14,6 +14,14 @@ using Xunit;
 namespace LANRITOR.Tests.Service
 {
     /// <summary>
+    /// Tests that set the data layer's process-wide connection run apart from all others.
+    /// </summary>
+    [CollectionDefinition("MWData database", DisableParallelization = true)]
+    public class MWDataDatabaseCollection
+    {
+    }
+
+    /// <summary>
     /// The MWExpertSystem service's core on a SQL CE database (the stand-in over SQLite) made from
     /// the shipped schema, reached the way the service reaches it: through the connection string
     /// provider that its Init sets.
@@ -29,6 +37,24 @@ namespace LANRITOR.Tests.Service
                 "Data Source=" + file + "; Password=; Max Database Size=512;", DefaultConnectionStringProvider.DB_PROVIDER_SQLCE35);
         }
 
+        private void Execute(string sql, params object[] values)
+        {
+            using (var connection = new System.Data.SqlServerCe.SqlCeConnection("Data Source=" + databaseFile))
+            {
+                connection.Open();
+                var command = connection.CreateCommand();
+                command.CommandText = sql;
+                for (int i = 0; i < values.Length; i++)
+                {
+                    var parameter = command.CreateParameter();
+                    parameter.ParameterName = "@p" + i;
+                    parameter.Value = values[i];
+                    command.Parameters.Add(parameter);
+                }
+                command.ExecuteNonQuery();
+            }
+        }
+
         private void CreateDatabase()
         {
             UseDatabase(databaseFile);
@@ -37,13 +63,7 @@ namespace LANRITOR.Tests.Service
             {
                 if (statement.Trim().Length > 0)
                 {
-                    using (var connection = new System.Data.SqlServerCe.SqlCeConnection("Data Source=" + databaseFile))
-                    {
-                        connection.Open();
-                        var command = connection.CreateCommand();
-                        command.CommandText = statement;
-                        command.ExecuteNonQuery();
-                    }
+                    Execute(statement);
                 }
             }
         }
@@ -70,10 +90,8 @@ namespace LANRITOR.Tests.Service
 
         private void SetChangeNumber(string table, int number)
         {
-            SqlHelperGeneric.ExecuteNonQuery(new ParameterizedQuery("DELETE FROM [MWDataChange] WHERE [TableName] = @table",
-                SqlHelperGeneric.CreateDbParameterNVarchar("@table", 128, table)));
-            SqlHelperGeneric.ExecuteNonQuery(new ParameterizedQuery("INSERT INTO [MWDataChange] ([TableName], [ChangeNumber]) VALUES (@table, @number)",
-                SqlHelperGeneric.CreateDbParameterNVarchar("@table", 128, table), SqlHelperGeneric.CreateDbParameterInt("@number", number)));
+            Execute("DELETE FROM [MWDataChange] WHERE [TableName] = @p0", table);
+            Execute("INSERT INTO [MWDataChange] ([TableName], [ChangeNumber]) VALUES (@p0, @p1)", table, number);
         }
 
         [Fact]
