@@ -2,7 +2,6 @@ namespace LANRITOR.Business.Administration.Common.Install
 {
     using System;
 
-    using Common.Administration;
     
 
     /// <summary>
