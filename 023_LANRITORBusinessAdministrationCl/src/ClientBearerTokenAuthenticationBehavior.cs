@@ -4,7 +4,6 @@ using log4net;
 
 using IdentityModel.Client;
 
-using LANRITOR.Communication.IdentityServer;
 
 using System.Collections.Generic;
 

@@ -5,7 +5,6 @@ using log4net;
 
 using IdentityModel.Client;
 
-using LANRITOR.Communication.IdentityServer;
 
 using System.ServiceModel;
 using System.ServiceModel.Channels;

@@ -9,7 +9,6 @@ using LANRITOR.Business.Administration.Client;
 using LANRITOR.Business.Administration.Common.Commands;
 using LANRITOR.Communication.Commands;
 using LANRITOR.RemoteAccess.Common;
-using LANRITOR.Common.Communication;
 using LANRITOR.Common.Automation.AFP;
 
 #endregion

@@ -10,7 +10,6 @@ using LANRITOR.Business.Administration.Common.Install;
 using LANRITOR.Business.Administration.Client;
 using LANRITOR.Common.OMInstall;
 using LANRITOR.Common;
-using LANRITOR.Security.EncryptionDecryption;
 using System.Security.Cryptography.X509Certificates;
 using Microsoft.Win32;
 using LANRITOR.Communication.Commands;

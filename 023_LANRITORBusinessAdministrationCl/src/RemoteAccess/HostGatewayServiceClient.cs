@@ -4,10 +4,8 @@ using System;
 
 using LANRITOR.Common;
 using LANRITOR.RemoteAccess.Common;
-using LANRITOR.RemoteAccess.Configuration;
 using LANRITOR.Business.Administration.Common.RemoteAccess;
 using LANRITOR.Business.Administration.Client;
-using LANRITOR.Security.EncryptionDecryption;
 
 #endregion
 
