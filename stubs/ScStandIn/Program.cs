@@ -25,6 +25,7 @@ namespace ScStandIn
             HttpListener listener = new HttpListener();
             listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
             listener.Start();
+            WcfServices.Start(port, dataDir);
             Console.WriteLine("ScStandIn listening on http://127.0.0.1:" + port + "/");
             while (true)
             {
@@ -93,7 +94,7 @@ namespace ScStandIn
             }
         }
 
-        static Dictionary<string, string> ReadCustomers()
+        internal static Dictionary<string, string> ReadCustomers()
         {
             Dictionary<string, string> customers = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
             string file = Path.Combine(dataDir, "customers.txt");

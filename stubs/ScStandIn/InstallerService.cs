@@ -1,0 +1,69 @@
+// Stand-in for the SC's Installer.svc (see WcfServices.cs): RegisterAgent and ReRegisterAgent
+// accept an agent whose customer and reseller domain stand in <dataDir>/customers.txt, and write
+// it to <dataDir>/Agents/<agent>.txt; anything else is refused with the reason.
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.ServiceModel;
+using LANRITOR.Business.Administration.Common.Install;
+using LANRITOR.Common.OMInstall;
+
+namespace ScStandIn
+{
+    [ServiceBehavior(InstanceContextMode = InstanceContextMode.Single, ConcurrencyMode = ConcurrencyMode.Multiple, AddressFilterMode = AddressFilterMode.Any)]
+    public class InstallerService : IOMInstallerServiceV8
+    {
+        public SCRegistrationResponse RegisterAgent(MonitoringAgent agent)
+        {
+            SCRegistrationResponse response = new SCRegistrationResponse();
+            string varDomainName;
+            if (!Program.ReadCustomers().TryGetValue(agent.CustomerGuid.ToString(), out varDomainName))
+            {
+                response.ErrorMessages = new[] { "CustomerGuid could not be found" };
+            }
+            else if (!string.Equals(varDomainName, agent.VarCode, StringComparison.OrdinalIgnoreCase))
+            {
+                response.ErrorMessages = new[] { "The customer does not belong to " + agent.VarCode };
+            }
+            else
+            {
+                DeviceManager manager = agent as DeviceManager;
+                File.WriteAllLines(Path.Combine(StandInState.SiteDir("Agents"), agent.AgentGuid + ".txt"), new[]
+                {
+                    "CustomerGuid=" + agent.CustomerGuid, "VarCode=" + agent.VarCode, "Version=" + agent.Version,
+                    "OSVersion=" + agent.OSVersion, "TimeOnAgent=" + agent.TimeOnAgent.ToString("o"),
+                    "MWExpertSystemPort=" + (manager == null ? "" : manager.MWExpertSystemPort.ToString())
+                });
+                response.Success = true;
+            }
+            return response;
+        }
+
+        public SCRegistrationResponse ReRegisterAgent(MonitoringAgent agent)
+        {
+            return RegisterAgent(agent);
+        }
+
+        public byte[] GetManagedElements(Guid omGuid, Guid deviceGuid) { throw new NotSupportedException(); }
+        public byte[] GetConcreteTableBasedManagedElements(Guid omGuid, Guid deviceGuid) { throw new NotSupportedException(); }
+        public byte[] GetSeedTables(Guid omGuid, Guid deviceGuid, List<SeedTableInfo> seedTables) { throw new NotSupportedException(); }
+        public SCRegistrationResponse PostNewLA(string varCode, Guid laGuid, Guid customerGuid, OMLType omlType, DateTime timeAtSite, string version, string osVersion, int mwExpertPort) { throw new NotSupportedException(); }
+        public SCRegistrationResponse PostNewAgent(MonitoringAgent agent) { throw new NotSupportedException(); }
+        public SCInfo GetSCInfo() { throw new NotSupportedException(); }
+        public bool IsVarDomainNameValid(string domainName) { throw new NotSupportedException(); }
+        public void ReportOMUninstall(Guid omGuid) { throw new NotSupportedException(); }
+        public byte[] GetOMLBrandingData(Guid omlGuid, out string Error) { throw new NotSupportedException(); }
+        public void PostOMUpgrade(List<Guid> omGuids) { throw new NotSupportedException(); }
+        public void UpgradeCustomersOMLs(List<Guid> customersGuids) { throw new NotSupportedException(); }
+        public string GetOMPrimaryUpgradePackageUrl(Guid omGuid) { throw new NotSupportedException(); }
+        public bool SaveOMInstallHistory(DataSet ds, out string Error) { throw new NotSupportedException(); }
+        public void ReportOMLUninstall(Guid omlGuid) { throw new NotSupportedException(); }
+        public byte[] GetMacDMInstallBinary(Guid customerGuid, int varID) { throw new NotSupportedException(); }
+        public SCOmInstallCheckResponse CheckOmInstall(OMInstallCheckAgent agent) { throw new NotSupportedException(); }
+        public bool IsDeviceGuidValid(Guid customerGuid, Guid deviceGuid) { throw new NotSupportedException(); }
+        public bool IsCustomerEnrolled(Guid customerGuid) { throw new NotSupportedException(); }
+        public Version GetSCInstallationVersion() { throw new NotSupportedException(); }
+        public string GetLanritorPortalUrl() { throw new NotSupportedException(); }
+    }
+}
