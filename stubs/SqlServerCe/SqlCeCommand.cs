@@ -1,5 +1,6 @@
 // Stand-in for SQL Server Compact's SqlCeCommand, SqlCeParameter and SqlCeDataAdapter: the
-// command text runs unchanged on SQLite (Mono.Data.Sqlite); parameters are bound by name.
+// command text runs on SQLite (Mono.Data.Sqlite) unchanged but for lock hints, which SQLite has no
+// use for (a write transaction locks the whole file); parameters are bound by name.
 using System.Collections;
 using System.Collections.Generic;
 using System.Data.Common;
@@ -38,7 +39,8 @@ namespace System.Data.SqlServerCe
         {
             if (CommandType != CommandType.Text)
                 throw new SqlCeException("SQL Server Compact runs text commands only", null);
-            var command = new SqliteCommand(CommandText, connection.Inner);
+            string text = System.Text.RegularExpressions.Regex.Replace(CommandText, @"\bwith\s*\(\s*(xlock|holdlock|rowlock|updlock|nolock)(\s*,\s*(xlock|holdlock|rowlock|updlock|nolock))*\s*\)", "", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+            var command = new SqliteCommand(text, connection.Inner);
             if (transaction != null)
                 command.Transaction = transaction.Inner;
             foreach (SqlCeParameter p in parameters)
@@ -50,7 +52,9 @@ namespace System.Data.SqlServerCe
         }
 
         public override int ExecuteNonQuery() { using (var c = CreateInner()) return c.ExecuteNonQuery(); }
-        public override object ExecuteScalar() { using (var c = CreateInner()) return c.ExecuteScalar(); }
+        // SQLite computes integer expressions (MaxPackageID + 1, COUNT(*)) as 64-bit, where SQL
+        // Server Compact gives int; a value that fits is handed back as int.
+        public override object ExecuteScalar() { using (var c = CreateInner()) { object v = c.ExecuteScalar(); return v is long l && l >= int.MinValue && l <= int.MaxValue ? (object)(int)l : v; } }
         protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior) { return CreateInner().ExecuteReader(behavior); }
     }
 
