@@ -1,5 +1,6 @@
 // Stand-in for the SC's WCF services that a site calls (TransmissionController.svc, OMCommand.svc,
-// Installer.svc), on MWNetHttpBinding under http://127.0.0.1:<port>/scmessaging/. They implement
+// Installer.svc), on MWNetHttpBinding under http://127.0.0.1:<port+1>/scmessaging/ (Mono cannot
+// share the HTTP port of the main listener with WCF). They implement
 // the project's own contracts and answer from what they are sent: packages go through the
 // project's own receiving TransmissionController and are acknowledged by number; fast commands
 // posted with RunCommand are queued for their site, handed out once by GetCommand, and their
@@ -20,7 +21,7 @@ namespace ScStandIn
         public static void Start(int port, string dataDir)
         {
             StandInState.DataDir = dataDir;
-            string baseUrl = "http://127.0.0.1:" + port + "/scmessaging/";
+            string baseUrl = "http://127.0.0.1:" + (port + 1) + "/scmessaging/";
             Open(typeof(TransmissionControllerService), typeof(LANRITOR.Business.Administration.Common.Communication.ITransmissionControllerV6), baseUrl + "TransmissionController.svc");
             Open(typeof(OMCommandService), typeof(LANRITOR.Business.Administration.Common.Commands.IOMCommandServiceV6), baseUrl + "OMCommand.svc");
             Open(typeof(InstallerService), typeof(LANRITOR.Business.Administration.Common.Install.IOMInstallerServiceV8), baseUrl + "Installer.svc");

@@ -1,0 +1,122 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.ServiceModel;
+using LANRITOR.Business.Administration.Client.Communication;
+using LANRITOR.Business.Administration.Common.Commands;
+using LANRITOR.Business.Administration.Common.Communication;
+using LANRITOR.Common;
+using LANRITOR.Communication.Commands;
+using LANRITOR.Communication.Core;
+using LANRITOR.Communication.Wcf;
+using LANRITOR.DataAccess.Sql;
+using Midalin.MW.OM.DataAccess;
+using Midalin.MW.OM.DataAccess.Communication;
+using Xunit;
+
+namespace LANRITOR.Tests.Communication
+{
+    /// <summary>
+    /// A site talking to the Service Center stand-in (its own process) over WCF on 127.0.0.1 with
+    /// MWNetHttpBinding.
+    /// </summary>
+    public class ServiceCenterExchangeTests : IDisposable
+    {
+        private readonly string dataDir = ProgramRunner.NewDir();
+        private readonly int port;
+        private readonly Guid omGuid = Guid.NewGuid();
+        private Process standIn;
+
+        public ServiceCenterExchangeTests()
+        {
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            SqlHelperGeneric.NonMWExperSystemOnly_SetInstance("Data Source=" + Path.Combine(dataDir, "MWData.sdf"), DatabaseType.SqlCe);
+            TransmissionTests.CreateSchema();
+        }
+
+        public void Dispose()
+        {
+            StopStandIn();
+        }
+
+        private void StartStandIn()
+        {
+            bool mono = Type.GetType("Mono.Runtime") != null;
+            string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ScStandIn.exe");
+            ProcessStartInfo psi = new ProcessStartInfo(mono ? "mono" : exe, (mono ? "\"" + exe + "\" " : "") + port + " \"" + dataDir + "\"")
+            {
+                UseShellExecute = false,
+                RedirectStandardOutput = true,
+            };
+            standIn = Process.Start(psi);
+            string line;
+            while ((line = standIn.StandardOutput.ReadLine()) != null && !line.StartsWith("ScStandIn listening"))
+            {
+            }
+        }
+
+        private void StopStandIn()
+        {
+            if (standIn != null && !standIn.HasExited)
+            {
+                standIn.Kill();
+                standIn.WaitForExit();
+            }
+        }
+
+        private T Service<T>(string name)
+        {
+            MWNetHttpBinding binding = new MWNetHttpBinding { SecurityMode = NetHttpSecurityMode.None };
+            return new ChannelFactory<T>(binding, new EndpointAddress("http://127.0.0.1:" + (port + 1) + "/scmessaging/" + name + "?SiteGuid=" + omGuid)).CreateChannel();
+        }
+
+        [Fact]
+        public void QueuedDataWaitsForTheServiceCenterAndIsAcknowledgedByNumber()
+        {
+            TransmissionControllerPeer peer = new TransmissionControllerPeer(Service<ITransmissionControllerV6>("TransmissionController.svc"), omGuid);
+            SqlGenericTransmissionControllerDataProvider store = new SqlGenericTransmissionControllerDataProvider();
+            TransmissionControllerClient client = new TransmissionControllerClient(1, store, peer, new BinarySerializer(), null, new MyTrace());
+            client.SendDataInterval = null;
+            client.Initialize();
+            client.SendData(Guid.NewGuid(), new ManagedElementChangeSet());
+            client.SendData(Guid.NewGuid(), new BandwidthDataPoint { DeviceID = 4 });
+
+            // The Service Center is down: after three tries both packages are still queued.
+            client.SendPackagedData();
+            Assert.False(client.IsConnectionUp);
+            Assert.Equal(2, client.GetUndeliveredPackagesToSend().Count);
+
+            StartStandIn();
+            client.SendPackagedData();
+
+            Assert.Equal(2, store.GetTransmissionControllerStatus(1).AckProcessedID);
+            Assert.Empty(client.GetUndeliveredPackagesToSend());
+            string[] received = File.ReadAllLines(Path.Combine(dataDir, "Transmission", omGuid + ".received"));
+            Assert.Equal(new[] { "1\tLANRITOR.Common.ManagedElementChangeSet", "2\tLANRITOR.Common.BandwidthDataPoint" }, received);
+        }
+
+        [Fact]
+        public void AFastCommandIsHandedToItsSiteOnceAndItsResultGoesBack()
+        {
+            StartStandIn();
+            IOMCommandServiceV6 technician = Service<IOMCommandServiceV6>("OMCommand.svc");
+            IOMCommandServiceV6 site = Service<IOMCommandServiceV6>("OMCommand.svc");
+            // Mono's WCF serves one call at a time, so the technician does not wait for the result.
+            PingCommand ping = new PingCommand { OMGuid = omGuid, HasResult = false, DeviceGuid = Guid.NewGuid() };
+            Assert.Null(technician.RunCommand(ping));
+
+            FastCommand command = site.GetCommand(omGuid);
+            Assert.Equal(ping.DeviceGuid, ((PingCommand)command).DeviceGuid);
+            Assert.Null(site.GetCommand(omGuid));
+            site.AddCommandResult(new PingCommandResult { CommandGuid = command.CommandGuid, OMGuid = omGuid, Status = "up" });
+
+            Assert.Equal(new[] { ping.CommandGuid + "\tLANRITOR.Communication.Commands.PingCommandResult" },
+                File.ReadAllLines(Path.Combine(dataDir, "CommandResults", omGuid + ".txt")));
+        }
+    }
+}
