@@ -42,6 +42,8 @@ namespace LANRITOR.Tests.Communication
         public void Dispose()
         {
             StopStandIn();
+            // Mono's WCF client leaves an ambient transaction on the calling thread.
+            System.Transactions.Transaction.Current = null;
         }
 
         private void StartStandIn()

@@ -1,3 +1,4 @@
+using System;
 using System.ServiceModel;
 using LANRITOR.OM.Desktop;
 using Client = LANRITOR.OM.DesktopReporter.OMDesktopService;
@@ -6,8 +7,11 @@ using Xunit;
 namespace LANRITOR.Tests.Desktop
 {
     /// <summary>041's generated client against 027's service contract over net.tcp on loopback.</summary>
-    public class DesktopContractTests
+    public class DesktopContractTests : IDisposable
     {
+        // Mono's WCF client leaves an ambient transaction on the calling thread.
+        public void Dispose() { System.Transactions.Transaction.Current = null; }
+
         [ServiceBehavior(InstanceContextMode = InstanceContextMode.Single)]
         class Desktop : IOMDesktopService
         {

@@ -53,7 +53,9 @@ namespace LANRITOR.Tests.Foundations
             {
                 try
                 {
-                    Assert.StartsWith("ScStandIn listening", server.StandardOutput.ReadLine());
+                    string line;
+                    while ((line = server.StandardOutput.ReadLine()) != null && !line.StartsWith("ScStandIn listening")) { }
+                    Assert.NotNull(line);
                     string posted = Path.Combine(data, "DMInstallStatus", omGuid + ".xml");
                     string output;
 
