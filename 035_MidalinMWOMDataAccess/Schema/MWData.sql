@@ -53,3 +53,8 @@ CREATE TABLE [MWDataChange] (
     [TableName] NVARCHAR(128) NOT NULL PRIMARY KEY,
     [ChangeNumber] INT NOT NULL DEFAULT 0
 );
+CREATE TABLE [PatchAgentConfigurations] (
+    [DeviceID] INT NOT NULL PRIMARY KEY,
+    [DeviceGuid] UNIQUEIDENTIFIER NOT NULL,
+    [PatchPolicy] NTEXT NULL
+);
