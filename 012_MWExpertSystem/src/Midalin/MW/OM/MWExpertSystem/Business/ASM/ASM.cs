@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using Microsoft.Win32;
+using LANRITOR.Common;
 using Midalin.MW.Business.ASM;
 using Midalin.MW.OM.DataAccess;
 using Midalin.MW.OM.MWExpertSystem.Business.UpdateServices;
@@ -36,10 +36,7 @@ namespace Midalin.MW.OM.MWExpertSystem.Business.ASM.PTBS
         {
             try
             {
-                using (RegistryKey key = Registry.LocalMachine.OpenSubKey(PTBSKey))
-                {
-                    InstalledVersion = ParseVersion(key == null ? null : key.GetValue("Version") as string);
-                }
+                InstalledVersion = ParseVersion(Utils.ReadRegistryValue(PTBSKey, "Version"));
                 LatestVersion = ParseVersion(OMCommonDataProvider.GetValueFromMWConfig("PTBSLatestVersion"));
                 UpgradeRequired = InstalledVersion != null && LatestVersion != null && InstalledVersion < LatestVersion;
                 logger.Info(string.Format("PTBS self-upgrade check: installed {0}, offered {1}, upgrade {2}required",
