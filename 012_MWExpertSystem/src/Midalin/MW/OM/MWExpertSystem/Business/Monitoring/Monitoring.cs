@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Threading;
 using log4net;
 using LANRITOR.ExpertSystem.Factories;
 
@@ -19,7 +20,8 @@ namespace Midalin.MW.OM.MWExpertSystem.Business.Monitoring
     }
 
     /// <summary>
-    /// Runs the site's monitors; the monitors themselves are joined by the monitoring module.
+    /// Runs the site's monitors: each polling monitor of the repository is polled first after its
+    /// StartDelayInterval and then every PollingInterval, until Stop.
     /// </summary>
     public class MonitoringService
     {
@@ -27,13 +29,88 @@ namespace Midalin.MW.OM.MWExpertSystem.Business.Monitoring
 
         public static readonly MonitoringService Instance = new MonitoringService();
 
+        private readonly Dictionary<PollingMonitor, Timer> timers = new Dictionary<PollingMonitor, Timer>();
+        private bool running;
+
+        /// <summary>
+        /// Raised by Stop once the monitors no longer run, for the monitoring components to clean up.
+        /// </summary>
+        public event EventHandler Stopped;
+
         public void Start()
         {
+            lock (timers)
+            {
+                running = true;
+                foreach (Monitor monitor in MonitorRepository.Instance.GetMonitors(typeof(PollingMonitor)))
+                {
+                    Schedule((PollingMonitor)monitor);
+                }
+            }
             logger.Info("Monitoring service started");
+        }
+
+        /// <summary>
+        /// Keeps the monitor in the repository and, while the service runs, polls it on its schedule.
+        /// </summary>
+        public void AddMonitor(Monitor monitor)
+        {
+            lock (timers)
+            {
+                MonitorRepository.Instance.Add(monitor);
+                if (running && monitor is PollingMonitor)
+                {
+                    Schedule((PollingMonitor)monitor);
+                }
+            }
+        }
+
+        private void Schedule(PollingMonitor monitor)
+        {
+            if (timers.ContainsKey(monitor))
+            {
+                return;
+            }
+            TimeSpan startDelay = monitor.StartDelayInterval ?? TimeSpan.Zero;
+            monitor.ExpectedNextPollTime = DateTime.Now + startDelay;
+            timers[monitor] = new Timer(Poll, monitor, startDelay, monitor.PollingInterval);
+        }
+
+        private void Poll(object state)
+        {
+            PollingMonitor monitor = (PollingMonitor)state;
+            monitor.ExpectedNextPollTime = DateTime.Now + monitor.PollingInterval;
+            try
+            {
+                monitor.PollNow();
+            }
+            catch (Exception ex)
+            {
+                logger.Error("Poll of monitor " + monitor.MonitorID + " failed", ex);
+            }
         }
 
         public void Stop()
         {
+            lock (timers)
+            {
+                running = false;
+                foreach (Timer timer in timers.Values)
+                {
+                    using (ManualResetEvent done = new ManualResetEvent(false))
+                    {
+                        // waits for a poll in progress
+                        timer.Dispose(done);
+                        done.WaitOne();
+                    }
+                }
+                timers.Clear();
+            }
+            EventHandler handler = Stopped;
+            if (handler != null)
+            {
+                handler(this, EventArgs.Empty);
+            }
             logger.Info("Monitoring service stopped");
         }
     }
@@ -43,6 +120,22 @@ namespace Midalin.MW.OM.MWExpertSystem.Business.Monitoring
         public static readonly MonitorRepository Instance = new MonitorRepository();
 
         private readonly List<Monitor> monitors = new List<Monitor>();
+
+        public void Add(Monitor monitor)
+        {
+            lock (monitors)
+            {
+                monitors.Add(monitor);
+            }
+        }
+
+        public void Remove(Monitor monitor)
+        {
+            lock (monitors)
+            {
+                monitors.Remove(monitor);
+            }
+        }
 
         public List<Monitor> GetMonitors(Type monitorType)
         {
@@ -101,31 +194,5 @@ namespace Midalin.MW.OM.MWExpertSystem.Business.Monitoring.Asset
 {
     public abstract class AssetMonitor : PollingMonitor
     {
-    }
-}
-
-namespace LANRITOR.ExpertSystem.Monitoring.Plugin
-{
-    public abstract class PluginPollingMonitor : Midalin.MW.OM.MWExpertSystem.Business.Monitoring.PollingMonitor
-    {
-    }
-}
-
-namespace Midalin.MW.OM.MWExpertSystem.Business.Monitoring.PluginMonitor
-{
-    /// <summary>
-    /// The older plug-in host (separate plug-in processes); it belongs to the plug-in module.
-    /// </summary>
-    public class PlugInManager_Legacy : ModuleManager<PlugInManager_Legacy>
-    {
-        public void CheckPluginPorcessesForReboot()
-        {
-            Requested("check of plug-in processes for reboot");
-        }
-
-        public void Refresh()
-        {
-            Requested("refresh of plug-ins");
-        }
     }
 }
