@@ -53,3 +53,90 @@ CREATE TABLE [MWDataChange] (
     [TableName] NVARCHAR(128) NOT NULL PRIMARY KEY,
     [ChangeNumber] INT NOT NULL DEFAULT 0
 );
+CREATE TABLE [AlertType] (
+    [AlertTypeID] INT NOT NULL PRIMARY KEY,
+    [AlertTypeName] NVARCHAR(100) NOT NULL,
+    [AllowMultipleAlertRules] BIT NULL,
+    [IsLegacy90] BIT NOT NULL DEFAULT 0,
+    [AlertingEngine] TINYINT NULL,
+    [AlertSubjectType] TINYINT NULL,
+    [AlertSourceType] TINYINT NULL,
+    [IsSelfHealable] BIT NULL,
+    [PluginGuid] UNIQUEIDENTIFIER NULL
+);
+CREATE TABLE [AlertAttributeType] (
+    [AlertAttributeTypeID] INT NOT NULL PRIMARY KEY,
+    [AlertTypeID] INT NOT NULL REFERENCES [AlertType] ([AlertTypeID]),
+    [AttributeName] NVARCHAR(100) NOT NULL,
+    [DataType] NVARCHAR(50) NOT NULL,
+    [KeyIndex] INT NULL
+);
+CREATE TABLE [AlertRule] (
+    [AlertRuleID] INT NOT NULL PRIMARY KEY,
+    [AlertID] INT NOT NULL,
+    [AlertTypeID] INT NOT NULL,
+    [OccurrencesThreshold] INT NULL,
+    [OccurrencesThresholdIntervalInMins] INT NULL,
+    [ModificationDate] DATETIME NULL,
+    [Deleted] BIT NOT NULL DEFAULT 0,
+    [DeletionDate] DATETIME NULL
+);
+CREATE TABLE [AlertRuleAttribute] (
+    [AlertRuleID] INT NOT NULL,
+    [AlertAttributeTypeID] INT NOT NULL,
+    [Name] NVARCHAR(100) NOT NULL,
+    [Value] NTEXT NULL,
+    [DataType] NVARCHAR(50) NOT NULL,
+    PRIMARY KEY ([AlertRuleID], [AlertAttributeTypeID])
+);
+CREATE TABLE [AlertOccurrence] (
+    [AlertRuleID] INT NOT NULL,
+    [ObjectID] INT NOT NULL,
+    [OccurrenceDateTimeTicks] BIGINT NOT NULL,
+    [EventCount] INT NOT NULL
+);
+CREATE TABLE [WindowsEventNT6AlertRule] (
+    [AlertRuleID] INT NOT NULL PRIMARY KEY,
+    [EventLog] NVARCHAR(256) NOT NULL,
+    [EventSource] NVARCHAR(128) NULL,
+    [EventSourceOperator] SMALLINT NOT NULL DEFAULT 0,
+    [EventID] INT NULL,
+    [EventIDOperator] SMALLINT NOT NULL DEFAULT 0,
+    [EventLevel] SMALLINT NULL,
+    [EventLevelOperator] SMALLINT NOT NULL DEFAULT 0,
+    [DetailsSearchOptions] NTEXT NULL,
+    [OccurrencesThreshold] INT NOT NULL DEFAULT 1,
+    [OccurrencesThresholdIntervalInMins] INT NULL
+);
+CREATE TABLE [WindowsEventNT6Alert] (
+    [WindowsEventNT6AlertGuid] UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
+    [AlertRuleID] INT NOT NULL REFERENCES [WindowsEventNT6AlertRule] ([AlertRuleID]),
+    [DeviceID] INT NOT NULL,
+    [MWWindowsEventCollectionMethod] INT NULL,
+    [TimeOfEvent] DATETIME NOT NULL,
+    [EventLog] NVARCHAR(256) NOT NULL,
+    [EventSource] NVARCHAR(128) NULL,
+    [EventID] INT NULL,
+    [Level] SMALLINT NULL,
+    [Details] NTEXT NULL,
+    [TrackerType] SMALLINT NOT NULL
+);
+CREATE TABLE [OMMonitoredEvent] (
+    [ID] INT NOT NULL PRIMARY KEY,
+    [EventID] INT NOT NULL,
+    [Severity] SMALLINT NOT NULL,
+    [Log] NVARCHAR(256) NULL,
+    [Source] NVARCHAR(128) NULL,
+    [SearchText] NTEXT NULL,
+    [Priority] INT NOT NULL DEFAULT 0,
+    [Title] NVARCHAR(256) NULL,
+    [Description] NTEXT NULL,
+    [Response] NTEXT NULL,
+    [DetailsSearchOptions] NTEXT NULL
+);
+CREATE TABLE [OMCustomEvent] (
+    [ID] INT NOT NULL PRIMARY KEY,
+    [DeviceID] INT NOT NULL,
+    [OMMonitoredEventID] INT NOT NULL REFERENCES [OMMonitoredEvent] ([ID]),
+    [Enabled] BIT NOT NULL
+);

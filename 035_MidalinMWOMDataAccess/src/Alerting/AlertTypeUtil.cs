@@ -10,7 +10,6 @@ namespace Midalin.MW.OM.DataAccess.Alerting
     using log4net;
     using LANRITOR.Common;
     using LANRITOR.Common.AttributeBasedAlert;
-    using LANRITOR.Common.Database;
     using LANRITOR.DataAccess.Sql;
 
     /// <summary>

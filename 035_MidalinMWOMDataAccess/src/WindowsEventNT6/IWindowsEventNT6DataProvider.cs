@@ -2,7 +2,6 @@ namespace Midalin.MW.OM.DataAccess.WindowsEventNT6
 {
     using System;
     using LANRITOR.Common;
-    using LANRITOR.Common.Database;
     using LANRITOR.Common.WindowsEvent;
 
     /// <summary>

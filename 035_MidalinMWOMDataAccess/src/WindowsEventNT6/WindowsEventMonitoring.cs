@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
 
 using LANRITOR.Common;
 using LANRITOR.Common.WindowsEvent;
@@ -43,7 +45,9 @@ namespace Midalin.MW.OM.DataAccess.WindowsEventNT6
 
     public class WindowsEventMonitoringBookmark
     {
+        [Key, Column(Order = 0)]
         public int DeviceID { get; set; }
+        [Key, Column(Order = 1)]
         public string EventLogName { get; set; }
         public DateTime? LastWindowsEventTimeRecorded { get; set; }
         /// <summary>
@@ -55,6 +59,7 @@ namespace Midalin.MW.OM.DataAccess.WindowsEventNT6
 
     public class WindowsEventNT6Alert
     {
+        [Key]
         public Guid WindowsEventNT6AlertGuid { get; set; }
         public int AlertRuleID { get; set; }
         public int DeviceID { get; set; }
@@ -127,6 +132,7 @@ namespace Midalin.MW.OM.DataAccess.WindowsEventNT6
             this.WindowsEventNT6Alert = new HashSet<WindowsEventNT6Alert>();
         }
 
+        [Key]
         public int AlertRuleID { get; set; }
         public string EventLog { get; set; }
         public string EventSource { get; set; }

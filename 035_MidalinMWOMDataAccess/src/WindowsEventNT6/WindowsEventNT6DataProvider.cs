@@ -281,8 +281,8 @@ namespace Midalin.MW.OM.DataAccess.WindowsEventNT6
                     }
                     else
                     {
-                        retVal.Add(new LegacyEventMonitorDTO(deviceID: omCustomEvent.DeviceID, omMonitoredEventID: omMonitoredEvent.OMMonitoredEventID, ruleEnabled: omCustomEvent.Enabled, eventLog: omMonitoredEvent.Log,
-                            eventSource: omMonitoredEvent.Source, eventID: omMonitoredEvent.EventID, eventLevel: omMonitoredEvent.Severity, detailsSearchOptions: omMonitoredEvent.DetailsSearchOptions));
+                        retVal.Add(new LegacyEventMonitorDTO(deviceID: omCustomEvent.DeviceID, omMonitoredEventID: omMonitoredEvent.OMMonitoredEventID, enabled: omCustomEvent.Enabled, eventLog: omMonitoredEvent.Log,
+                            eventSource: omMonitoredEvent.Source, eventID: omMonitoredEvent.EventID, eventSeverity: omMonitoredEvent.Severity, detailSearchOptions: omMonitoredEvent.DetailsSearchOptions));
                     }
                 }
 
