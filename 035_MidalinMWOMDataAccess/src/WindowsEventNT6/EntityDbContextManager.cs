@@ -25,6 +25,14 @@ namespace LANRITOR.DataAccess.Sql.Entities
     {
         private static readonly Dictionary<Type, MetadataWorkspace> workspaces = new Dictionary<Type, MetadataWorkspace>();
 
+        /// <summary>
+        /// The models are built before any context exists, so the configuration is set here.
+        /// </summary>
+        static EntityDbContextManager()
+        {
+            DbConfiguration.SetConfiguration(new OMDataAccessDbConfiguration());
+        }
+
         public static T GetDbContext<T>() where T : DbContext
         {
             DbConnection storeConnection = GetStoreConnection();
@@ -72,7 +80,7 @@ namespace LANRITOR.DataAccess.Sql.Entities
     }
 
     /// <summary>
-    /// The data layer's EF configuration (found by EF in this assembly): MwDbConfiguration's
+    /// The data layer's EF configuration: MwDbConfiguration's
     /// SQL Server provider, plus SQLite's for the SQL CE stand-in.
     /// </summary>
     public class OMDataAccessDbConfiguration : MwDbConfiguration
