@@ -1,5 +1,6 @@
 -- The on-site manager MWData tables that the data layer's jobs read and write (settings,
--- certificates, managed element types, discovered devices, the change marks the service watches), in plain SQL that SQL Server Compact
+-- certificates, managed element types, discovered devices and their addresses and asset data, the
+-- network-scan ranges, site credentials, the change marks the service watches), in plain SQL that SQL Server Compact
 -- and SQLite (behind the SQL CE stand-in) both run. Each statement ends with a semicolon.
 CREATE TABLE [MWConfig] (
     [Key] NVARCHAR(100) NOT NULL PRIMARY KEY,
@@ -48,6 +49,109 @@ CREATE TABLE [DiscoveryDevice] (
     [MergeAlgorithm] NVARCHAR(200) NULL,
     [ClassificationAlgorithm] NVARCHAR(200) NULL,
     [IsLocal] BIT NULL
+);
+CREATE TABLE [DiscoveryIpAddress] (
+    [Address] NVARCHAR(50) NOT NULL PRIMARY KEY,
+    [IsLocalIP] BIT NOT NULL,
+    [IsGatewareAddress] BIT NOT NULL,
+    [IsInLocalSubnet] BIT NOT NULL,
+    [DeviceGuid] UNIQUEIDENTIFIER NOT NULL,
+    [ArpMacAddress] NVARCHAR(50) NULL,
+    [ArpType] NVARCHAR(50) NULL,
+    [DnsException] NVARCHAR(1000) NULL,
+    [IcmpStatus] BIT NULL,
+    [IcmpHopCount] INT NULL,
+    [IcmpMilliseconds] INT NULL,
+    [MwDiscoveryDeviceGuid] UNIQUEIDENTIFIER NULL,
+    [NetbiosName] NVARCHAR(50) NULL,
+    [NetbiosGroup] NVARCHAR(50) NULL,
+    [NetbiosMacAddress] NVARCHAR(50) NULL,
+    [EndpointCreator] NVARCHAR(50) NULL
+);
+CREATE TABLE [DiscoveryIpAddressDnsReverseLookupName] (
+    [Address] NVARCHAR(50) NOT NULL,
+    [Name] NVARCHAR(300) NOT NULL,
+    PRIMARY KEY ([Address], [Name])
+);
+CREATE TABLE [DiscoveryDiscoveredIpAddress] (
+    [IpAddress] NVARCHAR(50) NOT NULL PRIMARY KEY,
+    [TimeLastDiscovered] DATETIME NOT NULL
+);
+CREATE TABLE [DiscoveryScanResult] (
+    [RunID] INT NOT NULL PRIMARY KEY,
+    [TimeScanStarted] DATETIME NOT NULL,
+    [TimeScanEnded] DATETIME NOT NULL,
+    [ScanDurationInSeconds] INT NOT NULL
+);
+CREATE TABLE [DiscoveryDevicePortInfo] (
+    [DeviceGuid] UNIQUEIDENTIFIER NOT NULL,
+    [PortNumber] INT NOT NULL,
+    [Protocol] INT NOT NULL,
+    [PortAvailability] INT NOT NULL,
+    PRIMARY KEY ([DeviceGuid], [PortNumber], [Protocol])
+);
+CREATE TABLE [DiscoveryDeviceSnmpData] (
+    [DeviceGuid] UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
+    [SysName] NVARCHAR(300) NULL,
+    [SysDescr] NVARCHAR(300) NULL
+);
+CREATE TABLE [DiscoveryDeviceSnmpNetworkAdapter] (
+    [DeviceGuid] UNIQUEIDENTIFIER NOT NULL,
+    [MacAddress] NVARCHAR(50) NOT NULL,
+    PRIMARY KEY ([DeviceGuid], [MacAddress])
+);
+CREATE TABLE [DiscoveryDeviceSnmpOid] (
+    [DeviceGuid] UNIQUEIDENTIFIER NOT NULL,
+    [Oid] NVARCHAR(300) NOT NULL,
+    [Value] NTEXT NULL,
+    PRIMARY KEY ([DeviceGuid], [Oid])
+);
+CREATE TABLE [DiscoveryDeviceSshData] (
+    [DeviceGuid] UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
+    [MachineName] NVARCHAR(100) NULL,
+    [OSString] NVARCHAR(100) NULL,
+    [Model] NVARCHAR(100) NULL,
+    [LastBootTime] DATETIME NULL
+);
+CREATE TABLE [DiscoveryDeviceSshNetworkAdapter] (
+    [DeviceGuid] UNIQUEIDENTIFIER NOT NULL,
+    [MacAddress] NVARCHAR(50) NOT NULL,
+    PRIMARY KEY ([DeviceGuid], [MacAddress])
+);
+CREATE TABLE [DiscoveryDeviceWmiData] (
+    [DeviceGuid] UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
+    [MachineName] NVARCHAR(300) NULL,
+    [OSType] INT NULL,
+    [PrimaryChassisType] INT NULL,
+    [Manufacturer] NVARCHAR(300) NULL,
+    [Model] NVARCHAR(300) NULL,
+    [Domain] NVARCHAR(300) NULL,
+    [DomainRole] TINYINT NULL,
+    [OperatingSystemName] NVARCHAR(300) NULL,
+    [OperatingSystemVersion] NVARCHAR(50) NULL,
+    [IsWmiEnabled] BIT NOT NULL,
+    [IsWSManEnabled] BIT NOT NULL,
+    [SerialNumber] NVARCHAR(255) NULL
+);
+CREATE TABLE [DiscoveryDeviceWmiNetworkAdapter] (
+    [DeviceGuid] UNIQUEIDENTIFIER NOT NULL,
+    [MacAddress] NVARCHAR(50) NOT NULL,
+    PRIMARY KEY ([DeviceGuid], [MacAddress])
+);
+CREATE TABLE [NetworkScanConfig] (
+    [ScanType] NVARCHAR(20) NOT NULL,
+    [IPAddress1] NVARCHAR(50) NOT NULL,
+    [IPAddress2] NVARCHAR(50) NULL,
+    [Exclude] BIT NOT NULL
+);
+CREATE TABLE [Authentication] (
+    [AuthenticationGuid] UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
+    [UserName] NVARCHAR(64) NOT NULL,
+    [PwdEncrypted] NVARCHAR(256) NULL,
+    [PwdHash] NVARCHAR(256) NULL,
+    [Protocol] NVARCHAR(20) NOT NULL,
+    [Port] INT NULL,
+    [ApplicationType] NVARCHAR(50) NOT NULL
 );
 CREATE TABLE [MWDataChange] (
     [TableName] NVARCHAR(128) NOT NULL PRIMARY KEY,

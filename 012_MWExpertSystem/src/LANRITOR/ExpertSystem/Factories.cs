@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Reflection;
 using log4net;
 using LANRITOR.ExpertSystem.ActionManagers;
@@ -31,46 +30,6 @@ namespace LANRITOR.ExpertSystem.Factories
             if (handler != null)
             {
                 handler(this, EventArgs.Empty);
-            }
-        }
-    }
-
-    /// <summary>
-    /// A managed device as the engine knows it; discovery fills the DeviceFactory.
-    /// </summary>
-    public class Device
-    {
-        public Guid DeviceGuid { get; set; }
-        public int DeviceID { get; set; }
-        public bool IsUp { get; set; }
-        public DeviceIP BestIP { get; set; }
-
-        public DeviceIP GetBestIP()
-        {
-            return BestIP;
-        }
-    }
-
-    public class DeviceIP
-    {
-        public string IPString { get; set; }
-    }
-
-    public class DeviceFactory
-    {
-        private static readonly DeviceFactory instance = new DeviceFactory();
-        private readonly List<Device> devices = new List<Device>();
-
-        public static DeviceFactory Instance()
-        {
-            return instance;
-        }
-
-        public List<Device> GetDevices()
-        {
-            lock (devices)
-            {
-                return new List<Device>(devices);
             }
         }
     }
