@@ -29,6 +29,14 @@ namespace LANRITOR.Tests.Discovery
         private readonly string databaseFile = Path.Combine(Path.GetTempPath(), "MWData-" + Guid.NewGuid().ToString("N") + ".sdf");
         private readonly DiscoveryAdoNetDbProvider store = new DiscoveryAdoNetDbProvider();
 
+        static DiscoveryModuleTests()
+        {
+            // The agent's socket is made before any ICMP sweep: under Mono the sweep's raw socket is
+            // closed while its receive thread still reads, and a socket made after it can get the
+            // same descriptor and lose datagrams to that thread (015's DefaultIcmpProvider).
+            Assert.NotNull(MwDiscoveryClient.Instance);
+        }
+
         public DiscoveryModuleTests()
         {
             SqlHelperGeneric.NonMWExperSystemOnly_SetInstance("Data Source=" + databaseFile, DatabaseType.SqlCe);
