@@ -53,3 +53,26 @@ CREATE TABLE [MWDataChange] (
     [TableName] NVARCHAR(128) NOT NULL PRIMARY KEY,
     [ChangeNumber] INT NOT NULL DEFAULT 0
 );
+-- Automated tasks (a script run on a binary-serialized schedule) and the runner results the
+-- service's automation module keeps for them.
+CREATE TABLE [Script] (
+    [ScriptID] INT NOT NULL PRIMARY KEY,
+    [ScriptGuid] UNIQUEIDENTIFIER NOT NULL,
+    [Version] NVARCHAR(50) NULL,
+    [EntryPointFileName] NVARCHAR(260) NOT NULL
+);
+CREATE TABLE [AutomatedTask] (
+    [AutomatedTaskID] INT NOT NULL PRIMARY KEY,
+    [ScriptID] INT NOT NULL REFERENCES [Script] ([ScriptID]),
+    [CommandLineParameters] NTEXT NULL,
+    [ExecutionTimeout] INT NULL,
+    [EnablePowerShell] BIT NULL,
+    [Schedule] IMAGE NOT NULL
+);
+CREATE TABLE [AutomatedTaskResult] (
+    [AutomatedTaskID] INT NOT NULL,
+    [ScheduledRunTime] DATETIME NOT NULL,
+    [State] INT NOT NULL,
+    [Error] INT NOT NULL,
+    [Result] NTEXT NULL
+);
