@@ -128,6 +128,11 @@ namespace Midalin.MW.OM.MWExpertSystem.Business.Automation
                 }
                 scheduler.ClearSchedules();
                 scheduler.SubmitSchedules(RunTask, schedules);
+                // SubmitSchedules wakes the scheduler's thread while it still reads as paused, so
+                // that thread would plan the new schedules only minutes later; Pause and Resume
+                // make it plan them now.
+                scheduler.Pause();
+                scheduler.Resume();
             }
             logger.InfoFormat("ResetScheduler: {0} automated tasks scheduled", schedules.Count);
         }
