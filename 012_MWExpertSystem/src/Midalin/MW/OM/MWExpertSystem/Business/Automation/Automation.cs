@@ -178,10 +178,9 @@ namespace Midalin.MW.OM.MWExpertSystem.Business.Automation
                 }
                 logger.InfoFormat("RunTask: automated task {0} started, runner process {1}", taskID, instance.Runner.Id);
 
-                string errors = null;
-                instance.Runner.ErrorDataReceived += (s, e) => { if (e.Data != null) errors += e.Data + Environment.NewLine; };
-                instance.Runner.BeginErrorReadLine();
+                // The runner writes its result to stdout and only a short error text to stderr.
                 string result = instance.Runner.StandardOutput.ReadToEnd();
+                string errors = instance.Runner.StandardError.ReadToEnd();
                 instance.Runner.WaitForExit();
                 int exitCode = instance.Runner.ExitCode;
                 lock (instancesLock)
