@@ -20,14 +20,19 @@ namespace LANRITOR.Tests.Automation
     /// <summary>
     /// The service's automation module, started as the service starts it (Entry.Main), on a fresh
     /// MWData; its tasks run through MWAutomationRunner.exe and cmd.exe (stubs/CmdExe) in the
-    /// tests' folder.
+    /// tests' folder. It sets the data layer's process-wide connection, so it runs apart.
     /// </summary>
+    [Collection("MWData database")]
     public class AutomationModuleTests : IDisposable
     {
         private readonly string databaseFile = Path.Combine(Path.GetTempPath(), "MWData-" + Guid.NewGuid().ToString("N") + ".sdf");
 
         public AutomationModuleTests()
         {
+            // Finalizers pending from earlier classes (seen after the WCF test in tests/Desktop) close
+            // handles whose numbers a new SQLite file may be given; they run before it is opened.
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
             SqlHelperGeneric.NonMWExperSystemOnly_SetInstance("Data Source=" + databaseFile, DatabaseType.SqlCe);
             string schema = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Schema", "MWData.sql"));
             foreach (string statement in schema.Split(';'))
