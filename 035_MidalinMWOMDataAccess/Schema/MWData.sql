@@ -53,3 +53,12 @@ CREATE TABLE [MWDataChange] (
     [TableName] NVARCHAR(128) NOT NULL PRIMARY KEY,
     [ChangeNumber] INT NOT NULL DEFAULT 0
 );
+CREATE TABLE [KeyHierarchy] (
+    [InstallationID] UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
+    [AsymmetricPublicKey] VARBINARY(8000) NULL,
+    [AsymmetricPrivateKey] VARBINARY(8000) NULL,
+    [MasterIV] VARBINARY(8000) NULL,
+    [MasterKey] VARBINARY(8000) NULL,
+    [SymmetricIV] VARBINARY(8000) NULL,
+    [SymmetricKey] VARBINARY(8000) NULL
+);
