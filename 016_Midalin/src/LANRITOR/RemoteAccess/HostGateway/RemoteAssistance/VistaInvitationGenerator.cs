@@ -6,7 +6,6 @@ using Midalin.MW.OM.Business.Common.Protocols.Wmi;
 using Midalin.MW.OM.Business.Properties;
 using Midalin.MW.OM.Business.RemoteAccess.RemoteAssistance;
 using LANRITOR.NetworkTools.Wmi;
-using Midalin.MW.OM.Business.Exceptions;
 using LANRITOR.NetworkTools.WNet;
 using Midalin.MW.OM.Business.RemoteAccess;
 

@@ -7,7 +7,6 @@ using System.ServiceModel.Channels;
 using System.ServiceModel;
 using log4net;
 using System.Reflection;
-using Microsoft.Web.Services3;
 using System.Web;
 using Midalin.MW.OM.Business.Common;
 

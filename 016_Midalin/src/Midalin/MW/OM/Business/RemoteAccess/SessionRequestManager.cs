@@ -51,7 +51,7 @@ namespace Midalin.MW.OM.Business.RemoteAccess
 
             logger.InfoFormat("Connection request received: {0}", request);
             // Requests that need no consent go ahead as if the user had allowed them.
-            AllowDenyResult userConsentResult = AllowDenyResult.AllowOrYes; // default alloy user consent
+            AllowDenyResult userConsentResult = AllowDenyResult.Yes; // default alloy user consent
             
             // may need to get user consent
             if (request.RequiresConsent)
@@ -72,7 +72,7 @@ namespace Midalin.MW.OM.Business.RemoteAccess
                 AdminProxy.CurrentAdminProxy.GetOMCommandService().AddCommandResult(commandResponse);
 
                 // if consent required, if deny, return
-                if (request.RequiresConsent && userConsentResult != AllowDenyResult.AllowOrYes)
+                if (request.RequiresConsent && userConsentResult != AllowDenyResult.Yes)
                 {
                     // Any answer other than AllowOrYes, including a timeout, stops the session
                     // before a server app starts.
@@ -80,7 +80,7 @@ namespace Midalin.MW.OM.Business.RemoteAccess
                 }
             }
 
-            if (service == RemoteService.FileTransfer)
+            if (request.RemoteService == "FileTransfer")
             {
                 // This function is not implemented in this version of OM.
                 // This is here for the sake of completeness.                
@@ -117,7 +117,7 @@ namespace Midalin.MW.OM.Business.RemoteAccess
         {
             logger.InfoFormat("Session {0} started.", e.SessionGuid);
 
-            DesktopReporter.Instance.SendStatus(OMLSTATUS.ControlActve);
+            DesktopReporter.Instance.SendStatus(OMLSTATUS.OML_RAS_CONNECTED);
 
         }
 
@@ -129,13 +129,13 @@ namespace Midalin.MW.OM.Business.RemoteAccess
         {
             logger.InfoFormat("Session {0} ended. Status: {1} TerminationReasonCode: {2} TerminationDetails: {3}", e.SessionGuid, e.ConnectionStatus, e.TerminationReasonCode, e.TerminationReason);
 
-            DesktopReporter.Instance.SendStatus(OMLSTATUS.ControlInactive);
+            DesktopReporter.Instance.SendStatus(OMLSTATUS.OML_RAS_DISCONNECTED);
 
             ServerApplication app = sender as ServerApplication;
             RemoteService service = (RemoteService)Enum.Parse(typeof(RemoteService), app.Request.RemoteService);            
             if (app != null)
             {   
-                if (TerminationBehaviour.GetReasonBehaviour(e.TerminationReasonCode).ServerAppHandlingOption == ServerAppAdministration.UnInstall && sender is IPushableServer)
+                if (TerminationBehaviour.GetReasonBehaviour(e.TerminationReasonCode).ServerAppHandlingOption == ServerAppAdministration.Stop && sender is IPushableServer)
                 {
                     (sender as IPushableServer).Pull();
                 }
@@ -145,33 +145,29 @@ namespace Midalin.MW.OM.Business.RemoteAccess
        
 
         /// <summary>
-        /// Both DenyForThisSessionOnly and DenyForThisTimeFrame map to Deny_Session. Any value not
-        /// listed becomes Unknown.
+        /// Any value not listed becomes Error.
         /// </summary>
         private ConsentResult ConvertAlloyDenyToConsent(AllowDenyResult result)
         {
             switch (result)
             {
-                case AllowDenyResult.DenyForThisSessionOnly:
-                    return ConsentResult.Deny_Session;
+                case AllowDenyResult.No:
+                    return ConsentResult.Denied;
 
-                case AllowDenyResult.TimeOut:
-                    return ConsentResult.TimeOut;
+                case AllowDenyResult.Timeout:
+                    return ConsentResult.TimedOut;
 
-                case AllowDenyResult.CannotComplyDueToSecurityPolicyOrConfiguration:
-                    return ConsentResult.Policy;
+                case AllowDenyResult.NOTSUPPORTED:
+                    return ConsentResult.NotSupported;
 
-                case AllowDenyResult.DenyForever:
-                    return ConsentResult.Deny_Forever;
+                case AllowDenyResult.NoActiveUsers:
+                    return ConsentResult.NoActiveUsers;
 
-                case AllowDenyResult.DenyForThisTimeFrame:
-                    return ConsentResult.Deny_Session;
-
-                case AllowDenyResult.AllowOrYes:
-                    return ConsentResult.Allow;
+                case AllowDenyResult.Yes:
+                    return ConsentResult.Allowed;
 
                 default:
-                    return ConsentResult.Unknown;
+                    return ConsentResult.Error;
             }
 
         }

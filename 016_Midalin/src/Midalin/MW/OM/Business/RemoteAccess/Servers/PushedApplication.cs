@@ -95,7 +95,7 @@ namespace Midalin.MW.OM.Business.RemoteAccess.Servers
                 catch (Exception e)
                 {
                     string message = string.Format(Resources.CouldNotPushApplicationFormat, this.request.HostIP, e.Message);
-                    SessionEventArgs args = new SessionEventArgs(this.request.SessionGuid, ConnectionStatus.InvalidRequest, TerminationReason.ApplyFailed, message);
+                    SessionEventArgs args = new SessionEventArgs(this.request.SessionGuid, ConnectionStatus.Error, TerminationReason.CouldNotPushApplication, message);
                     this.FireAppStoppedEvent(args);
                     installedSuccessfully = false;
                 }

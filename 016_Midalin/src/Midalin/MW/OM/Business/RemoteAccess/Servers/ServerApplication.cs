@@ -104,7 +104,7 @@ namespace Midalin.MW.OM.Business.RemoteAccess.Servers
                     failureMessage = string.Format(Resources.AtLeastAbleToPushServerFormat, this.request.RemoteService);
                 }
                 failureMessage += string.Format(Resources.CouldNotConnectMessageFormat, this.request.HostIP, this.request.HostPort);
-                SessionEventArgs args = new SessionEventArgs(this.request.SessionGuid, ConnectionStatus.InvalidRequest, TerminationReason.ConnectionFailed, failureMessage);
+                SessionEventArgs args = new SessionEventArgs(this.request.SessionGuid, ConnectionStatus.Error, TerminationReason.CouldNotCreateSocketWithRemoteDevice, failureMessage);
                 this.FireAppStoppedEvent(args);
 
                 
