@@ -9,6 +9,8 @@ namespace LANRITOR.ManagementTools.Server.Common
         int ServicesPort { get; }
 
         string GetEndpointAddress(Type contractType, int port);
+
+        string GetEndpointAddress(string contractName, int port);
     }
 
     /// <summary>
@@ -31,7 +33,12 @@ namespace LANRITOR.ManagementTools.Server.Common
 
         public string GetEndpointAddress(Type contractType, int port)
         {
-            return "http://localhost:" + port + "/" + contractType.Name;
+            return GetEndpointAddress(contractType.Name, port);
+        }
+
+        public string GetEndpointAddress(string contractName, int port)
+        {
+            return "http://localhost:" + port + "/" + contractName;
         }
     }
 }

@@ -66,7 +66,7 @@ namespace Midalin.MW.RemoteControlServer.Business
 
             // Enum.Parse throws if RemoteService holds a name not defined in the enum. Any other
             // service is ignored here.
-            if ((RemoteService)Enum.Parse(typeof(RemoteService), request.RemoteService) != RemoteService.RmtHostConnect)
+            if ((RemoteService)Enum.Parse(typeof(RemoteService), request.RemoteService) != RemoteService.ManagementTools)
             {
                 return;
             }
