@@ -272,3 +272,12 @@ CREATE TABLE [AutomatedTaskResult] (
     [Error] INT NOT NULL,
     [Result] NTEXT NULL
 );
+CREATE TABLE [KeyHierarchy] (
+    [InstallationID] UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
+    [AsymmetricPublicKey] VARBINARY(8000) NULL,
+    [AsymmetricPrivateKey] VARBINARY(8000) NULL,
+    [MasterIV] VARBINARY(8000) NULL,
+    [MasterKey] VARBINARY(8000) NULL,
+    [SymmetricIV] VARBINARY(8000) NULL,
+    [SymmetricKey] VARBINARY(8000) NULL
+);
