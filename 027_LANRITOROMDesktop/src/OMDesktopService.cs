@@ -13,7 +13,7 @@ namespace LANRITOR.OM.Desktop
     /// All UI work is marshalled to the UI thread.
     /// </summary>
     [ServiceBehavior(ConcurrencyMode = ConcurrencyMode.Multiple)]
-    public class OMDesktopService : IOMDesktopService
+    public partial class OMDesktopService : IOMDesktopService
     {
         private static readonly ILog logger = LogManager.GetLogger
         (

@@ -65,7 +65,7 @@ namespace LANRITOR.OM.Desktop
         public bool hidePriority;
         public int severity;
         public int assignedTo;
-        public string emailAssignedTo;
+        public bool emailAssignedTo;
         public bool userInputRequired;
         public string userInputPrompt;
         public LANRITOR.PSAFramework.MWTicketLinesInBody userInputLinesInBody;

@@ -34,7 +34,7 @@ namespace LANRITOR.PSAFramework
         [DataMember] public int Severity { get; set; }
         [DataMember] public MWTicketStatus Status { get; set; }
         [DataMember] public int AssignedTo { get; set; }
-        [DataMember] public string EmailToAssignee { get; set; }
+        [DataMember] public bool EmailToAssignee { get; set; }
         [DataMember] public string Title { get; set; }
         [DataMember] public string Description { get; set; }
     }
