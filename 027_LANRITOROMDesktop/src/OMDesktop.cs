@@ -160,7 +160,9 @@ namespace LANRITOR.OM.Desktop
                         (Properties.Settings.Default.wcfTcpBasePort + Process.GetCurrentProcess().SessionId));
                     m_desktopService.AddServiceEndpoint(typeof(IOMDesktopService), new NetTcpBinding(), address);
                     // The metadata endpoint exists only for the TCP binding; the named-pipe setup
-                    // adds none.
+                    // adds none. Mono's net.tcp cannot share one port between two endpoints, so there
+                    // it has none either.
+                    if (Type.GetType("Mono.Runtime") == null)
                     m_desktopService.AddServiceEndpoint(typeof(IMetadataExchange), MetadataExchangeBindings.CreateMexTcpBinding(), address + "/mex");
                 }
                 else if (string.Equals(Properties.Settings.Default.wcfBinding, "netPipeBinding"))
