@@ -1,0 +1,218 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+using System.Threading.Tasks;
+using LANRITOR.Common.Configuration;
+using DesktopReporter = LANRITOR.OM.Desktop.DesktopReporter;
+using LANRITOR.OM.DesktopReporter.OMDesktopService;
+using Microsoft.Win32;
+using Xunit;
+
+namespace LANRITOR.Tests.Desktop
+{
+    /// <summary>
+    /// OMDesktop.exe as its own process under Xvfb, with an Onsite Manager install in the registry and
+    /// a system tray (trayer) for its icon; the service side is DesktopReporter (041) in its own
+    /// AppDomain with the binding configuration its host would have. Mono names a process by its
+    /// executable, so OMDesktop runs under a copy of mono called OMDesktop, as DesktopReporter finds it by name.
+    /// </summary>
+    public class OMDesktopTests : IDisposable
+    {
+        const string InstallKey = @"SOFTWARE\Level Platforms\Managed Workplace\Onsite Manager\Install";
+        static readonly string Here = AppDomain.CurrentDomain.BaseDirectory;
+        readonly string install = ProgramRunner.NewDir();
+        readonly Process tray;
+
+        public OMDesktopTests()
+        {
+            string bin = Path.Combine(install, "bin");
+            Directory.CreateDirectory(bin);
+            Run("ln", "-s bin \"" + Path.Combine(install, "Bin") + "\"");
+            File.Copy(Path.Combine(Here, "omdesktop.xsd"), Path.Combine(bin, "omdesktop.xsd"));
+            File.WriteAllText(Path.Combine(bin, "omdesktop.xml"),
+                File.ReadAllText(Path.Combine(Here, "omdesktop.xml")).Replace("<ucdelay>60</ucdelay>", "<ucdelay>3</ucdelay>"));
+            File.WriteAllText(Path.Combine(bin, "MWExpertSystem.exe.config"),
+                "<configuration><MW><Primary><add key=\"ServiceCenterURL\" value=\"http://127.0.0.1:46181/Messaging\" /></Primary>" +
+                "<General><add key=\"DesktopReporterBasePort\" value=\"6000\" /></General></MW></configuration>");
+            File.Copy(Process.GetCurrentProcess().MainModule.FileName, Path.Combine(install, "OMDesktop"));
+            Run("chmod", "+x \"" + Path.Combine(install, "OMDesktop") + "\"");
+            SetValue(InstallKey, "IsOML", "True");
+            SetValue(InstallKey, "Path", install + "/");
+            SetValue(InstallKey, "CustomerGuid", "6f9619ff-8b86-d011-b42d-00c04fc964ff");
+            SetValue(@"SYSTEM\CurrentControlSet\Control\ProductOptions", "ProductType", "WinNT");
+            tray = Process.Start(new ProcessStartInfo("trayer", "--edge bottom --align right --widthtype pixel --width 48 --height 24") { UseShellExecute = false });
+        }
+
+        public void Dispose()
+        {
+            if (!tray.HasExited) tray.Kill();
+        }
+
+        // Written through at once: Mono keeps registry changes in memory for a while, and OMDesktop reads them at its start.
+        static void SetValue(string key, string name, string value)
+        {
+            using (RegistryKey k = Registry.LocalMachine.CreateSubKey(key))
+            {
+                k.SetValue(name, value);
+                k.Flush();
+            }
+        }
+
+        static string Run(string file, string args)
+        {
+            var psi = new ProcessStartInfo(file, args) { UseShellExecute = false, RedirectStandardOutput = true };
+            using (var p = Process.Start(psi))
+            {
+                string output = p.StandardOutput.ReadToEnd();
+                p.WaitForExit();
+                return output.Trim();
+            }
+        }
+
+        Process StartDesktop(params string[] args)
+        {
+            var psi = new ProcessStartInfo(Path.Combine(install, "OMDesktop"), "\"" + Path.Combine(Here, "OMDesktop.exe") + "\" " + string.Join(" ", args))
+            {
+                UseShellExecute = false,
+                WorkingDirectory = Here,
+            };
+            psi.EnvironmentVariables["MONO_IOMAP"] = "all";
+            return Process.Start(psi);
+        }
+
+        // The tray icon sits at the right end of the tray at the bottom right of the screen.
+        static int[] Icon()
+        {
+            string[] size = Run("xdotool", "getdisplaygeometry").Split(' ');
+            return new[] { int.Parse(size[0]) - 12, int.Parse(size[1]) - 12 };
+        }
+
+        // The placeholder icons: happy is green, sad is red (read as "r,g,b" of the icon's middle).
+        static bool IconIs(bool happy)
+        {
+            int[] at = Icon();
+            string pixel = Run("import", "-window root -crop 1x1+" + at[0] + "+" + at[1] + " -depth 8 txt:-");
+            int open = pixel.IndexOf(": (");
+            if (open < 0) return false;
+            string[] rgb = pixel.Substring(open + 3).Split(',', ')');
+            int red = (int)double.Parse(rgb[0]), green = (int)double.Parse(rgb[1]);
+            return happy ? green > red + 40 : red > green + 40;
+        }
+
+        static void WaitFor(Func<bool> done, int seconds)
+        {
+            for (int i = 0; i < seconds * 4 && !done(); i++) Thread.Sleep(250);
+            Assert.True(done());
+        }
+
+        static string Window(string title)
+        {
+            return Run("xdotool", "search --sync --onlyvisible --name \"" + title + "\"").Split('\n')[0];
+        }
+
+        static void Click(string window, int x, int y)
+        {
+            Thread.Sleep(1000);
+            Run("xdotool", "mousemove --window " + window + " " + x + " " + y + " click 1");
+        }
+
+        [Fact]
+        public void TrayMenuTicket_IsKeptByTheScTicketService()
+        {
+            string data = ProgramRunner.NewDir();
+            var sc = Process.Start(new ProcessStartInfo("mono", "\"" + Path.Combine(Here, "ScStandIn.exe") + "\" 46181 \"" + data + "\"") { UseShellExecute = false, RedirectStandardOutput = true });
+            Process desktop = StartDesktop();
+            try
+            {
+                WaitFor(() => IconIs(true), 30);
+                int[] at = Icon();
+                Run("xdotool", "mousemove " + at[0] + " " + at[1] + " click 3");
+                Thread.Sleep(1000);
+                Run("xdotool", "mousemove_relative -- -100 -42 click 1");
+                Click(Window("Request service"), 270, 295);
+                string ticket = Path.Combine(data, "Tickets", "1.xml");
+                WaitFor(() => File.Exists(ticket), 30);
+                string kept = File.ReadAllText(ticket);
+                Assert.Contains("<Title>Service request</Title>", kept);
+                Assert.Contains("6f9619ff-8b86-d011-b42d-00c04fc964ff", kept);
+                Assert.Contains("Please describe the problem.", kept);
+                Window("Service ticket");
+            }
+            finally
+            {
+                desktop.Kill();
+                sc.Kill();
+            }
+        }
+
+        [Fact]
+        public void DesktopReporter_ReachesTheDesktop_AndStopSwitchEndsIt()
+        {
+            string config = Path.Combine(install, "reporter.config");
+            File.WriteAllText(config, "<configuration><system.serviceModel><bindings><netTcpBinding>" +
+                "<binding name=\"NetTcpBinding_IOMDesktopService\" sendTimeout=\"00:05:00\" receiveTimeout=\"00:10:00\" />" +
+                "</netTcpBinding></bindings></system.serviceModel></configuration>");
+            AppDomain domain = AppDomain.CreateDomain("MWExpertSystem", null, new AppDomainSetup { ApplicationBase = Here, ConfigurationFile = config });
+            Process desktop = StartDesktop("/l");
+            try
+            {
+                WaitFor(() => IconIs(true), 30);
+                var reporter = (ReporterHost)domain.CreateInstanceAndUnwrap(typeof(ReporterHost).Assembly.FullName, typeof(ReporterHost).FullName);
+                reporter.Start(Path.Combine(install, "bin", "MWExpertSystem.exe.config"));
+
+                reporter.Status(OMLSTATUS.OML_SC_NOTCONNECTED);
+                WaitFor(() => IconIs(false), 10);
+                reporter.Status(OMLSTATUS.OML_SC_CONNECTED);
+                WaitFor(() => IconIs(true), 10);
+
+                Task<AllowDenyResult> consent = Task.Run(() => reporter.Consent());
+                Click(Window("Remote access request"), 240, 133);
+                Assert.Equal(AllowDenyResult.Yes, consent.Result);
+                Assert.Equal(AllowDenyResult.Timeout, reporter.Consent());
+
+                Task<WUANotifierResult> permission = Task.Run(() => reporter.Permission(WUAInfoType.Install));
+                Click(Window("Onsite Manager"), 240, 105);
+                Assert.Equal(WUANotifierResult.Ok, permission.Result);
+
+                Task<WUANotifierResult> reboot = Task.Run(() => reporter.Reboot());
+                Click(Window("Onsite Manager"), 328, 105);
+                Assert.Equal(WUANotifierResult.Postpone, reboot.Result);
+
+                // A prompt still open (asked here on a channel of its own) is closed by DesktopReporter's cancel.
+                var other = new OMDesktopServiceClient(new System.ServiceModel.NetTcpBinding(), new System.ServiceModel.EndpointAddress(
+                    "net.tcp://127.0.0.1:" + (6000 + Process.GetCurrentProcess().SessionId) + "/OMDesktopService"));
+                reboot = Task.Run(() => other.NotifyRebootRequired());
+                Window("Onsite Manager");
+                reporter.Cancel();
+                Assert.Equal(WUANotifierResult.Postpone, reboot.Result);
+                other.Abort();
+
+                string output;
+                Assert.Equal(1, ProgramRunner.Run("OMDesktop.exe", Here, out output, "/stop_mysession_services"));
+                Assert.True(desktop.WaitForExit(10000));
+            }
+            finally
+            {
+                if (!desktop.HasExited) desktop.Kill();
+                AppDomain.Unload(domain);
+            }
+        }
+
+        /// <summary>DesktopReporter in the AppDomain that plays the service's process.</summary>
+        public class ReporterHost : MarshalByRefObject
+        {
+            public void Start(string mwConfig)
+            {
+                Configurator.MWExpertSystemConfigPathOverride = mwConfig;
+                DesktopReporter.Instance.StartReporting();
+            }
+
+            public void Status(OMLSTATUS status) { DesktopReporter.Instance.SendStatus(status); }
+            public AllowDenyResult Consent() { return DesktopReporter.Instance.GetUserConsent(new UserConsentCredentials { Address = "127.0.0.1" }); }
+            public WUANotifierResult Permission(WUAInfoType type) { return DesktopReporter.Instance.RequestPermission(new WUANotificationInfo { infoType = type }).wuaNotifierResult; }
+            public WUANotifierResult Reboot() { return DesktopReporter.Instance.NotifyRebootRequired(); }
+            public void Cancel() { DesktopReporter.Instance.CancelPatchNotifications(); }
+        }
+    }
+}
