@@ -27,6 +27,7 @@ namespace ScStandIn
             listener.Start();
             WcfServices.Start(port, dataDir);
             Console.WriteLine("ScStandIn listening on http://127.0.0.1:" + port + "/");
+            TicketManagement.Start(port, dataDir);
             while (true)
             {
                 HttpListenerContext context = listener.GetContext();
