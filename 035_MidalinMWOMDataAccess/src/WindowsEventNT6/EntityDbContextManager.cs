@@ -88,7 +88,7 @@ namespace LANRITOR.DataAccess.Sql.Entities
         public OMDataAccessDbConfiguration()
         {
             SetProviderFactory("System.Data.SQLite", SQLiteFactory.Instance);
-            SetProviderServices("System.Data.SQLite", (DbProviderServices)SQLiteProviderFactory.Instance.GetService(typeof(DbProviderServices)));
+            SetProviderServices("System.Data.SQLite", (System.Data.Entity.Core.Common.DbProviderServices)SQLiteProviderFactory.Instance.GetService(typeof(System.Data.Entity.Core.Common.DbProviderServices)));
         }
     }
 }
