@@ -10,6 +10,8 @@ CREATE TABLE [Cert] (
     [Feature] NVARCHAR(100) NOT NULL,
     [CertName] NVARCHAR(100) NOT NULL,
     [Thumbprint] NVARCHAR(100) NULL,
+    [CertBinary] IMAGE NULL,
+    [DateModified] DATETIME NULL,
     PRIMARY KEY ([Feature], [CertName])
 );
 CREATE TABLE [ManagedElementType] (

@@ -25,8 +25,7 @@ namespace LANRITOR.Tests.Installers
             {
                 connection.Open();
                 string schema = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Schema", "MWData.sql"));
-                // The certificate columns the tool writes; the shipped schema's Cert table lacks them.
-                foreach (string sql in (schema + ";ALTER TABLE Cert ADD COLUMN CertBinary IMAGE NULL;ALTER TABLE Cert ADD COLUMN DateModified DATETIME NULL").Split(';'))
+                foreach (string sql in schema.Split(';'))
                 {
                     if (sql.Trim().Length > 0)
                         using (var command = new SqlCeCommand(sql, connection)) command.ExecuteNonQuery();
@@ -38,7 +37,13 @@ namespace LANRITOR.Tests.Installers
             LANRITOR.Common.Utils.WriteRegistryValue(InstallKey, "IsOML", "True");
             LANRITOR.Common.Utils.WriteRegistryValue(InstallKey, "MWProductVersion", "20.0.0.1");
             using (RegistryKey key = Registry.LocalMachine.CreateSubKey(ServiceKey))
+            {
                 key.SetValue("ImagePath", "\"" + Path.Combine(dir, "MWExpertSystem.exe") + "\"");
+                key.Flush();
+            }
+            // Mono writes registry changes to disk late; the tool runs in its own process.
+            using (RegistryKey key = Registry.LocalMachine.OpenSubKey(LANRITOR.Common.Utils.RegistryRedirectionFor64bitMode(InstallKey), true))
+                key.Flush();
         }
 
         public void Dispose()

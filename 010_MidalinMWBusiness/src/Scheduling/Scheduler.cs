@@ -449,6 +449,7 @@ namespace Midalin.MW.Business.Scheduling
             {
                 this.SetScheduleStatus(RunState.Paused);
                 Thread.Sleep(1000);
+                this.SetScheduleStatus(RunState.Running);
                 this.TaskSemaphore.Release();
             }
             catch (Exception exp)
