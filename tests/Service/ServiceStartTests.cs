@@ -1,0 +1,85 @@
+using System;
+using System.IO;
+using System.Data.SqlServerCe;
+using Midalin.MW.OM.MWExpertSystem.Business.RmmAgentFramework;
+using Xunit;
+
+namespace LANRITOR.Tests.Service
+{
+    /// <summary>
+    /// The service as it runs: MWExpertSystem.exe in console mode on an installed site, started,
+    /// sent custom command codes and stopped through its stdin.
+    /// </summary>
+    public class ServiceStartTests
+    {
+        private static void CreateDatabase(string file, params string[] mwConfig)
+        {
+            using (var connection = new SqlCeConnection("Data Source=" + file))
+            {
+                connection.Open();
+                foreach (string schema in new[] { "MWData.sql", "Communication.sql" })
+                {
+                    string sql = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Schema", schema));
+                    foreach (string statement in sql.Split(';'))
+                    {
+                        if (statement.Trim().Length > 0)
+                        {
+                            using (var command = new SqlCeCommand(statement, connection)) command.ExecuteNonQuery();
+                        }
+                    }
+                }
+                for (int i = 0; i < mwConfig.Length; i += 2)
+                {
+                    using (var command = new SqlCeCommand("INSERT INTO [MWConfig] ([Key], [Value]) VALUES (@key, @value)", connection))
+                    {
+                        command.Parameters.AddWithValue("@key", mwConfig[i]);
+                        command.Parameters.AddWithValue("@value", mwConfig[i + 1]);
+                        command.ExecuteNonQuery();
+                    }
+                }
+            }
+        }
+
+        [Fact]
+        public void WithoutTheDatabaseItRetries_TakesCommands_AndStops()
+        {
+            using (var service = new ServiceProcess(ServiceProcess.NewSite()))
+            {
+                Assert.True(service.WaitFor("MWExpertSystem starting..."), service.Output);
+                Assert.True(service.WaitFor("The attempt to connect to the DB on service initialization failed. Retrying in 10 seconds. Attempt count: 1"), service.Output);
+                Assert.DoesNotContain("DB connection OK", service.Output);
+
+                service.Send(((int)LightAgentConstants.Command.TraceLogOff).ToString());
+                service.Send(((int)LightAgentConstants.Command.Probe).ToString());
+                service.Send(((int)LightAgentConstants.Command.LogAllLoggerInstances).ToString());
+                Assert.True(service.WaitFor("List all Logger Instances End"), service.Output);
+                Assert.Contains("Custom command '130' has been triggered", service.Output);
+                Assert.Contains("License valid: False", service.Output);
+                Assert.Contains("MWExpertSystem.Main", service.Output.Substring(service.Output.IndexOf("List all Logger Instances Start")));
+
+                service.Send("stop");
+                Assert.True(service.WaitForExit(), service.Output);
+                Assert.Equal(0, service.ExitCode);
+                Assert.Contains("Manager: stop and clean up", service.Output);
+                Assert.Contains("Stopped all monitoring component", service.Output);
+                Assert.Contains("MWExpertSystem stopped", service.Output);
+            }
+        }
+
+        [Fact]
+        public void OnARegisteredSiteItReachesTheDatabaseAndStartsItsModules()
+        {
+            string site = ServiceProcess.NewSite();
+            CreateDatabase(Path.Combine(site, "MWData.sdf"), "Registered", "true", "InstallationID", Guid.NewGuid().ToString());
+            using (var service = new ServiceProcess(site))
+            {
+                Assert.True(service.WaitFor("Initializing service modules subsystem..."), service.Output);
+                string output = service.Output;
+                Assert.True(output.IndexOf("DB connection OK") < output.IndexOf("WatchMwData started"), output);
+                Assert.True(output.IndexOf("WatchMwData started") < output.IndexOf("OM is registered"), output);
+                Assert.DoesNotContain("Retrying", output);
+                Assert.DoesNotContain("can't find LANRITOR bin directory", output);
+            }
+        }
+    }
+}
