@@ -1,0 +1,116 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Xml;
+using LANRITOR.Common;
+using LANRITOR.DataAccess.Sql;
+using Midalin.MW.OM.DataAccess;
+using Xunit;
+
+namespace LANRITOR.Tests.Service
+{
+    /// <summary>
+    /// Main.RegisterWithServiceCenter and IsRegistered against the central-server stand-in, run in
+    /// an application domain that reads the service's own config (its endpoints and binding) with
+    /// ServiceCenterURL pointed at the stand-in.
+    /// </summary>
+    public class RegistrationTests : IDisposable
+    {
+        private readonly string dataDir = ProgramRunner.NewDir();
+        private Process standIn;
+        private AppDomain domain;
+
+        public class Registrar : MarshalByRefObject
+        {
+            public string Register(string database, Guid customerGuid, string domainName)
+            {
+                ConnectionStringProvider.CurrentProvider = new DefaultConnectionStringProvider(
+                    "Data Source=" + database + "; Password=; Max Database Size=512;", DefaultConnectionStringProvider.DB_PROVIDER_SQLCE35);
+                DataBaseUtil.TestDbConnection();
+                LANRITOR.Common.Configuration.Configurator.MWExpertSystemConfigPathOverride = AppDomain.CurrentDomain.SetupInformation.ConfigurationFile;
+                var main = new global::MWExpertSystem.Main();
+                bool registered = main.RegisterWithServiceCenter(customerGuid, domainName, new Version(12, 0, 3, 4));
+                System.Transactions.Transaction.Current = null;
+                return registered + " " + main.IsRegistered() + " " + OMCommonDataProvider.GetValueFromMWConfig("InstallationID");
+            }
+        }
+
+        public void Dispose()
+        {
+            if (domain != null) AppDomain.Unload(domain);
+            if (standIn != null && !standIn.HasExited)
+            {
+                standIn.Kill();
+                standIn.WaitForExit();
+            }
+        }
+
+        private Registrar StartStandInAndDomain()
+        {
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            bool mono = Type.GetType("Mono.Runtime") != null;
+            string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ScStandIn.exe");
+            standIn = Process.Start(new ProcessStartInfo(mono ? "mono" : exe, (mono ? "\"" + exe + "\" " : "") + port + " \"" + dataDir + "\"")
+            {
+                UseShellExecute = false,
+                RedirectStandardOutput = true,
+            });
+            string line;
+            while ((line = standIn.StandardOutput.ReadLine()) != null && !line.StartsWith("ScStandIn listening"))
+            {
+            }
+
+            var config = new XmlDocument();
+            config.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "MWExpertSystem.exe.config"));
+            config.SelectSingleNode("/configuration/MW/Primary/add[@key='ServiceCenterURL']/@value").Value = "http://127.0.0.1:" + (port + 1) + "/scmessaging/";
+            string configFile = Path.Combine(dataDir, "MWExpertSystem.exe.config");
+            config.Save(configFile);
+            domain = AppDomain.CreateDomain("MWExpertSystem", null, new AppDomainSetup
+            {
+                ApplicationBase = AppDomain.CurrentDomain.BaseDirectory,
+                ConfigurationFile = configFile,
+            });
+            return (Registrar)domain.CreateInstanceAndUnwrap(typeof(Registrar).Assembly.FullName, typeof(Registrar).FullName);
+        }
+
+        // Passes with two one-line mends outside 012: 023's AuthenticationHeaderBehavior adds its
+        // inspector to ClientRuntime.ClientMessageInspectors, which Mono does not implement
+        // (MessageInspectors is the same collection), and 039's MonitoringAgent lacks
+        // [KnownType(typeof(DeviceManager))], so the DeviceManager that Main sends is refused.
+        [Fact(Skip = "waits on 023 AuthenticationHeaderBehavior and 039 MonitoringAgent KnownType")]
+        public void AnAcceptedCustomerRegistersTheSiteAndAnUnknownOneLeavesItUnregistered()
+        {
+            Guid customer = Guid.NewGuid();
+            File.WriteAllText(Path.Combine(dataDir, "customers.txt"), customer + "=reseller.example\n");
+            string database = Path.Combine(dataDir, "MWData.sdf");
+            using (var connection = new System.Data.SqlServerCe.SqlCeConnection("Data Source=" + database))
+            {
+                connection.Open();
+                string sql = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Schema", "MWData.sql"));
+                foreach (string statement in sql.Split(';'))
+                {
+                    if (statement.Trim().Length > 0)
+                    {
+                        using (var command = new System.Data.SqlServerCe.SqlCeCommand(statement, connection)) command.ExecuteNonQuery();
+                    }
+                }
+            }
+            Registrar registrar = StartStandInAndDomain();
+
+            string[] refused = registrar.Register(database, Guid.NewGuid(), "reseller.example").Split(' ');
+            Assert.Equal(new[] { "False", "False" }, new[] { refused[0], refused[1] });
+
+            string[] accepted = registrar.Register(database, customer, "reseller.example").Split(' ');
+            Assert.Equal(new[] { "True", "True", refused[2] }, accepted);
+            string agent = File.ReadAllText(Path.Combine(dataDir, "Agents", accepted[2] + ".txt"));
+            Assert.Contains("CustomerGuid=" + customer, agent);
+            Assert.Contains("VarCode=reseller.example", agent);
+            Assert.Contains("Version=12.0.3.4", agent);
+        }
+    }
+}
