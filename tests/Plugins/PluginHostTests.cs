@@ -63,11 +63,14 @@ namespace LANRITOR.Tests.Plugins
         {
             ((Hierarchy)LogManager.GetRepository()).Root.RemoveAppender(memory);
             Devices().Clear();
+            typeof(DeviceFactory).GetField("loaded", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(DeviceFactory.Instance(), false);
             Directory.Delete(PluginManager.PluginsFolder, true);
         }
 
         private static List<Device> Devices()
         {
+            // Seeded in place of a discovery scan; marked loaded so that the factory does not read the store.
+            typeof(DeviceFactory).GetField("loaded", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(DeviceFactory.Instance(), true);
             return (List<Device>)typeof(DeviceFactory).GetField("devices", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(DeviceFactory.Instance());
         }
 

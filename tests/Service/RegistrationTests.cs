@@ -82,7 +82,7 @@ namespace LANRITOR.Tests.Service
         // inspector to ClientRuntime.ClientMessageInspectors, which Mono does not implement
         // (MessageInspectors is the same collection), and 039's MonitoringAgent lacks
         // [KnownType(typeof(DeviceManager))], so the DeviceManager that Main sends is refused.
-        [Fact(Skip = "waits on 023 AuthenticationHeaderBehavior and 039 MonitoringAgent KnownType")]
+        [Fact]
         public void AnAcceptedCustomerRegistersTheSiteAndAnUnknownOneLeavesItUnregistered()
         {
             Guid customer = Guid.NewGuid();

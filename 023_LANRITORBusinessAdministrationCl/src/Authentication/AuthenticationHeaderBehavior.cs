@@ -25,7 +25,7 @@ public class AuthenticationHeaderBehavior : IEndpointBehavior
 
     public void ApplyClientBehavior(ServiceEndpoint endpoint, ClientRuntime clientRuntime)
     {
-        clientRuntime.ClientMessageInspectors.Add(new AuthenticationMessageInspector(_authenticationHeaderService));
+        clientRuntime.MessageInspectors.Add(new AuthenticationMessageInspector(_authenticationHeaderService));
     }
 
     public void ApplyDispatchBehavior(ServiceEndpoint endpoint, EndpointDispatcher endpointDispatcher)

@@ -7,6 +7,7 @@ namespace LANRITOR.Business.Administration.Common.Install
     /// reseller, and what it runs.
     /// </summary>
     [Serializable]
+    [System.Runtime.Serialization.KnownType(typeof(DeviceManager))]
     public class MonitoringAgent
     {
         public Guid AgentGuid { get; set; }

@@ -25,6 +25,15 @@ namespace LANRITOR.ExpertSystem.Factories
         {
             ActionNwkScan.Instance();
             ActionSCCommands.Instance();
+            try
+            {
+                Midalin.MW.OM.MWExpertSystem.Business.Communication.ServiceCenter.Instance.Start();
+                Midalin.MW.OM.MWExpertSystem.Business.UpdateServices.PatchAgentFactory.Instance();
+            }
+            catch (Exception ex)
+            {
+                logger.Error("Could not start the Service Center link and the patch agents", ex);
+            }
             logger.Info("Action managers loaded");
             EventHandler handler = ActionManagersLoaded;
             if (handler != null)

@@ -54,6 +54,7 @@ namespace LANRITOR.ExpertSystem.ManagerNS
         {
             logger.Info("Manager: stop and clean up");
             WatchMwData.StopWatch();
+            Midalin.MW.OM.MWExpertSystem.Business.Communication.ServiceCenter.Instance.Stop();
             stopEvent.Set();
         }
 
