@@ -1,3 +1,7 @@
+using Midalin.MW.OM.Business.Security.Cryptography;
+using Midalin.MW.OM.DataAccess.BitLocker;
+using LANRITOR.Security.Cryptography;
+
 namespace Midalin.MW.OM.MWExpertSystem.Business.BitLocker
 {
     public static class Entry
@@ -10,9 +14,15 @@ namespace Midalin.MW.OM.MWExpertSystem.Business.BitLocker
 
     public class BitLockerManager : ModuleManager<BitLockerManager>
     {
+        /// <summary>Queues the stored BitLocker settings and the encryptable volumes for the Service Center.</summary>
         public void SendBitLockerSettingsToSC()
         {
             Requested("BitLocker settings report to the Service Center");
+            var settings = new BitLockerSettingsDataProvider(new CryptoService(new OnsiteManagerKeyContainer())).GetBitLockerSettings();
+            var volumes = new EncryptableVolumeDataProvider().GetEncryptableVolumeAssets();
+            ServiceCenterReports.Enqueue("BitLockerSettings", settings);
+            ServiceCenterReports.Enqueue("EncryptableVolumes", volumes);
+            logger.Info("BitLocker: " + settings.Count + " settings, " + volumes.Count + " volumes queued");
         }
     }
 }

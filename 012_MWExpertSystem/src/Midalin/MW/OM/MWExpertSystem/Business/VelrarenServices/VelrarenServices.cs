@@ -1,3 +1,10 @@
+using Midalin.MW.Business.DataProvider.UAV;
+using Midalin.MW.Business.UnifiedAV.Enums;
+using Midalin.MW.Business.UnifiedAV.Providers.SyberaProvider;
+using Midalin.MW.Business.UnifiedAV.Providers.SyberaProvider.Request;
+using Midalin.MW.Business.UnifiedAV.Providers.SyberaProvider.Response;
+using Midalin.MW.OM.DataAccess;
+
 namespace Midalin.MW.OM.MWExpertSystem.Business.VelrarenServices
 {
     public static class Entry
@@ -5,6 +12,7 @@ namespace Midalin.MW.OM.MWExpertSystem.Business.VelrarenServices
         public static void Main()
         {
             Manager.VelrarenManagerFacade.Instance.GetVelrarenManager().Start();
+            Manager.VelrarenManagerFacade.Instance.GetVelrarenManager().EnsureSiteAccount();
         }
     }
 }
@@ -21,7 +29,65 @@ namespace Midalin.MW.OM.MWExpertSystem.Business.VelrarenServices.Manager
         }
     }
 
+    /// <summary>
+    /// The site's antivirus on the SYBERA console: one account per site (named by the OM's
+    /// InstallationID) with one settings policy, both kept in the UAV config beside AvmUrl.
+    /// </summary>
     public class VelrarenManager : ModuleManager<VelrarenManager>
     {
+        public const string AccountIdKey = "SyberaAccountId";
+        public const string SettingIdKey = "SyberaSettingId";
+
+        private readonly UavConfigDataProvider config = new UavConfigDataProvider();
+
+        public string AccountId { get { return config.GetUavConfigValue(AccountIdKey); } }
+
+        public string SettingId { get { return config.GetUavConfigValue(SettingIdKey); } }
+
+        public void EnsureSiteAccount()
+        {
+            if (string.IsNullOrEmpty(config.GetUavConfigValue("AvmUrl")))
+            {
+                logger.Info("No AV console (AvmUrl) configured");
+                return;
+            }
+            try
+            {
+                var provider = new SyberaProvider(config);
+                if (string.IsNullOrEmpty(AccountId))
+                {
+                    var account = provider.RegisterAccount(OMCommonDataProvider.GetValueFromMWConfig("InstallationID"), SyberaAccountOriginType.CloudCare);
+                    config.SetUavConfigValue(AccountIdKey, account.sybera_account_id);
+                }
+                if (string.IsNullOrEmpty(SettingId))
+                {
+                    config.SetUavConfigValue(SettingIdKey, provider.CreateSettings(AccountId).id);
+                }
+                logger.Info("AV account " + AccountId + ", policy " + SettingId);
+            }
+            catch (System.Exception ex)
+            {
+                logger.Error("AV account setup failed", ex);
+            }
+        }
+
+        public void AssignDevice(string agentUuid)
+        {
+            new SyberaProvider(config).AssignDeviceSetting(SettingId, new SyberaSettingAssignDevice { devices = new[] { agentUuid } });
+        }
+
+        public SyberaAccountDevices GetDevices()
+        {
+            return new SyberaProvider(config).GetAllDevices(AccountId);
+        }
+
+        /// <summary>Reads the device's status, shields and virus chest and queues them for the Service Center.</summary>
+        public void ReportDevice(string agentUuid)
+        {
+            var provider = new SyberaProvider(config);
+            ServiceCenterReports.Enqueue("VelrarenStatus", provider.GetSyberaStatus(AccountId, agentUuid));
+            ServiceCenterReports.Enqueue("VelrarenShields", provider.GetSyberaShieldsStatus(AccountId, agentUuid));
+            ServiceCenterReports.Enqueue("VelrarenVirusChest", provider.GetVirusChest(AccountId, agentUuid));
+        }
     }
 }

@@ -1,0 +1,122 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using LANRITOR.DataAccess.Sql;
+using LANRITOR.Tests.Business;
+using Midalin.MW.Business.DataProvider.UAV;
+using Midalin.MW.Business.UnifiedAV.Providers.SyberaProvider;
+using Midalin.MW.Business.UnifiedAV.Providers.SyberaProvider.Response;
+using Midalin.MW.OM.DataAccess;
+using Midalin.MW.OM.MWExpertSystem.Business;
+using Midalin.MW.OM.MWExpertSystem.Business.VelrarenServices.Manager;
+using IXTADOR.Common.DataContracts;
+using Midalin.MW.OM.MWExpertSystem.Business.OMExpertSystem.SecurityAssessment;
+using Midalin.MW.OM.MWExpertSystem.Business.OMExpertSystem.SecurityAssessment.Common;
+using Midalin.MW.OM.MWExpertSystem.Business.OMExpertSystem.SecurityAssessment.OpenPortScan;
+using Xunit;
+
+namespace LANRITOR.Tests.Security
+{
+    /// <summary>The service's security modules, started as Main.cs starts them, on a database made from the shipped schema.</summary>
+    [Collection("MWData database")]
+    public class SecurityModuleTests : IDisposable, IClassFixture<SyberaConsoleFixture>
+    {
+        readonly string dir = ProgramRunner.NewDir();
+        readonly SyberaConsoleFixture console;
+
+        public SecurityModuleTests(SyberaConsoleFixture console)
+        {
+            this.console = console;
+            string db = Path.Combine(dir, "MWData.sdf");
+            SqlHelperGeneric.NonMWExperSystemOnly_SetInstance("Data Source=" + db, DatabaseType.SqlCe);
+            foreach (string statement in File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Schema", "MWData.sql")).Split(';').Where(s => s.Trim().Length > 0))
+            {
+                SqlHelperGeneric.ExecuteNonQuery(new ParameterizedQuery(statement));
+            }
+            foreach (string statement in File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Schema", "BitLocker.sql")).Split(';').Where(s => s.Contains("CREATE")))
+            {
+                SqlHelperGeneric.ExecuteNonQuery(new ParameterizedQuery(statement.Substring(statement.IndexOf("CREATE"))));
+            }
+            OMCommonDataProvider.SetValueInMWConfig("InstallationID", Guid.NewGuid().ToString());
+            KeyValuePair<string, object> old;
+            while (ServiceCenterReports.TryDequeue(out old)) { }
+        }
+
+        public void Dispose()
+        {
+            var uav = new UavConfigDataProvider();
+            uav.SetUavConfigValue(VelrarenManager.AccountIdKey, "");
+            uav.SetUavConfigValue(VelrarenManager.SettingIdKey, "");
+        }
+
+        static List<KeyValuePair<string, object>> Reports()
+        {
+            var list = new List<KeyValuePair<string, object>>();
+            KeyValuePair<string, object> r;
+            while (ServiceCenterReports.TryDequeue(out r)) list.Add(r);
+            return list;
+        }
+
+        [Fact]
+        public void Velraren_CreatesTheSiteAccountAndPolicy_AssignsAndReportsADevice_AndStops()
+        {
+            Dispose();
+            Midalin.MW.OM.MWExpertSystem.Business.VelrarenServices.Entry.Main();
+            var manager = VelrarenManagerFacade.Instance.GetVelrarenManager();
+            Assert.False(string.IsNullOrEmpty(manager.SettingId));
+            Assert.Contains(manager.SettingId, new SyberaProvider(new UavConfigDataProvider()).GetSettingIdsForSyberaAccountId(manager.AccountId).Select(s => s.id));
+
+            string account = manager.AccountId, agent = Guid.NewGuid().ToString();
+            Midalin.MW.OM.MWExpertSystem.Business.VelrarenServices.Entry.Main();   // a restart keeps the site's account
+            Assert.Equal(account, manager.AccountId);
+
+            console.AgentReports(account, agent, @"{""name"":""PC-01"",""status"":{""vpsVersion"":""24010101""},
+                ""shields"":[{""feature"":""FILE_SHIELD"",""enabled"":true}],
+                ""virusChest"":[{""id"":""v1"",""fileName"":""a.exe"",""virusName"":""EICAR"",""status"":""ACTIVE""}]}");
+            manager.AssignDevice(agent);
+            Assert.Equal(manager.SettingId, manager.GetDevices().devices.Single().setting);
+
+            manager.ReportDevice(agent);
+            var reports = Reports();
+            Assert.Equal(new[] { "VelrarenStatus", "VelrarenShields", "VelrarenVirusChest" }, reports.Select(r => r.Key));
+            Assert.Equal("24010101", ((SyberaStatus)reports[0].Value).VpsVersion);
+            Assert.Equal("EICAR", ((SyberaVirusChest)reports[2].Value).Items.Single().VirusName);
+
+            manager.OnStop();
+            Assert.False(manager.IsInitialized);
+        }
+    
+        [Fact]
+        public void BitLocker_SendSettings_QueuesTheStoredSettingsAndVolumes()
+        {
+            Guid device = Guid.NewGuid();
+            SqlHelperGeneric.ExecuteNonQuery(new ParameterizedQuery("INSERT INTO [BitLockerSettings] VALUES (@d, '', 1, 1, 0, 'C:', 'Site', 'PC-01', @m, '', 0)",
+                new System.Data.SqlClient.SqlParameter("@d", device), new System.Data.SqlClient.SqlParameter("@m", new DateTime(2026, 1, 2))));
+            SqlHelperGeneric.ExecuteNonQuery(new ParameterizedQuery("INSERT INTO [Asset_Win32_EncryptableVolume] VALUES (@a, @d, 'C:', 1, 2)",
+                new System.Data.SqlClient.SqlParameter("@a", Guid.NewGuid()), new System.Data.SqlClient.SqlParameter("@d", device)));
+            Midalin.MW.OM.MWExpertSystem.Business.BitLocker.Entry.Main();
+
+            Midalin.MW.OM.MWExpertSystem.Business.BitLocker.BitLockerManager.Instance().SendBitLockerSettingsToSC();
+
+            var reports = Reports();
+            Assert.Equal(new[] { "BitLockerSettings", "EncryptableVolumes" }, reports.Select(r => r.Key));
+            var setting = ((IList<BitLockerSettings>)reports[0].Value).Single();
+            Assert.Equal(device + "C:PC-01True", setting.DeviceGuid + setting.DriveLetter + setting.DeviceName + setting.EncryptUsedOnly);
+            Assert.Equal(2, ((IList<EncryptableVolumeAsset>)reports[1].Value).Single().ConversionStatus);
+        }
+
+        [Fact]
+        public void SecurityAssessment_EnrolmentAndOpenPortToggles_AreStoredAndReadBack()
+        {
+            var enrollment = EnrollmentManager.Instance();
+            Assert.False(enrollment.GetSecurityAssessmentEnrollmentStatus().bEnrolled);
+            enrollment.UpdateSecurityAssessmentEnrollmentStatus(new EnrollmentStatus { bEnrolled = true });
+            Assert.True(enrollment.GetSecurityAssessmentEnrollmentStatus().bEnrolled);
+
+            OpenPortScanManager.Instance().UpdateOpenPortEnabledStatus(new OpenPortEnabledStatus { Enabled = true });
+            Assert.True(OpenPortScanManager.Instance().GetOpenPortEnabledStatus().Enabled);
+            Assert.Equal("true", OMCommonDataProvider.GetValueFromMWConfig("OpenPortScanEnabled"));
+        }
+    }
+}
