@@ -34,7 +34,7 @@ namespace LANRITOR.Tests.Security
             {
                 SqlHelperGeneric.ExecuteNonQuery(new ParameterizedQuery(statement));
             }
-            foreach (string statement in File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Schema", "BitLocker.sql")).Split(';').Where(s => s.Contains("CREATE")))
+            foreach (string statement in new[] { "BitLocker.sql", "MicrosoftDefender.sql" }.SelectMany(f => File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Schema", f)).Split(';')).Where(s => s.Contains("CREATE")))
             {
                 SqlHelperGeneric.ExecuteNonQuery(new ParameterizedQuery(statement.Substring(statement.IndexOf("CREATE"))));
             }
@@ -104,6 +104,26 @@ namespace LANRITOR.Tests.Security
             var setting = ((IList<BitLockerSettings>)reports[0].Value).Single();
             Assert.Equal(device + "C:PC-01True", setting.DeviceGuid + setting.DriveLetter + setting.DeviceName + setting.EncryptUsedOnly);
             Assert.Equal(2, ((IList<EncryptableVolumeAsset>)reports[1].Value).Single().ConversionStatus);
+        }
+
+        [Fact]
+        public void Defender_UpdateSettingsNow_SendsEachDevicesChangedSettingsOnce()
+        {
+            SqlHelperGeneric.ExecuteNonQuery(new ParameterizedQuery("INSERT INTO [MicrosoftDefender_DeviceTargetConfigs] VALUES (7, 1, 0, 1, 'C:\\p', '', 'C:\\x.exe', '', '.tmp', 3, 120, 60, 1, 2, 30, 8)"));
+            Midalin.MW.OM.MWExpertSystem.Business.MicrosoftDefender.Entry.Main();
+            var defender = Midalin.MW.OM.MWExpertSystem.Business.MicrosoftDefender.DefenderManager.Instance();
+
+            defender.UpdateMicrosoftDefenderSettingsNow();
+            var sent = (System.Data.DataRow)Reports().Single(r => r.Key == "MicrosoftDefenderSettings").Value;
+            Assert.Equal(120, sent["FullScanScheduleTime"]);
+            var stored = new Midalin.MW.OM.DataAccess.MicrosoftDefender.SqlMicrosoftDefenderDataProvider().GetDevicesLastUpdatedConfigSettings().Tables[0].Rows[0];
+            Assert.Equal("7 3 C:\\x.exe .tmp", stored["DeviceID"] + " " + stored["FullScanScheduleDay"] + " " + stored["ExcludedFolders"] + " " + stored["ExcludedExtensions"]);
+
+            defender.UpdateMicrosoftDefenderSettingsNow();   // nothing changed: nothing sent
+            Assert.Empty(Reports());
+            SqlHelperGeneric.ExecuteNonQuery(new ParameterizedQuery("INSERT INTO [MicrosoftDefender_DeviceTargetConfigs] VALUES (8, 0, 0, 0, '', '', '', '', '', 1, 0, 0, 4, 0, 0, 0)"));
+            defender.UpdateMicrosoftDefenderSettingsNow();
+            Assert.Equal(4, ((System.Data.DataRow)Reports().Single().Value)["QuickScanInterval"]);
         }
 
         [Fact]

@@ -1,4 +1,8 @@
+using System;
+using System.Data;
+using System.Linq;
 using log4net;
+using Midalin.MW.OM.DataAccess.MicrosoftDefender;
 
 namespace Midalin.MW.OM.MWExpertSystem.Business.MicrosoftDefender
 {
@@ -15,6 +19,36 @@ namespace Midalin.MW.OM.MWExpertSystem.Business.MicrosoftDefender
         public void UpdateMicrosoftDefenderSettingsNow()
         {
             Requested("Microsoft Defender settings update");
+            var provider = new SqlMicrosoftDefenderDataProvider();
+            DataTable sent = provider.GetDevicesLastUpdatedConfigSettings().Tables[0];
+            foreach (DataRow target in provider.GetDevicesTargetConfigSettings().Tables[0].Rows)
+            {
+                int deviceID = (int)target["DeviceID"];
+                DataRow last = sent.Select("DeviceID = " + deviceID).FirstOrDefault();
+                if (last != null && target.Table.Columns.Cast<DataColumn>().All(c => Equals(target[c], last[c.ColumnName])))
+                {
+                    continue;
+                }
+                ServiceCenterReports.Enqueue("MicrosoftDefenderSettings", target);
+                provider.SaveDeviceLastUpdatedConfigSettings(deviceID, (bool)target["CloudDeliveredProtection"], (bool)target["AutomaticSampleSubmission"],
+                    (bool)target["ControlledFolderAccess"], Text(target, "ProtectedFolders"), Text(target, "ExcludedFiles"),
+                    Text(target, "ExcludedFolders"), Text(target, "ExcludedProcesses"), Text(target, "ExcludedExtensions"),
+                    Number(target, "FullScanScheduleDay"), Number(target, "FullScanScheduleTime"),
+                    Number(target, "QuickScanScheduleTime"), Number(target, "QuickScanInterval"),
+                    Number(target, "DefinitionUpdateScheduleDay"), Number(target, "DefinitionUpdateScheduleTime"),
+                    Number(target, "DefinitionUpdateInterval"));
+                logger.Info("Microsoft Defender settings sent to device " + deviceID);
+            }
+        }
+
+        private static string Text(DataRow row, string column)
+        {
+            return row[column] as string;
+        }
+
+        private static int? Number(DataRow row, string column)
+        {
+            return row[column] == DBNull.Value ? (int?)null : Convert.ToInt32(row[column]);
         }
     }
 }
