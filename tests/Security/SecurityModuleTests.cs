@@ -10,6 +10,7 @@ using Midalin.MW.Business.UnifiedAV.Providers.SyberaProvider.Response;
 using Midalin.MW.OM.DataAccess;
 using Midalin.MW.OM.MWExpertSystem.Business;
 using Midalin.MW.OM.MWExpertSystem.Business.VelrarenServices.Manager;
+using IXTADOR.Common.Common;
 using IXTADOR.Common.DataContracts;
 using Midalin.MW.OM.MWExpertSystem.Business.OMExpertSystem.SecurityAssessment;
 using Midalin.MW.OM.MWExpertSystem.Business.OMExpertSystem.SecurityAssessment.Common;
@@ -34,7 +35,7 @@ namespace LANRITOR.Tests.Security
             {
                 SqlHelperGeneric.ExecuteNonQuery(new ParameterizedQuery(statement));
             }
-            foreach (string statement in new[] { "BitLocker.sql", "MicrosoftDefender.sql" }.SelectMany(f => File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Schema", f)).Split(';')).Where(s => s.Contains("CREATE")))
+            foreach (string statement in new[] { "BitLocker.sql", "MicrosoftDefender.sql", "S1.sql" }.SelectMany(f => File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Schema", f)).Split(';')).Where(s => s.Contains("CREATE")))
             {
                 SqlHelperGeneric.ExecuteNonQuery(new ParameterizedQuery(statement.Substring(statement.IndexOf("CREATE"))));
             }
@@ -127,6 +128,20 @@ namespace LANRITOR.Tests.Security
         }
 
         [Fact]
+        public void SentinelOne_StoredDeployment_IsUpdatedAndItsStatusReported()
+        {
+            Guid device = Guid.NewGuid();
+            Midalin.MW.OM.MWExpertSystem.Business.S1.Entry.Main();
+            var s1 = Midalin.MW.OM.MWExpertSystem.Business.S1.S1DeploymentManager.Instance();
+            s1.StoreDeployment(new S1DeploymentOm { DeviceGuid = device, RegistrationToken = "tok", DeploymentStatus = S1DeploymentStatus.InstallPending });
+            s1.StoreDeployment(new S1DeploymentOm { DeviceGuid = device, RegistrationToken = "tok", DeploymentStatus = S1DeploymentStatus.Installed });
+
+            s1.ReportDeploymentStatus();
+            var sent = (LANRITOR.Communication.Commands.SentinelOneCommandData)Reports().Single().Value;
+            Assert.Equal(device + " Installed", sent.DeviceGuid + " " + sent.DeploymentStatus);
+        }
+
+        [Fact]
         public void SecurityAssessment_EnrolmentAndOpenPortToggles_AreStoredAndReadBack()
         {
             var enrollment = EnrollmentManager.Instance();
@@ -137,6 +152,7 @@ namespace LANRITOR.Tests.Security
             OpenPortScanManager.Instance().UpdateOpenPortEnabledStatus(new OpenPortEnabledStatus { Enabled = true });
             Assert.True(OpenPortScanManager.Instance().GetOpenPortEnabledStatus().Enabled);
             Assert.Equal("true", OMCommonDataProvider.GetValueFromMWConfig("OpenPortScanEnabled"));
+            Assert.Equal(new[] { "SecurityAssessmentEnrollment", "EnableOpenPort" }, Reports().Select(r => r.Key));
         }
     }
 }
