@@ -282,12 +282,15 @@ namespace Midalin.MW.OM.DataAccess
                 SqlParameter sqlParameter = parameter as SqlParameter;
                 SqlCeParameter ceParameter = parameter as SqlCeParameter;
                 DbParameter copy;
+                // A null SQL value (SqlString.Null, SqlInt32.Null...) is a database null, not a value.
+                System.Data.SqlTypes.INullable nullable = parameter.Value as System.Data.SqlTypes.INullable;
+                object value = nullable != null && nullable.IsNull ? DBNull.Value : parameter.Value;
                 if (sqlParameter != null)
-                    copy = CreateDbParameter(parameter.ParameterName, sqlParameter.SqlDbType, parameter.Value);
+                    copy = CreateDbParameter(parameter.ParameterName, sqlParameter.SqlDbType, value);
                 else if (ceParameter != null)
-                    copy = CreateDbParameter(parameter.ParameterName, ceParameter.SqlDbType, parameter.Value);
+                    copy = CreateDbParameter(parameter.ParameterName, ceParameter.SqlDbType, value);
                 else
-                    copy = CreateDbParameter(parameter.ParameterName, parameter.Value);
+                    copy = CreateDbParameter(parameter.ParameterName, value);
                 copy.Size = parameter.Size;
                 copies.Add(copy);
             }
