@@ -15,6 +15,12 @@ namespace Midalin.MW.OM.MWExpertSystem.Business.Controller
         public void OnStart()
         {
             logger.Info("Test host started");
+            ExpertSystemRemote.Start();
+        }
+
+        public void OnStop()
+        {
+            ExpertSystemRemote.Stop();
         }
     }
 }
