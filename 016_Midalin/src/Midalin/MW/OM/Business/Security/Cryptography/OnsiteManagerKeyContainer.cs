@@ -14,7 +14,7 @@ namespace Midalin.MW.OM.Business.Security.Cryptography
         public KeyHierarchy GetKeyHierarchy()
         {
             KeyHierarchy keyHierarchy = null;
-            using (CryptographyEntities context = EntityContextManager.GetObjectContext<CryptographyEntities>(ENTITY_MODEL_NAME))
+            using (CryptographyEntities context = EntityDbContextManager.GetDbContext<CryptographyEntities>())
             {
                 LANRITOR.Security.Cryptography.DataModel.KeyHierarchy keyHierarchyEntity = context.KeyHierarchies.FirstOrDefault();
                 if (keyHierarchyEntity != null)
@@ -37,7 +37,7 @@ namespace Midalin.MW.OM.Business.Security.Cryptography
 
         public void EstablishHierarchy(Guid installationID)
         {
-            using (CryptographyEntities context = EntityContextManager.GetObjectContext<CryptographyEntities>(ENTITY_MODEL_NAME))
+            using (CryptographyEntities context = EntityDbContextManager.GetDbContext<CryptographyEntities>())
             {
                 if (!context.KeyHierarchies.Any())
                 {
