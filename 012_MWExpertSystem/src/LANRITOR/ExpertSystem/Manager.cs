@@ -55,6 +55,7 @@ namespace LANRITOR.ExpertSystem.ManagerNS
             logger.Info("Manager: stop and clean up");
             WatchMwData.StopWatch();
             Midalin.MW.OM.MWExpertSystem.Business.Communication.ServiceCenter.Instance.Stop();
+            Midalin.MW.OM.MWExpertSystem.Business.RemoteControl.PremiumRC.Entry.OnStop();
             stopEvent.Set();
         }
 
