@@ -1,3 +1,4 @@
+using System;
 using log4net;
 
 namespace Midalin.MW.OM.MWExpertSystem.Business.Controller
@@ -15,7 +16,14 @@ namespace Midalin.MW.OM.MWExpertSystem.Business.Controller
         public void OnStart()
         {
             logger.Info("Test host started");
-            ExpertSystemRemote.Start();
+            try
+            {
+                ExpertSystemRemote.Start();
+            }
+            catch (Exception ex)
+            {
+                logger.Error("The remoting server ExpertSystemRemote did not start", ex);
+            }
         }
 
         public void OnStop()
