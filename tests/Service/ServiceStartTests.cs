@@ -73,7 +73,7 @@ namespace LANRITOR.Tests.Service
             CreateDatabase(Path.Combine(site, "MWData.sdf"), "Registered", "true", "InstallationID", Guid.NewGuid().ToString());
             using (var service = new ServiceProcess(site))
             {
-                Assert.True(service.WaitFor("Initializing service modules subsystem..."), service.Output);
+                Assert.True(service.WaitFor("Manager: running"), service.Output);
                 string output = service.Output;
                 Assert.True(output.IndexOf("DB connection OK") < output.IndexOf("WatchMwData started"), output);
                 Assert.True(output.IndexOf("WatchMwData started") < output.IndexOf("OM is registered"), output);
