@@ -251,8 +251,8 @@ CREATE TABLE [OMCustomEvent] (
     [OMMonitoredEventID] INT NOT NULL REFERENCES [OMMonitoredEvent] ([ID]),
     [Enabled] BIT NOT NULL
 );
--- Automated tasks (a script run on a binary-serialized schedule) and the runner results the
--- service's automation module keeps for them.
+-- Automated tasks (a script, or a binary-serialized task package of script nodes, run on a
+-- binary-serialized schedule) and the runner results the service's automation module keeps for them.
 CREATE TABLE [Script] (
     [ScriptID] INT NOT NULL PRIMARY KEY,
     [ScriptGuid] UNIQUEIDENTIFIER NOT NULL,
@@ -261,11 +261,12 @@ CREATE TABLE [Script] (
 );
 CREATE TABLE [AutomatedTask] (
     [AutomatedTaskID] INT NOT NULL PRIMARY KEY,
-    [ScriptID] INT NOT NULL REFERENCES [Script] ([ScriptID]),
+    [ScriptID] INT NULL REFERENCES [Script] ([ScriptID]),
     [CommandLineParameters] NTEXT NULL,
     [ExecutionTimeout] INT NULL,
     [EnablePowerShell] BIT NULL,
-    [Schedule] IMAGE NOT NULL
+    [Schedule] IMAGE NOT NULL,
+    [TaskPackage] IMAGE NULL
 );
 CREATE TABLE [AutomatedTaskResult] (
     [AutomatedTaskID] INT NOT NULL,

@@ -147,8 +147,8 @@ namespace Midalin.MW.OM.MWExpertSystem.Business.Automation
             try
             {
                 DataTable tasks = SqlHelperGeneric.ExecuteDataSet(new ParameterizedQuery(
-                    "SELECT t.CommandLineParameters, t.ExecutionTimeout, t.EnablePowerShell, s.EntryPointFileName " +
-                    "FROM AutomatedTask t JOIN Script s ON t.ScriptID = s.ScriptID WHERE t.AutomatedTaskID = @AutomatedTaskID",
+                    "SELECT t.CommandLineParameters, t.ExecutionTimeout, t.EnablePowerShell, t.TaskPackage, s.EntryPointFileName " +
+                    "FROM AutomatedTask t LEFT JOIN Script s ON t.ScriptID = s.ScriptID WHERE t.AutomatedTaskID = @AutomatedTaskID",
                     SqlHelperGeneric.CreateDbParameterInt("@AutomatedTaskID", taskID))).Tables[0];
                 if (tasks.Rows.Count == 0)
                 {
@@ -203,21 +203,48 @@ namespace Midalin.MW.OM.MWExpertSystem.Business.Automation
 
         /// <summary>
         /// The runner's config for a single script: the script's entry point with the task's
-        /// parameters; without an execution timeout the runner's own default applies.
+        /// parameters; or, for a task package, its nodes (a root node's RunOrder is its index) and
+        /// each node's actions as the chain items. Without an execution timeout the runner's own
+        /// default applies.
         /// </summary>
         private static void WriteRunnerConfig(DataRow task, string configFile)
         {
             TimeSpan? timeout = Scheduler.TimeSpanFromSeconds(task, "ExecutionTimeout");
             bool enablePowerShell = task["EnablePowerShell"] != DBNull.Value && Convert.ToBoolean(task["EnablePowerShell"]);
-            string commandLine = (task["EntryPointFileName"] + " " + task["CommandLineParameters"]).Trim();
+            AutomatedTaskPackage package = null;
+            if (task["TaskPackage"] != DBNull.Value)
+            {
+                using (MemoryStream stream = new MemoryStream((byte[])task["TaskPackage"]))
+                {
+                    package = (AutomatedTaskPackage)new BinaryFormatter().Deserialize(stream);
+                }
+            }
 
             new XElement("AutomatedTaskExecution",
-                new XElement("ExecutionType", 1),
+                new XElement("ExecutionType", package == null ? 1 : 2),
                 timeout.HasValue ? new XElement("TimeoutInMilliseconds", (long)timeout.Value.TotalMilliseconds) : null,
                 new XElement("EnablePowerShell", enablePowerShell ? 1 : 0),
-                new XElement("Script",
-                    new XElement("ScriptCommandLine", commandLine),
-                    new XElement("ScriptType", 0))).Save(configFile);
+                package == null ? new XElement("Script",
+                    new XElement("ScriptCommandLine", (task["EntryPointFileName"] + " " + task["CommandLineParameters"]).Trim()),
+                    new XElement("ScriptType", 0)) : null,
+                package == null ? null : new XElement("Package", package.Nodes.Select(node => new XElement("PackageNode",
+                    new XElement("NodeGuid", node.AutomatedTaskNodeGuid),
+                    node.RunOrder.HasValue ? new XElement("Index", node.RunOrder) : null,
+                    new XElement("ScriptType", 0),
+                    new XElement("ScriptCommandLine", (node.Script.EntryPointFileName + " " +
+                        (node.ScriptParameters == null ? "" : string.Join(" ", node.ScriptParameters.Values))).Trim()),
+                    node.Notifications == null ? null : new XElement("Notifications", node.Notifications.Select(notification => new XElement("Notification",
+                        new XElement("NotificationGuid", notification.NotificationGuid),
+                        new XElement("Condition", (int)notification.Condition),
+                        new XElement("ConditionValue", notification.ConditionValue),
+                        new XElement("Message", notification.Message))))))),
+                package == null ? null : new XElement("PackageChainItems", package.Nodes.Where(node => node.Actions != null).SelectMany(node => node.Actions).Select(action => new XElement("PackageChainItem",
+                    new XElement("SourcePackageNode", action.AutomatedTaskPackageNodeGuid),
+                    new XElement("CheckType", (int)action.Condition),
+                    new XElement("CheckValue", action.ConditionValue),
+                    new XElement("ActionType", (int)action.ActionType),
+                    action.NextAutomationPackageNodeGuidToRun.HasValue ? new XElement("DestPackageNode", action.NextAutomationPackageNodeGuidToRun) : null,
+                    new XElement("Index", action.RunOrder))))).Save(configFile);
         }
 
         /// <summary>
