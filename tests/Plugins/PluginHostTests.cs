@@ -11,9 +11,15 @@ using log4net.Appender;
 using log4net.Config;
 using log4net.Repository.Hierarchy;
 using Midalin.MW.OM.MWExpertSystem.Business.Monitoring;
+using Midalin.MW.OM.MWExpertSystem.Business.Monitoring.Asset;
+using Midalin.MW.OM.MWExpertSystem.Business.Monitoring.PerformanceCounter;
 using Midalin.MW.OM.MWExpertSystem.Business.Monitoring.PluginMonitor;
+using Midalin.MW.OM.MWExpertSystem.Business.Monitoring.SnmpCounter;
 using Midalin.MW.OM.MWExpertSystem.Business.PluginManagement;
+using Midalin.MW.OM.MWExpertSystem.Business.RmmAgentFramework;
 using Xunit;
+using Monitor = Midalin.MW.OM.MWExpertSystem.Business.Monitoring.Monitor;
+using Command = Midalin.MW.OM.MWExpertSystem.Business.RmmAgentFramework.LightAgentConstants.Command;
 
 namespace LANRITOR.Tests.Plugins
 {
@@ -28,7 +34,9 @@ namespace LANRITOR.Tests.Plugins
         {
             "LANRITOR.Tests.dll", "LANRITOR.Sdk.Monitoring.dll", "LANRITOR.Sdk.dll", "SystemAddIn.dll",
             "LANRITOR.PluginManagement.Monitoring.AddInSideAdapterV2.dll", "LANRITOR.PluginManagement.Monitoring.Contracts.dll",
-            "LANRITOR.PluginManagement.Monitoring.HostView.dll"
+            "LANRITOR.PluginManagement.Monitoring.HostView.dll",
+            // the test assembly holds the facade plug-in too, whose facade types must resolve in every domain
+            "LANRITOR.PluginManagement.Facade.dll"
         };
 
         private readonly string bin = AppDomain.CurrentDomain.BaseDirectory;
@@ -146,6 +154,119 @@ namespace LANRITOR.Tests.Plugins
                 }
                 PlugInManager_Legacy.Instance().RunCommand(command, new WriteFileCommandData { Path = output, Text = "run by the service" });
                 return type.FullName;
+            }
+        }
+
+        /// <summary>
+        /// The service's custom commands, as Program's console service hands them to it.
+        /// </summary>
+        private class CommandedService : global::MWExpertSystem.Main
+        {
+            public void Send(Command command)
+            {
+                OnCustomCommand((int)command);
+            }
+        }
+
+        // The engine's performance counter, asset and SNMP counter monitors have no concrete class in
+        // the first commit; these count the polls the commands ask for.
+        private class CounterMonitor : PerformanceCounterMonitor
+        {
+            public int Polls;
+            public override void PollNow() { Polls++; }
+        }
+
+        private class TestAssetMonitor : AssetMonitor
+        {
+            public override void PollNow() { }
+        }
+
+        private class TestSnmpMonitor : SnmpCounterMonitor
+        {
+            public override void PollNow() { }
+        }
+
+        [Fact]
+        public void CustomCommandsPollPluginAndCounterMonitorsNowAndDumpTheMonitors()
+        {
+            Guid deviceGuid = Guid.NewGuid();
+            Devices().Add(new Device { DeviceGuid = deviceGuid, DeviceID = 5, IsUp = true, BestIP = new DeviceIP { IPString = "127.0.0.1" } });
+            PluginManager.InitializeHostService();
+            Midalin.MW.OM.MWExpertSystem.Business.Monitoring.Entry.Main();
+            Midalin.MW.OM.MWExpertSystem.Business.PluginManagement.Entry.Main();
+            TimeSpan hour = TimeSpan.FromHours(1);
+            PluginPollingMonitor plugin = PluginManager.CreatePollingMonitor("Sample", deviceGuid, "SampleValue", hour, hour, new Dictionary<string, object> { { "Threshold", 3 } });
+            Guid counterGuid = Guid.NewGuid();
+            Monitor[] monitors =
+            {
+                new CounterMonitor { MonitorID = 41, MonitoredObject = new MonitoredObject { MonitoredObjectGuid = counterGuid }, PollingInterval = TimeSpan.FromMinutes(1), StartDelayInterval = TimeSpan.FromHours(2) },
+                new CounterMonitor { MonitorID = 42, MonitoredObject = new MonitoredObject { MonitoredObjectGuid = counterGuid }, PollingInterval = TimeSpan.FromMinutes(1), StartDelayInterval = hour },
+                new TestAssetMonitor { MonitorID = 43, Device = Devices()[0], PollingInterval = TimeSpan.FromMinutes(2), StartDelayInterval = hour },
+                new TestSnmpMonitor { MonitorID = 44, MonitoredObject = new MonitoredObject { MonitoredObjectGuid = deviceGuid }, PollingInterval = TimeSpan.FromMinutes(3), StartDelayInterval = hour }
+            };
+            try
+            {
+                foreach (Monitor monitor in monitors)
+                {
+                    MonitoringService.Instance.AddMonitor(monitor);
+                }
+                var service = new CommandedService();
+
+                service.Send(Command.CheckPluginMonitors);
+                Assert.NotNull(plugin.LastPollTime);
+                Assert.Equal(3, Assert.Single(plugin.Results).Attributes.Single(a => a.SdkEventAttributeTypeName == "Threshold").Value);
+
+                service.Send(Command.CheckPerfCountersNow);
+                Assert.Equal(new[] { 1, 1 }, monitors.OfType<CounterMonitor>().Select(m => m.Polls));
+
+                service.Send(Command.DumpPerformanceCounterScanTimes);
+                service.Send(Command.ForceDiscoveryScan);
+                List<string> log = memory.GetEvents().Select(e => e.RenderedMessage).ToList();
+                int first = log.FindIndex(m => m.StartsWith("42\t" + counterGuid + "\t60\t3600000\t"));
+                Assert.True(first >= 0 && log[first + 1].StartsWith("41\t" + counterGuid + "\t60\t7200000\t"), string.Join("\n", log));
+                Assert.Contains(log, m => m.StartsWith("43\t5\t120\t3600000\t"));
+                Assert.Contains(log, m => m.StartsWith("44\t" + deviceGuid + "\t180\t3600000\t"));
+            }
+            finally
+            {
+                MonitoringService.Instance.Stop();
+                foreach (Monitor monitor in monitors)
+                {
+                    MonitorRepository.Instance.Remove(monitor);
+                }
+            }
+        }
+
+        [Fact]
+        public void TheServiceLoadsItsPlugins_RefreshFindsNewFacadePlugins_AndStopUnloadsThem()
+        {
+            string facade = Path.Combine(PluginManager.PluginsFolder, "LANRITOR.Tests.dll");
+            File.Delete(facade);
+            string site = LANRITOR.Tests.Service.ServiceProcess.NewSite();
+            using (var connection = new System.Data.SqlServerCe.SqlCeConnection("Data Source=" + Path.Combine(site, "MWData.sdf")))
+            {
+                connection.Open();
+                string sql = File.ReadAllText(Path.Combine(bin, "Schema", "MWData.sql")) + ";" + File.ReadAllText(Path.Combine(bin, "Schema", "Communication.sql"))
+                    + ";INSERT INTO [MWConfig] ([Key], [Value]) VALUES ('Registered', 'true');INSERT INTO [MWConfig] ([Key], [Value]) VALUES ('InstallationID', '" + Guid.NewGuid() + "')";
+                foreach (string statement in sql.Split(';').Where(s => s.Trim().Length > 0))
+                {
+                    using (var command = new System.Data.SqlServerCe.SqlCeCommand(statement, connection)) command.ExecuteNonQuery();
+                }
+            }
+            using (var service = new LANRITOR.Tests.Service.ServiceProcess(site))
+            {
+                Assert.True(service.WaitFor("Plug-in Sample loaded"), service.Output);
+                Assert.True(service.WaitFor("Manager: running"), service.Output);
+
+                Link("LANRITOR.Tests.dll", facade);
+                service.Send(((int)Command.RefreshPluginManager).ToString());
+                Assert.True(service.WaitFor("Plug-in " + typeof(SampleFacadePlugin).FullName + " loaded"), service.Output);
+
+                service.Send("stop");
+                Assert.True(service.WaitForExit(), service.Output);
+                string output = service.Output;
+                Assert.True(output.IndexOf("Manager: stop and clean up") < output.IndexOf("Plug-in Sample unloaded"), output);
+                Assert.True(output.IndexOf("Plug-in Sample unloaded") < output.IndexOf("Stopped all monitoring component"), output);
             }
         }
     }
