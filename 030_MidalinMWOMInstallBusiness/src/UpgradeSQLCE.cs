@@ -30,7 +30,7 @@ namespace Midalin.MW.OMInstall.Business
 
                 string strConnectionString = "Data Source=" + mwDataSdfFilePath + "; Max Database Size=512;";
 
-                SqlHelperGeneric.NonMWExperSystemOnly_SetInstance(strConnectionString, DatabaseType.SqlServerStandard);
+                SqlHelperGeneric.NonMWExperSystemOnly_SetInstance(strConnectionString, DatabaseType.CE40);
 
                 // Read before the upgrade runs, so the version checks below compare against the
                 // version the database had on entry.
@@ -84,7 +84,7 @@ namespace Midalin.MW.OMInstall.Business
         /// </summary>
         public static bool ExecSqlScript(string strMWDataSdfFile)
         {
-            SqlHelperGeneric.NonMWExperSystemOnly_SetInstance(string.Format("Data Source={0}", strMWDataSdfFile), DatabaseType.SqlServerStandard);
+            SqlHelperGeneric.NonMWExperSystemOnly_SetInstance(string.Format("Data Source={0}", strMWDataSdfFile), DatabaseType.CE40);
 
             bool ret = true;
 

@@ -56,6 +56,7 @@ namespace System.Data.SqlServerCe
         // Server Compact gives int; a value that fits is handed back as int.
         public override object ExecuteScalar() { using (var c = CreateInner()) { object v = c.ExecuteScalar(); return v is long l && l >= int.MinValue && l <= int.MaxValue ? (object)(int)l : v; } }
         protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior) { return CreateInner().ExecuteReader(behavior); }
+        public SqlCeResultSet ExecuteResultSet(ResultSetOptions options) { return new SqlCeResultSet(CreateInner().ExecuteReader()); }
     }
 
     public sealed class SqlCeParameter : DbParameter
