@@ -7,6 +7,7 @@ namespace LANRITOR.Common
     public enum InstallPackageErrorCode
     {
         NoValue = 0,
+        None = NoValue,
 
         //automation
         Automation_ScriptExecutionError = 10,

@@ -4,7 +4,6 @@ using System.IO;
 using System.Windows.Media.Animation;
 using LANRITOR.Setup;
 using LANRITOR.DataAccess.Sql;
-using AutoUpdate;
 using Midalin.MW.Install.Business;
 
 

@@ -1,4 +1,4 @@
-namespace Midalin.MW.OMInstall.Business.InstallManager
+namespace LANRITOR.Common.OMInstall
 {
     /// <summary>
     /// Install steps read and store settings by key only, independent of storage.
