@@ -2,13 +2,17 @@ using System.Data.SqlServerCe;
 using System.IO;
 using LANRITOR.Setup;
 using Midalin.MW.Install.Business;
+using Midalin.MW.Install.Business.PreUpgrade;
+using Midalin.MW.OM.DataAccess;
 using Midalin.MW.OMInstall.Business;
+using Midalin.MW.OMInstall.Business.PreUpgrade;
+using LANRITOR.DataAccess.Sql;
 using Xunit;
 
 namespace LANRITOR.Tests.Installers
 {
     /// <summary>
-    /// The Device Manager's SQL CE database upgrade as the upgrade verb runs it (030 UpgradeSQLCE.ExeDMUpgrade,
+    /// The Device Manager's upgrade as the upgrade verb runs it (030 PrepareUpgradeDM, UpgradeSQLCE.ExeDMUpgrade,
     /// then UpdateVersionInfo), on the SQL CE stand-in: the supported-path list and the DBUpgrade scripts sit
     /// beside the running setup, as SetupHelper.GetCurrentDir finds it.
     /// </summary>
@@ -59,19 +63,33 @@ namespace LANRITOR.Tests.Installers
         }
 
         [Fact]
-        public void ListedVersionRunsTheScriptsWhoseConditionHoldsThenRecordsTheCurrentVersion()
+        public void PreparedDeviceManagerUpgradeRunsTheScriptsWhoseConditionHoldsAndRecordsTheCurrentVersion()
         {
-            string sdf = NewSdf("12.5.0", "10");
+            // the steps of Install's Device Manager upgrade, the MSI install aside
+            string install = Path.Combine(ProgramRunner.NewDir(), "Device Manager");
+            Directory.CreateDirectory(Path.Combine(install, "bin"));
+            File.Move(NewSdf("12.5.0", "10"), Path.Combine(install, "bin", "MWData.sdf"));
+            var prepare = new PrepareUpgradeDM(ProductInitial.OM, "12.5.0.10", install);
             WithUpgradeFiles(() =>
             {
-                Assert.True(UpgradeSQLCE.ExeDMUpgrade(sdf, "MWData"));
-                Assert.True(UpgradeSQLCE.UpdateVersionInfo(VersioningControl.GetCurrentRunningAssemblyFileVersion().ToString()));
+                prepare.Prepare();
+                Assert.True(prepare.Succeeded);
+                Assert.False(File.Exists(Path.Combine(install, "bin", "MWData.sdf")));
+                Assert.True(UpgradeSQLCE.ExeDMUpgrade(prepare.SdfFileUsedByUpgrade, "MWData"));
             });
+            Directory.CreateDirectory(Path.Combine(install, "bin"));
+            string error, sdf;
+            Assert.True(prepare.CopyBackMWDataSdfDatabase(out error, out sdf));
+            SqlHelperGeneric.NonMWExperSystemOnly_SetInstance("Data Source=" + sdf, DatabaseType.CE40);
+            Assert.True(UpgradeSQLCE.UpdateVersionInfo(VersioningControl.GetCurrentRunningAssemblyFileVersion().ToString()));
+
             Assert.Equal(1, System.Convert.ToInt32(Scalar(sdf, "SELECT COUNT(*) FROM Added")));
             Assert.Equal(7, System.Convert.ToInt32(Scalar(sdf, "SELECT A FROM Added")));
             var current = VersioningControl.GetCurrentRunningAssemblyFileVersion();
             Assert.Equal(current.Major + "." + current.Minor + "." + current.Build, Scalar(sdf, "SELECT [Value] FROM MWConfig WHERE [Key] = 'VersionNumber'"));
             Assert.Equal(current.Revision.ToString(), Scalar(sdf, "SELECT [Value] FROM MWConfig WHERE [Key] = 'BuildNumber'"));
+            using (var key = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(LANRITOR.Common.Utils.RegistryRedirectionFor64bitMode(@"SOFTWARE\Level Platforms\Managed Workplace\Onsite Manager"), true))
+                key.DeleteValue("MWProductVersionBeforeUpgrade", false);
         }
 
         [Fact]
