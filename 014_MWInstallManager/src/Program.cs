@@ -161,10 +161,10 @@ namespace MWInstallManager
                             OMUninstallNotification.NotifyExpertSystemAboutOMUninstall();
                             break;
                         default:
-                            // An unknown verb records failure in the registry, but the process
-                            // exit code stays 0.
+                            // An unknown verb records failure in the registry and exits with 1.
                             OMHelper.SaveExitInfoToRegstry("1", "Invalid command line parameter.", 530);
                             SetupLog.Fatal("Invalid command line parameter.");
+                            nExitInstall = 1;
                             break;
                     }
                 }
