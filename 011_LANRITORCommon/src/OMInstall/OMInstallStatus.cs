@@ -21,6 +21,7 @@ namespace LANRITOR.Common.OMInstall
 		/// xsd-ignore
 		/// </summary>
 		Succeeded, 
+		Success = Succeeded,
 
 		/// <summary>
 		/// xsd-ignore

@@ -6,8 +6,6 @@ using System.Security.Permissions;
 using System.Security.Policy;
 using System.Security.Cryptography.X509Certificates;
 using Midalin.MW.OM.Business;
-using Midalin.MW.OM.Business.Common.SCCommunication;
-using Microsoft.Web.Services3.Security.Tokens;
 using LANRITOR.Common.OMInstall;
 using LANRITOR.Setup;
 using LANRITOR.Common;
@@ -16,7 +14,6 @@ using LANRITOR.Common.Configuration;
 using Microsoft.ApplicationBlocks.Data;
 using Microsoft.Win32;
 using System.Security.Cryptography;
-using LANRITOR.Setup.CabinetFileInfo;
 
 
 namespace Midalin.MW.OMInstall.Business.InstallManager
