@@ -28,7 +28,9 @@ namespace System.Data.SqlServerCe
                 object dataSource;
                 if (!builder.TryGetValue("Data Source", out dataSource))
                     builder.TryGetValue("DataSource", out dataSource);
-                var sqlite = new SQLiteConnectionStringBuilder { DataSource = (string)dataSource };
+                // SQL CE locks rows, so a reader left open on one connection does not stop a write
+                // on another; SQLite's write-ahead log gives the same: readers do not block the writer.
+                var sqlite = new SQLiteConnectionStringBuilder { DataSource = (string)dataSource, JournalMode = SQLiteJournalModeEnum.Wal };
                 Inner = new SQLiteConnection(sqlite.ConnectionString);
             }
         }

@@ -125,6 +125,10 @@ namespace LANRITOR.Tests.Security
             SqlHelperGeneric.ExecuteNonQuery(new ParameterizedQuery("INSERT INTO [MicrosoftDefender_DeviceTargetConfigs] VALUES (8, 0, 0, 0, '', '', '', '', '', 1, 0, 0, 4, 0, 0, 0)"));
             defender.UpdateMicrosoftDefenderSettingsNow();
             Assert.Equal(4, ((System.Data.DataRow)Reports().Single().Value)["QuickScanInterval"]);
+            SqlHelperGeneric.ExecuteNonQuery(new ParameterizedQuery("UPDATE [MicrosoftDefender_DeviceTargetConfigs] SET [FullScanScheduleDay] = 5 WHERE [DeviceID] = 7"));
+            defender.UpdateMicrosoftDefenderSettingsNow();   // a changed device is sent again and its stored row updated
+            Assert.Equal(7, ((System.Data.DataRow)Reports().Single().Value)["DeviceID"]);
+            Assert.Equal(5, new Midalin.MW.OM.DataAccess.MicrosoftDefender.SqlMicrosoftDefenderDataProvider().GetDevicesLastUpdatedConfigSettings().Tables[0].Select("DeviceID = 7").Single()["FullScanScheduleDay"]);
         }
 
         [Fact]
