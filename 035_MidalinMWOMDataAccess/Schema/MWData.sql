@@ -283,3 +283,9 @@ CREATE TABLE [KeyHierarchy] (
     [SymmetricIV] VARBINARY(8000) NULL,
     [SymmetricKey] VARBINARY(8000) NULL
 );
+-- The backup-agent deployments the Service Center asks for (012 IBUDeploymentManager), one row a device.
+CREATE TABLE [IBUDeployment] (
+    [DeviceGuid] UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
+    [CountryCode] NVARCHAR(10) NULL,
+    [Status] NVARCHAR(20) NOT NULL
+);
