@@ -15,6 +15,8 @@ using IXTADOR.Common.DataContracts;
 using Midalin.MW.OM.MWExpertSystem.Business.OMExpertSystem.SecurityAssessment;
 using Midalin.MW.OM.MWExpertSystem.Business.OMExpertSystem.SecurityAssessment.Common;
 using Midalin.MW.OM.MWExpertSystem.Business.OMExpertSystem.SecurityAssessment.OpenPortScan;
+using Midalin.MW.OM.MWExpertSystem.Business.RmmAgentFramework;
+using log4net.Appender;
 using Xunit;
 
 namespace LANRITOR.Tests.Security
@@ -157,6 +159,47 @@ namespace LANRITOR.Tests.Security
             Assert.True(OpenPortScanManager.Instance().GetOpenPortEnabledStatus().Enabled);
             Assert.Equal("true", OMCommonDataProvider.GetValueFromMWConfig("OpenPortScanEnabled"));
             Assert.Equal(new[] { "SecurityAssessmentEnrollment", "EnableOpenPort" }, Reports().Select(r => r.Key));
+        }
+    
+        [Fact]
+        public void SecurityScans_RunOnTheServicesCommandOnlyWhileTheSiteIsEnrolled()
+        {
+            // The first commit holds no scan code beyond the managers' entries: a scan run is logged.
+            const string installKey = @"SOFTWARE\Level Platforms\Managed Workplace\Onsite Manager\Install";
+            string isOml = LANRITOR.Common.Utils.ReadRegistryValue(installKey, "IsOML");
+            var memory = new MemoryAppender();
+            log4net.Config.BasicConfigurator.Configure(memory);
+            try
+            {
+                var service = new Service();
+                LANRITOR.Common.Utils.WriteRegistryValue(installKey, "IsOML", "False");
+                service.Command(LightAgentConstants.Command.SiteSecurity);
+                service.Command(LightAgentConstants.Command.PatchSecurity);
+                service.Command(LightAgentConstants.Command.ToggleSecurityAssessmentEnrollmentStatus);
+                service.Command(LightAgentConstants.Command.SiteSecurity);
+                service.Command(LightAgentConstants.Command.PatchSecurity);
+                LANRITOR.Common.Utils.WriteRegistryValue(installKey, "IsOML", "True");   // a Device Manager runs no site scan
+                service.Command(LightAgentConstants.Command.SiteSecurity);
+
+                Assert.Equal(new[] { "Site Security Scan is disabled.", "Patch Security Scan is disabled.",
+                    "SiteSecurityScanManager: site security scan requested", "PatchSecurityScanManager: patch security scan requested", "Site Security Scan is turnoed off for DM" },
+                    memory.GetEvents().Select(e => e.RenderedMessage).Where(m => m.Contains("Security Scan is") || m.Contains("security scan requested")));
+                Assert.True(((Midalin.MW.SCInterface.RmmAgent.SecurityAssessment.SecurityAssessmentEnrollmentCommandData)Reports().Single().Value).Enrolled);
+            }
+            finally
+            {
+                LANRITOR.Common.Utils.WriteRegistryValue(installKey, "IsOML", isOml);
+                ((log4net.Repository.Hierarchy.Hierarchy)log4net.LogManager.GetRepository()).Root.RemoveAppender(memory);
+            }
+        }
+
+        /// <summary>The service with its custom commands callable as the service control manager calls them.</summary>
+        class Service : MWExpertSystem.Main
+        {
+            public void Command(LightAgentConstants.Command command)
+            {
+                OnCustomCommand((int)command);
+            }
         }
     }
 }
