@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
-using System.Security.Cryptography;
 using System.Threading;
 using IXTADOR.Common.Encryption;
 using LANRITOR.DataAccess.Sql;
@@ -146,33 +145,24 @@ namespace LANRITOR.Tests.Discovery
         public void AssetScan_StoresSnmpSystemGroupAndSshData_WithTheSiteCredentialsThatWork()
         {
             // The machine key the site's passwords are encrypted with.
-            CspParameters keyContainer = new CspParameters { KeyContainerName = "MwRsaKey", Flags = CspProviderFlags.UseMachineKeyStore };
-            using (RSACryptoServiceProvider machineKey = new RSACryptoServiceProvider(keyContainer) { PersistKeyInCsp = true })
+            using (new MachineKeyContainer())
             {
-                try
-                {
-                    AddSiteCredential("SNMP", "not-this-one", null);
-                    AddSiteCredential("SNMP", "public", null);
-                    AddSiteCredential("SSH", LocalSshServer.User, EncryptionUtil.AsymmetricEncryptString(LocalSshServer.Password, true));
-                    ScanRanges(true, "Single 127.0.0.1");
-                    Guid deviceGuid = DeviceFactory.Instance().GetDevices().Single().DeviceGuid;
+                AddSiteCredential("SNMP", "not-this-one", null);
+                AddSiteCredential("SNMP", "public", null);
+                AddSiteCredential("SSH", LocalSshServer.User, EncryptionUtil.AsymmetricEncryptString(LocalSshServer.Password, true));
+                ScanRanges(true, "Single 127.0.0.1");
+                Guid deviceGuid = DeviceFactory.Instance().GetDevices().Single().DeviceGuid;
 
-                    AssetScanManager.Instance.StartScanOfAllDevices();
+                AssetScanManager.Instance.StartScanOfAllDevices();
 
-                    DiscoveryDeviceSnmpData snmp = store.GetDiscoveryDeviceSnmpData(deviceGuid);
-                    Assert.Equal(Environment.MachineName, snmp.SysName);
-                    Assert.Contains(snmp.Oids, o => o.Oid == "1.3.6.1.2.1.1.6.0" && o.Value == "test-rack");
-                    DiscoveryDeviceSshData ssh = store.GetDiscoveryDeviceSshData(deviceGuid);
-                    Assert.Equal(Environment.MachineName, ssh.MachineName);
-                    Assert.StartsWith("Linux ", ssh.OSString);
-                    Assert.True(ssh.LastBootTime < DateTime.Now);
-                    Assert.Null(store.GetDiscoveryDiscoveryDeviceWmiData(deviceGuid));
-                }
-                finally
-                {
-                    machineKey.PersistKeyInCsp = false;
-                    machineKey.Clear();
-                }
+                DiscoveryDeviceSnmpData snmp = store.GetDiscoveryDeviceSnmpData(deviceGuid);
+                Assert.Equal(Environment.MachineName, snmp.SysName);
+                Assert.Contains(snmp.Oids, o => o.Oid == "1.3.6.1.2.1.1.6.0" && o.Value == "test-rack");
+                DiscoveryDeviceSshData ssh = store.GetDiscoveryDeviceSshData(deviceGuid);
+                Assert.Equal(Environment.MachineName, ssh.MachineName);
+                Assert.StartsWith("Linux ", ssh.OSString);
+                Assert.True(ssh.LastBootTime < DateTime.Now);
+                Assert.Null(store.GetDiscoveryDiscoveryDeviceWmiData(deviceGuid));
             }
         }
     }

@@ -1,13 +1,16 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Net;
 using System.Text;
 using ICSharpCode.SharpZipLib.Zip;
+using IXTADOR.Common.Encryption;
 using LANRITOR.Common;
 using LANRITOR.Common.Alerting.OccurrenceTracking;
 using LANRITOR.Common.CompressionLibrary;
 using LANRITOR.Common.Configuration;
 using LANRITOR.Common.WindowsEvent;
+using Microsoft.Win32;
 using Xunit;
 
 namespace LANRITOR.Tests.Foundations
@@ -148,6 +151,43 @@ namespace LANRITOR.Tests.Foundations
             pool.RunAndWait(() => ran++, TimeSpan.FromSeconds(30));
             Assert.Equal(1, ran);
             Assert.Throws<InvalidOperationException>(() => pool.RunAndWait(() => { throw new InvalidOperationException(); }, TimeSpan.FromSeconds(30)));
+        }
+        [Fact]
+        public void ProxyConfiguration_StoresThePasswordEncrypted_AndLoadsItBack()
+        {
+            const string key = @"Software\Level Platforms\Managed Workplace";
+            string[] values = { "UseProxyServer", "ProxyServer", "ProxyServerPort", "ProxyServerUsername", "ProxyServerPassword", "AuthenticationType" };
+            Registry.LocalMachine.CreateSubKey(Utils.RegistryRedirectionFor64bitMode(key)).Close();
+            using (new MachineKeyContainer())
+            {
+                try
+                {
+                    new ProxyConfiguration { EnableProxy = true, ServerAddress = "http://127.0.0.1:3128", AuthenticationType = AuthenticationSchemes.Digest,
+                        UserName = @"site\ops", Password = "s3cret" }.PersistSettings();
+
+                    string stored = (string)Registry.LocalMachine.OpenSubKey(Utils.RegistryRedirectionFor64bitMode(key)).GetValue("ProxyServerPassword");
+                    Assert.DoesNotContain("s3cret", stored);
+                    Assert.Equal("s3cret", EncryptionUtil.AsymmetricDecryptString(stored, true, true));
+                    var loaded = new ProxyConfiguration();
+                    loaded.LoadSettings();
+                    Assert.True(loaded.EnableProxy);
+                    Assert.Equal("http://127.0.0.1:3128", loaded.ServerAddress);
+                    Assert.Equal(AuthenticationSchemes.Digest, loaded.AuthenticationType);
+                    Assert.Equal("s3cret", loaded.Password);
+                    var credential = (NetworkCredential)loaded.BuildWebProxy().Credentials;
+                    Assert.Equal(new[] { "site", "ops", "s3cret" }, new[] { credential.Domain, credential.UserName, credential.Password });
+
+                    new ProxyConfiguration { EnableProxy = false }.PersistSettings();
+                    loaded.LoadSettings();
+                    Assert.False(loaded.EnableProxy);
+                }
+                finally
+                {
+                    using (RegistryKey rk = Registry.LocalMachine.OpenSubKey(Utils.RegistryRedirectionFor64bitMode(key), true))
+                        foreach (string value in values)
+                            rk.DeleteValue(value, false);
+                }
+            }
         }
     }
 }

@@ -7,6 +7,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using System.Xml.Linq;
+using IXTADOR.Common.Encryption;
 using Xunit;
 
 namespace LANRITOR.Tests.Tools
@@ -18,7 +19,7 @@ namespace LANRITOR.Tests.Tools
     /// <summary>
     /// MWProxyConfigurationTool under Xvfb, driven with xdotool. The settings live in a Mono registry
     /// store of the test; the connection test's SC locator URL points at an HttpListener on 127.0.0.1.
-    /// This machine has no MwRsaKey container, so what needs the password's encryption stops there.
+    /// The password's encryption needs the installed machine's MwRsaKey container (MachineKeyContainer).
     /// </summary>
     [Collection("Screen")]
     public class ProxyConfigurationToolTests : IDisposable
@@ -27,6 +28,7 @@ namespace LANRITOR.Tests.Tools
         readonly HttpListener peer = new HttpListener();
         readonly List<string> requests = new List<string>();
         readonly Dictionary<string, string> env = new Dictionary<string, string>();
+        readonly MachineKeyContainer machineKey = new MachineKeyContainer();
         readonly int peerPort;
         string exe;
 
@@ -64,6 +66,7 @@ namespace LANRITOR.Tests.Tools
         public void Dispose()
         {
             peer.Close();
+            machineKey.Dispose();
         }
 
         void Answer(IAsyncResult ar)
@@ -76,6 +79,12 @@ namespace LANRITOR.Tests.Tools
                 peer.BeginGetContext(Answer, null);
             }
             catch (Exception) { } // the listener closed
+        }
+
+        string Stored(string name)
+        {
+            XElement value = XElement.Load(Values).Elements("value").SingleOrDefault(v => (string)v.Attribute("name") == name);
+            return value == null ? null : value.Value;
         }
 
         void Store(params string[] nameValues)
@@ -130,7 +139,7 @@ namespace LANRITOR.Tests.Tools
         }
 
         [Fact]
-        public void ValidProxy_IsTestedAgainstThePeer_ThenStoringStopsAtTheMissingRsaKey()
+        public void ValidProxy_IsTestedAgainstThePeer_AndStoredWithThePasswordEncrypted()
         {
             Store("UseProxyServer", "false");
             string form, output;
@@ -147,10 +156,13 @@ namespace LANRITOR.Tests.Tools
 
             Assert.Equal(0, Finish(p, out output));
             lock (requests) Assert.Equal(new[] { "GET /ScLocator" }, requests);
-            Assert.Contains("CryptographicException: Keyset does not exist", output);
-            Assert.Contains("ProxyConfiguration.PersistSettings", output);
-            Assert.Equal("<values><value name=\"UseProxyServer\" type=\"string\">false</value></values>",
-                XElement.Load(Values).ToString(SaveOptions.DisableFormatting));
+            Assert.Equal("true", Stored("UseProxyServer"));
+            Assert.Equal("http://127.0.0.1", Stored("ProxyServer"));
+            Assert.Equal(peerPort.ToString(), Stored("ProxyServerPort"));
+            Assert.Equal("ops@site", Stored("ProxyServerUsername"));
+            Assert.Equal("Basic", Stored("AuthenticationType"));
+            Assert.DoesNotContain("secret", Stored("ProxyServerPassword"));
+            Assert.Equal("secret", EncryptionUtil.AsymmetricDecryptString(Stored("ProxyServerPassword"), true, true));
         }
 
         [Fact]
@@ -178,17 +190,33 @@ namespace LANRITOR.Tests.Tools
         }
 
         [Fact]
-        public void StoredProxy_NeedsTheRsaKeyToBeShown()
+        public void StoredProxy_IsShownAndStoredAgain_AndNoProxyTurnsItOffAfterTheWarning()
         {
-            Store("UseProxyServer", "true", "ProxyServer", "http://127.0.0.1", "ProxyServerPort", "3128",
-                "ProxyServerUsername", "ops@site", "ProxyServerPassword", "1 2 3", "AuthenticationType", "Digest");
+            Store("UseProxyServer", "true", "ProxyServer", "http://127.0.0.1", "ProxyServerPort", "3128", "ProxyServerUsername", "ops@site",
+                "ProxyServerPassword", EncryptionUtil.AsymmetricEncryptString("secret", true, true), "AuthenticationType", "Digest");
             string form, output;
-            var p = Start(out form);
-
-            Assert.Null(form);
+            var p = Start(out form); // OK as shown: the stored proxy is tested and stored again, with the empty password of the screen
+            Assert.NotNull(form);
+            Click(form, 270, 300);
             Assert.Equal(0, Finish(p, out output));
-            Assert.Contains("Keyset does not exist", output);
-            Assert.Contains("ProxyConfiguration.LoadSettings", output);
+            lock (requests) Assert.Equal(new[] { "GET /ScLocator" }, requests);
+            Assert.Equal("3128", Stored("ProxyServerPort"));
+            Assert.Equal("Digest", Stored("AuthenticationType"));
+            Assert.Equal("", EncryptionUtil.AsymmetricDecryptString(Stored("ProxyServerPassword"), true, true));
+
+            p = Start(out form);
+            Assert.NotNull(form);
+            Click(form, 34, 40);
+            Click(form, 270, 300);
+            string warning = null;
+            for (int i = 0; i < 20 && string.IsNullOrEmpty(warning); i++, Thread.Sleep(300))
+                warning = Xdotool("search --onlyvisible --name \"^Proxy Server$\"");
+            Assert.False(string.IsNullOrEmpty(warning));
+            Xdotool("key --window " + warning.Split('\n')[0] + " Return"); // "Yes", the default button
+
+            Assert.Equal(0, Finish(p, out output));
+            Assert.Equal(1, requests.Count);
+            Assert.Equal("false", Stored("UseProxyServer"));
         }
     }
 }
