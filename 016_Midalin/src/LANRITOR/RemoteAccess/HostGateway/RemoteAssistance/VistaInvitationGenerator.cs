@@ -156,7 +156,7 @@ namespace LANRITOR.RemoteAccess.HostGateway.RemoteAssistance
 
         private string GetOSDriveLetter()
         {
-            IWmiProvider provider = WmiProviderSelector.Instance().GetProvider(preferredIP);
+            IWmiProvider provider = LANRITOR.NetworkTools.ProtocolProviderFactoryRepository.CurrentRepository.CreateProvider<IWmiProvider>();
             using (WmiSession session = isThisDevice ? provider.Connect(preferredIP) : provider.Connect(preferredIP, credentials))
             {
                 try
@@ -225,7 +225,7 @@ namespace LANRITOR.RemoteAccess.HostGateway.RemoteAssistance
             }
             #endregion
 
-            IWmiProvider provider = WmiProviderSelector.Instance().GetProvider(preferredIP);
+            IWmiProvider provider = LANRITOR.NetworkTools.ProtocolProviderFactoryRepository.CurrentRepository.CreateProvider<IWmiProvider>();
             using (WmiSession session = isThisDevice ? provider.Connect(preferredIP) : provider.Connect(preferredIP, credentials))
             {
                 try

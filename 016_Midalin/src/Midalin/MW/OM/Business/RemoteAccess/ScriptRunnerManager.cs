@@ -4,7 +4,6 @@ using System.ServiceModel;
 using System.Reflection;
 using log4net;
 using LANRITOR.Security.Cryptography;
-using Midalin.MW.OM.Business.Automation;
 using LANRITOR.RemoteAccess.Common;
 using LANRITOR.OM.Desktop;
 using Midalin.MW.OM.Business.RemoteAccess.Servers;

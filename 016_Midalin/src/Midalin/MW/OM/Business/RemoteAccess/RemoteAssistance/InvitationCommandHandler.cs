@@ -79,7 +79,7 @@ namespace Midalin.MW.OM.Business.RemoteAccess.RemoteAssistance
                     command.IPAddress, 3389);
                 result.ErrorMessage = string.Format("Could not MSRA to {0}. Either the Device is offline or Port {1} was closed.",
                     command.IPAddress, 3389);
-                result.ErrorCode = RemoteAssistanceErrorCode.HostUnreachable;
+                result.ErrorCode = RemoteAssistanceErrorCode.PortIsNotAvailable;
                 AdminProxy.CurrentAdminProxy.GetOMCommandService().AddCommandResult(result);
                 return;
             }

@@ -45,7 +45,7 @@ namespace Midalin.MW.OM.Business.RemoteAccess.RemoteAssistance
         /// <returns>An Instance of InvitationGenerator</returns>
         public static InvitationGenerator CreateInvitationGenerator(OSType osType)
         {
-            if (osType == OSType.Windows2000 || osType == OSType.WindowsXP)
+            if (osType == OSType.Win2000 || osType == OSType.WinXP)
             {
                 logger.Debug("Creating XPInvitationGenerator.");
                 return new XPInvitationGenerator();

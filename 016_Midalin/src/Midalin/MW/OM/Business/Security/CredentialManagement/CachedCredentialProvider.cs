@@ -6,10 +6,9 @@ using LANRITOR.Security.CredentialManagement;
 using LANRITOR.Security.CredentialManagement.DataModel;
 using LANRITOR.DataAccess.Sql.Entities;
 using LANRITOR.Security.Cryptography;
-using LANRITOR.Business.Administration.Common.Configuration.Credentials;
-using LANRITOR.Common.Communication;
 using Midalin.MW.OM.Business.Security.Cryptography;
 using AuthenticationType = LANRITOR.Security.CredentialManagement.AuthenticationType;
+using CredentialSet = LANRITOR.Security.CredentialManagement.DataModel.CredentialSet;
 
 namespace Midalin.MW.OM.Business.Security.CredentialManagement
 {
@@ -38,11 +37,30 @@ namespace Midalin.MW.OM.Business.Security.CredentialManagement
             return null;
         }
 
+        public override TCredential GetObjectCredential<TCredential>(Guid objectGuid, AuthenticationType authentication)
+        {
+            cacheLock.EnterReadLock();
+            try
+            {
+                Dictionary<AuthenticationType, Credential> objectCredentials;
+                Credential credential;
+                if (credentialCache != null && credentialCache.TryGetValue(objectGuid, out objectCredentials) && objectCredentials.TryGetValue(authentication, out credential))
+                {
+                    return credential as TCredential;
+                }
+                return null;
+            }
+            finally
+            {
+                cacheLock.ExitReadLock();
+            }
+        }
+
         public void RebuildCache()
         {
             Dictionary<Guid, Dictionary<AuthenticationType, Credential>> cache = new Dictionary<Guid, Dictionary<AuthenticationType, Credential>>();
 
-            using (CredentialManagementEntities context = EntityContextManager.GetObjectContext<CredentialManagementEntities>(ENTITY_MODEL_NAME))
+            using (CredentialManagementEntities context = EntityDbContextManager.GetDbContext<CredentialManagementEntities>())
             {
                 foreach (CredentialSet credentialSetDto in context.CredentialSets.Include("AuthenticationType").Include("CredentialAttributes").Include("CredentialSetObjectLinks").Include("CredentialSetObjectLinks.SecurableType").ToList())
                 {

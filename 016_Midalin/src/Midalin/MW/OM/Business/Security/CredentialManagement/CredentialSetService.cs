@@ -12,7 +12,9 @@ using Midalin.MW.OM.DataAccess;
 using Midalin.MW.OM.Business.Security.Cryptography;
 using LANRITOR.Common.CompressionLibrary;
 using Midalin.MW.OM.Business.Common;
+using LANRITOR.Business.Administration.Common;
 using AuthenticationType = LANRITOR.Security.CredentialManagement.AuthenticationType;
+using CredentialSet = LANRITOR.Security.CredentialManagement.DataModel.CredentialSet;
 
 namespace Midalin.MW.OM.Business.Security.CredentialManagement
 {
@@ -80,7 +82,7 @@ namespace Midalin.MW.OM.Business.Security.CredentialManagement
 			communityNames.Columns.Add("Name", typeof(string));
 			communityNames.Columns.Add("Description", typeof(string));
 
-			using (CredentialManagementEntities context = EntityContextManager.GetObjectContext<CredentialManagementEntities>(ENTITY_MODEL_NAME))
+			using (CredentialManagementEntities context = EntityDbContextManager.GetDbContext<CredentialManagementEntities>())
 			{
 				context.MetadataWorkspace.LoadFromAssembly(typeof(CredentialSet).Assembly);
 
