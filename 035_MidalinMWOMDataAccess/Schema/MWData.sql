@@ -283,3 +283,54 @@ CREATE TABLE [KeyHierarchy] (
     [SymmetricIV] VARBINARY(8000) NULL,
     [SymmetricKey] VARBINARY(8000) NULL
 );
+-- Credential sets (016 CredentialSetService and CachedCredentialProvider), the SNMP communities taken
+-- from them, and the devices whose OS type the Remote Assistance invitation reads.
+CREATE TABLE [AuthenticationType] (
+    [AuthenticationTypeID] INT NOT NULL PRIMARY KEY,
+    [Name] NVARCHAR(50) NULL
+);
+INSERT INTO [AuthenticationType] ([AuthenticationTypeID], [Name]) VALUES (1, 'Windows');
+INSERT INTO [AuthenticationType] ([AuthenticationTypeID], [Name]) VALUES (2, 'Snmp');
+INSERT INTO [AuthenticationType] ([AuthenticationTypeID], [Name]) VALUES (3, 'SnmpV3');
+INSERT INTO [AuthenticationType] ([AuthenticationTypeID], [Name]) VALUES (4, 'Ssh');
+INSERT INTO [AuthenticationType] ([AuthenticationTypeID], [Name]) VALUES (5, 'VMWare');
+INSERT INTO [AuthenticationType] ([AuthenticationTypeID], [Name]) VALUES (6, 'VncScreenShare');
+INSERT INTO [AuthenticationType] ([AuthenticationTypeID], [Name]) VALUES (7, 'AdminPush');
+INSERT INTO [AuthenticationType] ([AuthenticationTypeID], [Name]) VALUES (8, 'NTAuthentication');
+CREATE TABLE [SecurableType] (
+    [SecurableTypeID] INT NOT NULL PRIMARY KEY,
+    [Name] NVARCHAR(50) NULL
+);
+INSERT INTO [SecurableType] ([SecurableTypeID], [Name]) VALUES (1, 'Customer');
+INSERT INTO [SecurableType] ([SecurableTypeID], [Name]) VALUES (2, 'Device');
+CREATE TABLE [CredentialSet] (
+    [CredentialSetGuid] UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
+    [AuthenticationTypeID] INT NOT NULL REFERENCES [AuthenticationType] ([AuthenticationTypeID]),
+    [LastModified] DATETIME NULL,
+    [ModifiedBy] NVARCHAR(100) NULL,
+    [Note] NTEXT NULL
+);
+CREATE TABLE [CredentialAttribute] (
+    [CredentialSetGuid] UNIQUEIDENTIFIER NOT NULL REFERENCES [CredentialSet] ([CredentialSetGuid]),
+    [Name] NVARCHAR(100) NOT NULL,
+    [BinaryValue] VARBINARY(8000) NULL,
+    [TextValue] NTEXT NULL,
+    [NumericValue] FLOAT NULL,
+    [IsEncrypted] BIT NOT NULL,
+    PRIMARY KEY ([CredentialSetGuid], [Name])
+);
+CREATE TABLE [CredentialSetObjectLink] (
+    [CredentialSetGuid] UNIQUEIDENTIFIER NOT NULL REFERENCES [CredentialSet] ([CredentialSetGuid]),
+    [ObjectGuid] UNIQUEIDENTIFIER NOT NULL,
+    [SecurableTypeID] INT NOT NULL REFERENCES [SecurableType] ([SecurableTypeID]),
+    PRIMARY KEY ([CredentialSetGuid], [ObjectGuid])
+);
+CREATE TABLE [Community] (
+    [CommunityID] INT NOT NULL PRIMARY KEY,
+    [Name] NVARCHAR(100) NOT NULL,
+    [Description] NVARCHAR(255) NULL
+);
+CREATE TABLE [Device] (
+    [DeviceGuid] UNIQUEIDENTIFIER NOT NULL PRIMARY KEY,
+    [OSType] SMALLINT NULL
+);
