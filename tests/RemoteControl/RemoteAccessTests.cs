@@ -71,6 +71,7 @@ namespace LANRITOR.Tests.RemoteControl
             byte[] stored = (byte[])SqlHelperGeneric.ExecuteScalar(new ParameterizedQuery("SELECT [BinaryValue] FROM [CredentialAttribute] WHERE [Name] = 'Password'"));
             Assert.NotEqual(Encoding.Unicode.GetBytes("s3cret"), stored);
             Assert.Equal(Encoding.Unicode.GetBytes("s3cret"), new CryptoService(container).SymmetricDecrypt(stored));
+            Assert.Equal("s3cret", new DefaultCredentialProvider().GetDeviceCredential<WindowsCredential>(deviceGuid, AuthenticationType.Windows).Password);
         }
 
         [Fact]

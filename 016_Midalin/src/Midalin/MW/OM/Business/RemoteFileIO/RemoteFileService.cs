@@ -10,7 +10,6 @@ using System.Threading;
 using System.Security.Permissions;
 using System.Security.AccessControl;
 using System.Security.Principal;
-using Midalin.New.OME.Common;
 using Midalin.MW.OM.Business.RemoteFileIO.RemoteFileServiceViaAppDomain;
 
 namespace Midalin.MW.OM.Business.RemoteFileIO

@@ -1,4 +1,3 @@
-using LANRITOR.NetworkTools.WMI;
 using LANRITOR.NetworkTools.WNet;
 using LANRITOR.Security.CredentialManagement;
 using System;
@@ -9,9 +8,8 @@ using System.Runtime.InteropServices;
 using System.Security.Principal;
 using System.Threading;
 using System.Web;
-using Microsoft.Web.Services3;
 
-namespace Midalin.MW.OM.Business.RemoteFileIO
+namespace Midalin.MW.OM.Business.RemoteFileIO.RemoteFileServiceViaAppDomain
 {
     /// <summary>
     /// Runs file operations on a managed machine's ADMIN$ share, optionally under impersonated
