@@ -1,7 +1,8 @@
 // Stand-in for the SC's TransmissionController.svc (see WcfServices.cs): one receiving
 // TransmissionController of the project per site, whose counters are kept in
 // <dataDir>/Transmission/<site>.status so that they outlive a restart; each package it hands on
-// is written to <site>.received ("sequence<TAB>type") and acknowledged as processed.
+// is written to <site>.received ("sequence<TAB>type"), its data kept as serialized by the site in
+// <site>/<sequence>.bin, and acknowledged as processed.
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -59,6 +60,9 @@ namespace ScStandIn
             public void ReceiveData(int sequenceID, object header, object data)
             {
                 File.AppendAllText(file, sequenceID + "\t" + data.GetType().FullName + Environment.NewLine);
+                string kept = Path.ChangeExtension(file, null);
+                Directory.CreateDirectory(kept);
+                File.WriteAllBytes(Path.Combine(kept, sequenceID + ".bin"), new BinarySerializer().Serialize(data));
                 Controller.AcknowledgeProcessComplete(sequenceID);
             }
         }

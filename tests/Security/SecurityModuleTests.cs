@@ -21,14 +21,16 @@ namespace LANRITOR.Tests.Security
 {
     /// <summary>The service's security modules, started as Main.cs starts them, on a database made from the shipped schema.</summary>
     [Collection("MWData database")]
-    public class SecurityModuleTests : IDisposable, IClassFixture<SyberaConsoleFixture>
+    public class SecurityModuleTests : IDisposable, IClassFixture<SyberaConsoleFixture>, IClassFixture<LANRITOR.Tests.Communication.ScStandInFixture>
     {
         readonly string dir = ProgramRunner.NewDir();
         readonly SyberaConsoleFixture console;
+        readonly LANRITOR.Tests.Communication.ScStandInFixture sc;
 
-        public SecurityModuleTests(SyberaConsoleFixture console)
+        public SecurityModuleTests(SyberaConsoleFixture console, LANRITOR.Tests.Communication.ScStandInFixture sc)
         {
             this.console = console;
+            this.sc = sc;
             string db = Path.Combine(dir, "MWData.sdf");
             SqlHelperGeneric.NonMWExperSystemOnly_SetInstance("Data Source=" + db, DatabaseType.SqlCe);
             foreach (string statement in File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Schema", "MWData.sql")).Split(';').Where(s => s.Trim().Length > 0))
@@ -40,29 +42,28 @@ namespace LANRITOR.Tests.Security
                 SqlHelperGeneric.ExecuteNonQuery(new ParameterizedQuery(statement.Substring(statement.IndexOf("CREATE"))));
             }
             OMCommonDataProvider.SetValueInMWConfig("InstallationID", Guid.NewGuid().ToString());
-            KeyValuePair<string, object> old;
-            while (ServiceCenterReports.TryDequeue(out old)) { }
+            sc.StartServiceCenter();
         }
 
         public void Dispose()
         {
+            sc.StopServiceCenter();
             var uav = new UavConfigDataProvider();
             uav.SetUavConfigValue(VelrarenManager.AccountIdKey, "");
             uav.SetUavConfigValue(VelrarenManager.SettingIdKey, "");
         }
 
-        static List<KeyValuePair<string, object>> Reports()
+        /// <summary>What reached the Service Center stand-in since the last call.</summary>
+        List<object> Reports()
         {
-            var list = new List<KeyValuePair<string, object>>();
-            KeyValuePair<string, object> r;
-            while (ServiceCenterReports.TryDequeue(out r)) list.Add(r);
-            return list;
+            return sc.Sent();
         }
 
         [Fact]
         public void Velraren_CreatesTheSiteAccountAndPolicy_AssignsAndReportsADevice_AndStops()
         {
-            Dispose();
+            new UavConfigDataProvider().SetUavConfigValue(VelrarenManager.AccountIdKey, "");
+            new UavConfigDataProvider().SetUavConfigValue(VelrarenManager.SettingIdKey, "");
             Midalin.MW.OM.MWExpertSystem.Business.VelrarenServices.Entry.Main();
             var manager = VelrarenManagerFacade.Instance.GetVelrarenManager();
             Assert.False(string.IsNullOrEmpty(manager.SettingId));
@@ -79,10 +80,8 @@ namespace LANRITOR.Tests.Security
             Assert.Equal(manager.SettingId, manager.GetDevices().devices.Single().setting);
 
             manager.ReportDevice(agent);
-            var reports = Reports();
-            Assert.Equal(new[] { "VelrarenStatus", "VelrarenShields", "VelrarenVirusChest" }, reports.Select(r => r.Key));
-            Assert.Equal("24010101", ((SyberaStatus)reports[0].Value).VpsVersion);
-            Assert.Equal("EICAR", ((SyberaVirusChest)reports[2].Value).Items.Single().VirusName);
+            var state = (LANRITOR.Communication.Commands.VelrarenAgentStateCommandData)Reports().Single();
+            Assert.Equal(agent + " 4", state.DeviceGuid + " " + state.State);
 
             manager.OnStop();
             Assert.False(manager.IsInitialized);
@@ -101,10 +100,10 @@ namespace LANRITOR.Tests.Security
             Midalin.MW.OM.MWExpertSystem.Business.BitLocker.BitLockerManager.Instance().SendBitLockerSettingsToSC();
 
             var reports = Reports();
-            Assert.Equal(new[] { "BitLockerSettings", "EncryptableVolumes" }, reports.Select(r => r.Key));
-            var setting = ((IList<BitLockerSettings>)reports[0].Value).Single();
+            var data = (LANRITOR.Communication.Commands.UpdateBitLockerSettingsCommandData)reports[0];
+            var setting = data.Convert(data.BitLockerSettings.Rows.Cast<System.Data.DataRow>().Single());
             Assert.Equal(device + "C:PC-01True", setting.DeviceGuid + setting.DriveLetter + setting.DeviceName + setting.EncryptUsedOnly);
-            Assert.Equal(2, ((IList<EncryptableVolumeAsset>)reports[1].Value).Single().ConversionStatus);
+            Assert.Equal(2, ((IList<EncryptableVolumeAsset>)reports[1]).Single().ConversionStatus);
         }
 
         [Fact]
@@ -115,7 +114,7 @@ namespace LANRITOR.Tests.Security
             var defender = Midalin.MW.OM.MWExpertSystem.Business.MicrosoftDefender.DefenderManager.Instance();
 
             defender.UpdateMicrosoftDefenderSettingsNow();
-            var sent = (System.Data.DataRow)Reports().Single(r => r.Key == "MicrosoftDefenderSettings").Value;
+            var sent = ((System.Data.DataTable)Reports().Single()).Rows[0];
             Assert.Equal(120, sent["FullScanScheduleTime"]);
             var stored = new Midalin.MW.OM.DataAccess.MicrosoftDefender.SqlMicrosoftDefenderDataProvider().GetDevicesLastUpdatedConfigSettings().Tables[0].Rows[0];
             Assert.Equal("7 3 C:\\x.exe .tmp", stored["DeviceID"] + " " + stored["FullScanScheduleDay"] + " " + stored["ExcludedFolders"] + " " + stored["ExcludedExtensions"]);
@@ -124,7 +123,7 @@ namespace LANRITOR.Tests.Security
             Assert.Empty(Reports());
             SqlHelperGeneric.ExecuteNonQuery(new ParameterizedQuery("INSERT INTO [MicrosoftDefender_DeviceTargetConfigs] VALUES (8, 0, 0, 0, '', '', '', '', '', 1, 0, 0, 4, 0, 0, 0)"));
             defender.UpdateMicrosoftDefenderSettingsNow();
-            Assert.Equal(4, ((System.Data.DataRow)Reports().Single().Value)["QuickScanInterval"]);
+            Assert.Equal(4, ((System.Data.DataTable)Reports().Single()).Rows[0]["QuickScanInterval"]);
         }
 
         [Fact]
@@ -137,7 +136,7 @@ namespace LANRITOR.Tests.Security
             s1.StoreDeployment(new S1DeploymentOm { DeviceGuid = device, RegistrationToken = "tok", DeploymentStatus = S1DeploymentStatus.Installed });
 
             s1.ReportDeploymentStatus();
-            var sent = (LANRITOR.Communication.Commands.SentinelOneCommandData)Reports().Single().Value;
+            var sent = (LANRITOR.Communication.Commands.SentinelOneCommandData)Reports().Single();
             Assert.Equal(device + " Installed", sent.DeviceGuid + " " + sent.DeploymentStatus);
         }
 
@@ -152,7 +151,9 @@ namespace LANRITOR.Tests.Security
             OpenPortScanManager.Instance().UpdateOpenPortEnabledStatus(new OpenPortEnabledStatus { Enabled = true });
             Assert.True(OpenPortScanManager.Instance().GetOpenPortEnabledStatus().Enabled);
             Assert.Equal("true", OMCommonDataProvider.GetValueFromMWConfig("OpenPortScanEnabled"));
-            Assert.Equal(new[] { "SecurityAssessmentEnrollment", "EnableOpenPort" }, Reports().Select(r => r.Key));
+            var reports = Reports();
+            Assert.True(((Midalin.MW.SCInterface.RmmAgent.SecurityAssessment.SecurityAssessmentEnrollmentCommandData)reports[0]).Enrolled);
+            Assert.True(((Midalin.MW.SCInterface.RmmAgent.SecurityAssessment.EnableOpenPortCommandData)reports[1]).Enabled);
         }
     }
 }

@@ -14,15 +14,18 @@ namespace Midalin.MW.OM.MWExpertSystem.Business.BitLocker
 
     public class BitLockerManager : ModuleManager<BitLockerManager>
     {
-        /// <summary>Queues the stored BitLocker settings and the encryptable volumes for the Service Center.</summary>
+        /// <summary>Hands the stored BitLocker settings and the encryptable volumes to the Service Center.</summary>
         public void SendBitLockerSettingsToSC()
         {
             Requested("BitLocker settings report to the Service Center");
             var settings = new BitLockerSettingsDataProvider(new CryptoService(new OnsiteManagerKeyContainer())).GetBitLockerSettings();
             var volumes = new EncryptableVolumeDataProvider().GetEncryptableVolumeAssets();
-            ServiceCenterReports.Enqueue("BitLockerSettings", settings);
-            ServiceCenterReports.Enqueue("EncryptableVolumes", volumes);
-            logger.Info("BitLocker: " + settings.Count + " settings, " + volumes.Count + " volumes queued");
+            var data = new LANRITOR.Communication.Commands.UpdateBitLockerSettingsCommandData();
+            foreach (var setting in settings)
+                data.BitLockerSettings.Rows.Add(data.Convert(setting));
+            Communication.ServiceCenter.Instance.SendData(data);
+            Communication.ServiceCenter.Instance.SendData(volumes);
+            logger.Info("BitLocker: " + settings.Count + " settings, " + volumes.Count + " volumes sent");
         }
     }
 }

@@ -29,7 +29,9 @@ namespace Midalin.MW.OM.MWExpertSystem.Business.MicrosoftDefender
                 {
                     continue;
                 }
-                ServiceCenterReports.Enqueue("MicrosoftDefenderSettings", target);
+                DataTable changed = target.Table.Clone();
+                changed.ImportRow(target);
+                Communication.ServiceCenter.Instance.SendData(changed);
                 provider.SaveDeviceLastUpdatedConfigSettings(deviceID, (bool)target["CloudDeliveredProtection"], (bool)target["AutomaticSampleSubmission"],
                     (bool)target["ControlledFolderAccess"], Text(target, "ProtectedFolders"), Text(target, "ExcludedFiles"),
                     Text(target, "ExcludedFolders"), Text(target, "ExcludedProcesses"), Text(target, "ExcludedExtensions"),

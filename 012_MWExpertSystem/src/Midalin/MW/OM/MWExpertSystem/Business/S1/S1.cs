@@ -38,7 +38,7 @@ namespace Midalin.MW.OM.MWExpertSystem.Business.S1
             {
                 foreach (S1DeploymentOm deployment in provider.GetDeploymentsByStatus(status))
                 {
-                    ServiceCenterReports.Enqueue("SentinelOne", new SentinelOneCommandData
+                    Communication.ServiceCenter.Instance.SendData(new SentinelOneCommandData
                     {
                         DeviceGuid = deployment.DeviceGuid,
                         DeploymentStatus = deployment.DeploymentStatus,

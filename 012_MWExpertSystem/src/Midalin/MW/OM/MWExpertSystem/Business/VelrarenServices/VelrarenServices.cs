@@ -81,13 +81,22 @@ namespace Midalin.MW.OM.MWExpertSystem.Business.VelrarenServices.Manager
             return new SyberaProvider(config).GetAllDevices(AccountId);
         }
 
-        /// <summary>Reads the device's status, shields and virus chest and queues them for the Service Center.</summary>
+        /// <summary>
+        /// Reads the device's status, shields and virus chest; the agent's state goes to the Service
+        /// Center, which has no package kind for the shields and the virus chest.
+        /// </summary>
         public void ReportDevice(string agentUuid)
         {
             var provider = new SyberaProvider(config);
-            ServiceCenterReports.Enqueue("VelrarenStatus", provider.GetSyberaStatus(AccountId, agentUuid));
-            ServiceCenterReports.Enqueue("VelrarenShields", provider.GetSyberaShieldsStatus(AccountId, agentUuid));
-            ServiceCenterReports.Enqueue("VelrarenVirusChest", provider.GetVirusChest(AccountId, agentUuid));
+            var status = provider.GetSyberaStatus(AccountId, agentUuid);
+            Communication.ServiceCenter.Instance.SendData(new LANRITOR.Communication.Commands.VelrarenAgentStateCommandData
+            {
+                DeviceGuid = status.DeviceId,
+                State = (int)LANRITOR.Common.VelrarenServices.Enums.VelrarenAgentState.Installed,
+                LastContact = System.DateTime.UtcNow
+            });
+            logger.Info("AV device " + agentUuid + ": " + provider.GetSyberaShieldsStatus(AccountId, agentUuid).ShieldStatuses.Statuses.Length
+                + " shields, " + provider.GetVirusChest(AccountId, agentUuid).Count + " in the virus chest");
         }
     }
 }

@@ -29,7 +29,7 @@ namespace Midalin.MW.OM.MWExpertSystem.Business.OMExpertSystem.SecurityAssessmen
         {
             OMCommonDataProvider.SetValueInMWConfig(EnrolledKey, status.bEnrolled.ToString().ToLower());
             logger.Info("Security assessment enrolment: " + status.bEnrolled);
-            ServiceCenterReports.Enqueue("SecurityAssessmentEnrollment", new Midalin.MW.SCInterface.RmmAgent.SecurityAssessment.SecurityAssessmentEnrollmentCommandData(status.bEnrolled));
+            Communication.ServiceCenter.Instance.SendData(new Midalin.MW.SCInterface.RmmAgent.SecurityAssessment.SecurityAssessmentEnrollmentCommandData(status.bEnrolled));
         }
     }
 }
@@ -81,7 +81,7 @@ namespace Midalin.MW.OM.MWExpertSystem.Business.OMExpertSystem.SecurityAssessmen
         {
             OMCommonDataProvider.SetValueInMWConfig(EnabledKey, status.Enabled.ToString().ToLower());
             logger.Info("Open port scan enabled: " + status.Enabled);
-            ServiceCenterReports.Enqueue("EnableOpenPort", new Midalin.MW.SCInterface.RmmAgent.SecurityAssessment.EnableOpenPortCommandData(status.Enabled));
+            Communication.ServiceCenter.Instance.SendData(new Midalin.MW.SCInterface.RmmAgent.SecurityAssessment.EnableOpenPortCommandData(status.Enabled));
         }
     }
 }
