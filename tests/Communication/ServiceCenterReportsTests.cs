@@ -11,6 +11,7 @@ using System.ServiceModel;
 using System.Text;
 using System.Threading;
 using LANRITOR.Business.Administration.Common;
+using LANRITOR.Business.Administration.Common.Commands;
 using LANRITOR.Business.Administration.Common.Communication;
 using LANRITOR.Common;
 using LANRITOR.Communication.Commands;
@@ -23,6 +24,7 @@ using Midalin.MW.OM.MWExpertSystem.Business.ASM.PatchStatusReport;
 using Midalin.MW.OM.MWExpertSystem.Business.Alerting;
 using Midalin.MW.OM.MWExpertSystem.Business.Communication;
 using Midalin.MW.OM.MWExpertSystem.Business.RmmAgentFramework;
+using Midalin.MW.OM.MWExpertSystem.Business.UpdateServices;
 using Xunit;
 
 namespace LANRITOR.Tests.Communication
@@ -90,6 +92,12 @@ namespace LANRITOR.Tests.Communication
             return received;
         }
 
+        /// <summary>Queues a command for the current site at the stand-in's OMCommand.svc.</summary>
+        public void Queue(FastCommand command)
+        {
+            new StandInAdminProxy(port).GetOMCommandService().RunCommand(command);
+        }
+
         public void Dispose()
         {
             if (!standIn.HasExited)
@@ -111,15 +119,26 @@ namespace LANRITOR.Tests.Communication
 
             public override ITransmissionControllerV6 GetTransmissionControllerService()
             {
-                return new ChannelFactory<ITransmissionControllerV6>(new MWNetHttpBinding { SecurityMode = NetHttpSecurityMode.None },
-                    new EndpointAddress("http://127.0.0.1:" + (port + 1) + "/scmessaging/TransmissionController.svc?SiteGuid=" + DataBaseUtil.GetSiteGUID())).CreateChannel();
+                return Channel<ITransmissionControllerV6>("TransmissionController.svc");
+            }
+
+            public override IOMCommandServiceV6 GetOMCommandService()
+            {
+                return Channel<IOMCommandServiceV6>("OMCommand.svc");
+            }
+
+            private T Channel<T>(string name)
+            {
+                return new ChannelFactory<T>(new MWNetHttpBinding { SecurityMode = NetHttpSecurityMode.None },
+                    new EndpointAddress("http://127.0.0.1:" + (port + 1) + "/scmessaging/" + name + "?SiteGuid=" + DataBaseUtil.GetSiteGUID())).CreateChannel();
             }
         }
     }
 
     /// <summary>
-    /// What the service's modules report reaches the Service Center stand-in: a raised alert and the
-    /// ASM patch data, sent by the service's custom commands, on a database made from the shipped schema.
+    /// What the service's modules report reaches the Service Center stand-in (a raised alert, the
+    /// ASM patch data) and what it queues reaches the modules (a device's patch configuration),
+    /// through the service's custom commands, on a database made from the shipped schema.
     /// </summary>
     [Collection("MWData database")]
     public class ServiceCenterReportsTests : IDisposable, IClassFixture<ScStandInFixture>
@@ -201,6 +220,32 @@ namespace LANRITOR.Tests.Communication
             DataRow status = ((ASMBulletinDeviceStatusCommandData)sent[0]).PatchStatusData.Rows.Cast<DataRow>().Single();
             Assert.Equal(device + " MS24-001", status["DeviceGuid"] + " " + status["BulletinID"]);
             Assert.Equal(device, ((ASMDeviceStatusCommandData)sent[1]).Data.Rows.Cast<DataRow>().Single()["DeviceGuid"]);
+        }
+
+        [Fact]
+        public void APatchDeviceConfigurationFromTheServiceCenterConfiguresThePatchAgentAndNoPolicyRemovesIt()
+        {
+            const string policy = "WUServer=http://127.0.0.1:8530";
+            PatchAgentFactory factory = PatchAgentFactory.Instance();
+            sc.Queue(new ServiceModuleCommand
+            {
+                OMGuid = DataBaseUtil.GetSiteGUID(),
+                Command = TextBasedOMCommands.UpdatePatchDeviceConfiguration,
+                Args = new Dictionary<string, string> { { "DeviceID", "31" }, { "DeviceGuid", Guid.NewGuid().ToString() }, { "PatchPolicy", policy } }
+            });
+            Command(LightAgentConstants.Command.RefreshCommandsFromSC);
+
+            Assert.Equal(policy, SqlHelperGeneric.ExecuteScalar(new ParameterizedQuery("SELECT [PatchPolicy] FROM [PatchAgentConfigurations] WHERE [DeviceID] = 31")));
+            Assert.NotNull(factory.GetPatchAgent(31));
+
+            sc.Queue(new ServiceModuleCommand
+            {
+                OMGuid = DataBaseUtil.GetSiteGUID(),
+                Command = TextBasedOMCommands.UpdatePatchDeviceConfiguration,
+                Args = new Dictionary<string, string> { { "DeviceID", "31" } }
+            });
+            Command(LightAgentConstants.Command.RefreshCommandsFromSC);
+            Assert.Null(factory.GetPatchAgent(31));
         }
 
         /// <summary>The update server (MWUS) on 127.0.0.1, answering the device events and the devices.</summary>

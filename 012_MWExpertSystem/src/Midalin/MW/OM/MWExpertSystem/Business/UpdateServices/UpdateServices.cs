@@ -54,9 +54,11 @@ namespace Midalin.MW.OM.MWExpertSystem.Business.UpdateServices
 
     /// <summary>
     /// Keeps the patch agents of the devices in PatchAgentConfigurations (the patch data set),
-    /// reloaded on a timer and whenever that table changes.
+    /// reloaded on a timer and whenever that table changes; the Service Center's command
+    /// UpdatePatchDeviceConfiguration (Args DeviceID, DeviceGuid, PatchPolicy; no policy removes
+    /// the device) fills it.
     /// </summary>
-    public class PatchAgentFactory : ModuleManager<PatchAgentFactory>
+    public class PatchAgentFactory : ModuleManager<PatchAgentFactory>, LANRITOR.Business.Administration.Common.ICommandProcessor
     {
         private const string PatchAgentConfigurationsTable = "PatchAgentConfigurations";
         private static readonly TimeSpan PatchDataSetRefreshInterval = TimeSpan.FromHours(1);
@@ -74,6 +76,28 @@ namespace Midalin.MW.OM.MWExpertSystem.Business.UpdateServices
                 }
             };
             patchDataSetTimer = new Timer(LoadPatchDataSet, null, TimeSpan.Zero, PatchDataSetRefreshInterval);
+            LANRITOR.ExpertSystem.ActionManagers.ActionSCCommands.Instance().Processors.Add(this);
+        }
+
+        public bool IsInterestedIn(string commandName)
+        {
+            return commandName == LANRITOR.Communication.Commands.TextBasedOMCommands.UpdatePatchDeviceConfiguration;
+        }
+
+        public void ProcessCommand(string commandName, DataSet ds)
+        {
+            Dictionary<string, string> args = ds.Tables["Args"].Rows.Cast<DataRow>().ToDictionary(row => (string)row["Name"], row => row["Value"] as string);
+            string policy;
+            args.TryGetValue("PatchPolicy", out policy);
+            SqlHelperGeneric.ExecuteNonQuery(new ParameterizedQuery("DELETE FROM [PatchAgentConfigurations] WHERE [DeviceID] = @id",
+                SqlHelperGeneric.CreateDbParameter("@id", int.Parse(args["DeviceID"]))));
+            if (!string.IsNullOrEmpty(policy))
+            {
+                SqlHelperGeneric.ExecuteNonQuery(new ParameterizedQuery("INSERT INTO [PatchAgentConfigurations] ([DeviceID], [DeviceGuid], [PatchPolicy]) VALUES (@id, @guid, @policy)",
+                    SqlHelperGeneric.CreateDbParameter("@id", int.Parse(args["DeviceID"])), SqlHelperGeneric.CreateDbParameter("@guid", new Guid(args["DeviceGuid"])),
+                    SqlHelperGeneric.CreateDbParameter("@policy", policy)));
+            }
+            LoadPatchDataSet(null);
         }
 
         /// <summary>
