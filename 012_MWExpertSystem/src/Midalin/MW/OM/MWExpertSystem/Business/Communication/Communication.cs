@@ -126,6 +126,11 @@ namespace Midalin.MW.OM.MWExpertSystem.Business.Communication
 
         public void SendData(object data)
         {
+            if (client == null)
+            {
+                logger.Warn(data.GetType().Name + " not sent: the transmission to the Service Center is not started");
+                return;
+            }
             client.SendData(Guid.NewGuid(), data);
         }
 
