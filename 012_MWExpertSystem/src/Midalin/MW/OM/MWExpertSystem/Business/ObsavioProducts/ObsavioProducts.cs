@@ -89,7 +89,7 @@ namespace Midalin.MW.OM.MWExpertSystem.Business.ObsavioProducts.FenvofenBackUp.D
             Requested("IBU deployment status report");
             DataTable deployments = SqlHelperGeneric.ExecuteDataSet(new ParameterizedQuery("SELECT * FROM [IBUDeployment]")).Tables[0];
             if (deployments.Rows.Count > 0)
-                ServiceCenterReports.Enqueue("IBUDeploymentStatus", new IBUDeploymentStatusCommandData(deployments));
+                Communication.ServiceCenter.Instance.SendData(new IBUDeploymentStatusCommandData(deployments));
         }
     }
 }
