@@ -74,6 +74,7 @@ namespace LANRITOR.Tests.Automation
                             Execute(connection, statement);
                 Execute(connection, "INSERT INTO [MWConfig] ([Key], [Value]) VALUES ('Registered', 'true')");
                 Execute(connection, "INSERT INTO [MWConfig] ([Key], [Value]) VALUES ('InstallationID', @id)", "@id", Guid.NewGuid().ToString());
+                Execute(connection, "INSERT INTO [MWConfig] ([Key], [Value]) VALUES ('CustomerGuid', @id)", "@id", Guid.NewGuid().ToString());
                 Execute(connection, "INSERT INTO AutomatedTask (AutomatedTaskID, ExecutionTimeout, Schedule, TaskPackage) VALUES (9, 60, @schedule, @package)",
                     "@schedule", Serialized(new OnceSchedule(DateTime.UtcNow)), "@package", Serialized(package));
             }

@@ -247,7 +247,7 @@ namespace LANRITOR.Tests.Plugins
             {
                 connection.Open();
                 string sql = File.ReadAllText(Path.Combine(bin, "Schema", "MWData.sql")) + ";" + File.ReadAllText(Path.Combine(bin, "Schema", "Communication.sql"))
-                    + ";INSERT INTO [MWConfig] ([Key], [Value]) VALUES ('Registered', 'true');INSERT INTO [MWConfig] ([Key], [Value]) VALUES ('InstallationID', '" + Guid.NewGuid() + "')";
+                    + ";INSERT INTO [MWConfig] ([Key], [Value]) VALUES ('Registered', 'true');INSERT INTO [MWConfig] ([Key], [Value]) VALUES ('InstallationID', '" + Guid.NewGuid() + "');INSERT INTO [MWConfig] ([Key], [Value]) VALUES ('CustomerGuid', '" + Guid.NewGuid() + "')";
                 foreach (string statement in sql.Split(';').Where(s => s.Trim().Length > 0))
                 {
                     using (var command = new System.Data.SqlServerCe.SqlCeCommand(statement, connection)) command.ExecuteNonQuery();

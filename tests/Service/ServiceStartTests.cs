@@ -70,7 +70,7 @@ namespace LANRITOR.Tests.Service
         public void OnARegisteredSiteItReachesTheDatabaseAndStartsItsModules()
         {
             string site = ServiceProcess.NewSite();
-            CreateDatabase(Path.Combine(site, "MWData.sdf"), "Registered", "true", "InstallationID", Guid.NewGuid().ToString());
+            CreateDatabase(Path.Combine(site, "MWData.sdf"), "Registered", "true", "InstallationID", Guid.NewGuid().ToString(), "CustomerGuid", Guid.NewGuid().ToString());
             using (var service = new ServiceProcess(site))
             {
                 Assert.True(service.WaitFor("Manager: running"), service.Output);

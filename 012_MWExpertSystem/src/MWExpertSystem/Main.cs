@@ -92,6 +92,8 @@ namespace MWExpertSystem
             IKeyHierarchyContainer container = new Midalin.MW.OM.Business.Security.Cryptography.OnsiteManagerKeyContainer();
             container.EstablishHierarchy(siteGuid);
             AuthenticationHeaderService.Instance.Initialize(container, siteGuid.ToString());
+            LANRITOR.Security.CredentialManagement.CredentialProvider.Instance = new Midalin.MW.OM.Business.Security.CredentialManagement.CachedCredentialProvider();
+            LANRITOR.ExpertSystem.ActionManagers.ActionSCCommands.Instance().Processors.Add(new Midalin.MW.OM.Business.Security.CredentialManagement.CredentialSetService());
             mainService = Manager.Instance();
             ActionManagerFactory.Instance().ActionManagersLoaded += Main_ActionManagersLoaded;
             Thread thread = new Thread(this.mainService.Init);
