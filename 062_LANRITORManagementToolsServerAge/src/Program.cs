@@ -28,6 +28,7 @@ namespace LANRITOR.ManagementTools.Server.Agent
                 // first so no older copy keeps polling alongside this one.
                 KillAllRmtAgentsButMe();
 
+                XmlConfigurator.Configure();
                 logger = log4net.LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
                 
                 logger.Info("Starting RmtAgent...");

@@ -28,6 +28,7 @@ namespace ScStandIn
             WcfServices.Start(port, dataDir);
             Console.WriteLine("ScStandIn listening on http://127.0.0.1:" + port + "/");
             TicketManagement.Start(port, dataDir);
+            RemoteBridgeService.Start(port);
             while (true)
             {
                 HttpListenerContext context = listener.GetContext();
