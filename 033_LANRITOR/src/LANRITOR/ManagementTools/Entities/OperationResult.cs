@@ -31,6 +31,12 @@ namespace LANRITOR.ManagementTools.Entities
             SetError(errorMessage, null);
         }
 
+        /// <summary>A Windows system error code (such as a service control error) as the error.</summary>
+        public void SetError(int systemErrorCode, Exception ex)
+        {
+            SetError(systemErrorCode.ToString(), ex);
+        }
+
         public void SetError(string errorMessage, Exception ex)
         {
             this.Succeeded = false;

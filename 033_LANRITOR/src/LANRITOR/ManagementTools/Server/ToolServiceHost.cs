@@ -1,5 +1,6 @@
 using LANRITOR.ManagementTools.Entities;
 using LANRITOR.ManagementTools.Server.Common;
+using LANRITOR.ManagementTools.Server.WindowsServices;
 using log4net;
 using System;
 using System.ComponentModel.Composition;
