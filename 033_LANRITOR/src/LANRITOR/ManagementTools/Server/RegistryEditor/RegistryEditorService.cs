@@ -13,7 +13,6 @@ using System.Management;
 using System.ServiceModel;
 using System.Security.Principal;
 using System.DirectoryServices.AccountManagement;
-using LANRITOR.NetworkTools.UnsafeNative;
 using System.Security.Permissions;
 
 namespace LANRITOR.ManagementTools.Server.RegistryEditor
