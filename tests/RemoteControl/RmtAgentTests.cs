@@ -88,7 +88,11 @@ namespace LANRITOR.Tests.RemoteControl
             agent.OutputDataReceived += (s, e) => { lock (output) output.AppendLine(e.Data); };
             agent.BeginOutputReadLine();
 
-            Open<IOMCommandServiceV6>(scMessaging + "OMCommand.svc").RunCommand(new RasCommand(session, Guid.NewGuid(), "127.0.0.1", 0, "ManagementTools", "", false, raServer, false));
+            // A session for another remote service is not the agent's: it starts no transfer for it.
+            Guid rdpSession = Guid.NewGuid();
+            IOMCommandServiceV6 commands = Open<IOMCommandServiceV6>(scMessaging + "OMCommand.svc");
+            commands.RunCommand(new RasCommand(rdpSession, Guid.NewGuid(), "127.0.0.1", 3389, "RDP", "", false, raServer, false));
+            commands.RunCommand(new RasCommand(session, Guid.NewGuid(), "127.0.0.1", 0, "ManagementTools", "", false, raServer, false));
             ITechGatewayV6 tech = Open<ITechGatewayV6>(scMessaging + "RemoteControl/TechGatewayService.svc");
             string action = "\"http://tempuri.org/ITargetContext/GetTargetContext\"";
             byte[] body = Encoding.UTF8.GetBytes("<s:Envelope xmlns:s=\"http://schemas.xmlsoap.org/soap/envelope/\"><s:Body><GetTargetContext xmlns=\"http://tempuri.org/\"/></s:Body></s:Envelope>");
@@ -112,6 +116,7 @@ namespace LANRITOR.Tests.RemoteControl
             tech.CloseFromTech(session, "done");
             Assert.True(agent.WaitForExit(60000), output.ToString());
             Assert.Contains("Connection request received: Session " + session, output.ToString());
+            Assert.DoesNotContain("Session " + rdpSession, output.ToString());
         }
 
         [Fact]
