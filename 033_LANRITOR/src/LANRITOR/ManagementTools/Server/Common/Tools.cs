@@ -1,4 +1,5 @@
 using System.Data;
+using System.Security.Principal;
 using LANRITOR.NetworkTools.Wmi;
 
 namespace LANRITOR.ManagementTools.Server.Common
@@ -14,6 +15,19 @@ namespace LANRITOR.ManagementTools.Server.Common
             using (WmiSession session = provider.Connect("localhost"))
             {
                 return provider.ExecuteWmiQuery(session, new WmiQuery(query));
+            }
+        }
+
+        /// <summary>The account name (DOMAIN\user) of a SID; null when no account has it any more.</summary>
+        public static string GetNameFromSID(string sid)
+        {
+            try
+            {
+                return ((NTAccount)new SecurityIdentifier(sid).Translate(typeof(NTAccount))).Value;
+            }
+            catch (IdentityNotMappedException)
+            {
+                return null;
             }
         }
     }

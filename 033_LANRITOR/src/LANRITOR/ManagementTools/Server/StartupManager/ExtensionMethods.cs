@@ -47,7 +47,7 @@ namespace LANRITOR.ManagementTools.Server.StartupManager
         /// Returns an empty string for null or empty input, so callers never get null back from
         /// here.
         /// </summary>
-        public static string GetExpandedCommand(string rawCommand)
+        public static string GetExpandedCommand(this string rawCommand)
         {
             string result = ""; //return a blank command if there is any problem
             if (!String.IsNullOrEmpty(rawCommand))
@@ -82,7 +82,7 @@ namespace LANRITOR.ManagementTools.Server.StartupManager
         /// there, or null if it doesn't; with no matching extension it returns the whole command
         /// unchanged.
         /// </summary>
-        public static string GetExeFilePath(string rawCommand)
+        public static string GetExeFilePath(this string rawCommand)
         {
             string extension = "exe";
             string tempCommand = rawCommand;

@@ -671,9 +671,7 @@ namespace LANRITOR.ManagementTools.Server.StartupManager
                 // Enable some permissions
                 try
                 {
-                    var atp = new AccessTokenProcess(Process.GetCurrentProcess().Id, TokenAccessType.TOKEN_QUERY | TokenAccessType.TOKEN_ADJUST_PRIVILEGES);
-                    atp.EnablePrivilege(new TokenPrivilege("SeRestorePrivilege", true));
-                    atp.EnablePrivilege(new TokenPrivilege("SeBackupPrivilege", true));
+                    Win32API.GrantBackupAndRestorePrivileges();
                 }
                 catch (Exception ex)
                 {
