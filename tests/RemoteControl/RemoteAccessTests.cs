@@ -137,7 +137,7 @@ namespace LANRITOR.Tests.RemoteControl
             }
         }
 
-        /// <summary>The service's side: the cached credential provider, the fast-command poller and the invitation handler.</summary>
+        /// <summary>The service's side: the cached credential provider, and PremiumRC started as the service starts it.</summary>
         public class SiteHost : MarshalByRefObject
         {
             public FastCommandResult Run(string databaseFile, RemoteAssistanceCommand command)
@@ -146,15 +146,15 @@ namespace LANRITOR.Tests.RemoteControl
                 CredentialProvider.Instance = new CachedCredentialProvider();
                 CommandService server = new CommandService(command);
                 AdminProxy.CurrentAdminProxy = new ServerProxy((IOMCommandServiceV6)server.GetTransparentProxy());
-                new InvitationCommandHandler().Initialize();
-                FastCommandPoller.Instance.Initialize(command.OMGuid, false);
+                OMCommonDataProvider.SetValueInMWConfig("InstallationID", command.OMGuid.ToString());
+                Midalin.MW.OM.MWExpertSystem.Business.RemoteControl.PremiumRC.Entry.Main();
                 Assert.True(server.Answered.Wait(TimeSpan.FromSeconds(90)));
                 return server.Result;
             }
 
             public void Stop()
             {
-                FastCommandPoller.Instance.StopListening();
+                Midalin.MW.OM.MWExpertSystem.Business.RemoteControl.PremiumRC.Entry.OnStop();
             }
         }
 

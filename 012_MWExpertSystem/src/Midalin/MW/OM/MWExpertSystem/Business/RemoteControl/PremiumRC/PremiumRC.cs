@@ -10,6 +10,7 @@ namespace Midalin.MW.OM.MWExpertSystem.Business.RemoteControl.PremiumRC
         {
             FastCommandPoller.Instance.Initialize(ApplicationContext.GetOMGuid(), false);
             SessionRequestManager.Instance.Initialize(FastCommandPoller.Instance);
+            new Midalin.MW.OM.Business.RemoteAccess.RemoteAssistance.InvitationCommandHandler().Initialize();
             ModuleLoad.Loaded("Premium remote control");
         }
 
