@@ -36,7 +36,10 @@ namespace LANRITOR.Tests.Plugins
             "LANRITOR.PluginManagement.Monitoring.AddInSideAdapterV2.dll", "LANRITOR.PluginManagement.Monitoring.Contracts.dll",
             "LANRITOR.PluginManagement.Monitoring.HostView.dll",
             // the test assembly holds the facade plug-in too, whose facade types must resolve in every domain
-            "LANRITOR.PluginManagement.Facade.dll"
+            "LANRITOR.PluginManagement.Facade.dll",
+            // and the test classes, whose bases and interfaces must resolve here too: Mono keeps a type
+            // that fails to load in one domain failed in all, and the service's facade scan meets them
+            "xunit.core.dll", "OMDesktop.exe"
         };
 
         private readonly string bin = AppDomain.CurrentDomain.BaseDirectory;
