@@ -43,7 +43,13 @@ namespace System.Data.SqlServerCe
         public override void ChangeDatabase(string databaseName) { throw new NotSupportedException(); }
 
         /// <summary>Opening inside a TransactionScope enlists the connection, as SQL CE does.</summary>
-        public override void Open() { Inner.Open(); }
+        public override void Open()
+        {
+            Inner.Open();
+            // Each commit is written back into the database file at once, so that the file alone holds
+            // the committed data (as a SQL CE file does) and a copy of it is whole.
+            using (var autoCheckpoint = new SQLiteCommand("PRAGMA wal_autocheckpoint=1", Inner)) autoCheckpoint.ExecuteNonQuery();
+        }
 
         public override void Close() { Inner.Close(); }
 
