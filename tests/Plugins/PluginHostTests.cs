@@ -204,7 +204,7 @@ namespace LANRITOR.Tests.Plugins
             {
                 new CounterMonitor { MonitorID = 41, MonitoredObject = new MonitoredObject { MonitoredObjectGuid = counterGuid }, PollingInterval = TimeSpan.FromMinutes(1), StartDelayInterval = TimeSpan.FromHours(2) },
                 new CounterMonitor { MonitorID = 42, MonitoredObject = new MonitoredObject { MonitoredObjectGuid = counterGuid }, PollingInterval = TimeSpan.FromMinutes(1), StartDelayInterval = hour },
-                new TestAssetMonitor { MonitorID = 43, Device = Devices()[0], PollingInterval = TimeSpan.FromMinutes(2), StartDelayInterval = hour },
+                new TestAssetMonitor { MonitorID = 43, Device = Devices().Last(), PollingInterval = TimeSpan.FromMinutes(2), StartDelayInterval = hour },
                 new TestSnmpMonitor { MonitorID = 44, MonitoredObject = new MonitoredObject { MonitoredObjectGuid = deviceGuid }, PollingInterval = TimeSpan.FromMinutes(3), StartDelayInterval = hour }
             };
             try
@@ -227,8 +227,8 @@ namespace LANRITOR.Tests.Plugins
                 List<string> log = memory.GetEvents().Select(e => e.RenderedMessage).ToList();
                 int first = log.FindIndex(m => m.StartsWith("42\t" + counterGuid + "\t60\t3600000\t"));
                 Assert.True(first >= 0 && log[first + 1].StartsWith("41\t" + counterGuid + "\t60\t7200000\t"), string.Join("\n", log));
-                Assert.Contains(log, m => m.StartsWith("43\t5\t120\t3600000\t"));
-                Assert.Contains(log, m => m.StartsWith("44\t" + deviceGuid + "\t180\t3600000\t"));
+                Assert.True(log.Any(m => m.StartsWith("43\t5\t120\t3600000\t")), string.Join("\n", log));
+                Assert.True(log.Any(m => m.StartsWith("44\t" + deviceGuid + "\t180\t3600000\t")), string.Join("\n", log));
             }
             finally
             {
