@@ -1,7 +1,9 @@
 // Stand-in for SQL Server Compact's SqlCeConnection: opens the database file named by
 // "Data Source" as a SQLite database (System.Data.SQLite). Other SQL CE keywords (Password,
-// Max Database Size, ...) are not used by SQLite and are dropped.
+// Max Database Size, ...) are not used by SQLite and are dropped. As under SQL CE, opening a file
+// that does not exist fails; SqlCeEngine.CreateDatabase creates one.
 using System.Data.Common;
+using System.IO;
 using System.Data.SQLite;
 
 namespace System.Data.SqlServerCe
@@ -10,6 +12,7 @@ namespace System.Data.SqlServerCe
     {
         private string connectionString;
         internal SQLiteConnection Inner;
+        internal string FileName;
 
         public SqlCeConnection() { }
 
@@ -30,7 +33,8 @@ namespace System.Data.SqlServerCe
                     builder.TryGetValue("DataSource", out dataSource);
                 // SQL CE locks rows, so a reader left open on one connection does not stop a write
                 // on another; SQLite's write-ahead log gives the same: readers do not block the writer.
-                var sqlite = new SQLiteConnectionStringBuilder { DataSource = (string)dataSource, JournalMode = SQLiteJournalModeEnum.Wal };
+                FileName = (string)dataSource;
+                var sqlite = new SQLiteConnectionStringBuilder { DataSource = FileName, JournalMode = SQLiteJournalModeEnum.Wal, FailIfMissing = true };
                 Inner = new SQLiteConnection(sqlite.ConnectionString);
             }
         }
@@ -45,6 +49,8 @@ namespace System.Data.SqlServerCe
         /// <summary>Opening inside a TransactionScope enlists the connection, as SQL CE does.</summary>
         public override void Open()
         {
+            if (!File.Exists(FileName))
+                throw new SqlCeException("The database file cannot be found. Check the path to the database. [ Data Source = " + FileName + " ]", null);
             Inner.Open();
             // Each commit is written back into the database file at once, so that the file alone holds
             // the committed data (as a SQL CE file does) and a copy of it is whole.
@@ -92,6 +98,24 @@ namespace System.Data.SqlServerCe
         public override IsolationLevel IsolationLevel { get { return Inner.IsolationLevel; } }
         public override void Commit() { Inner.Commit(); }
         public override void Rollback() { Inner.Rollback(); }
+    }
+
+    /// <summary>SQL CE's engine: CreateDatabase makes a new, empty database file.</summary>
+    public sealed class SqlCeEngine : IDisposable
+    {
+        private readonly string connectionString;
+
+        public SqlCeEngine(string connectionString) { this.connectionString = connectionString; }
+
+        public void CreateDatabase()
+        {
+            string file = new SqlCeConnection(connectionString).FileName;
+            if (File.Exists(file))
+                throw new SqlCeException("File already exists. Try using a different database name. [ File name = " + file + " ]", null);
+            SQLiteConnection.CreateFile(file);
+        }
+
+        public void Dispose() { }
     }
 
     public class SqlCeException : DbException

@@ -26,6 +26,7 @@ namespace LANRITOR.Tests.Alerting
         public AlertingTests()
         {
             SqlHelperGeneric.NonMWExperSystemOnly_SetInstance("Data Source=" + databaseFile, DatabaseType.SqlCe);
+            new System.Data.SqlServerCe.SqlCeEngine("Data Source=" + databaseFile).CreateDatabase();
             string schema = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Schema", "MWData.sql"));
             foreach (string statement in schema.Split(';'))
             {

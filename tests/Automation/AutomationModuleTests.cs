@@ -34,6 +34,7 @@ namespace LANRITOR.Tests.Automation
             GC.Collect();
             GC.WaitForPendingFinalizers();
             SqlHelperGeneric.NonMWExperSystemOnly_SetInstance("Data Source=" + databaseFile, DatabaseType.SqlCe);
+            new System.Data.SqlServerCe.SqlCeEngine("Data Source=" + databaseFile).CreateDatabase();
             string schema = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Schema", "MWData.sql"));
             foreach (string statement in schema.Split(';'))
             {

@@ -65,6 +65,7 @@ namespace LANRITOR.Tests.Automation
             });
             string site = ServiceProcess.NewSite();
             string database = Path.Combine(site, "MWData.sdf");
+            new SqlCeEngine("Data Source=" + database).CreateDatabase();
             using (var connection = new SqlCeConnection("Data Source=" + database))
             {
                 connection.Open();

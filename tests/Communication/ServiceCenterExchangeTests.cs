@@ -36,6 +36,7 @@ namespace LANRITOR.Tests.Communication
             port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
             SqlHelperGeneric.NonMWExperSystemOnly_SetInstance("Data Source=" + Path.Combine(dataDir, "MWData.sdf"), DatabaseType.SqlCe);
+            new System.Data.SqlServerCe.SqlCeEngine("Data Source=" + Path.Combine(dataDir, "MWData.sdf")).CreateDatabase();
             TransmissionTests.CreateSchema();
         }
 

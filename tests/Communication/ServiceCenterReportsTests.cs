@@ -151,6 +151,7 @@ namespace LANRITOR.Tests.Communication
         {
             this.sc = sc;
             SqlHelperGeneric.NonMWExperSystemOnly_SetInstance("Data Source=" + Path.Combine(dir, "MWData.sdf"), DatabaseType.SqlCe);
+            new System.Data.SqlServerCe.SqlCeEngine("Data Source=" + Path.Combine(dir, "MWData.sdf")).CreateDatabase();
             foreach (string statement in File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Schema", "MWData.sql")).Split(';').Where(s => s.Trim().Length > 0))
             {
                 SqlHelperGeneric.ExecuteNonQuery(new ParameterizedQuery(statement));

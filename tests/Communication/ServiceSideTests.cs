@@ -41,6 +41,7 @@ namespace LANRITOR.Tests.Communication
             port = ((IPEndPoint)probe.LocalEndpoint).Port;
             probe.Stop();
             SqlHelperGeneric.NonMWExperSystemOnly_SetInstance("Data Source=" + Path.Combine(dataDir, "MWData.sdf"), DatabaseType.SqlCe);
+            new System.Data.SqlServerCe.SqlCeEngine("Data Source=" + Path.Combine(dataDir, "MWData.sdf")).CreateDatabase();
             TransmissionTests.CreateSchema();
             SqlHelperGeneric.ExecuteNonQuery(new ParameterizedQuery("CREATE TABLE [MWConfig] ([Key] NVARCHAR(100) NOT NULL PRIMARY KEY, [Value] NTEXT NULL)"));
             OMCommonDataProvider.SetValueInMWConfig("InstallationID", siteGuid.ToString());

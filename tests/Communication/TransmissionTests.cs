@@ -23,6 +23,7 @@ namespace LANRITOR.Tests.Communication
         public TransmissionTests()
         {
             SqlHelperGeneric.NonMWExperSystemOnly_SetInstance("Data Source=" + databaseFile, DatabaseType.SqlCe);
+            new System.Data.SqlServerCe.SqlCeEngine("Data Source=" + databaseFile).CreateDatabase();
             CreateSchema();
         }
 

@@ -20,6 +20,7 @@ namespace LANRITOR.Tests.DataAccess
         public DataAccessTests()
         {
             SqlHelperGeneric.NonMWExperSystemOnly_SetInstance("Data Source=" + databaseFile, DatabaseType.SqlCe);
+            new System.Data.SqlServerCe.SqlCeEngine("Data Source=" + databaseFile).CreateDatabase();
             string schema = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Schema", "MWData.sql"));
             foreach (string statement in schema.Split(';'))
             {

@@ -21,6 +21,7 @@ namespace LANRITOR.Tests.Installers
         public CertificateToolTests()
         {
             string db = Path.Combine(dir, "MWData.sdf");
+            new SqlCeEngine("Data Source=" + db).CreateDatabase();
             using (var connection = new SqlCeConnection("Data Source=" + db))
             {
                 connection.Open();

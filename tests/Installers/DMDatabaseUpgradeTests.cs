@@ -21,6 +21,7 @@ namespace LANRITOR.Tests.Installers
         private static string NewSdf(string version, string build)
         {
             string sdf = Path.Combine(ProgramRunner.NewDir(), "MWData_upgraded.sdf");
+            new SqlCeEngine("Data Source=" + sdf).CreateDatabase();
             using (var c = new SqlCeConnection("Data Source=" + sdf))
             {
                 c.Open();

@@ -246,6 +246,7 @@ namespace LANRITOR.Tests.Plugins
             string facade = Path.Combine(PluginManager.PluginsFolder, "LANRITOR.Tests.dll");
             File.Delete(facade);
             string site = LANRITOR.Tests.Service.ServiceProcess.NewSite();
+            new System.Data.SqlServerCe.SqlCeEngine("Data Source=" + Path.Combine(site, "MWData.sdf")).CreateDatabase();
             using (var connection = new System.Data.SqlServerCe.SqlCeConnection("Data Source=" + Path.Combine(site, "MWData.sdf")))
             {
                 connection.Open();

@@ -16,6 +16,7 @@ namespace LANRITOR.Tests.RemoteControl
         public KeyContainerTests()
         {
             SqlHelperGeneric.NonMWExperSystemOnly_SetInstance("Data Source=" + databaseFile, DatabaseType.SqlCe);
+            new System.Data.SqlServerCe.SqlCeEngine("Data Source=" + databaseFile).CreateDatabase();
             foreach (string statement in File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Schema", "MWData.sql")).Split(';'))
             {
                 if (statement.Trim().Length > 0)

@@ -44,6 +44,7 @@ namespace LANRITOR.Tests.RemoteControl
         public RemoteAccessTests()
         {
             SqlHelperGeneric.NonMWExperSystemOnly_SetInstance("Data Source=" + databaseFile, DatabaseType.SqlCe);
+            new System.Data.SqlServerCe.SqlCeEngine("Data Source=" + databaseFile).CreateDatabase();
             foreach (string statement in File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Schema", "MWData.sql")).Split(';').Where(s => s.Trim().Length > 0))
             {
                 SqlHelperGeneric.ExecuteNonQuery(new ParameterizedQuery(statement));

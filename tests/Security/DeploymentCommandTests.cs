@@ -31,6 +31,7 @@ namespace LANRITOR.Tests.Security
         {
             this.sc = sc;
             SqlHelperGeneric.NonMWExperSystemOnly_SetInstance("Data Source=" + Path.Combine(dir, "MWData.sdf"), DatabaseType.SqlCe);
+            new System.Data.SqlServerCe.SqlCeEngine("Data Source=" + Path.Combine(dir, "MWData.sdf")).CreateDatabase();
             foreach (string statement in (File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Schema", "MWData.sql")) + File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Schema", "S1.sql"))).Split(';').Where(s => s.Contains("CREATE")))
             {
                 SqlHelperGeneric.ExecuteNonQuery(new ParameterizedQuery(statement.Substring(statement.IndexOf("CREATE"))));

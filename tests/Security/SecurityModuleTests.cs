@@ -35,6 +35,7 @@ namespace LANRITOR.Tests.Security
             this.sc = sc;
             string db = Path.Combine(dir, "MWData.sdf");
             SqlHelperGeneric.NonMWExperSystemOnly_SetInstance("Data Source=" + db, DatabaseType.SqlCe);
+            new System.Data.SqlServerCe.SqlCeEngine("Data Source=" + db).CreateDatabase();
             foreach (string statement in File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Schema", "MWData.sql")).Split(';').Where(s => s.Trim().Length > 0))
             {
                 SqlHelperGeneric.ExecuteNonQuery(new ParameterizedQuery(statement));

@@ -88,6 +88,7 @@ namespace LANRITOR.Tests.Service
             Guid customer = Guid.NewGuid();
             File.WriteAllText(Path.Combine(dataDir, "customers.txt"), customer + "=reseller.example\n");
             string database = Path.Combine(dataDir, "MWData.sdf");
+            new System.Data.SqlServerCe.SqlCeEngine("Data Source=" + database).CreateDatabase();
             using (var connection = new System.Data.SqlServerCe.SqlCeConnection("Data Source=" + database))
             {
                 connection.Open();

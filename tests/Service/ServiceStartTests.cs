@@ -14,6 +14,7 @@ namespace LANRITOR.Tests.Service
     {
         private static void CreateDatabase(string file, params string[] mwConfig)
         {
+            new SqlCeEngine("Data Source=" + file).CreateDatabase();
             using (var connection = new SqlCeConnection("Data Source=" + file))
             {
                 connection.Open();

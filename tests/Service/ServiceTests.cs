@@ -58,6 +58,7 @@ namespace LANRITOR.Tests.Service
         private void CreateDatabase()
         {
             UseDatabase(databaseFile);
+            new System.Data.SqlServerCe.SqlCeEngine("Data Source=" + databaseFile).CreateDatabase();
             string schema = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Schema", "MWData.sql"));
             foreach (string statement in schema.Split(';'))
             {
@@ -77,7 +78,7 @@ namespace LANRITOR.Tests.Service
         [Fact]
         public void DbConnectionTestFailsUntilTheDatabaseIsThereAndThenReadsTheSite()
         {
-            UseDatabase(Path.Combine(Path.GetTempPath(), "no-such-dir-" + Guid.NewGuid().ToString("N"), "MWData.sdf"));
+            UseDatabase(databaseFile);
             Assert.ThrowsAny<Exception>(() => DataBaseUtil.TestDbConnection());
 
             CreateDatabase();
