@@ -1,7 +1,6 @@
 // Stand-in for the vendor library NetToolWorks.Snmp (not served by any registry): the members that
 // LANRITOR.NetworkTools.Snmp calls. SNMP v1 and v2c Get and GetNext are sent over UDP for real
-// (BER-encoded, one request, one reply); SNMPv3 (USM authentication and privacy) is not here and
-// its managers throw NotSupportedException.
+// (BER-encoded, one request, one reply); SNMPv3 is in SnmpV3.cs.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -95,20 +94,18 @@ namespace NetToolWorks.Snmp.Management
         public IManager GetVersion1Manager(string community) { return new CommunityManager(0, community); }
         public IManager GetVersion2CManager(string community) { return new CommunityManager(1, community); }
 
-        public IManager GetVersion3Manager(string userName) { throw V3(); }
-        public IManager GetVersion3Manager(string userName, string authPassword, LANRITOR.Common.Snmp.SnmpAuthenticationAlgorithm authAlgorithm) { throw V3(); }
-        public IManager GetVersion3Manager(string userName, string authPassword, LANRITOR.Common.Snmp.SnmpAuthenticationAlgorithm authAlgorithm, SnmpContextInformation context) { throw V3(); }
-        public IManager GetVersion3Manager(string userName, string authPassword, LANRITOR.Common.Snmp.SnmpAuthenticationAlgorithm authAlgorithm, string privacyPassword, SnmpPrivacyAlgorithm privacyAlgorithm) { throw V3(); }
-        public IManager GetVersion3Manager(string userName, string authPassword, LANRITOR.Common.Snmp.SnmpAuthenticationAlgorithm authAlgorithm, string privacyPassword, SnmpPrivacyAlgorithm privacyAlgorithm, SnmpContextInformation context) { throw V3(); }
-
-        private static Exception V3() { return new NotSupportedException("SNMPv3 is not available in the NetToolWorks.Snmp stand-in"); }
+        public IManager GetVersion3Manager(string userName) { return new UserManager(userName, null, null, null, SnmpPrivacyAlgorithm.None, null); }
+        public IManager GetVersion3Manager(string userName, string authPassword, LANRITOR.Common.Snmp.SnmpAuthenticationAlgorithm authAlgorithm) { return new UserManager(userName, authPassword, authAlgorithm, null, SnmpPrivacyAlgorithm.None, null); }
+        public IManager GetVersion3Manager(string userName, string authPassword, LANRITOR.Common.Snmp.SnmpAuthenticationAlgorithm authAlgorithm, SnmpContextInformation context) { return new UserManager(userName, authPassword, authAlgorithm, null, SnmpPrivacyAlgorithm.None, context); }
+        public IManager GetVersion3Manager(string userName, string authPassword, LANRITOR.Common.Snmp.SnmpAuthenticationAlgorithm authAlgorithm, string privacyPassword, SnmpPrivacyAlgorithm privacyAlgorithm) { return new UserManager(userName, authPassword, authAlgorithm, privacyPassword, privacyAlgorithm, null); }
+        public IManager GetVersion3Manager(string userName, string authPassword, LANRITOR.Common.Snmp.SnmpAuthenticationAlgorithm authAlgorithm, string privacyPassword, SnmpPrivacyAlgorithm privacyAlgorithm, SnmpContextInformation context) { return new UserManager(userName, authPassword, authAlgorithm, privacyPassword, privacyAlgorithm, context); }
     }
 
     /// <summary>SNMP v1 (version 0) and v2c (version 1) manager: community-string messages over UDP.</summary>
     internal class CommunityManager : IManager
     {
-        private const byte GetRequest = 0xA0, GetNextRequest = 0xA1, Response = 0xA2;
-        private static int nextRequestId = new Random().Next(1, 0x7FFF);
+        internal const byte GetRequest = 0xA0, GetNextRequest = 0xA1, Response = 0xA2;
+        internal static int nextRequestId = new Random().Next(1, 0x7FFF);
         private readonly int version;
         private readonly string community;
 
@@ -127,10 +124,27 @@ namespace NetToolWorks.Snmp.Management
         private SnmpVariableCollection Send(byte pduType, string ipAddress, int port, string[] oids, int timeout)
         {
             int requestId = System.Threading.Interlocked.Increment(ref nextRequestId);
-            byte[] varBinds = Tlv(0x30, oids.SelectMany(o => Tlv(0x30, Tlv(0x06, EncodeOid(o)).Concat(new byte[] { 0x05, 0x00 }).ToArray())).ToArray());
-            byte[] pdu = Tlv(pduType, Tlv(0x02, EncodeInt(requestId)).Concat(Tlv(0x02, EncodeInt(0))).Concat(Tlv(0x02, EncodeInt(0))).Concat(varBinds).ToArray());
-            byte[] message = Tlv(0x30, Tlv(0x02, EncodeInt(version)).Concat(Tlv(0x04, Encoding.ASCII.GetBytes(community))).Concat(pdu).ToArray());
+            byte[] message = Tlv(0x30, Tlv(0x02, EncodeInt(version)).Concat(Tlv(0x04, Encoding.ASCII.GetBytes(community))).Concat(Pdu(pduType, requestId, oids)).ToArray());
 
+            SnmpPdu response = Exchange(message, ipAddress, port, timeout, reply =>
+            {
+                SnmpPdu pdu = ParseResponse(reply);
+                return pdu != null && pdu.RequestId == requestId ? pdu : null;
+            });
+            if (response.ErrorStatus != SnmpErrorStatus.NoError)
+                throw new SnmpManagementException(string.Format("SNMP error {0} at index {1}", response.ErrorStatus, response.ErrorIndex), new SnmpMessage { PDU = response });
+            return response.Variables;
+        }
+
+        internal static byte[] Pdu(byte pduType, int requestId, string[] oids)
+        {
+            byte[] varBinds = Tlv(0x30, oids.SelectMany(o => Tlv(0x30, Tlv(0x06, EncodeOid(o)).Concat(new byte[] { 0x05, 0x00 }).ToArray())).ToArray());
+            return Tlv(pduType, Tlv(0x02, EncodeInt(requestId)).Concat(Tlv(0x02, EncodeInt(0))).Concat(Tlv(0x02, EncodeInt(0))).Concat(varBinds).ToArray());
+        }
+
+        /// <summary>Sends the message and returns the first reply that parse accepts (not null).</summary>
+        internal static T Exchange<T>(byte[] message, string ipAddress, int port, int timeout, Func<byte[], T> parse) where T : class
+        {
             using (UdpClient client = new UdpClient(IPAddress.Parse(ipAddress).AddressFamily))
             {
                 client.Client.ReceiveTimeout = timeout;
@@ -149,16 +163,14 @@ namespace NetToolWorks.Snmp.Management
                     {
                         throw new SnmpManagementException(string.Format("No SNMP response from {0}:{1}", ipAddress, port), null, ex);
                     }
-                    SnmpPdu response = ParseResponse(reply);
-                    if (response == null || response.RequestId != requestId)
+                    T response = parse(reply);
+                    if (response == null)
                     {
                         if (DateTime.UtcNow > deadline)
                             throw new SnmpManagementException(string.Format("No SNMP response from {0}:{1}", ipAddress, port), null);
                         continue;
                     }
-                    if (response.ErrorStatus != SnmpErrorStatus.NoError)
-                        throw new SnmpManagementException(string.Format("SNMP error {0} at index {1}", response.ErrorStatus, response.ErrorIndex), new SnmpMessage { PDU = response });
-                    return response.Variables;
+                    return response;
                 }
             }
         }
@@ -170,27 +182,31 @@ namespace NetToolWorks.Snmp.Management
                 BerReader message = new BerReader(data).Enter(0x30);
                 message.Read(0x02); // version
                 message.Read(0x04); // community
-                BerReader pdu = message.Enter(Response);
-                SnmpPdu result = new SnmpPdu();
-                result.RequestId = (int)DecodeInt(pdu.Read(0x02));
-                result.ErrorStatus = (SnmpErrorStatus)DecodeInt(pdu.Read(0x02));
-                result.ErrorIndex = (int)DecodeInt(pdu.Read(0x02));
-                result.Variables = new SnmpVariableCollection();
-                BerReader list = pdu.Enter(0x30);
-                while (!list.AtEnd)
-                {
-                    BerReader varBind = list.Enter(0x30);
-                    string oid = DecodeOid(varBind.Read(0x06));
-                    byte tag;
-                    byte[] value = varBind.Read(out tag);
-                    result.Variables.Add(new SnmpVariable { ObjectIdentifier = oid, Value = DecodeValue(tag, value) });
-                }
-                return result;
+                return ParsePdu(message.Enter(Response));
             }
             catch (InvalidDataException)
             {
                 return null;
             }
+        }
+
+        internal static SnmpPdu ParsePdu(BerReader pdu)
+        {
+            SnmpPdu result = new SnmpPdu();
+            result.RequestId = (int)DecodeInt(pdu.Read(0x02));
+            result.ErrorStatus = (SnmpErrorStatus)DecodeInt(pdu.Read(0x02));
+            result.ErrorIndex = (int)DecodeInt(pdu.Read(0x02));
+            result.Variables = new SnmpVariableCollection();
+            BerReader list = pdu.Enter(0x30);
+            while (!list.AtEnd)
+            {
+                BerReader varBind = list.Enter(0x30);
+                string oid = DecodeOid(varBind.Read(0x06));
+                byte tag;
+                byte[] value = varBind.Read(out tag);
+                result.Variables.Add(new SnmpVariable { ObjectIdentifier = oid, Value = DecodeValue(tag, value) });
+            }
+            return result;
         }
 
         private static object DecodeValue(byte tag, byte[] value)
@@ -207,7 +223,7 @@ namespace NetToolWorks.Snmp.Management
             }
         }
 
-        private static byte[] Tlv(byte tag, byte[] content)
+        internal static byte[] Tlv(byte tag, byte[] content)
         {
             List<byte> result = new List<byte> { tag };
             if (content.Length < 0x80)
@@ -222,7 +238,7 @@ namespace NetToolWorks.Snmp.Management
             return result.ToArray();
         }
 
-        private static byte[] EncodeInt(int value)
+        internal static byte[] EncodeInt(int value)
         {
             List<byte> bytes = Enumerable.Reverse(BitConverter.GetBytes(value)).ToList();
             while (bytes.Count > 1 && ((bytes[0] == 0 && bytes[1] < 0x80) || (bytes[0] == 0xFF && bytes[1] >= 0x80)))
@@ -230,7 +246,7 @@ namespace NetToolWorks.Snmp.Management
             return bytes.ToArray();
         }
 
-        private static long DecodeInt(byte[] value)
+        internal static long DecodeInt(byte[] value)
         {
             long result = value.Length > 0 && value[0] >= 0x80 ? -1 : 0;
             foreach (byte b in value)
@@ -238,7 +254,7 @@ namespace NetToolWorks.Snmp.Management
             return result;
         }
 
-        private static byte[] EncodeOid(string oid)
+        internal static byte[] EncodeOid(string oid)
         {
             uint[] parts = oid.Trim('.').Split('.').Select(uint.Parse).ToArray();
             List<byte> result = new List<byte> { (byte)(parts[0] * 40 + (parts.Length > 1 ? parts[1] : 0)) };
@@ -252,7 +268,7 @@ namespace NetToolWorks.Snmp.Management
             return result.ToArray();
         }
 
-        private static string DecodeOid(byte[] value)
+        internal static string DecodeOid(byte[] value)
         {
             if (value.Length == 0)
                 return string.Empty;
@@ -270,7 +286,7 @@ namespace NetToolWorks.Snmp.Management
             return string.Join(".", parts);
         }
 
-        private class BerReader
+        internal class BerReader
         {
             private readonly byte[] data;
             private int position;
@@ -278,6 +294,8 @@ namespace NetToolWorks.Snmp.Management
 
             public BerReader(byte[] data) : this(data, 0, data.Length) { }
             private BerReader(byte[] data, int start, int end) { this.data = data; position = start; this.end = end; }
+
+            public byte Tag { get { return data[position]; } }
 
             public bool AtEnd { get { return position >= end; } }
 

@@ -18,7 +18,7 @@ namespace LANRITOR.Tests.NetworkTools
 {
     /// <summary>
     /// 015's provider jobs against peers on this machine. SNMP needs snmpd on 127.0.0.1:161 with
-    /// tests/NetworkTools/snmpd.conf (.ci/run starts it).
+    /// tests/NetworkTools/snmpd.conf and its v3 users (.ci/run starts it).
     /// </summary>
     public class ProviderJobTests
     {
@@ -81,6 +81,19 @@ namespace LANRITOR.Tests.NetworkTools
                 Assert.All(system, v => Assert.StartsWith("1.3.6.1.2.1.1.", v.ObjectIdentifier));
                 Assert.Contains(system, v => v.ObjectIdentifier == "1.3.6.1.2.1.1.6.0");
                 Assert.Equal(system.Count, system.Select(v => v.ObjectIdentifier).Distinct().Count());
+            }
+        }
+
+        [Theory]
+        [InlineData("lanritorsha", SnmpAuthenticationAlgorithm.SHA, LANRITOR.Common.Snmp.SnmpPrivacyAlgorithm.AES128)]
+        [InlineData("lanritormd5", SnmpAuthenticationAlgorithm.MD5, LANRITOR.Common.Snmp.SnmpPrivacyAlgorithm.DES)]
+        public void SnmpV3_GetAndWalk_WithAuthenticationAndPrivacy(string user, SnmpAuthenticationAlgorithm auth, LANRITOR.Common.Snmp.SnmpPrivacyAlgorithm privacy)
+        {
+            using (SnmpManager manager = SnmpManagerFactory.Instance().CreateSNMPManager(MwSnmpVersion.SnmpVersion3, new SNMPAuthenticationOptions3 { Username = user,
+                Authentication = true, AuthenticationPassword = "Lanr1tor-auth", AuthenticationAlgorithm = auth, Privacy = true, PrivacyPassword = "Lanr1tor-priv", PrivacyAlgorithm = privacy }))
+            {
+                Assert.Equal("test-rack", Encoding.ASCII.GetString((byte[])manager.Get("127.0.0.1", "1.3.6.1.2.1.1.6.0")[0].Value));
+                Assert.Contains(manager.GetTableOIDs("127.0.0.1", new[] { "1.3.6.1.2.1.1" })["1.3.6.1.2.1.1"], v => v.ObjectIdentifier == "1.3.6.1.2.1.1.6.0");
             }
         }
 
