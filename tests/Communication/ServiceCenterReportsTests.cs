@@ -137,7 +137,7 @@ namespace LANRITOR.Tests.Communication
 
     /// <summary>
     /// What the service's modules report reaches the Service Center stand-in (a raised alert, the
-    /// ASM patch data) and what it queues reaches the modules (a device's patch configuration),
+    /// ASM patch data from the update server stand-in) and what it queues reaches the modules (a device's patch configuration),
     /// through the service's custom commands, on a database made from the shipped schema.
     /// </summary>
     [Collection("MWData database")]
@@ -145,7 +145,6 @@ namespace LANRITOR.Tests.Communication
     {
         private readonly string dir = ProgramRunner.NewDir();
         private readonly ScStandInFixture sc;
-        private HttpListener mwus;
 
         public ServiceCenterReportsTests(ScStandInFixture sc)
         {
@@ -164,7 +163,6 @@ namespace LANRITOR.Tests.Communication
         public void Dispose()
         {
             sc.StopServiceCenter();
-            mwus?.Close();
         }
 
         private static void Command(LightAgentConstants.Command command)
@@ -189,37 +187,43 @@ namespace LANRITOR.Tests.Communication
         }
 
         [Fact]
-        public void ASMPatchDataNowReachesTheServiceCenter()
+        public void ASMPatchDataNowReachesTheServiceCenter_ByBulletinOfTheDownloadablePatches()
         {
-            Guid device = Guid.NewGuid(), patch = Guid.NewGuid();
-            StartMwus("{\"Anchor\":\"2024-01-02T00:00:00Z\",\"Values\":[{\"DeviceGuid\":\"" + device + "\",\"UpdateGuid\":\"" + patch + "\",\"EventID\":183}]}",
-                "[{\"DeviceGuid\":\"" + device + "\",\"TargetGroupGuid\":\"" + Guid.Empty + "\",\"LastReportedStatusTime\":\"2024-01-01T10:00:00Z\"}]");
+            Guid device = Guid.NewGuid(), patch = Guid.NewGuid(), notDownloadable = Guid.NewGuid();
             string metadata = Path.Combine(dir, "windows.db");
             using (var conn = new SQLiteConnection("Data Source=" + metadata))
             {
                 conn.Open();
                 var cmd = conn.CreateCommand();
                 cmd.CommandText = "create table PatchDetail (Guid text, BulletinId text, Notification text, Severity text, IsDownloadable int);"
-                    + "insert into PatchDetail values (@p, 'MS24-001', null, 'Critical', 1)";
+                    + "insert into PatchDetail values (@p, 'MS24-001', null, 'Critical', 1), (@n, 'MS24-002', null, 'Low', 0)";
                 cmd.Parameters.AddWithValue("@p", patch.ToString());
+                cmd.Parameters.AddWithValue("@n", notDownloadable.ToString());
                 cmd.ExecuteNonQuery();
             }
             File.WriteAllText(Path.Combine(dir, "metadata.json"), "{\"WindowsPatchDataDbFileLocation\":\"" + metadata + "\"}");
             Utils.WriteRegistryValue(@"SOFTWARE\Obsavio MSP\Managed Workplace\MW.ASM.NanoserviceHost\MW.ASM.IVNT.Metadata.UpdateOrchestrator", "configLocation", Path.Combine(dir, "metadata.json"));
             Midalin.MW.OM.MWExpertSystem.Business.ASM.PatchStatusReport.Entry.Main();
-            try
+            var events = new[] { patch, notDownloadable }.Select(p => new { DeviceGuid = device, UpdateGuid = p, EventID = 183, LastChangeTime = new DateTime(2024, 1, 2) });
+            using (new LANRITOR.Tests.Patching.UpdateServerProcess(dir, new { DeviceEvents = events,
+                Devices = new[] { new { DeviceGuid = device, TargetGroupGuid = Guid.Empty, LastReportedStatusTime = new DateTime(2024, 1, 1, 10, 0, 0) } } }))
             {
-                Command(LightAgentConstants.Command.ASMPatchStatusReportToSC);
-                Command(LightAgentConstants.Command.ASMPatchAgentDataReportToSC);
-            }
-            finally
-            {
-                ASMPatchStatusReportManager.Instance().OnStop();
+                try
+                {
+                    Command(LightAgentConstants.Command.ASMPatchStatusReportToSC);
+                    Command(LightAgentConstants.Command.ASMPatchAgentDataReportToSC);
+                }
+                finally
+                {
+                    ASMPatchStatusReportManager.Instance().OnStop();
+                }
             }
 
             List<object> sent = sc.Sent();
-            DataRow status = ((ASMBulletinDeviceStatusCommandData)sent[0]).PatchStatusData.Rows.Cast<DataRow>().Single();
-            Assert.Equal(device + " MS24-001", status["DeviceGuid"] + " " + status["BulletinID"]);
+            var report = (ASMBulletinDeviceStatusCommandData)sent[0];
+            DataRow status = report.PatchStatusData.Rows.Cast<DataRow>().Single();
+            Assert.Equal(device + " MS24-001 " + patch + " 1", status["DeviceGuid"] + " " + status["BulletinID"] + " " + status["PatchUID"] + " " + status["Severity"]);
+            Assert.Equal(device, report.DeviceLastReportedStatusTimeData.Rows.Cast<DataRow>().Single()["DeviceGuid"]);
             Assert.Equal(device, ((ASMDeviceStatusCommandData)sent[1]).Data.Rows.Cast<DataRow>().Single()["DeviceGuid"]);
         }
 
@@ -247,39 +251,6 @@ namespace LANRITOR.Tests.Communication
             });
             Command(LightAgentConstants.Command.RefreshCommandsFromSC);
             Assert.Null(factory.GetPatchAgent(31));
-        }
-
-        /// <summary>The update server (MWUS) on 127.0.0.1, answering the device events and the devices.</summary>
-        private void StartMwus(string deviceEvents, string devices)
-        {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            string url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
-            probe.Stop();
-            mwus = new HttpListener();
-            mwus.Prefixes.Add(url);
-            mwus.Start();
-            new Thread(() =>
-            {
-                try
-                {
-                    while (true)
-                    {
-                        HttpListenerContext context = mwus.GetContext();
-                        string path = context.Request.Url.AbsolutePath;
-                        byte[] bytes = Encoding.UTF8.GetBytes(path.EndsWith("/patchstatus/deviceevents") ? deviceEvents : path.EndsWith("/devices/all") ? devices : "[]");
-                        context.Response.ContentType = "application/json";
-                        context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-                        context.Response.Close();
-                    }
-                }
-                catch (Exception)
-                {
-                    // The listener is closed.
-                }
-            }) { IsBackground = true }.Start();
-            OMCommonDataProvider.SetValueInMWConfig("MwusUrl", url);
-            OMCommonDataProvider.SetValueInMWConfig("MwusApiKey", "key");
         }
 
         /// <summary>The service with its custom commands callable as the service control manager calls them.</summary>

@@ -22,18 +22,17 @@ namespace LANRITOR.Tests.Patching
 {
     /// <summary>
     /// The service's patch modules on a database made from the shipped schema: the patch agent
-    /// driving LGPEdit.exe and SynoTia.exe, the ASM report from an update server on 127.0.0.1
-    /// and a SQLite patch metadata file, and the PTBS check.
+    /// driving LGPEdit.exe and SynoTia.exe, the custom field options from the update server
+    /// stand-in, and the PTBS check.
     /// </summary>
     [Collection("MWData database")]
     public class PatchModuleTests : IDisposable
     {
         const string WU = @"Software\Policies\Microsoft\Windows\WindowsUpdate";
         const string RebootKey = @"SOFTWARE\Microsoft\Windows\CurrentVersion\WindowsUpdate\Auto Update\RebootRequired";
-        static readonly Guid Device = Guid.NewGuid(), P1 = Guid.NewGuid(), P2 = Guid.NewGuid();
+        static readonly Guid Device = Guid.NewGuid();
 
         readonly string dir = ProgramRunner.NewDir();
-        HttpListener mwus;
 
         public PatchModuleTests()
         {
@@ -48,7 +47,6 @@ namespace LANRITOR.Tests.Patching
 
         public void Dispose()
         {
-            mwus?.Close();
             Environment.SetEnvironmentVariable("WUA_UPDATES", null);
             Registry.LocalMachine.DeleteSubKeyTree(RebootKey, false);
         }
@@ -118,97 +116,15 @@ namespace LANRITOR.Tests.Patching
             Assert.False(PatchAgentFactory.Instance().GetPatchAgent(8).PolicyApplied);
         }
 
-        void StartMwus()
-        {
-            var port = new TcpListener(IPAddress.Loopback, 0);
-            port.Start();
-            string url = "http://127.0.0.1:" + ((IPEndPoint)port.LocalEndpoint).Port + "/";
-            port.Stop();
-            mwus = new HttpListener();
-            mwus.Prefixes.Add(url);
-            mwus.Start();
-            new Thread(() =>
-            {
-                try
-                {
-                    while (true)
-                    {
-                        HttpListenerContext context = mwus.GetContext();
-                        string path = context.Request.Url.AbsolutePath, body = "[]";
-                        if (path.EndsWith("/metadata/classifications"))
-                            body = "[{\"PatchClassificationGuid\":\"" + Guid.NewGuid() + "\",\"Title\":\"Security Updates\"}]";
-                        else if (path.EndsWith("/patchstatus/deviceevents"))
-                            body = "{\"Anchor\":\"2024-01-02T00:00:00Z\",\"Values\":[{\"DeviceGuid\":\"" + Device + "\",\"UpdateGuid\":\"" + P1 + "\",\"EventID\":183},"
-                                + "{\"DeviceGuid\":\"" + Device + "\",\"UpdateGuid\":\"" + P2 + "\",\"EventID\":183}]}";
-                        else if (path.EndsWith("/devices/all"))
-                            body = "[{\"DeviceGuid\":\"" + Device + "\",\"TargetGroupGuid\":\"" + Guid.Empty + "\",\"LastReportedStatusTime\":\"2024-01-01T10:00:00Z\"}]";
-                        byte[] bytes = Encoding.UTF8.GetBytes(body);
-                        context.Response.ContentType = "application/json";
-                        context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-                        context.Response.Close();
-                    }
-                }
-                catch (Exception)
-                {
-                    // The listener is closed.
-                }
-            }) { IsBackground = true }.Start();
-            OMCommonDataProvider.SetValueInMWConfig("MwusUrl", url);
-            OMCommonDataProvider.SetValueInMWConfig("MwusApiKey", "key");
-        }
-
         [Fact]
         public void CustomFieldOptions_ComeFromTheUpdateServer()
         {
-            StartMwus();
-
-            PatchAgentFactory.Instance().SynchronizeMetaData();
+            using (new UpdateServerProcess(dir, new { Classifications = new[] { new { PatchClassificationGuid = Guid.NewGuid(), Title = "Security Updates" } } }))
+            {
+                PatchAgentFactory.Instance().SynchronizeMetaData();
+            }
 
             Assert.Equal("Security Updates", PatchAgentFactory.Instance().PatchClassifications.Single().Title);
-        }
-
-        [Fact]
-        public void ASMPatchDataNow_SendsTheDevicesPatchEventsByBulletin()
-        {
-            StartMwus();
-            string metadata = Path.Combine(dir, "windows.db");
-            using (var conn = new SQLiteConnection("Data Source=" + metadata))
-            {
-                conn.Open();
-                var cmd = conn.CreateCommand();
-                cmd.CommandText = "create table PatchDetail (Guid text, BulletinId text, Notification text, Severity text, IsDownloadable int);"
-                    + "insert into PatchDetail values (@p1, 'MS24-001', null, 'Critical', 1), (@p2, 'MS24-002', null, 'Low', 0)";
-                cmd.Parameters.AddWithValue("@p1", P1.ToString());
-                cmd.Parameters.AddWithValue("@p2", P2.ToString());
-                cmd.ExecuteNonQuery();
-            }
-            string config = Path.Combine(dir, "metadata.json");
-            File.WriteAllText(config, "{\"WindowsPatchDataDbFileLocation\":\"" + metadata + "\"}");
-            Utils.WriteRegistryValue(@"SOFTWARE\Obsavio MSP\Managed Workplace\MW.ASM.NanoserviceHost\MW.ASM.IVNT.Metadata.UpdateOrchestrator", "configLocation", config);
-            DataSet sent = null;
-            ASMPatchStatusReportManager.SendToServiceCenter = report => sent = report;
-            try
-            {
-                Midalin.MW.OM.MWExpertSystem.Business.ASM.PatchStatusReport.Entry.Main();
-                Assert.True(ASMPatchStatusReportManager.Instance().IsInitialized);
-
-                ASMPatchStatusReportManager.Instance().SendASMPatchDataToSCNow();
-                Assert.Equal("ASMPatchData", sent.DataSetName);
-                DataRow status = sent.Tables["PatchStatus"].Rows.Cast<DataRow>().Single();
-                Assert.Equal("MS24-001", status["BulletinID"]);
-                Assert.Equal(P1, status["PatchUID"]);
-                Assert.Equal(1, status["Severity"]);
-                Assert.Equal(Device, sent.Tables["DeviceLastReportedStatusTime"].Rows[0]["DeviceGuid"]);
-
-                ASMPatchStatusReportManager.Instance().SendASMPatchDeviceDataToSCNow();
-                Assert.Equal("ASMPatchDeviceData", sent.DataSetName);
-                Assert.Equal(1, sent.Tables["DeviceStatus"].Rows.Count);
-            }
-            finally
-            {
-                ASMPatchStatusReportManager.SendToServiceCenter = null;
-                ASMPatchStatusReportManager.Instance().OnStop();
-            }
         }
 
         [Fact]
