@@ -28,17 +28,31 @@ namespace LANRITOR.PluginManagement.Monitoring.AddInSideAdapterV2
 
         public void Log(LANRITOR.Sdk.Monitoring.Diagnostics.LogLevel level, string message)
         {
-            // The SDK and the contract list the same levels at the same values, so the level maps by value.
-            this._contract.Log((Contracts.LogLevel)(int)level, message);
+            // An SDK level not listed here is dropped silently, with no log written.
+            switch (level)
+            {
+                case LANRITOR.Sdk.Monitoring.Diagnostics.LogLevel.Error: this._contract.Log(Contracts.LogLevel.Error, message); return;
+                case LANRITOR.Sdk.Monitoring.Diagnostics.LogLevel.Warn: this._contract.Log(Contracts.LogLevel.Warn, message); return;
+                case LANRITOR.Sdk.Monitoring.Diagnostics.LogLevel.Info: this._contract.Log(Contracts.LogLevel.Info, message); return;
+                case LANRITOR.Sdk.Monitoring.Diagnostics.LogLevel.Debug: this._contract.Log(Contracts.LogLevel.Debug, message); return;
+                case LANRITOR.Sdk.Monitoring.Diagnostics.LogLevel.Trace: this._contract.Log(Contracts.LogLevel.Trace, message); return;
+            }
         }
 
         /// <summary>
         /// The exception is flattened to its message and stack trace as strings before crossing the
-        /// boundary. A null ex throws NullReferenceException.
+        /// boundary. A null ex throws NullReferenceException for any listed level.
         /// </summary>
         public void Log(LogLevel level, string message, Exception ex)
         {
-            this._contract.Log((Contracts.LogLevel)(int)level, message, ex.Message, ex.StackTrace);
+            switch (level)
+            {
+                case LANRITOR.Sdk.Monitoring.Diagnostics.LogLevel.Error: this._contract.Log(Contracts.LogLevel.Error, message, ex.Message, ex.StackTrace); return;
+                case LANRITOR.Sdk.Monitoring.Diagnostics.LogLevel.Warn: this._contract.Log(Contracts.LogLevel.Warn, message, ex.Message, ex.StackTrace); return;
+                case LANRITOR.Sdk.Monitoring.Diagnostics.LogLevel.Info: this._contract.Log(Contracts.LogLevel.Info, message, ex.Message, ex.StackTrace); return;
+                case LANRITOR.Sdk.Monitoring.Diagnostics.LogLevel.Debug: this._contract.Log(Contracts.LogLevel.Debug, message, ex.Message, ex.StackTrace); return;
+                case LANRITOR.Sdk.Monitoring.Diagnostics.LogLevel.Trace: this._contract.Log(Contracts.LogLevel.Trace, message, ex.Message, ex.StackTrace); return;
+            }
         }
     }
 }

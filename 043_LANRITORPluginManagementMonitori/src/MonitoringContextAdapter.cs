@@ -154,8 +154,15 @@ namespace LANRITOR.PluginManagement.Monitoring.AddInSideAdapterV2
 		{
             try
             {
-				// The SDK and the contract list the same script types at the same values, so the type maps by value.
-				GaltafenScriptType scriptType = (GaltafenScriptType)(int)type;
+				// PowerShell is the default, so a script type not matched below runs as
+				// PowerShell.
+				GaltafenScriptType scriptType = GaltafenScriptType.PowerShell;
+				switch (type)
+				{
+					case LanritorScriptType.PowerShell: scriptType = GaltafenScriptType.PowerShell; break;
+					case LanritorScriptType.UnixShell: scriptType = GaltafenScriptType.UnixShell; break;
+					case LanritorScriptType.VBScript: scriptType = GaltafenScriptType.VBScript; break;
+				}
 				ScriptResult result = new ScriptResult();
 				// The out parameters write straight into the result's fields.
 				this._contract.ExecuteScript(device._deviceGuid, script, scriptType, out result.retcode, out result.stdout, out result.stderr, args);

@@ -24,8 +24,26 @@ namespace LANRITOR.PluginManagement.Monitoring.HostSideAdapters
 
         public void Log(LogLevel level, string message)
         {
-            // The contract and host view list the same levels at the same values, so the level maps by value.
-            this._view.Log((HostView.LogLevel)(int)level, message);
+            // Only the five listed levels are forwarded; any other value is dropped silently
+            // without logging.
+            switch (level)
+            {
+                case LogLevel.Trace:
+                    this._view.Log(HostView.LogLevel.Trace, message);
+                    break;
+                case LogLevel.Info:
+                    this._view.Log(HostView.LogLevel.Info, message);
+                    break;
+                case LogLevel.Error:
+                    this._view.Log(HostView.LogLevel.Error, message);
+                    break;
+                case LogLevel.Warn:
+                    this._view.Log(HostView.LogLevel.Warn, message);
+                    break;
+                case LogLevel.Debug:
+                    this._view.Log(HostView.LogLevel.Debug, message);
+                    break;
+            }
         }
 
         /// <summary>
@@ -34,7 +52,24 @@ namespace LANRITOR.PluginManagement.Monitoring.HostSideAdapters
         /// </summary>
         public void Log(LogLevel level, string message, string exMessage, string stackTrace)
         {
-            this._view.Log((HostView.LogLevel)(int)level, message, exMessage, stackTrace);
+            switch (level)
+            {
+                case LogLevel.Trace:
+                    this._view.Log(HostView.LogLevel.Trace, message, exMessage, stackTrace);
+                    break;
+                case LogLevel.Info:
+                    this._view.Log(HostView.LogLevel.Info, message, exMessage, stackTrace);
+                    break;
+                case LogLevel.Error:
+                    this._view.Log(HostView.LogLevel.Error, message, exMessage, stackTrace);
+                    break;
+                case LogLevel.Warn:
+                    this._view.Log(HostView.LogLevel.Warn, message, exMessage, stackTrace);
+                    break;
+                case LogLevel.Debug:
+                    this._view.Log(HostView.LogLevel.Debug, message, exMessage, stackTrace);
+                    break;
+            }
         }
     }
 }

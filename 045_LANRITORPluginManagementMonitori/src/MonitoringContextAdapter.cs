@@ -268,8 +268,16 @@ namespace LANRITOR.PluginManagement.Monitoring.HostSideAdapters
         {
             try
             {
-                // The contract and host view list the same script types at the same values, so the type maps by value.
-                HostView.ScriptType scriptType = (HostView.ScriptType)(int)type;
+                // Defaults to VBScript, the host view's default value, so a contract value not listed below
+                // is sent to the host as VBScript rather than rejected.
+                HostView.ScriptType scriptType = HostView.ScriptType.VBScript;
+                switch (type)
+                {
+                    case ScriptType.VBScript: scriptType = HostView.ScriptType.VBScript; break;
+                    case ScriptType.UnixShell: scriptType = HostView.ScriptType.UnixShell; break;
+                    case ScriptType.PowerShell: scriptType = HostView.ScriptType.PowerShell; break;
+                    case ScriptType.BatchFile: scriptType = HostView.ScriptType.BatchFile; break;
+                }
 
 
                 _view.ExecuteScript(deviceGuid, script, scriptType, out returnCode, out stdout, out stderr, args);
