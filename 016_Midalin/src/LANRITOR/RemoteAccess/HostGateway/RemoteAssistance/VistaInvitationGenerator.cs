@@ -156,7 +156,7 @@ namespace LANRITOR.RemoteAccess.HostGateway.RemoteAssistance
 
         private string GetOSDriveLetter()
         {
-            IWmiProvider provider = LANRITOR.NetworkTools.ProtocolProviderFactoryRepository.CurrentRepository.CreateProvider<IWmiProvider>();
+            IWmiProvider provider = WmiProviderSelector.Instance().GetProvider(preferredIP);
             using (WmiSession session = isThisDevice ? provider.Connect(preferredIP) : provider.Connect(preferredIP, credentials))
             {
                 try
@@ -225,7 +225,7 @@ namespace LANRITOR.RemoteAccess.HostGateway.RemoteAssistance
             }
             #endregion
 
-            IWmiProvider provider = LANRITOR.NetworkTools.ProtocolProviderFactoryRepository.CurrentRepository.CreateProvider<IWmiProvider>();
+            IWmiProvider provider = WmiProviderSelector.Instance().GetProvider(preferredIP);
             using (WmiSession session = isThisDevice ? provider.Connect(preferredIP) : provider.Connect(preferredIP, credentials))
             {
                 try
