@@ -19,7 +19,7 @@ namespace MWAutomationRunner
             string logFileName = string.Empty;
             try
             {
-                string agentExecutionPathRegKey = @"SOFTWARE\QuaveNo\Managed Workplace\Onsite Manager";
+                string agentExecutionPathRegKey = @"SOFTWARE\Level Platforms\Managed Workplace\Onsite Manager";
                 RegistryKey agentPath = Registry.LocalMachine.OpenSubKey(agentExecutionPathRegKey);
                 if (agentPath != null)
                 {

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -67,6 +68,21 @@ namespace LANRITOR.Tests.Automation
 
             Assert.Equal(1, code);
             Assert.Contains("Config file /nonexistent/task.xml not found.", output);
+        }
+
+        [Fact]
+        public void LogFileNamedUnderTheOnsiteManagerKey_GetsTheRunLogged()
+        {
+            string dir = ProgramRunner.NewDir(), log = Path.Combine(dir, "runner.log"), file = Path.Combine(dir, "task.xml"), output;
+            string key = Path.Combine(dir, "registry", "LocalMachine", "software", "level platforms", "managed workplace", "onsite manager");
+            Directory.CreateDirectory(key);
+            File.WriteAllText(Path.Combine(key, "values.xml"), "<values><value name=\"MWAutomationRunnerLogFile\" type=\"string\">" + log + "</value></values>");
+            File.WriteAllText(file, "<AutomatedTaskExecution>" + Script(30000, 0, "exit 0") + "</AutomatedTaskExecution>");
+            var env = new Dictionary<string, string> { { "MONO_REGISTRY_PATH", Path.Combine(dir, "registry") },
+                { "PATH", AppDomain.CurrentDomain.BaseDirectory + Path.PathSeparator + Environment.GetEnvironmentVariable("PATH") } };
+
+            Assert.Equal(0, Tools.ToolRunner.Run("MWAutomationRunner.exe", env, "", out output, file));
+            Assert.Contains("Start executing script", File.ReadAllText(log));
         }
 
         [Fact]
