@@ -18,7 +18,8 @@ namespace LANRITOR.Tests.Tools
 
     /// <summary>
     /// MWProxyConfigurationTool under Xvfb, driven with xdotool. The settings live in a Mono registry
-    /// store of the test; the connection test's SC locator URL points at an HttpListener on 127.0.0.1.
+    /// store of the test; the connection test's SC locator URL points at an HttpListener on 127.0.0.1 that,
+    /// as the licence service's stand-in, refuses every request (403): the tool logs the failed test and stores.
     /// The password's encryption needs the installed machine's MwRsaKey container (MachineKeyContainer).
     /// </summary>
     [Collection("Screen")]
@@ -75,6 +76,7 @@ namespace LANRITOR.Tests.Tools
             {
                 var context = peer.EndGetContext(ar);
                 lock (requests) requests.Add(context.Request.HttpMethod + " " + context.Request.Url.AbsolutePath);
+                context.Response.StatusCode = 403;
                 context.Response.Close();
                 peer.BeginGetContext(Answer, null);
             }
