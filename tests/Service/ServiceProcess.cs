@@ -47,10 +47,10 @@ namespace LANRITOR.Tests.Service
                 "<values>\n<value name=\"" + name + "\"\ntype=\"string\">" + System.Security.SecurityElement.Escape(value) + "</value>\n</values>");
         }
 
-        public ServiceProcess(string siteDir)
+        public ServiceProcess(string siteDir, string binDir = null)
         {
             SiteDir = siteDir;
-            string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "MWExpertSystem.exe");
+            string exe = Path.Combine(binDir ?? AppDomain.CurrentDomain.BaseDirectory, "MWExpertSystem.exe");
             bool mono = Type.GetType("Mono.Runtime") != null;
             var psi = new ProcessStartInfo(mono ? "mono" : exe, mono ? "\"" + exe + "\"" : "")
             {

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Data.SqlServerCe;
 using Midalin.MW.OM.MWExpertSystem.Business.RmmAgentFramework;
 using Xunit;
@@ -79,6 +80,42 @@ namespace LANRITOR.Tests.Service
                 Assert.True(output.IndexOf("WatchMwData started") < output.IndexOf("OM is registered"), output);
                 Assert.DoesNotContain("Retrying", output);
                 Assert.DoesNotContain("can't find LANRITOR bin directory", output);
+            }
+        }
+
+        [Fact]
+        public void ThePatchAgentRunsTheToolsOfThePlainBuild_AndRetriesAFailedPolicyOn137()
+        {
+            string site = ServiceProcess.NewSite(), bin = Path.Combine(site, "bin");
+            var tfm = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/', '\\'));
+            string build = Path.Combine(tfm.Parent.Parent.Parent.Parent.FullName, "012_MWExpertSystem", "bin", tfm.Parent.Name, tfm.Name);
+            foreach (string file in Directory.GetFiles(build).Where(f => Path.GetFileName(f) != "LGPEdit.exe"))
+                File.Copy(file, Path.Combine(bin, Path.GetFileName(file)), true);
+            File.WriteAllText(Path.Combine(bin, "updates.txt"), "11111111-1111-1111-1111-111111111111|Update KB1|2099-01-01T00:00:00Z|eula\n");
+            string db = Path.Combine(site, "MWData.sdf");
+            CreateDatabase(db, "Registered", "true", "InstallationID", Guid.NewGuid().ToString(), "CustomerGuid", Guid.NewGuid().ToString());
+            using (var connection = new SqlCeConnection("Data Source=" + db))
+            using (var command = new SqlCeCommand("INSERT INTO [PatchAgentConfigurations] VALUES (7, @guid, @policy)", connection))
+            {
+                connection.Open();
+                command.Parameters.AddWithValue("@guid", Guid.NewGuid());
+                command.Parameters.AddWithValue("@policy", "WUServer=http://127.0.0.1:8530\nTargetGroup=Servers\n" + string.Join("=1\n", ("WUStatusServer TargetGroupEnabled ElevateNonAdmins AUOptions "
+                    + "AutoInstallMinorUpdates DetectionFrequency DetectionFrequencyEnabled NoAutoUpdate AlwaysAutoRebootAtScheduledTime AlwaysAutoRebootAtScheduledTimeMinutes "
+                    + "ScheduledInstallDay ScheduledInstallTime UseWUServer DisableDualScan").Split(' ')) + "=1\nNoAutoRebootWithLoggedOnUsers\nRebootRelaunchTimeoutEnabled\n"
+                    + "RebootRelaunchTimeout\nRebootWarningTimeoutEnabled\nRebootWarningTimeout\nRescheduleWaitTimeEnabled\nRescheduleWaitTime");
+                command.ExecuteNonQuery();
+            }
+            using (var service = new ServiceProcess(site, bin))
+            {
+                Assert.True(service.WaitFor("Patch data set load failed"), service.Output);   // LGPEdit.exe is not there yet
+
+                File.Copy(Path.Combine(build, "LGPEdit.exe"), Path.Combine(bin, "LGPEdit.exe"));
+                service.Send(((int)LightAgentConstants.Command.RefresPatchDevices).ToString());
+                Assert.True(service.WaitFor("\"DETECTNOW\" exited 0"), service.Output);
+                Assert.Contains("http://127.0.0.1:8530", File.ReadAllText(Path.Combine(site, "registry", "LocalMachine", "software", "policies", "microsoft", "windows", "windowsupdate", "values.xml")));
+
+                service.Send(((int)LightAgentConstants.Command.PrintStatePatchAgent).ToString());
+                Assert.True(service.WaitFor("policy applied, reboot not pending, 1 missing updates: Update KB1"), service.Output);
             }
         }
     }

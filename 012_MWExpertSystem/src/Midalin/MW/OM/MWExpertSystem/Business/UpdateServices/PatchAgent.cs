@@ -42,13 +42,13 @@ namespace Midalin.MW.OM.MWExpertSystem.Business.UpdateServices
             {
                 return;
             }
-            PatchPolicy = patchPolicy;
             string policyFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "PatchPolicy" + DeviceID + ".cfg");
             File.WriteAllText(policyFile, patchPolicy ?? "");
             string output;
             PolicyApplied = RunTool("LGPEdit.exe", out output, "Patch", "Set", policyFile) == 0;
             if (PolicyApplied)
             {
+                PatchPolicy = patchPolicy;
                 RunTool("SynoTia.exe", out output, "-a", "DETECTNOW");
             }
         }
