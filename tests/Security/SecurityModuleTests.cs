@@ -62,7 +62,7 @@ namespace LANRITOR.Tests.Security
         }
 
         [Fact]
-        public void Velraren_CreatesTheSiteAccountAndPolicy_AssignsAndReportsADevice_AndStops()
+        public void Velraren_CreatesTheSiteAccountAndPolicy_AndStops()
         {
             new UavConfigDataProvider().SetUavConfigValue(VelrarenManager.AccountIdKey, "");
             new UavConfigDataProvider().SetUavConfigValue(VelrarenManager.SettingIdKey, "");
@@ -71,19 +71,9 @@ namespace LANRITOR.Tests.Security
             Assert.False(string.IsNullOrEmpty(manager.SettingId));
             Assert.Contains(manager.SettingId, new SyberaProvider(new UavConfigDataProvider()).GetSettingIdsForSyberaAccountId(manager.AccountId).Select(s => s.id));
 
-            string account = manager.AccountId, agent = Guid.NewGuid().ToString();
+            string account = manager.AccountId;
             Midalin.MW.OM.MWExpertSystem.Business.VelrarenServices.Entry.Main();   // a restart keeps the site's account
             Assert.Equal(account, manager.AccountId);
-
-            console.AgentReports(account, agent, @"{""name"":""PC-01"",""status"":{""vpsVersion"":""24010101""},
-                ""shields"":[{""feature"":""FILE_SHIELD"",""enabled"":true}],
-                ""virusChest"":[{""id"":""v1"",""fileName"":""a.exe"",""virusName"":""EICAR"",""status"":""ACTIVE""}]}");
-            manager.AssignDevice(agent);
-            Assert.Equal(manager.SettingId, manager.GetDevices().devices.Single().setting);
-
-            manager.ReportDevice(agent);
-            var state = (LANRITOR.Communication.Commands.VelrarenAgentStateCommandData)Reports().Single();
-            Assert.Equal(agent + " 4", state.DeviceGuid + " " + state.State);
 
             manager.OnStop();
             Assert.False(manager.IsInitialized);

@@ -1,8 +1,6 @@
 using Midalin.MW.Business.DataProvider.UAV;
 using Midalin.MW.Business.UnifiedAV.Enums;
 using Midalin.MW.Business.UnifiedAV.Providers.SyberaProvider;
-using Midalin.MW.Business.UnifiedAV.Providers.SyberaProvider.Request;
-using Midalin.MW.Business.UnifiedAV.Providers.SyberaProvider.Response;
 using Midalin.MW.OM.DataAccess;
 
 namespace Midalin.MW.OM.MWExpertSystem.Business.VelrarenServices
@@ -69,34 +67,6 @@ namespace Midalin.MW.OM.MWExpertSystem.Business.VelrarenServices.Manager
             {
                 logger.Error("AV account setup failed", ex);
             }
-        }
-
-        public void AssignDevice(string agentUuid)
-        {
-            new SyberaProvider(config).AssignDeviceSetting(SettingId, new SyberaSettingAssignDevice { devices = new[] { agentUuid } });
-        }
-
-        public SyberaAccountDevices GetDevices()
-        {
-            return new SyberaProvider(config).GetAllDevices(AccountId);
-        }
-
-        /// <summary>
-        /// Reads the device's status, shields and virus chest; the agent's state goes to the Service
-        /// Center, which has no package kind for the shields and the virus chest.
-        /// </summary>
-        public void ReportDevice(string agentUuid)
-        {
-            var provider = new SyberaProvider(config);
-            var status = provider.GetSyberaStatus(AccountId, agentUuid);
-            Communication.ServiceCenter.Instance.SendData(new LANRITOR.Communication.Commands.VelrarenAgentStateCommandData
-            {
-                DeviceGuid = status.DeviceId,
-                State = (int)LANRITOR.Common.VelrarenServices.Enums.VelrarenAgentState.Installed,
-                LastContact = System.DateTime.UtcNow
-            });
-            logger.Info("AV device " + agentUuid + ": " + provider.GetSyberaShieldsStatus(AccountId, agentUuid).ShieldStatuses.Statuses.Length
-                + " shields, " + provider.GetVirusChest(AccountId, agentUuid).Count + " in the virus chest");
         }
     }
 }
