@@ -11,8 +11,8 @@ namespace LANRITOR.Tests.Service
     /// MWExpertSystem.exe started in console mode as its own process (ProgramRunner's way, with
     /// stdin kept open for custom command codes and "stop"), on an installed site: a site folder
     /// holding MWData.sdf (the working directory), bin\omdesktop.xml, and the registry values the
-    /// setup writes (Onsite Manager\Install Path) plus the OS's ProductOptions, in a Mono registry
-    /// of its own (MONO_REGISTRY_PATH).
+    /// setup writes (Onsite Manager\Install Path) plus the OS's ProductOptions and Services keys, in a
+    /// Mono registry of its own (MONO_REGISTRY_PATH).
     /// </summary>
     internal sealed class ServiceProcess : IDisposable
     {
@@ -37,6 +37,7 @@ namespace LANRITOR.Tests.Service
             string machine = Path.Combine(site, "registry", "LocalMachine");
             WriteRegistryValue(Path.Combine(machine, "software", "level platforms", "managed workplace", "onsite manager", "install"), "Path", site + "/");
             WriteRegistryValue(Path.Combine(machine, "system", "currentcontrolset", "control", "productoptions"), "ProductType", "WinNT");
+            Directory.CreateDirectory(Path.Combine(machine, "system", "currentcontrolset", "services"));
             return site;
         }
 
