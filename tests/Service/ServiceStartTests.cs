@@ -105,17 +105,24 @@ namespace LANRITOR.Tests.Service
                     + "RebootRelaunchTimeout\nRebootWarningTimeoutEnabled\nRebootWarningTimeout\nRescheduleWaitTimeEnabled\nRescheduleWaitTime");
                 command.ExecuteNonQuery();
             }
-            using (var service = new ServiceProcess(site, bin))
+            try
             {
-                Assert.True(service.WaitFor("Patch data set load failed"), service.Output);   // LGPEdit.exe is not there yet
+                using (var service = new ServiceProcess(site, bin))
+                {
+                    Assert.True(service.WaitFor("Patch data set load failed"), service.Output);   // LGPEdit.exe is not there yet
 
-                File.Copy(Path.Combine(build, "LGPEdit.exe"), Path.Combine(bin, "LGPEdit.exe"));
-                service.Send(((int)LightAgentConstants.Command.RefresPatchDevices).ToString());
-                Assert.True(service.WaitFor("\"DETECTNOW\" exited 0"), service.Output);
-                Assert.Contains("http://127.0.0.1:8530", File.ReadAllText(Path.Combine(site, "registry", "LocalMachine", "software", "policies", "microsoft", "windows", "windowsupdate", "values.xml")));
+                    File.Copy(Path.Combine(build, "LGPEdit.exe"), Path.Combine(bin, "LGPEdit.exe"));
+                    service.Send(((int)LightAgentConstants.Command.RefresPatchDevices).ToString());
+                    Assert.True(service.WaitFor("\"DETECTNOW\" exited 0"), service.Output);
+                    Assert.Contains("http://127.0.0.1:8530", File.ReadAllText(Path.Combine(site, "registry", "LocalMachine", "software", "policies", "microsoft", "windows", "windowsupdate", "values.xml")));
 
-                service.Send(((int)LightAgentConstants.Command.PrintStatePatchAgent).ToString());
-                Assert.True(service.WaitFor("policy applied, reboot not pending, 1 missing updates: Update KB1"), service.Output);
+                    service.Send(((int)LightAgentConstants.Command.PrintStatePatchAgent).ToString());
+                    Assert.True(service.WaitFor("policy applied, reboot not pending, 1 missing updates: Update KB1"), service.Output);
+                }
+            }
+            finally
+            {
+                Directory.Delete(site, true);   // a copy of the service's folder
             }
         }
     }
