@@ -11,8 +11,8 @@ namespace LANRITOR.Tests.Service
     /// MWExpertSystem.exe started in console mode as its own process (ProgramRunner's way, with
     /// stdin kept open for custom command codes and "stop"), on an installed site: a site folder
     /// holding MWData.sdf (the working directory), bin\omdesktop.xml, and the registry values the
-    /// setup writes (Onsite Manager\Install Path) plus the OS's ProductOptions, in a Mono registry
-    /// of its own (MONO_REGISTRY_PATH).
+    /// setup writes (Onsite Manager\Install Path) plus the OS's ProductOptions and Services keys, in a
+    /// Mono registry of its own (MONO_REGISTRY_PATH).
     /// </summary>
     internal sealed class ServiceProcess : IDisposable
     {
@@ -37,6 +37,7 @@ namespace LANRITOR.Tests.Service
             string machine = Path.Combine(site, "registry", "LocalMachine");
             WriteRegistryValue(Path.Combine(machine, "software", "level platforms", "managed workplace", "onsite manager", "install"), "Path", site + "/");
             WriteRegistryValue(Path.Combine(machine, "system", "currentcontrolset", "control", "productoptions"), "ProductType", "WinNT");
+            Directory.CreateDirectory(Path.Combine(machine, "system", "currentcontrolset", "services"));
             return site;
         }
 
@@ -47,10 +48,10 @@ namespace LANRITOR.Tests.Service
                 "<values>\n<value name=\"" + name + "\"\ntype=\"string\">" + System.Security.SecurityElement.Escape(value) + "</value>\n</values>");
         }
 
-        public ServiceProcess(string siteDir)
+        public ServiceProcess(string siteDir, string binDir = null)
         {
             SiteDir = siteDir;
-            string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "MWExpertSystem.exe");
+            string exe = Path.Combine(binDir ?? AppDomain.CurrentDomain.BaseDirectory, "MWExpertSystem.exe");
             bool mono = Type.GetType("Mono.Runtime") != null;
             var psi = new ProcessStartInfo(mono ? "mono" : exe, mono ? "\"" + exe + "\"" : "")
             {
