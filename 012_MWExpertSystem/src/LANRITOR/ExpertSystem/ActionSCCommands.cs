@@ -39,33 +39,47 @@ namespace LANRITOR.ExpertSystem.ActionManagers
             FastCommand command;
             while ((command = service.GetCommand(siteGuid)) != null)
             {
-                DefaultFastCommandResult result = new DefaultFastCommandResult(command);
-                try
-                {
-                    ServiceModuleCommand moduleCommand = command as ServiceModuleCommand;
-                    string commandName = moduleCommand != null ? moduleCommand.Command : command.GetType().Name;
-                    DataSet ds = new DataSet(commandName);
-                    DataTable args = ds.Tables.Add("Args");
-                    args.Columns.Add("Name", typeof(string));
-                    args.Columns.Add("Value", typeof(string));
-                    if (moduleCommand != null && moduleCommand.Args != null)
-                    {
-                        foreach (KeyValuePair<string, string> arg in moduleCommand.Args)
-                            args.Rows.Add(arg.Key, arg.Value);
-                    }
-                    foreach (ICommandProcessor processor in processors)
-                    {
-                        if (processor.IsInterestedIn(commandName))
-                            processor.ProcessCommand(commandName, ds);
-                    }
-                }
-                catch (Exception ex)
-                {
-                    logger.Error("ActionSCCommands: command " + command.CommandGuid + " failed", ex);
-                    result.Exception = ex;
-                }
-                service.AddCommandResult(result);
+                Process(command, service);
             }
+        }
+
+        /// <summary>
+        /// A service module command that the fast-command poller of remote control took from the
+        /// Service Center.
+        /// </summary>
+        public void OnServiceModuleCommandReceived(object sender, ServiceModuleCommand command)
+        {
+            Process(command, AdminProxy.CurrentAdminProxy.GetOMCommandService());
+        }
+
+        private void Process(FastCommand command, IOMCommandServiceV6 service)
+        {
+            DefaultFastCommandResult result = new DefaultFastCommandResult(command);
+            try
+            {
+                ServiceModuleCommand moduleCommand = command as ServiceModuleCommand;
+                string commandName = moduleCommand != null ? moduleCommand.Command : command.GetType().Name;
+                DataSet ds = new DataSet(commandName);
+                DataTable args = ds.Tables.Add("Args");
+                args.Columns.Add("Name", typeof(string));
+                args.Columns.Add("Value", typeof(string));
+                if (moduleCommand != null && moduleCommand.Args != null)
+                {
+                    foreach (KeyValuePair<string, string> arg in moduleCommand.Args)
+                        args.Rows.Add(arg.Key, arg.Value);
+                }
+                foreach (ICommandProcessor processor in processors)
+                {
+                    if (processor.IsInterestedIn(commandName))
+                        processor.ProcessCommand(commandName, ds);
+                }
+            }
+            catch (Exception ex)
+            {
+                logger.Error("ActionSCCommands: command " + command.CommandGuid + " failed", ex);
+                result.Exception = ex;
+            }
+            service.AddCommandResult(result);
         }
     }
 }

@@ -3,6 +3,7 @@ using System;
 using System.Reflection;
 using System.Threading;
 using LANRITOR.Business.Administration.Common;
+using LANRITOR.Business.Administration.Common.Commands;
 using LANRITOR.Communication.Commands;
 using log4net;
 #endregion
@@ -11,7 +12,8 @@ namespace Midalin.MW.RemoteControlServer.Business
 {
     /// <summary>
     /// Asks the server for the fast commands of one OM (or RA server) in a loop, through the
-    /// command service of the current admin proxy, and raises the event of each command's kind.
+    /// command service of the current admin proxy, and raises the event of each command's kind;
+    /// while none is waiting it asks again after PollDelay.
     /// </summary>
     public class FastCommandPoller
     {
@@ -19,12 +21,14 @@ namespace Midalin.MW.RemoteControlServer.Business
         public static readonly FastCommandPoller Instance = new FastCommandPoller();
 
         private static readonly TimeSpan ErrorDelay = TimeSpan.FromSeconds(5);
+        private static readonly TimeSpan PollDelay = TimeSpan.FromSeconds(5);
         private readonly ManualResetEvent stopEvent = new ManualResetEvent(false);
         private Thread pollingThread;
         private Guid omGuid;
 
         public event RasCommandHandler OnRasCommandReceived;
         public event RemoteAssistanceCommandHandler RemoteAssistanceCommandReceived;
+        public event ServiceModuleCommandHandler ServiceModuleCommandReceived;
 
         /// <summary>
         /// True when the poller runs outside the OM service (in RmtAgent).
@@ -47,12 +51,19 @@ namespace Midalin.MW.RemoteControlServer.Business
 
         private void Poll()
         {
+            IOMCommandServiceV6 service = null;
             while (!stopEvent.WaitOne(0))
             {
                 try
                 {
-                    FastCommand command = AdminProxy.CurrentAdminProxy.GetOMCommandService().GetCommand(omGuid);
-                    if (command != null && !stopEvent.WaitOne(0))
+                    // one client for the loop, a new one after a failure
+                    service = service ?? AdminProxy.CurrentAdminProxy.GetOMCommandService();
+                    FastCommand command = service.GetCommand(omGuid);
+                    if (command == null)
+                    {
+                        stopEvent.WaitOne(PollDelay);
+                    }
+                    else if (!stopEvent.WaitOne(0))
                     {
                         Dispatch(command);
                     }
@@ -60,6 +71,7 @@ namespace Midalin.MW.RemoteControlServer.Business
                 catch (Exception ex)
                 {
                     logger.Error("Getting fast commands failed.", ex);
+                    service = null;
                     stopEvent.WaitOne(ErrorDelay);
                 }
             }
@@ -75,6 +87,10 @@ namespace Midalin.MW.RemoteControlServer.Business
             else if (command is RemoteAssistanceCommand && RemoteAssistanceCommandReceived != null)
             {
                 RemoteAssistanceCommandReceived(this, (RemoteAssistanceCommand)command);
+            }
+            else if (command is ServiceModuleCommand && ServiceModuleCommandReceived != null)
+            {
+                ServiceModuleCommandReceived(this, (ServiceModuleCommand)command);
             }
         }
     }

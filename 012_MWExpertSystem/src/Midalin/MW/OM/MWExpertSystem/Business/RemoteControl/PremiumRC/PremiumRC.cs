@@ -8,6 +8,9 @@ namespace Midalin.MW.OM.MWExpertSystem.Business.RemoteControl.PremiumRC
     {
         public static void Main()
         {
+            // the poller takes every fast command of the site, the service's module commands too
+            FastCommandPoller.Instance.ServiceModuleCommandReceived -= LANRITOR.ExpertSystem.ActionManagers.ActionSCCommands.Instance().OnServiceModuleCommandReceived;
+            FastCommandPoller.Instance.ServiceModuleCommandReceived += LANRITOR.ExpertSystem.ActionManagers.ActionSCCommands.Instance().OnServiceModuleCommandReceived;
             FastCommandPoller.Instance.Initialize(ApplicationContext.GetOMGuid(), false);
             SessionRequestManager.Instance.Initialize(FastCommandPoller.Instance);
             new Midalin.MW.OM.Business.RemoteAccess.RemoteAssistance.InvitationCommandHandler().Initialize();
