@@ -19,7 +19,8 @@ namespace Midalin.MW.OM.MWExpertSystem.Business.PluginManagement
 {
     /// <summary>
     /// What the host gives a plug-in while it polls: devices come from the engine's DeviceFactory,
-    /// the events a monitor creates become the monitor's results.
+    /// the events a monitor creates become the monitor's results and go to the Service Center
+    /// with the next send (SdkEventsBuffer).
     /// </summary>
     public class HostMonitoringContext : HostView.IMonitoringContext
     {
@@ -97,6 +98,7 @@ namespace Midalin.MW.OM.MWExpertSystem.Business.PluginManagement
             {
                 monitor.AddResult(sdkEvent);
             }
+            Sdk.SdkEventsBuffer.Instance.Add(new LANRITOR.Communication.Commands.SdkEventCommandData { SdkEvents = { sdkEvent } });
             logger.DebugFormat("Plug-in {0}: event {1} for device {2}", pluginName, eventName, deviceGuid);
         }
 
