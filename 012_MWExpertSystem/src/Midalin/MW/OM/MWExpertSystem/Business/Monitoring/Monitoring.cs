@@ -2,7 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using log4net;
+using LANRITOR.Common;
+using LANRITOR.Common.AttributeBasedAlert;
 using LANRITOR.ExpertSystem.Factories;
+using Midalin.MW.OM.MWExpertSystem.Business.Alerting;
+using Midalin.MW.OM.MWExpertSystem.Business.Monitoring.DataProviders;
+using Midalin.MW.SCInterface.RmmAgent.Monitoring.PerformanceCounter;
+using Midalin.MW.SCInterface.RmmAgent.Monitoring.SnmpCounter;
+using Midalin.MW.SCInterface.RmmAgent.Monitoring.WindowsEventNT6;
 
 namespace Midalin.MW.OM.MWExpertSystem.Business.Monitoring
 {
@@ -87,6 +94,48 @@ namespace Midalin.MW.OM.MWExpertSystem.Business.Monitoring
             catch (Exception ex)
             {
                 logger.Error("Poll of monitor " + monitor.MonitorID + " failed", ex);
+            }
+        }
+
+        /// <summary>
+        /// What the monitors collected: counter samples wait in PerformanceCounterDataBuffer for the
+        /// Service Center's next send, and each data point and Windows event goes through the alert rules.
+        /// </summary>
+        public void ProcessData(LANRITOR.Communication.Commands.CommandData data)
+        {
+            PerformanceCounterDataCommandData counters = data as PerformanceCounterDataCommandData;
+            SnmpCounterDataCommandData snmpCounters = data as SnmpCounterDataCommandData;
+            ProcessWindowsEventNT6CommandData events = data as ProcessWindowsEventNT6CommandData;
+            if (counters != null || snmpCounters != null)
+            {
+                PerformanceCounterDataBuffer.Instance.Add(data);
+            }
+            if (counters != null)
+            {
+                foreach (PerformanceCounterDataPoint point in counters.PerformanceCounterDataPoints)
+                {
+                    AlertFactory.Instance().ProcessDataPoint(AlertType.PerformanceCounters, point.DeviceID, point.SampleTimestamp, new List<DataPointAttributeData>
+                    {
+                        new DataPointAttributeData { Name = "CounterID", Value = point.CounterID, DataType = "Int32" },
+                        new DataPointAttributeData { Name = "SampleValue", Value = (double)point.SampleValue, DataType = "Double" }
+                    });
+                }
+            }
+            if (snmpCounters != null)
+            {
+                foreach (SnmpCounterDataPoint point in snmpCounters.SnmpCounterDataPoints)
+                {
+                    AlertFactory.Instance().ProcessDataPoint(AlertType.SNMP, point.DeviceID, point.SampleTimeststamp, new List<DataPointAttributeData>
+                    {
+                        new DataPointAttributeData { Name = "SnmpMibID", Value = point.SnmpMibID, DataType = "Int32" },
+                        point.IsNumberic ? new DataPointAttributeData { Name = "SampleValueNumeric", Value = point.SampleValueNumeric, DataType = "Double" }
+                            : new DataPointAttributeData { Name = "SampleValueText", Value = point.SampleValueText, DataType = "String" }
+                    });
+                }
+            }
+            if (events != null)
+            {
+                AlertFactory.Instance().ProcessWindowsEventNT6(events.WindowsEventNT6DataPoints);
             }
         }
 
@@ -185,8 +234,28 @@ namespace Midalin.MW.OM.MWExpertSystem.Business.Monitoring.SnmpCounter
 
 namespace Midalin.MW.OM.MWExpertSystem.Business.Monitoring.PerformanceCounter
 {
-    public abstract class PerformanceCounterMonitor : PollingMonitor
+    /// <summary>
+    /// A counter of the monitor's device, read at each poll through its Counter; the sample, as
+    /// CounterID of the device, goes to MonitoringService.ProcessData.
+    /// </summary>
+    public class PerformanceCounterMonitor : PollingMonitor
     {
+        public int CounterID { get; set; }
+        public System.Diagnostics.PerformanceCounter Counter { get; set; }
+
+        public override void PollNow()
+        {
+            PerformanceCounterDataCommandData data = new PerformanceCounterDataCommandData();
+            data.PerformanceCounterDataPoints.Add(new PerformanceCounterDataPoint
+            {
+                DeviceID = Device.DeviceID,
+                DeviceGuid = Device.DeviceGuid,
+                CounterID = CounterID,
+                SampleValue = Counter.NextValue(),
+                SampleTimestamp = DateTime.UtcNow
+            });
+            MonitoringService.Instance.ProcessData(data);
+        }
     }
 }
 
