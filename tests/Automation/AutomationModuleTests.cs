@@ -109,6 +109,9 @@ namespace LANRITOR.Tests.Automation
             AddTask(8, "long; sleep 30", new OnceSchedule(DateTime.UtcNow));
             AutomationTaskManager.Instance().ResetScheduler();
             Assert.True(WaitFor(() => AutomationTaskManager.Instance().DumpRunningTaskInstances().Contains("AutomatedTaskID: 8 ")));
+            AutomationTaskManager.Instance().ResetScheduler();   // the running once-task is not run a second time
+            Thread.Sleep(3000);
+            Assert.Single(AutomationTaskManager.Instance().DumpRunningTaskInstances().Split('\n'), l => l.Contains("AutomatedTaskID: 8 "));
 
             AutomationTaskManager.Instance().OnOMStop();
             Assert.True(WaitFor(() => Results().Rows.Count > 0));

@@ -103,7 +103,8 @@ namespace Midalin.MW.OM.MWExpertSystem.Business.Automation
         }
 
         /// <summary>
-        /// Loads the tasks from MWData again and schedules them from now on.
+        /// Loads the tasks from MWData again and schedules them from now on; a once-task still
+        /// running is left alone.
         /// </summary>
         public void ResetScheduler()
         {
@@ -126,6 +127,7 @@ namespace Midalin.MW.OM.MWExpertSystem.Business.Automation
                     scheduler = new Scheduler();
                     scheduler.Resume();
                 }
+                schedules.RemoveAll(s => s.ScheduleType == ScheduleType.Once && runningInstances.Any(i => i.AutomatedTaskID == Convert.ToInt32(s.Tag)));
                 scheduler.ClearSchedules();
                 scheduler.SubmitSchedules(RunTask, schedules);
                 // SubmitSchedules wakes the scheduler's thread while it still reads as paused, so
