@@ -1,6 +1,7 @@
 // Stand-in for the SC's OMCommand.svc (see WcfServices.cs): RunCommand queues a fast command for
 // its site and waits for the site's result; GetCommand hands each queued command out once;
-// AddCommandResult wakes the waiting caller and is written to <dataDir>/CommandResults.
+// AddCommandResult wakes the waiting caller and is listed in <dataDir>/CommandResults/<site>.txt
+// ("command<TAB>type"), its content kept as serialized by the site in <site>/<command>.bin.
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -79,6 +80,9 @@ namespace ScStandIn
         {
             File.AppendAllText(Path.Combine(StandInState.SiteDir("CommandResults"), result.OMGuid + ".txt"),
                 result.CommandGuid + "\t" + result.GetType().FullName + Environment.NewLine);
+            string kept = Path.Combine(StandInState.SiteDir("CommandResults"), result.OMGuid.ToString());
+            Directory.CreateDirectory(kept);
+            File.WriteAllBytes(Path.Combine(kept, result.CommandGuid + ".bin"), new LANRITOR.Communication.Core.BinarySerializer().Serialize(result));
             lock (this)
             {
                 results[result.CommandGuid] = result;
