@@ -5,10 +5,8 @@ using System.Net;
 using System.Net.Sockets;
 using System.ServiceModel;
 using LANRITOR.Business.Administration.Client.Communication;
-using LANRITOR.Business.Administration.Common.Commands;
 using LANRITOR.Business.Administration.Common.Communication;
 using LANRITOR.Common;
-using LANRITOR.Communication.Commands;
 using LANRITOR.Communication.Core;
 using LANRITOR.Communication.Wcf;
 using LANRITOR.DataAccess.Sql;
@@ -100,25 +98,6 @@ namespace LANRITOR.Tests.Communication
             Assert.Empty(client.GetUndeliveredPackagesToSend());
             string[] received = File.ReadAllLines(Path.Combine(dataDir, "Transmission", omGuid + ".received"));
             Assert.Equal(new[] { "1\tLANRITOR.Common.ManagedElementChangeSet", "2\tLANRITOR.Common.BandwidthDataPoint" }, received);
-        }
-
-        [Fact]
-        public void AFastCommandIsHandedToItsSiteOnceAndItsResultGoesBack()
-        {
-            StartStandIn();
-            IOMCommandServiceV6 technician = Service<IOMCommandServiceV6>("OMCommand.svc");
-            IOMCommandServiceV6 site = Service<IOMCommandServiceV6>("OMCommand.svc");
-            // Mono's WCF serves one call at a time, so the technician does not wait for the result.
-            PingCommand ping = new PingCommand { OMGuid = omGuid, HasResult = false, DeviceGuid = Guid.NewGuid() };
-            Assert.Null(technician.RunCommand(ping));
-
-            FastCommand command = site.GetCommand(omGuid);
-            Assert.Equal(ping.DeviceGuid, ((PingCommand)command).DeviceGuid);
-            Assert.Null(site.GetCommand(omGuid));
-            site.AddCommandResult(new PingCommandResult { CommandGuid = command.CommandGuid, OMGuid = omGuid, Status = "up" });
-
-            Assert.Equal(new[] { ping.CommandGuid + "\tLANRITOR.Communication.Commands.PingCommandResult" },
-                File.ReadAllLines(Path.Combine(dataDir, "CommandResults", omGuid + ".txt")));
         }
     }
 }

@@ -47,14 +47,20 @@ namespace LANRITOR.Tests.Plugins
 
         public PluginHostTests()
         {
-            string folder = Path.Combine(PluginManager.PluginsFolder, "Sample");
+            InstallSample(PluginManager.PluginsFolder);
+            Link("LANRITOR.Tests.dll", Path.Combine(PluginManager.PluginsFolder, "LANRITOR.Tests.dll"));
+            BasicConfigurator.Configure(memory);
+        }
+
+        /// <summary>The sample plug-in in its folder under the service's Plugins folder.</summary>
+        internal static void InstallSample(string pluginsFolder)
+        {
+            string folder = Path.Combine(pluginsFolder, "Sample");
             Directory.CreateDirectory(folder);
             foreach (string file in AddInSide)
             {
                 Link(file, Path.Combine(folder, file));
             }
-            Link("LANRITOR.Tests.dll", Path.Combine(PluginManager.PluginsFolder, "LANRITOR.Tests.dll"));
-            BasicConfigurator.Configure(memory);
         }
 
         /// <summary>
@@ -62,9 +68,9 @@ namespace LANRITOR.Tests.Plugins
         /// images it refers to, between the app domains of the process, so a second file of the same
         /// assembly would give later domains two different copies of its types.
         /// </summary>
-        private void Link(string file, string link)
+        private static void Link(string file, string link)
         {
-            using (var ln = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("ln", "-sf \"" + Path.Combine(bin, file) + "\" \"" + link + "\"") { UseShellExecute = false }))
+            using (var ln = System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("ln", "-sf \"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, file) + "\" \"" + link + "\"") { UseShellExecute = false }))
             {
                 ln.WaitForExit();
             }
@@ -171,8 +177,8 @@ namespace LANRITOR.Tests.Plugins
             }
         }
 
-        // The engine's performance counter, asset and SNMP counter monitors have no concrete class in
-        // the first commit; these count the polls the commands ask for.
+        // The engine's asset and SNMP counter monitors have no concrete class in the first commit;
+        // these, and a performance counter monitor without its counter, count the polls the commands ask for.
         private class CounterMonitor : PerformanceCounterMonitor
         {
             public int Polls;

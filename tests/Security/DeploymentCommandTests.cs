@@ -58,6 +58,10 @@ namespace LANRITOR.Tests.Security
             new Service().Command(LightAgentConstants.Command.RefreshCommandsFromSC);
             var s1 = (SentinelOneCommandData)sc.Sent().Single();
             Assert.Equal(device + " InstallPending", s1.DeviceGuid + " " + s1.DeploymentStatus);
+            Queue(TextBasedOMCommands.InstallSentinelOne, "DeviceGuid", device.ToString(), "RegistrationToken", "tok", "DeploymentStatus", "3");
+            new Service().Command(LightAgentConstants.Command.RefreshCommandsFromSC);   // the stored deployment is updated
+            s1 = (SentinelOneCommandData)sc.Sent().Single();
+            Assert.Equal(device + " Installed", s1.DeviceGuid + " " + s1.DeploymentStatus);
 
             new Service().Command(LightAgentConstants.Command.IBUDeploymentStatusReport);
             DataRow ibu = ((IBUDeploymentStatusCommandData)sc.Sent().Single()).Data.Rows.Cast<DataRow>().Single();

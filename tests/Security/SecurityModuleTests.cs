@@ -10,11 +10,7 @@ using Midalin.MW.Business.UnifiedAV.Providers.SyberaProvider.Response;
 using Midalin.MW.OM.DataAccess;
 using Midalin.MW.OM.MWExpertSystem.Business;
 using Midalin.MW.OM.MWExpertSystem.Business.VelrarenServices.Manager;
-using IXTADOR.Common.Common;
 using IXTADOR.Common.DataContracts;
-using Midalin.MW.OM.MWExpertSystem.Business.OMExpertSystem.SecurityAssessment;
-using Midalin.MW.OM.MWExpertSystem.Business.OMExpertSystem.SecurityAssessment.Common;
-using Midalin.MW.OM.MWExpertSystem.Business.OMExpertSystem.SecurityAssessment.OpenPortScan;
 using Midalin.MW.OM.MWExpertSystem.Business.RmmAgentFramework;
 using log4net.Appender;
 using Xunit;
@@ -132,36 +128,6 @@ namespace LANRITOR.Tests.Security
             Assert.Equal(5, new Midalin.MW.OM.DataAccess.MicrosoftDefender.SqlMicrosoftDefenderDataProvider().GetDevicesLastUpdatedConfigSettings().Tables[0].Select("DeviceID = 7").Single()["FullScanScheduleDay"]);
         }
 
-        [Fact]
-        public void SentinelOne_StoredDeployment_IsUpdatedAndItsStatusReported()
-        {
-            Guid device = Guid.NewGuid();
-            Midalin.MW.OM.MWExpertSystem.Business.S1.Entry.Main();
-            var s1 = Midalin.MW.OM.MWExpertSystem.Business.S1.S1DeploymentManager.Instance();
-            s1.StoreDeployment(new S1DeploymentOm { DeviceGuid = device, RegistrationToken = "tok", DeploymentStatus = S1DeploymentStatus.InstallPending });
-            s1.StoreDeployment(new S1DeploymentOm { DeviceGuid = device, RegistrationToken = "tok", DeploymentStatus = S1DeploymentStatus.Installed });
-
-            s1.ReportDeploymentStatus();
-            var sent = (LANRITOR.Communication.Commands.SentinelOneCommandData)Reports().Single();
-            Assert.Equal(device + " Installed", sent.DeviceGuid + " " + sent.DeploymentStatus);
-        }
-
-        [Fact]
-        public void SecurityAssessment_EnrolmentAndOpenPortToggles_AreStoredAndReadBack()
-        {
-            var enrollment = EnrollmentManager.Instance();
-            Assert.False(enrollment.GetSecurityAssessmentEnrollmentStatus().bEnrolled);
-            enrollment.UpdateSecurityAssessmentEnrollmentStatus(new EnrollmentStatus { bEnrolled = true });
-            Assert.True(enrollment.GetSecurityAssessmentEnrollmentStatus().bEnrolled);
-
-            OpenPortScanManager.Instance().UpdateOpenPortEnabledStatus(new OpenPortEnabledStatus { Enabled = true });
-            Assert.True(OpenPortScanManager.Instance().GetOpenPortEnabledStatus().Enabled);
-            Assert.Equal("true", OMCommonDataProvider.GetValueFromMWConfig("OpenPortScanEnabled"));
-            var reports = Reports();
-            Assert.True(((Midalin.MW.SCInterface.RmmAgent.SecurityAssessment.SecurityAssessmentEnrollmentCommandData)reports[0]).Enrolled);
-            Assert.True(((Midalin.MW.SCInterface.RmmAgent.SecurityAssessment.EnableOpenPortCommandData)reports[1]).Enabled);
-        }
-    
         [Fact]
         public void SecurityScans_RunOnTheServicesCommandOnlyWhileTheSiteIsEnrolled()
         {

@@ -40,6 +40,27 @@ namespace LANRITOR.Tests.Service
             return site;
         }
 
+        /// <summary>
+        /// The installed service: its files in the site's bin (links to the tests' own), registered
+        /// with that ImagePath, its config's ServiceCenterURL pointed at the central server; the
+        /// service then starts from there.
+        /// </summary>
+        public static void InstallBin(string site, string serviceCenterUrl)
+        {
+            string bin = Path.Combine(site, "bin"), config = Path.Combine(bin, "MWExpertSystem.exe.config");
+            WriteRegistryValue(Path.Combine(site, "registry", "LocalMachine", "system", "currentcontrolset", "services", "mwexpertsystem"), "ImagePath", Path.Combine(bin, "MWExpertSystem.exe"));
+            using (var ln = Process.Start(new ProcessStartInfo("find", "\"" + AppDomain.CurrentDomain.BaseDirectory + "\" -maxdepth 1 -type f -exec ln -s -t \"" + bin + "\" {} +") { UseShellExecute = false, RedirectStandardError = true }))
+            {
+                ln.StandardError.ReadToEnd();
+                ln.WaitForExit();
+            }
+            var xml = new System.Xml.XmlDocument();
+            xml.Load(config);
+            xml.SelectSingleNode("/configuration/MW/Primary/add[@key='ServiceCenterURL']/@value").Value = serviceCenterUrl;
+            File.Delete(config);
+            xml.Save(config);
+        }
+
         private static void WriteRegistryValue(string keyDir, string name, string value)
         {
             Directory.CreateDirectory(keyDir);
@@ -50,7 +71,8 @@ namespace LANRITOR.Tests.Service
         public ServiceProcess(string siteDir)
         {
             SiteDir = siteDir;
-            string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "MWExpertSystem.exe");
+            string exe = Path.Combine(siteDir, "bin", "MWExpertSystem.exe");
+            exe = File.Exists(exe) ? exe : Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "MWExpertSystem.exe");
             bool mono = Type.GetType("Mono.Runtime") != null;
             var psi = new ProcessStartInfo(mono ? "mono" : exe, mono ? "\"" + exe + "\"" : "")
             {
@@ -104,6 +126,18 @@ namespace LANRITOR.Tests.Service
         }
 
         public int ExitCode => process.ExitCode;
+
+        /// <summary>The processor time used so far (under Linux from /proc, whose clock ticks are 10 ms: Mono's Process answers 0).</summary>
+        public TimeSpan ProcessorTime
+        {
+            get
+            {
+                string stat = "/proc/" + process.Id + "/stat";
+                if (!File.Exists(stat)) { process.Refresh(); return process.TotalProcessorTime; }
+                string[] fields = File.ReadAllText(stat).Split(')')[1].Split(' ');
+                return TimeSpan.FromMilliseconds(10 * (long.Parse(fields[12]) + long.Parse(fields[13])));
+            }
+        }
 
         public void Dispose()
         {

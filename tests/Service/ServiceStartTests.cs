@@ -1,7 +1,20 @@
 using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Diagnostics;
 using System.IO;
 using System.Data.SqlServerCe;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.ServiceModel;
+using System.Threading;
+using LANRITOR.Business.Administration.Common.Commands;
+using LANRITOR.Communication.Commands;
+using LANRITOR.Communication.Core;
+using LANRITOR.Communication.Wcf;
 using Midalin.MW.OM.MWExpertSystem.Business.RmmAgentFramework;
+using Midalin.MW.SCInterface.RmmAgent.Monitoring.PerformanceCounter;
 using Xunit;
 
 namespace LANRITOR.Tests.Service
@@ -66,19 +79,93 @@ namespace LANRITOR.Tests.Service
             }
         }
 
+        // Run by the service's command 142: a CPU monitor and a monitor of the sample plug-in for the device.
+        private const string Monitors = @"using System; using System.Collections.Generic;
+using LANRITOR.ExpertSystem.Factories; using Midalin.MW.OM.MWExpertSystem.Business.Monitoring;
+using Midalin.MW.OM.MWExpertSystem.Business.Monitoring.PerformanceCounter; using Midalin.MW.OM.MWExpertSystem.Business.PluginManagement;
+public class RunCSharp { public static void Run() {
+    Guid device = new Guid(""DEVICE"");
+    MonitoringService.Instance.AddMonitor(new PerformanceCounterMonitor { MonitorID = 1, CounterID = 7, Device = new Device { DeviceID = 12, DeviceGuid = device },
+        MonitoredObject = new MonitoredObject { MonitoredObjectGuid = device }, PollingInterval = TimeSpan.FromHours(1), StartDelayInterval = TimeSpan.Zero,
+        Counter = new System.Diagnostics.PerformanceCounter(""Processor"", ""% Processor Time"", ""_Total"", true) });
+    PluginManager.CreatePollingMonitor(""Sample"", device, ""SampleValue"", TimeSpan.FromHours(1), TimeSpan.Zero, new Dictionary<string, object> { { ""Threshold"", 7 } });
+} }";
+
         [Fact]
-        public void OnARegisteredSiteItReachesTheDatabaseAndStartsItsModules()
+        public void OnARegisteredSiteItStartsItsModules_WhoseDataAndCommandsGoThroughTheServiceCenter()
         {
-            string site = ServiceProcess.NewSite();
-            CreateDatabase(Path.Combine(site, "MWData.sdf"), "Registered", "true", "InstallationID", Guid.NewGuid().ToString(), "CustomerGuid", Guid.NewGuid().ToString());
-            using (var service = new ServiceProcess(site))
+            string site = ServiceProcess.NewSite(), sc = ProgramRunner.NewDir();
+            Guid siteGuid = Guid.NewGuid(), device = Guid.NewGuid();
+            CreateDatabase(Path.Combine(site, "MWData.sdf"), "Registered", "true", "InstallationID", siteGuid.ToString(), "CustomerGuid", Guid.NewGuid().ToString());
+            using (var connection = new SqlCeConnection("Data Source=" + Path.Combine(site, "MWData.sdf")))
             {
-                Assert.True(service.WaitFor("Manager: running"), service.Output);
-                string output = service.Output;
-                Assert.True(output.IndexOf("DB connection OK") < output.IndexOf("WatchMwData started"), output);
-                Assert.True(output.IndexOf("WatchMwData started") < output.IndexOf("OM is registered"), output);
-                Assert.DoesNotContain("Retrying", output);
-                Assert.DoesNotContain("can't find LANRITOR bin directory", output);
+                connection.Open();
+                foreach (string statement in new[] { File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Schema", "S1.sql")).Split(new[] { "\n" }, 2, StringSplitOptions.None)[1],
+                    "INSERT INTO AlertRule (AlertRuleID, AlertID, AlertTypeID) VALUES (5, 50, 3)",
+                    "INSERT INTO AlertRuleAttribute (AlertRuleID, AlertAttributeTypeID, Name, Value, DataType) VALUES (5, 1, 'SampleValue', '0', 'Double')",
+                    "INSERT INTO DiscoveryDevice (DeviceGuid) VALUES ('" + device + "')",
+                    "INSERT INTO DiscoveryIpAddress (Address, IsLocalIP, IsGatewareAddress, IsInLocalSubnet, DeviceGuid, IcmpStatus) VALUES ('127.0.0.1', 1, 0, 1, '" + device + "', 1)" })
+                {
+                    using (var command = new SqlCeCommand(statement, connection)) command.ExecuteNonQuery();
+                }
+            }
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            ServiceProcess.InstallBin(site, "http://127.0.0.1:" + (port + 1) + "/scmessaging/");
+            LANRITOR.Tests.Plugins.PluginHostTests.InstallSample(Path.Combine(site, "bin", "Plugins"));
+            File.WriteAllText(Path.Combine(site, "bin", "CSharpCode.cs"), Monitors.Replace("DEVICE", device.ToString()));
+            bool mono = Type.GetType("Mono.Runtime") != null;
+            string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ScStandIn.exe");
+            using (var standIn = Process.Start(new ProcessStartInfo(mono ? "mono" : exe, (mono ? "\"" + exe + "\" " : "") + port + " \"" + sc + "\"") { UseShellExecute = false, RedirectStandardOutput = true }))
+            {
+                try
+                {
+                    for (string line; (line = standIn.StandardOutput.ReadLine()) != null && !line.StartsWith("ScStandIn listening");) { }
+                    using (var service = new ServiceProcess(site))
+                    {
+                        Assert.True(service.WaitFor("Manager: running"), service.Output);
+                        string output = service.Output;
+                        Assert.True(output.IndexOf("DB connection OK") < output.IndexOf("WatchMwData started"), output);
+                        Assert.True(output.IndexOf("WatchMwData started") < output.IndexOf("OM is registered"), output);
+                        Assert.DoesNotContain("Retrying", output);
+                        Assert.DoesNotContain("can't find LANRITOR bin directory", output);
+                        Assert.True(service.WaitFor("Premium remote control module loaded"), service.Output);
+
+                        // Idle, the service uses next to no CPU.
+                        Thread.Sleep(3000);
+                        TimeSpan cpu = service.ProcessorTime;
+                        Thread.Sleep(5000);
+                        Assert.True(service.ProcessorTime - cpu < TimeSpan.FromMilliseconds(250), (service.ProcessorTime - cpu).ToString());
+
+                        // A deployment command queued at the central server reaches its module with remote control's poller running.
+                        var s1 = new ServiceModuleCommand { OMGuid = siteGuid, Command = TextBasedOMCommands.InstallSentinelOne,
+                            Args = new Dictionary<string, string> { { "DeviceGuid", device.ToString() }, { "RegistrationToken", "tok" }, { "DeploymentStatus", "1" } } };
+                        new ChannelFactory<IOMCommandServiceV6>(new MWNetHttpBinding { SecurityMode = NetHttpSecurityMode.None },
+                            new EndpointAddress("http://127.0.0.1:" + (port + 1) + "/scmessaging/OMCommand.svc?SiteGuid=" + siteGuid)).CreateChannel().RunCommand(s1);
+                        string result = Path.Combine(sc, "CommandResults", siteGuid.ToString(), s1.CommandGuid + ".bin");
+                        for (int i = 0; i < 150 && !File.Exists(result); i++) Thread.Sleep(100);
+                        Assert.True(File.Exists(result), service.Output);
+                        Assert.Null(((DefaultFastCommandResult)new BinarySerializer().DeSerialize(File.ReadAllBytes(result))).Exception);
+
+                        service.Send(((int)LightAgentConstants.Command.RunCSharpCode).ToString());
+                        Assert.True(service.WaitFor("reported SampleValue 7"), service.Output);
+                        service.Send(((int)LightAgentConstants.Command.ForceFlushAndSendAllData).ToString());
+                        Assert.True(service.WaitFor("Flushing Buffers and SendAllData End"), service.Output);
+                        List<object> sent = Directory.GetFiles(Path.Combine(sc, "Transmission", siteGuid.ToString())).Select(f => new BinarySerializer().DeSerialize(File.ReadAllBytes(f))).ToList();
+                        Assert.Equal(device + " InstallPending", sent.OfType<SentinelOneCommandData>().Select(d => d.DeviceGuid + " " + d.DeploymentStatus).Single());
+                        PerformanceCounterDataPoint cpuPoint = sent.OfType<PerformanceCounterDataCommandData>().Single().PerformanceCounterDataPoints.Single();
+                        Assert.Equal(device + " 7", cpuPoint.DeviceGuid + " " + cpuPoint.CounterID);
+                        DataSet alert = sent.OfType<DataSet>().Single();
+                        Assert.Equal("50 12 5", alert.Tables["Alert"].Rows[0]["AlertID"] + " " + alert.Tables["Alert"].Rows[0]["ObjectID"] + " " + alert.Tables[1].Rows[0]["AlertRuleID"]);
+                        Assert.Equal("SampleValue", sent.OfType<SdkEventCommandData>().Single().SdkEvents.Single().SdkEventTypeName);
+                    }
+                }
+                finally
+                {
+                    standIn.Kill();
+                }
             }
         }
     }
