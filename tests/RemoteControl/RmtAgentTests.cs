@@ -117,6 +117,10 @@ namespace LANRITOR.Tests.RemoteControl
             Assert.True(agent.WaitForExit(60000), output.ToString());
             Assert.Contains("Connection request received: Session " + session, output.ToString());
             Assert.DoesNotContain("Session " + rdpSession, output.ToString());
+            foreach (string host in new[] { "IRegistryEditor", "IReBootService", "IUserGroupService" })
+            {
+                Assert.Contains("Metadata Url: http://localhost:" + toolPort + "/" + host + "Metadata", output.ToString());
+            }
         }
 
         [Fact]

@@ -7,6 +7,7 @@ using System.ServiceModel;
 using LANRITOR.ManagementTools.Entities;
 using LANRITOR.ManagementTools.Server;
 using LANRITOR.ManagementTools.Server.Common;
+using LANRITOR.ManagementTools.Server.ServiceInterfaces;
 using Xunit;
 
 namespace LANRITOR.Tests.RemoteControl
@@ -16,8 +17,8 @@ namespace LANRITOR.Tests.RemoteControl
     {
         /// <summary>
         /// Finds the tool service hosts as ServicesHostController does (MEF over the folder of the agent's DLL, in a domain
-        /// without the runner's shadow copy) and starts them on a plain BasicHttpBinding: Mono's HTTP listener has no
-        /// Windows (Negotiate) authentication, which the controller's own binding demands.
+        /// without the runner's shadow copy) and starts them on the controller's binding without its security: Mono's HTTP
+        /// listener has no Windows (Negotiate) authentication, which the controller's own binding demands.
         /// </summary>
         public class AgentDomainHost : MarshalByRefObject
         {
@@ -28,9 +29,12 @@ namespace LANRITOR.Tests.RemoteControl
                 string dir = Path.GetDirectoryName(typeof(ServicesHostController).Assembly.Location);
                 var container = new CompositionContainer(new DirectoryCatalog(dir, "Midalin.MW.RemoteControlServer.Business.*"));
                 hosts = container.GetExportedValues<IToolServiceHost>().ToArray();
+                var controller = new ServicesHostController();
                 foreach (IToolServiceHost h in hosts)
                 {
-                    h.Start(new BasicHttpBinding { MaxReceivedMessageSize = int.MaxValue }, port);
+                    var binding = (BasicHttpBinding)controller.CreateBinding();
+                    binding.Security = new BasicHttpSecurity();
+                    h.Start(binding, port);
                 }
             }
 
@@ -115,6 +119,35 @@ namespace LANRITOR.Tests.RemoteControl
             OperationResult context = Open<ITargetContext>().GetTargetContext();
             Assert.True(context.Succeeded);
             Assert.Equal(Environment.OSVersion.Version.ToString(), ((TargetContext)context.ReturnValue).OSVersionString);
+        }
+
+        /// <summary>The keys are read through WMI, which Mono lacks: the service answers its error result.</summary>
+        [Fact]
+        public void RegistryEditorAnswersBesideTheOtherHosts()
+        {
+            OperationResult keys = Open<IRegistryEditorService>().GetChildKeys("HKLM");
+            Assert.False(keys.Succeeded);
+            Assert.Equal("Failed to retrieve child keys.", keys.ErrorMessage);
+        }
+
+        /// <summary>The safe-boot setting is read through bcdedit, which Mono lacks: the call's fault names it.</summary>
+        [Fact]
+        public void RebootServiceReadsTheSafeBootSettingThroughBcdedit()
+        {
+            IReBootService reboot = Open<IReBootService>();
+            Assert.True(reboot.IsOnline());
+            var fault = Assert.Throws<FaultException<ExceptionDetail>>(() => reboot.GetSafeMode());
+            Assert.Contains("bcdedit", fault.Detail.Message);
+        }
+
+        /// <summary>The accounts are read through netapi32, which Mono lacks: the service answers its error result.</summary>
+        [Fact]
+        public void UserGroupServiceAnswersTheNetApiFailure()
+        {
+            AccountManagementUsersResult users = Open<IUserGroupService>().GetAllLocalUsers();
+            Assert.False(users.Succeeded);
+            Assert.Null(users.UserAccounts);
+            Assert.Contains("NetApi32", users.ErrorMessage, StringComparison.OrdinalIgnoreCase);
         }
     }
 }

@@ -14,8 +14,10 @@ namespace LANRITOR.ManagementTools.Server.Common
     }
 
     /// <summary>
-    /// Tool services listen on http://localhost:{ServicesPort}/{contract name}. The port comes from
-    /// the appSetting "ServicesPort" (default 8733).
+    /// Tool services listen on http://localhost:{ServicesPort}/{contract name less a trailing "Service"}, the stem of
+    /// each host's metadata address ({stem}Metadata or {stem}ServiceMetadata): Mono's HTTP transport serves a host's
+    /// metadata through its endpoint's listener only where the endpoint's path begins the metadata's, else it opens a
+    /// second listener on the port. The port comes from the appSetting "ServicesPort" (default 8733).
     /// </summary>
     [Export(typeof(IServiceAddressResolver))]
     public class ServiceAddressResolver : IServiceAddressResolver
@@ -38,6 +40,10 @@ namespace LANRITOR.ManagementTools.Server.Common
 
         public string GetEndpointAddress(string contractName, int port)
         {
+            if (contractName.EndsWith("Service", StringComparison.Ordinal))
+            {
+                contractName = contractName.Substring(0, contractName.Length - "Service".Length);
+            }
             return "http://localhost:" + port + "/" + contractName;
         }
     }
