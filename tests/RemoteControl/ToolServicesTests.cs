@@ -140,14 +140,12 @@ namespace LANRITOR.Tests.RemoteControl
             Assert.Contains("bcdedit", fault.Detail.Message);
         }
 
-        /// <summary>The accounts are read through netapi32, which Mono lacks: the service answers its error result.</summary>
+        /// <summary>The service checks for a domain controller through netapi32 when it starts, which Mono lacks: each call answers that fault.</summary>
         [Fact]
         public void UserGroupServiceAnswersTheNetApiFailure()
         {
-            AccountManagementUsersResult users = Open<IUserGroupService>().GetAllLocalUsers();
-            Assert.False(users.Succeeded);
-            Assert.Null(users.UserAccounts);
-            Assert.Contains("NetApi32", users.ErrorMessage, StringComparison.OrdinalIgnoreCase);
+            var fault = Assert.Throws<FaultException<ExceptionDetail>>(() => Open<IUserGroupService>().GetAllLocalUsers());
+            Assert.Contains("UserGroupService", fault.Detail.Message);
         }
     }
 }

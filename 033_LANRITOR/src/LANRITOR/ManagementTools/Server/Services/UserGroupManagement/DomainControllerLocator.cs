@@ -109,10 +109,9 @@ namespace LANRITOR.ManagementTools.Server.Services.UserGroupManagement
             }
             finally
             {
-                // Frees only a buffer the call returned: where the call itself failed (no
-                // NetApi32), freeing would throw past the catch above.
-                if (domainControllerInfoPointer != IntPtr.Zero)
-                    NetApiBufferFree(domainControllerInfoPointer);
+                // Runs even when the call failed, in which case the pointer may still be
+                // IntPtr.Zero.
+                NetApiBufferFree(domainControllerInfoPointer);
             }
 
             if (logger.IsDebugEnabled)
