@@ -13,19 +13,16 @@ using Midalin.MW.OM.Business.Common.SCCommunication;
 using Microsoft.Web.Services3.Design;
 using Microsoft.Web.Services3.Security;
 using Microsoft.Web.Services3.Security.Tokens;
-using Midalin.MW.OM.Common;
 using T = Midalin.MW.OM.Business.Common;
 using LANRITOR.Common.OMInstall;
 using LANRITOR.Setup;
 using LANRITOR.Common;
 using LANRITOR.Business.Administration.Common.Install;
-using LANRITOR.Common.Baseline;
 using LANRITOR.Business.Administration.Common;
 using Microsoft.ApplicationBlocks.Data;
 
 using System.Data;
 using System.Data.SqlClient;
-using LANRITOR.Common.Policy.CustomerLine;
 using Microsoft.Win32;
 using Midalin.MW.Install.Business;
 using System.ServiceProcess;
@@ -320,47 +317,47 @@ namespace Midalin.MW.OMInstall.Business.InstallManager
                 case 200:
                     this.FriendlyError = OMInstallBusinessResourceManager.GetString("HotfixFailedToStopExpert");
                     LastInstallationError = "Hotfix failed to stop MWExpertSystem Windows Service.";
-                    ErrorCode = InstallPackageErrorCode.StopExpertSystemWindowsServiceFailed;
+                    ErrorCode = InstallPackageErrorCode.HotfixFailedToStopExpert;
                     break;
                 case 201:
                     this.FriendlyError = OMInstallBusinessResourceManager.GetString("HotfixFailedToStartExpert");
                     LastInstallationError = "Hotfix failed to start MWExpertSystem Windows Service.";
-                    ErrorCode = InstallPackageErrorCode.StartExpertSystemWindowsServiceFailed;
+                    ErrorCode = InstallPackageErrorCode.HotfixFailedToStartExpert;
                     break;
                 case 300:
                     this.FriendlyError = OMInstallBusinessResourceManager.GetString("HotfixFailedToStopOMNetwork");
                     LastInstallationError = "Hotfix failed to stop OMNetworkService Windows Service.";
-                    ErrorCode = InstallPackageErrorCode.StopOMNetworkingWindowsServiceFailed;
+                    ErrorCode = InstallPackageErrorCode.HotfixFailedToStopOMNetwork;
                     break;
                 case 301:
                     this.FriendlyError = OMInstallBusinessResourceManager.GetString("HotfixFailedToStartOMNetwork");
                     LastInstallationError = "Hotfix failed to start OMNetworkService Windows Service.";
-                    ErrorCode = InstallPackageErrorCode.StartOMNetworkingWindowsServiceFailed;
+                    ErrorCode = InstallPackageErrorCode.HotfixFailedToStartOMNetwork;
                     break;
                 case 100:
                     this.FriendlyError = OMInstallBusinessResourceManager.GetString("HotfixVersionNotSupported");
                     LastInstallationError = "The target OM version is not a supported hotfix version.";
-                    ErrorCode = InstallPackageErrorCode.HotfixUnsupportedOMVersion;
+                    ErrorCode = InstallPackageErrorCode.HotfixVersionNotSupported;
                     break;
                 case 500:
                     this.FriendlyError = OMInstallBusinessResourceManager.GetString("HotfixFailedToCopyDll");
                     LastInstallationError = "Hotfix failed to copy dll.";
-                    ErrorCode = InstallPackageErrorCode.CopyFileFailed;
+                    ErrorCode = InstallPackageErrorCode.HotfixFailedToCopyDll;
                     break;
                 case 600:
                     this.FriendlyError = OMInstallBusinessResourceManager.GetString("HotfixFailedToUpdateDatabase");
                     LastInstallationError = "Hotfix failed to update MWData database.";
-                    ErrorCode = InstallPackageErrorCode.UpdateDatabaseFailed;
+                    ErrorCode = InstallPackageErrorCode.HotfixFailedToUpdateDatabase;
                     break;
                 case 900:
                     this.FriendlyError = OMInstallBusinessResourceManager.GetString("HotfixFailedToUpdateConfigFile");
                     LastInstallationError = "Hotfix failed to update MWExpertSystem.exe.config file.";
-                    ErrorCode = InstallPackageErrorCode.ModifyConfigFileFailed;
+                    ErrorCode = InstallPackageErrorCode.HotfixFailedToUpdateConfigFile;
                     break;
                 case 999:
                     this.FriendlyError = OMInstallBusinessResourceManager.GetString("HotfixUnexpectedError");
                     LastInstallationError = "Unexpected error occurred in hotfix installation.";
-                    ErrorCode = InstallPackageErrorCode.HotfixFailed;
+                    ErrorCode = InstallPackageErrorCode.HotfixUnexpectedError;
                     break;
             }
         }
