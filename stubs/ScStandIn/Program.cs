@@ -26,6 +26,7 @@ namespace ScStandIn
             listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
             listener.Start();
             WcfServices.Start(port, dataDir);
+            ScWebServices.Start(port);
             Console.WriteLine("ScStandIn listening on http://127.0.0.1:" + port + "/");
             TicketManagement.Start(port, dataDir);
             RemoteBridgeService.Start(port);
