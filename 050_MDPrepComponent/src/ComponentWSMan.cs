@@ -5,12 +5,16 @@ using System.Diagnostics;
 using System.Windows.Forms;
 using System.Xml.XPath;
 
-using MWComUtilities;
+using Midalin.MW.Install.Business;
+using Midalin.MW.Install.Business.Component;
+using HelpUtils = Midalin.MW.Install.Business.RequiredComponentsCommon;
+using OSVersionHelper = Midalin.MW.Install.Business.RequiredComponentsCommon;
+using LANRITOR.Common.OMInstall;
 using LANRITOR.Setup;
 
 namespace MDPrep.Component
 {
-    public class ComponentWSMan : MWComponent35
+    public class ComponentWSMan : MWComponent
     {
 
         public bool UpgradeWSMan { get; set; }
@@ -22,13 +26,13 @@ namespace MDPrep.Component
         public bool IsOSReady = true;
 
         public ComponentWSMan()
-            : base(CreateSupportProvider())
+            : base(CreatePreferenceProvider(), CreateSupportProvider())
         {
             UpgradeWSMan = true;
         }
 
-        public ComponentWSMan(InstallSupportXmlProvider installSupportProvider)
-            : base(installSupportProvider)
+        public ComponentWSMan(InstallPreferenceXmlProvider preferenceProvider, InstallSupportXmlProvider installSupportProvider)
+            : base(preferenceProvider, installSupportProvider)
         {
             UpgradeWSMan = true;
         }
@@ -306,7 +310,7 @@ namespace MDPrep.Component
         }
         private bool LaunchConfigureProcess(string exePath, string arguments, string workingDirectory, bool ignoreError = false)
         {
-            return HelpUtils.StartHiddenProcessWithStandardOutputToSetupLog(exePath, arguments, workingDirectory, ignoreError, true);
+            return SetupHelper.StartHiddenProcessWithStandardOutputToSetupLog(exePath, arguments, workingDirectory, ignoreError, true);
         }
         private void InstallWSMan3()
         {
@@ -326,7 +330,7 @@ namespace MDPrep.Component
 
         private void InstallWSMan2()
         {
-            if (!HelpUtils.IsDotNet35P1OK())
+            if (!CheckDotNetVersion.IsDotNet35P1OK())
             {
                 InstallDotNet35();
             }

@@ -4,7 +4,10 @@ using System.Diagnostics;
 using System.Windows.Forms;
 using System.Xml.XPath;
 
-using MWComUtilities;
+using Midalin.MW.Install.Business;
+using Midalin.MW.Install.Business.Component;
+using HelpUtils = Midalin.MW.Install.Business.RequiredComponentsCommon;
+using OSVersionHelper = Midalin.MW.Install.Business.RequiredComponentsCommon;
 using LANRITOR.Setup;
 
 namespace MDPrep.Component
