@@ -5,6 +5,7 @@ using Midalin.MW.Install.Business.Component;
 using Midalin.MW.Install.Business;
 using System.Diagnostics;
 using LANRITOR.Common.OMInstall;
+using MDPrep.Component;
 
 namespace MWInstallManager
 {
