@@ -11,6 +11,7 @@ using System.Xml.Xsl;
 using Microsoft.UpdateServices.Administration;
 using Microsoft.ApplicationBlocks.Data;
 using LANRITOR.Common.Configuration;
+using LANRITOR.Common.OMInstall;
 
 
 namespace MWProxyConfigurationTool

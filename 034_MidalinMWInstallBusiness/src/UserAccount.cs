@@ -22,5 +22,21 @@ namespace LANRITOR.Setup
                 return "Everyone";
             }
         }
+
+        /// <summary>
+        /// The current user is in the local Administrators group.
+        /// </summary>
+        public static bool IsAdministrator()
+        {
+            return new WindowsPrincipal(WindowsIdentity.GetCurrent()).IsInRole(WindowsBuiltInRole.Administrator);
+        }
+
+        /// <summary>
+        /// The current user is in the Domain Admins group of the domain the user signed in to.
+        /// </summary>
+        public static bool IsDomainAdministrator()
+        {
+            return new WindowsPrincipal(WindowsIdentity.GetCurrent()).IsInRole(System.Environment.UserDomainName + @"\Domain Admins");
+        }
     }
 }

@@ -12,5 +12,11 @@ namespace LANRITOR.Common.OMInstall {
         SqlTool,
         
         OM,
+        
+        SQLEXPRESS = SqlExpress,
+        
+        SQLTOOLS_X64 = SqlTool,
+        
+        OMADMIN = OM,
     }
 }

@@ -30,5 +30,11 @@ namespace LANRITOR.Common.OMInstall {
         TemplateGuid_Hotfix,
         
         CustomerGuid,
+        
+        Destination = DestinationFolder,
+        
+        OMServiceUserName = MWServiceUserName,
+        
+        OMServicePassword = MWServicePassword,
     }
 }

@@ -6,6 +6,7 @@ namespace LANRITOR.Common.OMInstall{
         /// changes them.
         /// </summary>
         Full,
-        Image, OM_Normal
+        Image, OM_Normal,
+        Normal = Full, Silent = Image
     }
 }

@@ -22,11 +22,13 @@ namespace LANRITOR.Common.OMInstall
 		/// </summary>
 		Succeeded, 
 		Success = Succeeded,
+		INSTALLSUCCEEDED = Succeeded,
 
 		/// <summary>
 		/// xsd-ignore
 		/// </summary>
 		Failed, 
+		Error = Failed,
 
 		/// <summary>
 		/// xsd-ignore
@@ -42,6 +44,8 @@ namespace LANRITOR.Common.OMInstall
 		/// xsd-ignore
 		/// </summary>
 		RebootPending, 
+		RequireReboot = RebootPending,
+		INSTALLSUCCEEDEDREQUIREDREBOOT = RebootPending,
 
 		/// <summary>
 		/// xsd-ignore
@@ -56,6 +60,11 @@ namespace LANRITOR.Common.OMInstall
 		/// <summary>
 		/// xsd-ignore
 		/// </summary>
-		StartedByAutomation
+		StartedByAutomation,
+
+		/// <summary>
+		/// The install ran but a step of it failed (MWInstallManager).
+		/// </summary>
+		Warning
 	}
 }

@@ -7,6 +7,7 @@ namespace LANRITOR.Common.OMInstall
         /// </summary>
         DMD=1,
         DMS,
-        MacDM, Core
+        MacDM, Core,
+        Workstation = DMD, Server = DMS
     }
 }

@@ -21,6 +21,10 @@ namespace LANRITOR.Common.OMInstall
 
         MacDMHotFix = 8,
 
-        DiagnosticCollector = 9
+        DiagnosticCollector = 9,
+
+        Onsite_Manager = OM,
+
+        Device_Manager = OML
     }
 }

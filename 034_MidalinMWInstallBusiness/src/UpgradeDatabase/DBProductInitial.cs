@@ -5,6 +5,7 @@ namespace Midalin.MW.Install.Business.UpgradeDatabase
         SCMaster,
         SCData,
         OM,
-        DM
+        DM,
+        SQLEXPRESS = OM
     }
 }

@@ -11,5 +11,7 @@ namespace LANRITOR.Business.Administration.Common.Install
         public string ScUrl { get; set; }
 
         public bool IsHosted { get; set; }
+
+        public string SCMessagingUrl { get; set; }
     }
 }

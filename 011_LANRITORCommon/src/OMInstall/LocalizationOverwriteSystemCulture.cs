@@ -3,9 +3,9 @@ using System.Globalization;
 using System.IO;
 using System.Threading;
 
-namespace MWProxyConfigurationTool
+namespace LANRITOR.Common.OMInstall
 {
-    class LocalizationOverwriteSystemCulture
+    public class LocalizationOverwriteSystemCulture
     {
         private static string OverwriteFilePath { get; set; }
         public static void OverwriteSystemCulture()
