@@ -1,9 +1,5 @@
 using Midalin.MW.Install.Business;
 using Midalin.MW.OM.DataAccess;
-using Midalin.MW.OM.DataAccess.Configurations;
-using Midalin.MW.OM.Entity;
-using Midalin.MW.OM.Model;
-using Midalin.MW.OM.WCFProxy;
 using LANRITOR.Business.Administration.Common;
 using LANRITOR.Business.Administration.Common.Install;
 using LANRITOR.Common;
@@ -11,7 +7,6 @@ using LANRITOR.Common.Configuration;
 using LANRITOR.Common.OMInstall;
 using LANRITOR.Setup;
 using LANRITOR.SetupWCFfProxy;
-using LANRITOR.Utility.Security;
 using System;
 using System.Diagnostics;
 using System.IO;
@@ -46,6 +41,15 @@ namespace MWInstallManager
             get;
             set;
         }
+
+        /// <summary>
+        /// The install mode the registration reports to the Service Center.
+        /// </summary>
+        public InstallMode RegistrationMode
+        {
+            get;
+            set;
+        } = LANRITOR.Common.OMInstall.InstallMode.Normal;
 
         private bool? IsUpgrade
         {
@@ -254,7 +258,7 @@ namespace MWInstallManager
                 }
 
                 Configurator mwConfigurator = new Configurator();
-                string strMwexpertsystemport = mwConfigurator.GetKey("MW/Primary", "RemotingPort");
+                string strMwexpertsystemport = mwConfigurator.GetKey("MW/General", "RemotingPort");
                 // A missing port key registers as port 0. A non-numeric value throws and lands in
                 // the outer catch, so nothing is registered.
                 int mwexpertsystemport = string.IsNullOrEmpty(strMwexpertsystemport) ? 0 : Convert.ToInt32(strMwexpertsystemport);
@@ -272,9 +276,9 @@ namespace MWInstallManager
                     //Register OM Instance
                     try
                     {
-                        // The registration endpoint comes from the MW/General section of the
-                        // expert-system config, not from the SCURL setting.
-                        string sCURL = mwConfigurator.GetKey("MW/General", "ServiceCenterURL");
+                        // The registration endpoint is the messaging URL in the MW/Primary section
+                        // of the expert-system config, not the SCURL setting.
+                        string sCURL = mwConfigurator.GetKey("MW/Primary", "ServiceCenterURL");
                         AdminProxy.CurrentAdminProxy = new SetupAdminProxy(sCURL);
                         IOMInstallerServiceV6 serviceProxy = AdminProxy.CurrentAdminProxy.GetInstallerService();
 
@@ -289,7 +293,7 @@ namespace MWInstallManager
                             TimeOnAgent = DateTime.UtcNow,
                             VarCode = VarDomainName,
                             Version = ver.ToString(),
-                            InstallMode = LANRITOR.Common.OMInstall.InstallMode.Normal
+                            InstallMode = RegistrationMode
                         };
 
                         SCRegistrationResponse serverResponse = null;
@@ -415,7 +419,7 @@ namespace MWInstallManager
         private void ConfigureMwConfig(Guid installationId, Guid customerGuid, string scMessagingUrl, string scUrl, bool isHostedInstall, string varDomainName)
         {
             // The SQL instance is set up before the config writes that follow.
-            var connectionString = ConfigurationHelper.GetOMConnectionString(useDefaultValue: true);
+            var connectionString = ConfigurationHelper.GetOMConnectionString(true);
             SqlHelperGeneric.NonMWExperSystemOnly_SetInstance(connectionString, LANRITOR.DataAccess.Sql.DatabaseType.SqlServer);
 
             ConfigurationHelper.UpdateMWConfig(MWSettingEntryString.InstallationID, installationId.ToString());

@@ -113,7 +113,7 @@ namespace MWInstallManager
 
             bool bRebootByOMSiteFlag = false;
 
-            RegistryKey regKey = Registry.LocalMachine.OpenSubKey(Utils.RegistryRedirectionFor64bitMode(@"SOFTWARE\Contoso\Managed Workplace\Onsite Manager\Install"), true);
+            RegistryKey regKey = Registry.LocalMachine.OpenSubKey(Utils.RegistryRedirectionFor64bitMode(@"SOFTWARE\Level Platforms\Managed Workplace\Onsite Manager\Install"), true);
 
             object objWMILastBootUpTime;
 

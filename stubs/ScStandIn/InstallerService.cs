@@ -1,6 +1,9 @@
 // Stand-in for the SC's Installer.svc (see WcfServices.cs): RegisterAgent and ReRegisterAgent
 // accept an agent whose customer and reseller domain stand in <dataDir>/customers.txt, and write
-// it to <dataDir>/Agents/<agent>.txt; anything else is refused with the reason.
+// it to <dataDir>/Agents/<agent>.txt; anything else is refused with the reason. SaveOMInstallHistory
+// keeps the install status of a registered site as <dataDir>/InstallHistory/<site>/<n>.xml;
+// ReportOMUninstall/ReportOMLUninstall move a registered site's file to <dataDir>/Uninstalled/;
+// an unknown site is refused.
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -29,11 +32,12 @@ namespace ScStandIn
             else
             {
                 DeviceManager manager = agent as DeviceManager;
-                File.WriteAllLines(Path.Combine(StandInState.SiteDir("Agents"), agent.AgentGuid + ".txt"), new[]
+                File.WriteAllLines(AgentFile(agent.AgentGuid), new[]
                 {
                     "CustomerGuid=" + agent.CustomerGuid, "VarCode=" + agent.VarCode, "Version=" + agent.Version,
                     "OSVersion=" + agent.OSVersion, "TimeOnAgent=" + agent.TimeOnAgent.ToString("o"),
-                    "MWExpertSystemPort=" + (manager == null ? "" : manager.MWExpertSystemPort.ToString())
+                    "MWExpertSystemPort=" + (manager == null ? "" : manager.MWExpertSystemPort.ToString()),
+                    "InstallMode=" + (manager == null ? "" : manager.InstallMode.ToString())
                 });
                 response.Success = true;
             }
@@ -52,13 +56,51 @@ namespace ScStandIn
         public SCRegistrationResponse PostNewAgent(MonitoringAgent agent) { throw new NotSupportedException(); }
         public SCInfo GetSCInfo() { throw new NotSupportedException(); }
         public bool IsVarDomainNameValid(string domainName) { throw new NotSupportedException(); }
-        public void ReportOMUninstall(Guid omGuid) { throw new NotSupportedException(); }
+        public void ReportOMUninstall(Guid omGuid) { ReportUninstall(omGuid, "Onsite Manager"); }
         public byte[] GetOMLBrandingData(Guid omlGuid, out string Error) { throw new NotSupportedException(); }
         public void PostOMUpgrade(List<Guid> omGuids) { throw new NotSupportedException(); }
         public void UpgradeCustomersOMLs(List<Guid> customersGuids) { throw new NotSupportedException(); }
         public string GetOMPrimaryUpgradePackageUrl(Guid omGuid) { throw new NotSupportedException(); }
-        public bool SaveOMInstallHistory(DataSet ds, out string Error) { throw new NotSupportedException(); }
-        public void ReportOMLUninstall(Guid omlGuid) { throw new NotSupportedException(); }
+        public void ReportOMLUninstall(Guid omlGuid) { ReportUninstall(omlGuid, "Device Manager"); }
+
+        public bool SaveOMInstallHistory(DataSet ds, out string Error)
+        {
+            Error = "";
+            if (ds == null || ds.Tables.Count == 0 || ds.Tables[0].Rows.Count == 0 || !ds.Tables[0].Columns.Contains("OMGuid"))
+            {
+                Error = "No install status was sent.";
+                return false;
+            }
+            string site = Convert.ToString(ds.Tables[0].Rows[0]["OMGuid"]);
+            Guid siteGuid;
+            if (!Guid.TryParse(site, out siteGuid) || !File.Exists(AgentFile(siteGuid)))
+            {
+                Error = "Unknown site " + site;
+                return false;
+            }
+            string dir = Path.Combine(StandInState.SiteDir("InstallHistory"), siteGuid.ToString());
+            Directory.CreateDirectory(dir);
+            ds.WriteXml(Path.Combine(dir, Directory.GetFiles(dir).Length + 1 + ".xml"), XmlWriteMode.WriteSchema);
+            return true;
+        }
+
+        static string AgentFile(Guid agentGuid)
+        {
+            return Path.Combine(StandInState.SiteDir("Agents"), agentGuid + ".txt");
+        }
+
+        static void ReportUninstall(Guid agentGuid, string product)
+        {
+            string agentFile = AgentFile(agentGuid);
+            if (!File.Exists(agentFile))
+            {
+                throw new FaultException("Unknown site " + agentGuid);
+            }
+            string uninstalled = Path.Combine(StandInState.SiteDir("Uninstalled"), agentGuid + ".txt");
+            File.Copy(agentFile, uninstalled, true);
+            File.AppendAllText(uninstalled, "Uninstalled=" + product + " " + DateTime.UtcNow.ToString("o") + Environment.NewLine);
+            File.Delete(agentFile);
+        }
         public byte[] GetMacDMInstallBinary(Guid customerGuid, int varID) { throw new NotSupportedException(); }
         public SCOmInstallCheckResponse CheckOmInstall(OMInstallCheckAgent agent) { throw new NotSupportedException(); }
         public bool IsDeviceGuidValid(Guid customerGuid, Guid deviceGuid) { throw new NotSupportedException(); }
