@@ -13,6 +13,7 @@ namespace LANRITOR.Business.Administration.Common.Install
     [ServiceContract]
     [ServiceKnownType(typeof(DeviceManager))]
     [ServiceKnownType(typeof(MobileDeviceManager))]
+    [ServiceKnownType(typeof(OnsiteManager))]
     public interface IOMInstallerServiceV6
     {
         [OperationContract]

@@ -8,6 +8,7 @@ namespace LANRITOR.Business.Administration.Common.Install
     /// </summary>
     [Serializable]
     [System.Runtime.Serialization.KnownType(typeof(DeviceManager))]
+    [System.Runtime.Serialization.KnownType(typeof(OnsiteManager))]
     public class MonitoringAgent
     {
         public Guid AgentGuid { get; set; }
