@@ -15,6 +15,7 @@ using MWInstallManager.WebReference.SCCommunication;
 using System.Web.Services.Protocols;
 using Midalin.MW.OM.Business.Common;
 using Midalin.MW.OM.Business.Common.SCCommunication;
+using SCRegistrationResponse = LANRITOR.Common.OMInstall.SCRegistrationResponse;
 using SetupHelper = Midalin.MW.Install.Business.SetupHelper;
 
 
@@ -26,8 +27,8 @@ namespace MWInstallManager.OMInstall
         private const string SoftwareTitle = "Sample Monitoring 2024.1 - Onsite Manager";
         private const string ServiceNameMWExpertSystem = "MWExpertSystem";
         private const string ServiceNameOMNetworkService = "OMNetworkService";
-        private const string OnsiteManagerRegPath = @"SOFTWARE\Sample Vendor\Managed Workplace\Onsite Manager";
-        private const string OnsiteManagerInstallRegPath = @"SOFTWARE\Sample Vendor\Managed Workplace\Onsite Manager\Install";
+        private const string OnsiteManagerRegPath = @"SOFTWARE\Level Platforms\Managed Workplace\Onsite Manager";
+        private const string OnsiteManagerInstallRegPath = @"SOFTWARE\Level Platforms\Managed Workplace\Onsite Manager\Install";
         private const string RegValueMachineGuid = "MachineGuid";
         private const string RegValueObjectName = "ObjectName";
         private const string RunOnceValueOMNewInstallAfterReboot = "OMNewInstallAfterReboot";
