@@ -3,11 +3,13 @@
 // it to <dataDir>/Agents/<agent>.txt; anything else is refused with the reason. SaveOMInstallHistory
 // keeps the install status of a registered site as <dataDir>/InstallHistory/<site>/<n>.xml;
 // ReportOMUninstall/ReportOMLUninstall move a registered site's file to <dataDir>/Uninstalled/;
-// an unknown site is refused.
+// an unknown site is refused. GetSCInfo gives this SC's addresses; it and the registration say
+// whether the SC is hosted (customers.txt names a reseller other than "Default").
 using System;
 using System.Collections.Generic;
 using System.Data;
 using System.IO;
+using System.Linq;
 using System.ServiceModel;
 using LANRITOR.Business.Administration.Common.Install;
 using LANRITOR.Common.OMInstall;
@@ -32,14 +34,17 @@ namespace ScStandIn
             else
             {
                 DeviceManager manager = agent as DeviceManager;
+                OnsiteManager onsiteManager = agent as OnsiteManager;
                 File.WriteAllLines(AgentFile(agent.AgentGuid), new[]
                 {
                     "CustomerGuid=" + agent.CustomerGuid, "VarCode=" + agent.VarCode, "Version=" + agent.Version,
                     "OSVersion=" + agent.OSVersion, "TimeOnAgent=" + agent.TimeOnAgent.ToString("o"),
-                    "MWExpertSystemPort=" + (manager == null ? "" : manager.MWExpertSystemPort.ToString()),
-                    "InstallMode=" + (manager == null ? "" : manager.InstallMode.ToString())
+                    "MWExpertSystemPort=" + (manager != null ? manager.MWExpertSystemPort.ToString() : onsiteManager != null ? onsiteManager.MWExpertSystemPort.ToString() : ""),
+                    "InstallMode=" + (manager == null ? "" : manager.InstallMode.ToString()),
+                    "InstallMachine=" + (onsiteManager == null ? "" : onsiteManager.InstallMachineName + " " + onsiteManager.InstallMachineGuid)
                 });
                 response.Success = true;
+                response.IsHosted = IsHosted();
             }
             return response;
         }
@@ -54,7 +59,29 @@ namespace ScStandIn
         public byte[] GetSeedTables(Guid omGuid, Guid deviceGuid, List<SeedTableInfo> seedTables) { throw new NotSupportedException(); }
         public SCRegistrationResponse PostNewLA(string varCode, Guid laGuid, Guid customerGuid, OMLType omlType, DateTime timeAtSite, string version, string osVersion, int mwExpertPort) { throw new NotSupportedException(); }
         public SCRegistrationResponse PostNewAgent(MonitoringAgent agent) { throw new NotSupportedException(); }
-        public SCInfo GetSCInfo() { throw new NotSupportedException(); }
+        /// <summary>
+        /// This SC's addresses, from the endpoint the call came in on: ScWebServices.asmx beside
+        /// Installer.svc, its site on the port below.
+        /// </summary>
+        public SCInfo GetSCInfo()
+        {
+            Uri installer = OperationContext.Current.EndpointDispatcher.EndpointAddress.Uri;
+            return new SCInfo
+            {
+                SCMessagingUrl = new Uri(installer, "ScWebServices.asmx").ToString(),
+                ScUrl = installer.Scheme + "://" + installer.Host + ":" + (installer.Port - 1) + "/",
+                IsHosted = IsHosted()
+            };
+        }
+
+        /// <summary>
+        /// Hosted when customers.txt names a reseller other than "Default", the one reseller of a
+        /// self-hosted SC.
+        /// </summary>
+        static bool IsHosted()
+        {
+            return Program.ReadCustomers().Values.Any(v => !string.Equals(v, "Default", StringComparison.OrdinalIgnoreCase));
+        }
         public bool IsVarDomainNameValid(string domainName) { throw new NotSupportedException(); }
         public void ReportOMUninstall(Guid omGuid) { ReportUninstall(omGuid, "Onsite Manager"); }
         public byte[] GetOMLBrandingData(Guid omlGuid, out string Error) { throw new NotSupportedException(); }

@@ -1,7 +1,8 @@
 // Stand-in for the SC's SOAP service ScWebServices.asmx beside its WCF services (WcfServices.cs), on
 // http://127.0.0.1:<port+1>/scmessaging/ScWebServices.asmx, with the operations the installer calls
 // through its WSE client: IsOnLine; ReportOMInstallResult, kept as <dataDir>/OMInstallResult/<OMGuid>.xml
-// when each row's reseller domain stands in customers.txt, else refused with the reason;
+// when each row's reseller domain (for a row without one, that of the site Installer.svc registered)
+// stands in customers.txt, else refused with the reason;
 // PostOMSettings, kept as <dataDir>/OMSettings/<site>.xml for a site that Installer.svc registered
 // (<dataDir>/Agents/<site>.txt), else a fault. As under WSE on the SC, every call must carry a
 // WS-Security UsernameToken of the installer's account (the one 016's WseSecurityProvider sends):
@@ -57,6 +58,15 @@ namespace ScStandIn
 
         static void Serve(HttpListenerContext context)
         {
+            if (context.Request.HttpMethod == "GET" || context.Request.HttpMethod == "HEAD")
+            {
+                // As an .asmx answers a browser (and the installer's TLS probe, WebTools): the service's page.
+                byte[] page = Encoding.UTF8.GetBytes("<html><body>ScWebServices: IsOnLine, ReportOMInstallResult, PostOMSettings</body></html>");
+                context.Response.ContentType = "text/html; charset=utf-8";
+                context.Response.OutputStream.Write(page, 0, page.Length);
+                context.Response.Close();
+                return;
+            }
             XmlDocument request = new XmlDocument();
             request.Load(context.Request.InputStream);
             XmlNamespaceManager names = new XmlNamespaceManager(request.NameTable);
@@ -173,6 +183,11 @@ namespace ScStandIn
                     return "OMGuid is missing.";
                 }
                 string varDomainName = table.Columns.Contains("VarDomainName") ? row["VarDomainName"].ToString() : "";
+                string agentFile = Path.Combine(StandInState.SiteDir("Agents"), omGuid + ".txt");
+                if (varDomainName.Length == 0 && File.Exists(agentFile))
+                {
+                    varDomainName = File.ReadAllLines(agentFile).First(l => l.StartsWith("VarCode=")).Substring("VarCode=".Length);
+                }
                 if (!varDomains.Contains(varDomainName))
                 {
                     return "VarDomainName '" + varDomainName + "' could not be found.";
