@@ -29,6 +29,7 @@ namespace ScStandIn
             Console.WriteLine("ScStandIn listening on http://127.0.0.1:" + port + "/");
             TicketManagement.Start(port, dataDir);
             RemoteBridgeService.Start(port);
+            Cdn.Start(port, dataDir);
             while (true)
             {
                 HttpListenerContext context = listener.GetContext();
