@@ -1,5 +1,6 @@
 #region
 using Midalin.MW.Install.Business;
+using Midalin.MW.Install.Business.OMHotfix;
 using Midalin.MW.Install.Business.PreUpgrade;
 using Midalin.MW.OM.Business.Common;
 using Midalin.MW.OM.DataAccess;
@@ -1852,7 +1853,7 @@ namespace MWInstallManager
                 nExitCode = cdnHotfixInstall.HotfixExitCode;
                 // A non-success exit code fails the step. SetHotfixErrorCode leaves the error
                 // fields unchanged for codes it does not list.
-                if (nExitCode != (int)HotfixErrorCode.Success)
+                if (nExitCode != (int)EHotfixExitCode.Succeeded)
                 {
                     bRet = false;
                     this.SetHotfixErrorCode(nExitCode);
@@ -1893,7 +1894,7 @@ namespace MWInstallManager
                         nExitCode = 999;
                     }
 
-                    if (nExitCode != (int)HotfixErrorCode.Success)
+                    if (nExitCode != (int)EHotfixExitCode.Succeeded)
                     {
                         bRet = false;
                         this.SetHotfixErrorCode(nExitCode);
@@ -1969,47 +1970,47 @@ namespace MWInstallManager
         {
             switch (nExitCode)
             {
-                case (int)HotfixErrorCode.UnsupportedHotfix:
+                case (int)EHotfixExitCode.NotSupportedTargetVersion:
                     this.FriendlyError = _resourceManager.GetString("HotfixVersionNotSupported");
                     this.LastInstallationError = "The target OM version is not a supported hotfix version.";
                     this.ErrorCode = InstallPackageErrorCode.LegacyHotfix_Version_Not_Supported;
                     break;
-                case (int)HotfixErrorCode.FailedToStopMWExpertService:
+                case (int)EHotfixExitCode.FailedToStopMWExpertSystemService:
                     this.FriendlyError = _resourceManager.GetString("HotfixFailedToStopExpert");
                     this.LastInstallationError = "Hotfix failed to stop MWExpertSystem Windows Service.";
                     this.ErrorCode = InstallPackageErrorCode.LegacyHotfix_Failed_To_Stop_MWExpertSystem_Service;
                     break;
-                case (int)HotfixErrorCode.FailedToStartMWExpertService:
+                case (int)EHotfixExitCode.FailedToStartMWExpertSystemService:
                     this.FriendlyError = _resourceManager.GetString("HotfixFailedToStartExpert");
                     this.LastInstallationError = "Hotfix failed to start MWExpertSystem Windows Service.";
                     this.ErrorCode = InstallPackageErrorCode.LegacyHotfix_Failed_To_Start_MWExpertSystem_Service;
                     break;
-                case (int)HotfixErrorCode.FailedToStopOMNetworkService:
+                case (int)EHotfixExitCode.FailedToStopOMNetworkService:
                     this.FriendlyError = _resourceManager.GetString("HotfixFailedToStopOMNetwork");
                     this.LastInstallationError = "Hotfix failed to stop OMNetworkService Windows Service.";
                     this.ErrorCode = InstallPackageErrorCode.LegacyHotfix_Failed_To_Stop_OMNetworkService;
                     break;
-                case (int)HotfixErrorCode.FailedToStartOMNetworkService:
+                case (int)EHotfixExitCode.FailedToStartOMNetworkService:
                     this.FriendlyError = _resourceManager.GetString("HotfixFailedToStartOMNetwork");
                     this.LastInstallationError = "Hotfix failed to start OMNetworkService Windows Service.";
                     this.ErrorCode = InstallPackageErrorCode.LegacyHotfix_Failed_To_Start_OMNetworkService;
                     break;
-                case (int)HotfixErrorCode.FailedToCopyHotfix:
+                case (int)EHotfixExitCode.FailedToPatchDll:
                     this.FriendlyError = _resourceManager.GetString("HotfixFailedToCopyDll");
                     this.LastInstallationError = "Hotfix failed to copy dll.";
                     this.ErrorCode = InstallPackageErrorCode.LegacyHotfix_Failed_To_Copy_Hotfix;
                     break;
-                case (int)HotfixErrorCode.FailedToUpdateDatabase:
+                case (int)EHotfixExitCode.FailedToUpgradeDatabase:
                     this.FriendlyError = _resourceManager.GetString("HotfixFailedToUpdateDatabase");
                     this.LastInstallationError = "Hotfix failed to update MWData database.";
                     this.ErrorCode = InstallPackageErrorCode.LegacyHotfix_Failed_To_Update_Database;
                     break;
-                case (int)HotfixErrorCode.FailedToUpdateConfigFile:
+                case (int)EHotfixExitCode.FailedToUpdateMWExpertSystemConfigurationFile:
                     this.FriendlyError = _resourceManager.GetString("HotfixFailedToUpdateConfigFile");
                     this.LastInstallationError = "Hotfix failed to update MWExpertSystem.exe.config file.";
                     this.ErrorCode = InstallPackageErrorCode.LegacyHotfix_Failed_To_Update_Config_File;
                     break;
-                case (int)HotfixErrorCode.UnexpectedError:
+                case (int)EHotfixExitCode.UnexpectedError:
                     this.FriendlyError = _resourceManager.GetString("HotfixUnexpectedError");
                     this.LastInstallationError = "Unexpected error occurred in hotfix installation.";
                     this.ErrorCode = InstallPackageErrorCode.LegacyHotfix_Unexpected_Error;
