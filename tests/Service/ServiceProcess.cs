@@ -11,8 +11,8 @@ namespace LANRITOR.Tests.Service
     /// MWExpertSystem.exe started in console mode as its own process (ProgramRunner's way, with
     /// stdin kept open for custom command codes and "stop"), on an installed site: a site folder
     /// holding MWData.sdf (the working directory), bin\omdesktop.xml, and the registry values the
-    /// setup writes (Onsite Manager\Install Path) plus the OS's ProductOptions, in a Mono registry
-    /// of its own (MONO_REGISTRY_PATH).
+    /// setup writes (Onsite Manager\Install Path) plus the OS's ProductOptions and Services keys, in a
+    /// Mono registry of its own (MONO_REGISTRY_PATH).
     /// </summary>
     internal sealed class ServiceProcess : IDisposable
     {
@@ -37,7 +37,29 @@ namespace LANRITOR.Tests.Service
             string machine = Path.Combine(site, "registry", "LocalMachine");
             WriteRegistryValue(Path.Combine(machine, "software", "level platforms", "managed workplace", "onsite manager", "install"), "Path", site + "/");
             WriteRegistryValue(Path.Combine(machine, "system", "currentcontrolset", "control", "productoptions"), "ProductType", "WinNT");
+            Directory.CreateDirectory(Path.Combine(machine, "system", "currentcontrolset", "services"));
             return site;
+        }
+
+        /// <summary>
+        /// The installed service: its files in the site's bin (links to the tests' own), registered
+        /// with that ImagePath, its config's ServiceCenterURL pointed at the central server; the
+        /// service then starts from there.
+        /// </summary>
+        public static void InstallBin(string site, string serviceCenterUrl)
+        {
+            string bin = Path.Combine(site, "bin"), config = Path.Combine(bin, "MWExpertSystem.exe.config");
+            WriteRegistryValue(Path.Combine(site, "registry", "LocalMachine", "system", "currentcontrolset", "services", "mwexpertsystem"), "ImagePath", Path.Combine(bin, "MWExpertSystem.exe"));
+            using (var ln = Process.Start(new ProcessStartInfo("find", "\"" + AppDomain.CurrentDomain.BaseDirectory + "\" -maxdepth 1 -type f -exec ln -s -t \"" + bin + "\" {} +") { UseShellExecute = false, RedirectStandardError = true }))
+            {
+                ln.StandardError.ReadToEnd();
+                ln.WaitForExit();
+            }
+            var xml = new System.Xml.XmlDocument();
+            xml.Load(config);
+            xml.SelectSingleNode("/configuration/MW/Primary/add[@key='ServiceCenterURL']/@value").Value = serviceCenterUrl;
+            File.Delete(config);
+            xml.Save(config);
         }
 
         private static void WriteRegistryValue(string keyDir, string name, string value)
@@ -47,10 +69,11 @@ namespace LANRITOR.Tests.Service
                 "<values>\n<value name=\"" + name + "\"\ntype=\"string\">" + System.Security.SecurityElement.Escape(value) + "</value>\n</values>");
         }
 
-        public ServiceProcess(string siteDir)
+        public ServiceProcess(string siteDir, string binDir = null)
         {
             SiteDir = siteDir;
-            string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "MWExpertSystem.exe");
+            string exe = Path.Combine(binDir ?? Path.Combine(siteDir, "bin"), "MWExpertSystem.exe");
+            exe = File.Exists(exe) ? exe : Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "MWExpertSystem.exe");
             bool mono = Type.GetType("Mono.Runtime") != null;
             var psi = new ProcessStartInfo(mono ? "mono" : exe, mono ? "\"" + exe + "\"" : "")
             {
@@ -104,6 +127,18 @@ namespace LANRITOR.Tests.Service
         }
 
         public int ExitCode => process.ExitCode;
+
+        /// <summary>The processor time used so far (under Linux from /proc, whose clock ticks are 10 ms: Mono's Process answers 0).</summary>
+        public TimeSpan ProcessorTime
+        {
+            get
+            {
+                string stat = "/proc/" + process.Id + "/stat";
+                if (!File.Exists(stat)) { process.Refresh(); return process.TotalProcessorTime; }
+                string[] fields = File.ReadAllText(stat).Split(')')[1].Split(' ');
+                return TimeSpan.FromMilliseconds(10 * (long.Parse(fields[12]) + long.Parse(fields[13])));
+            }
+        }
 
         public void Dispose()
         {
