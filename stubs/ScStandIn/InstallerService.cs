@@ -4,6 +4,7 @@
 // keeps the install status of a registered site as <dataDir>/InstallHistory/<site>/<n>.xml;
 // ReportOMUninstall/ReportOMLUninstall move a registered site's file to <dataDir>/Uninstalled/;
 // an unknown site is refused.
+// GetSCInstallationVersion answers the SC version written in <dataDir>/SCVersion.txt.
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -105,7 +106,7 @@ namespace ScStandIn
         public SCOmInstallCheckResponse CheckOmInstall(OMInstallCheckAgent agent) { throw new NotSupportedException(); }
         public bool IsDeviceGuidValid(Guid customerGuid, Guid deviceGuid) { throw new NotSupportedException(); }
         public bool IsCustomerEnrolled(Guid customerGuid) { throw new NotSupportedException(); }
-        public Version GetSCInstallationVersion() { throw new NotSupportedException(); }
+        public Version GetSCInstallationVersion() { return new Version(File.ReadAllText(Path.Combine(StandInState.DataDir, "SCVersion.txt")).Trim()); }
         public string GetLanritorPortalUrl() { throw new NotSupportedException(); }
     }
 }
