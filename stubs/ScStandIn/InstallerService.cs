@@ -5,6 +5,7 @@
 // ReportOMUninstall/ReportOMLUninstall move a registered site's file to <dataDir>/Uninstalled/;
 // an unknown site is refused. GetSCInfo gives this SC's addresses; it and the registration say
 // whether the SC is hosted (customers.txt names a reseller other than "Default").
+// GetSCInstallationVersion answers the SC version written in <dataDir>/SCVersion.txt.
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -132,7 +133,7 @@ namespace ScStandIn
         public SCOmInstallCheckResponse CheckOmInstall(OMInstallCheckAgent agent) { throw new NotSupportedException(); }
         public bool IsDeviceGuidValid(Guid customerGuid, Guid deviceGuid) { throw new NotSupportedException(); }
         public bool IsCustomerEnrolled(Guid customerGuid) { throw new NotSupportedException(); }
-        public Version GetSCInstallationVersion() { throw new NotSupportedException(); }
+        public Version GetSCInstallationVersion() { return new Version(File.ReadAllText(Path.Combine(StandInState.DataDir, "SCVersion.txt")).Trim()); }
         public string GetLanritorPortalUrl() { throw new NotSupportedException(); }
     }
 }
