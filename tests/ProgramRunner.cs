@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 
@@ -29,11 +30,34 @@ namespace LANRITOR.Tests
             }
         }
 
+        private static readonly List<string> dirs = new List<string>();
+
+        /// <summary>A new folder under the temp folder's lanritor-tests, removed when the test has ended (see TestFramework).</summary>
         public static string NewDir()
         {
             string d = Path.Combine(Path.GetTempPath(), "lanritor-tests", Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(d);
+            lock (dirs) dirs.Add(d);
             return d;
+        }
+
+        internal static int DirCount
+        {
+            get { lock (dirs) return dirs.Count; }
+        }
+
+        /// <summary>Removes the folders made since the first <paramref name="from"/>.</summary>
+        internal static void RemoveDirs(int from)
+        {
+            lock (dirs)
+            {
+                for (int i = dirs.Count - 1; i >= from; i--)
+                {
+                    try { Directory.Delete(dirs[i], true); }
+                    catch (IOException) { } // gone already, or still written to by a program left running: seen in the temp folder
+                    dirs.RemoveAt(i);
+                }
+            }
         }
     }
 }

@@ -1,6 +1,6 @@
 // Stand-in for the SC's OMCommand.svc (see WcfServices.cs): RunCommand queues a fast command for
 // its site and waits for the site's result; GetCommand hands each queued command out once;
-// AddCommandResult wakes the waiting caller and is written to <dataDir>/CommandResults.
+// AddCommandResult wakes the waiting caller and is written to <dataDir>/CommandResults (a RAS result with its consent).
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -78,7 +78,7 @@ namespace ScStandIn
         public void AddCommandResult(FastCommandResult result)
         {
             File.AppendAllText(Path.Combine(StandInState.SiteDir("CommandResults"), result.OMGuid + ".txt"),
-                result.CommandGuid + "\t" + result.GetType().FullName + Environment.NewLine);
+                result.CommandGuid + "\t" + result.GetType().FullName + (result is RasCommandResult ras ? "\t" + ras.ConsentResult : "") + Environment.NewLine);
             lock (this)
             {
                 results[result.CommandGuid] = result;

@@ -20,7 +20,7 @@ namespace LANRITOR.Tests.Alerting
     /// </summary>
     public class AlertingTests : IDisposable
     {
-        private readonly string databaseFile = Path.Combine(Path.GetTempPath(), "MWData-" + Guid.NewGuid().ToString("N") + ".sdf");
+        private readonly string databaseFile = Path.Combine(ProgramRunner.NewDir(), "MWData.sdf");
         private readonly DateTime t0 = new DateTime(2024, 5, 1, 10, 0, 0, DateTimeKind.Utc);
 
         public AlertingTests()

@@ -25,7 +25,7 @@ namespace LANRITOR.Tests.Automation
     [Collection("MWData database")]
     public class AutomationModuleTests : IDisposable
     {
-        private readonly string databaseFile = Path.Combine(Path.GetTempPath(), "MWData-" + Guid.NewGuid().ToString("N") + ".sdf");
+        private readonly string databaseFile = Path.Combine(ProgramRunner.NewDir(), "MWData.sdf");
 
         public AutomationModuleTests()
         {

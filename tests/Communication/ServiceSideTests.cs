@@ -63,12 +63,18 @@ namespace LANRITOR.Tests.Communication
 
         public void Dispose()
         {
-            ServiceCenter.Instance.Stop();
-            AdminProxy.CurrentAdminProxy = null;
-            if (!standIn.HasExited)
+            try
             {
-                standIn.Kill();
-                standIn.WaitForExit();
+                ServiceCenter.Instance.Stop();
+                AdminProxy.CurrentAdminProxy = null;
+            }
+            finally
+            {
+                if (!standIn.HasExited)
+                {
+                    standIn.Kill();
+                    standIn.WaitForExit();
+                }
             }
             // Mono's WCF client leaves an ambient transaction on the calling thread.
             System.Transactions.Transaction.Current = null;

@@ -17,7 +17,7 @@ namespace LANRITOR.Tests.Communication
     /// </summary>
     public class TransmissionTests : IDisposable
     {
-        private readonly string databaseFile = Path.Combine(Path.GetTempPath(), "MWData-" + Guid.NewGuid().ToString("N") + ".sdf");
+        private readonly string databaseFile = Path.Combine(ProgramRunner.NewDir(), "MWData.sdf");
         private readonly ITransmissionControllerDataProvider store = new SqlGenericTransmissionControllerDataProvider();
 
         public TransmissionTests()

@@ -15,7 +15,7 @@ namespace LANRITOR.Tests.DataAccess
     /// </summary>
     public class DataAccessTests : IDisposable
     {
-        private readonly string databaseFile = Path.Combine(Path.GetTempPath(), "MWData-" + Guid.NewGuid().ToString("N") + ".sdf");
+        private readonly string databaseFile = Path.Combine(ProgramRunner.NewDir(), "MWData.sdf");
 
         public DataAccessTests()
         {

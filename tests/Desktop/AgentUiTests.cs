@@ -16,7 +16,7 @@ namespace LANRITOR.Tests.Desktop
 
         static string Xdotool(string args)
         {
-            var psi = new ProcessStartInfo("xdotool", args) { UseShellExecute = false, RedirectStandardOutput = true };
+            var psi = new ProcessStartInfo("timeout", "60 xdotool " + args) { UseShellExecute = false, RedirectStandardOutput = true };
             using (var p = Process.Start(psi))
             {
                 string output = p.StandardOutput.ReadToEnd();
@@ -37,13 +37,21 @@ namespace LANRITOR.Tests.Desktop
             };
             using (var p = Process.Start(psi))
             {
-                string window = Xdotool("search --sync --onlyvisible --name " + title).Split('\n')[0];
-                Xdotool("mousemove --window " + window + " " + x + " " + y + " click 1");
-                if (menuDy != 0)
-                    Xdotool("mousemove_relative -- 30 " + menuDy + " click 1");
-                output = p.StandardOutput.ReadToEnd();
-                if (!p.WaitForExit(30000)) { p.Kill(); throw new TimeoutException(title); }
-                return p.ExitCode;
+                try
+                {
+                    string window = Xdotool("search --sync --onlyvisible --name " + title).Split('\n')[0];
+                    Xdotool("mousemove --window " + window + " " + x + " " + y + " click 1");
+                    if (menuDy != 0)
+                        Xdotool("mousemove_relative -- 30 " + menuDy + " click 1");
+                    var read = p.StandardOutput.ReadToEndAsync();
+                    if (!p.WaitForExit(30000)) throw new TimeoutException(title);
+                    output = read.Result;
+                    return p.ExitCode;
+                }
+                finally
+                {
+                    if (!p.HasExited) p.Kill();
+                }
             }
         }
 
@@ -71,7 +79,11 @@ namespace LANRITOR.Tests.Desktop
         [Fact]
         public void ConsentDialog_NonNumericTimeout_Fails()
         {
-            Assert.NotEqual(0, Run("-dialog", "prc", "-timeout", "soon"));
+            // No dialog shows: the timeout's parse throws, uncaught, and Mono ends the program with 1.
+            string output;
+            Assert.Equal(1, ProgramRunner.Run("agentui.exe", ProgramRunner.NewDir(), out output, "-dialog", "prc", "-timeout", "soon"));
+            Assert.Contains("System.FormatException", output);
+            Assert.Contains("at agentui.Program.GetOption", output);
         }
 
         [Fact]

@@ -46,7 +46,12 @@ namespace LANRITOR.Tests.Desktop
 
         public void Dispose()
         {
-            if (!tray.HasExited) tray.Kill();
+            End(tray);
+        }
+
+        static void End(Process p)
+        {
+            if (p != null && !p.HasExited) { p.Kill(); p.WaitForExit(); }
         }
 
         // Written through at once: Mono keeps registry changes in memory for a while, and OMDesktop reads them at its start.
@@ -108,7 +113,7 @@ namespace LANRITOR.Tests.Desktop
 
         static string Window(string title)
         {
-            return Run("xdotool", "search --sync --onlyvisible --name \"" + title + "\"").Split('\n')[0];
+            return Run("timeout", "60 xdotool search --sync --onlyvisible --name \"" + title + "\"").Split('\n')[0];
         }
 
         static void Click(string window, int x, int y)
@@ -122,9 +127,10 @@ namespace LANRITOR.Tests.Desktop
         {
             string data = ProgramRunner.NewDir();
             var sc = Process.Start(new ProcessStartInfo("mono", "\"" + Path.Combine(Here, "ScStandIn.exe") + "\" 46181 \"" + data + "\"") { UseShellExecute = false, RedirectStandardOutput = true });
-            Process desktop = StartDesktop();
+            Process desktop = null;
             try
             {
+                desktop = StartDesktop();
                 WaitFor(() => IconIs(true), 30);
                 int[] at = Icon();
                 Run("xdotool", "mousemove " + at[0] + " " + at[1] + " click 3");
@@ -141,8 +147,8 @@ namespace LANRITOR.Tests.Desktop
             }
             finally
             {
-                desktop.Kill();
-                sc.Kill();
+                End(desktop);
+                End(sc);
             }
         }
 
@@ -194,7 +200,7 @@ namespace LANRITOR.Tests.Desktop
             }
             finally
             {
-                if (!desktop.HasExited) desktop.Kill();
+                End(desktop);
                 AppDomain.Unload(domain);
             }
         }

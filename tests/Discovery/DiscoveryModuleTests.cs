@@ -25,7 +25,7 @@ namespace LANRITOR.Tests.Discovery
     [Collection("MWData database")]
     public class DiscoveryModuleTests : IClassFixture<LocalSshServer>, IDisposable
     {
-        private readonly string databaseFile = Path.Combine(Path.GetTempPath(), "MWData-" + Guid.NewGuid().ToString("N") + ".sdf");
+        private readonly string databaseFile = Path.Combine(ProgramRunner.NewDir(), "MWData.sdf");
         private readonly DiscoveryAdoNetDbProvider store = new DiscoveryAdoNetDbProvider();
 
         static DiscoveryModuleTests()

@@ -66,6 +66,8 @@ namespace LANRITOR.Tests.Installers
         public void PreparedDeviceManagerUpgradeRunsTheScriptsWhoseConditionHoldsAndRecordsTheCurrentVersion()
         {
             // the steps of Install's Device Manager upgrade, the MSI install aside
+            string omKey = LANRITOR.Common.Utils.RegistryRedirectionFor64bitMode(@"SOFTWARE\Level Platforms\Managed Workplace\Onsite Manager");
+            Microsoft.Win32.Registry.LocalMachine.CreateSubKey(omKey).Close(); // the installed product's key, where the version before the upgrade is kept
             string install = Path.Combine(ProgramRunner.NewDir(), "Device Manager");
             Directory.CreateDirectory(Path.Combine(install, "bin"));
             File.Move(NewSdf("12.5.0", "10"), Path.Combine(install, "bin", "MWData.sdf"));
@@ -88,7 +90,7 @@ namespace LANRITOR.Tests.Installers
             var current = VersioningControl.GetCurrentRunningAssemblyFileVersion();
             Assert.Equal(current.Major + "." + current.Minor + "." + current.Build, Scalar(sdf, "SELECT [Value] FROM MWConfig WHERE [Key] = 'VersionNumber'"));
             Assert.Equal(current.Revision.ToString(), Scalar(sdf, "SELECT [Value] FROM MWConfig WHERE [Key] = 'BuildNumber'"));
-            using (var key = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(LANRITOR.Common.Utils.RegistryRedirectionFor64bitMode(@"SOFTWARE\Level Platforms\Managed Workplace\Onsite Manager"), true))
+            using (var key = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(omKey, true))
                 key.DeleteValue("MWProductVersionBeforeUpgrade", false);
         }
 

@@ -11,7 +11,7 @@ namespace LANRITOR.Tests.RemoteControl
     /// <summary>The on-site manager's key container on the MWData database (the SQL CE stand-in over SQLite), as the service's start uses it.</summary>
     public class KeyContainerTests : IDisposable
     {
-        private readonly string databaseFile = Path.Combine(Path.GetTempPath(), "MWData-" + Guid.NewGuid().ToString("N") + ".sdf");
+        private readonly string databaseFile = Path.Combine(ProgramRunner.NewDir(), "MWData.sdf");
 
         public KeyContainerTests()
         {

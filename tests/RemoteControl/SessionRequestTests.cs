@@ -47,6 +47,8 @@ namespace LANRITOR.Tests.RemoteControl
         {
             public void Start(string mwConfig, string url, Guid omGuid)
             {
+                // What Windows always holds, and DesktopReporter reads at its start.
+                Microsoft.Win32.Registry.SetValue(@"HKEY_LOCAL_MACHINE\SYSTEM\CurrentControlSet\Control\ProductOptions", "ProductType", "WinNT");
                 Configurator.MWExpertSystemConfigPathOverride = mwConfig;
                 DesktopReporter.Instance.StartReporting();
                 AdminProxy.CurrentAdminProxy = new StandInAdminProxy(url);
@@ -69,11 +71,17 @@ namespace LANRITOR.Tests.RemoteControl
 
         public void Dispose()
         {
-            if (service != null) service.Stop();
-            if (standIn != null && !standIn.HasExited)
+            try
             {
-                standIn.Kill();
-                standIn.WaitForExit();
+                if (service != null) service.Stop();
+            }
+            finally
+            {
+                if (standIn != null && !standIn.HasExited)
+                {
+                    standIn.Kill();
+                    standIn.WaitForExit();
+                }
             }
             AppDomain.Unload(domain);
             System.Transactions.Transaction.Current = null;
@@ -108,11 +116,11 @@ namespace LANRITOR.Tests.RemoteControl
             var command = new RasCommand(Guid.NewGuid(), Guid.NewGuid(), "127.0.0.1", 3389, "RDP", "", true, omGuid, false);
             var technician = new StandInAdminProxy(url).GetOMCommandService();
             // Mono's WCF serves one call at a time, so the technician does not wait; the consent result is sent only
-            // when consent was asked, and the stand-in writes it down.
+            // when consent was asked, and the stand-in writes it down: allowed, as no one is logged on to ask.
             Assert.Null(technician.RunCommand(command));
             string results = Path.Combine(dataDir, "CommandResults", omGuid + ".txt");
             for (int i = 0; i < 300 && !File.Exists(results); i++) System.Threading.Thread.Sleep(100);
-            Assert.Equal(new[] { command.CommandGuid + "\tLANRITOR.Communication.Commands.RasCommandResult" }, File.ReadAllLines(results));
+            Assert.Equal(new[] { command.CommandGuid + "\tLANRITOR.Communication.Commands.RasCommandResult\tAllowed" }, File.ReadAllLines(results));
         }
     }
 }

@@ -39,12 +39,12 @@ namespace LANRITOR.Tests.Service
 
         public void Dispose()
         {
-            if (domain != null) AppDomain.Unload(domain);
             if (standIn != null && !standIn.HasExited)
             {
                 standIn.Kill();
                 standIn.WaitForExit();
             }
+            if (domain != null) AppDomain.Unload(domain);
         }
 
         private Registrar StartStandInAndDomain()

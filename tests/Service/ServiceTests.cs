@@ -29,7 +29,7 @@ namespace LANRITOR.Tests.Service
     [Collection("MWData database")]
     public class ServiceTests : IDisposable
     {
-        private readonly string databaseFile = Path.Combine(Path.GetTempPath(), "MWData-" + Guid.NewGuid().ToString("N") + ".sdf");
+        private readonly string databaseFile = Path.Combine(ProgramRunner.NewDir(), "MWData.sdf");
 
         private void UseDatabase(string file)
         {

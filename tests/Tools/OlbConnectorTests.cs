@@ -70,15 +70,23 @@ namespace LANRITOR.Tests.Tools
                 File.WriteAllText(Path.Combine(Data, "f" + i), i.ToString());
             string storage = Path.Combine(Agent, "Storage"), output;
             var backup = ToolRunner.Start("OlbConnector.exe", env, "", "backup", "ops@site", "pw", "t");
-            for (int i = 0; i < 600 && (!Directory.Exists(storage) || !Directory.EnumerateFiles(storage, "*", SearchOption.AllDirectories).Any()); i++)
-                Thread.Sleep(50);
+            try
+            {
+                for (int i = 0; i < 600 && (!Directory.Exists(storage) || !Directory.EnumerateFiles(storage, "*", SearchOption.AllDirectories).Any()); i++)
+                    Thread.Sleep(50);
 
-            Assert.Equal(0, Run("", out output, "pause", "ops@site", "pw"));
-            int paused = Directory.GetFiles(storage, "*", SearchOption.AllDirectories).Length;
-            Thread.Sleep(1000);
-            Assert.Equal(paused, Directory.GetFiles(storage, "*", SearchOption.AllDirectories).Length);
+                Assert.Equal(0, Run("", out output, "pause", "ops@site", "pw"));
+                int paused = Directory.GetFiles(storage, "*", SearchOption.AllDirectories).Length;
+                Thread.Sleep(1000);
+                Assert.Equal(paused, Directory.GetFiles(storage, "*", SearchOption.AllDirectories).Length);
 
-            Assert.Equal(0, Run("", out output, "cancel", "ops@site", "pw"));
+                Assert.Equal(0, Run("", out output, "cancel", "ops@site", "pw"));
+            }
+            catch
+            {
+                if (!backup.HasExited) backup.Kill();
+                throw;
+            }
             Assert.Equal(0, ToolRunner.Finish(backup, out output));
             Assert.Equal("Cancelled", File.ReadAllText(Path.Combine(Agent, "backup.state")));
             Assert.True(Directory.GetFiles(storage, "*", SearchOption.AllDirectories).Length < 3002);

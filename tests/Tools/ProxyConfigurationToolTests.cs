@@ -29,6 +29,7 @@ namespace LANRITOR.Tests.Tools
         readonly List<string> requests = new List<string>();
         readonly Dictionary<string, string> env = new Dictionary<string, string>();
         readonly MachineKeyContainer machineKey = new MachineKeyContainer();
+        readonly List<Process> running = new List<Process>();
         readonly int peerPort;
         string exe;
 
@@ -65,6 +66,8 @@ namespace LANRITOR.Tests.Tools
 
         public void Dispose()
         {
+            foreach (Process p in running)
+                if (!p.HasExited) p.Kill();
             peer.Close();
             machineKey.Dispose();
         }
@@ -118,6 +121,7 @@ namespace LANRITOR.Tests.Tools
         Process Start(out string form)
         {
             var p = ToolRunner.Start(exe, env, "");
+            running.Add(p);
             form = null;
             for (int i = 0; i < 60 && form == null && !p.HasExited; i++, Thread.Sleep(500))
                 form = Xdotool("search --onlyvisible --name \"^Proxy Server Settings$\"").Split('\n')
@@ -126,10 +130,11 @@ namespace LANRITOR.Tests.Tools
         }
 
         // The program's exit code; one still on the screen after 30 s is ended.
-        static int Finish(Process p, out string output)
+        int Finish(Process p, out string output)
         {
             if (!p.WaitForExit(30000))
                 p.Kill();
+            running.Remove(p);
             return ToolRunner.Finish(p, out output);
         }
 
