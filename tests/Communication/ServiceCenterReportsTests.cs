@@ -70,6 +70,7 @@ namespace LANRITOR.Tests.Communication
             read = 0;
             AdminProxy.CurrentAdminProxy = new StandInAdminProxy(port);
             ServiceCenter.Instance.Start();
+            Sent();   // what earlier tests of this process left in the buffers (plug-in events) goes first
         }
 
         public void StopServiceCenter()
