@@ -13,7 +13,7 @@ using LANRITOR.DataAccess.Sql;
 using LANRITOR.Setup;
 using Microsoft.Win32;
 using MWInstallManager.Cdn;
-using MWInstallManager.LegacyOMUpgrade;
+using MWInstallManager.DMInstaller;
 using MWInstallManager.OMInstall;
 using MWInstallManager.RebootHandling;
 using System;

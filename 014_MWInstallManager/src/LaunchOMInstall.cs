@@ -7,6 +7,7 @@ using Midalin.MW.Install.Business;
 using LANRITOR.Setup;
 using LANRITOR.Common.OMInstall;
 using MWInstallManager.OMInstall;
+using MWInstallManager.DMInstaller;
 using MWInstallManager.OMInstallUI;
 using Microsoft.Win32;
 using LANRITOR.Common;

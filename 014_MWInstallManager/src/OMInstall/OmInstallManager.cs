@@ -1,4 +1,4 @@
-using GalaSoft.MvvmLight;
+using MDPrep.Component;
 using Midalin.MW.Install.Business;
 using Midalin.MW.Install.Business.Component;
 using Midalin.MW.Install.Business.UpgradeDatabase;
