@@ -3,13 +3,13 @@ using System.Windows;
 namespace MWInstallManager.OMInstallUI
 {
     /// <summary>
-    /// The WPF application that runs the setup window.
+    /// The WPF application that runs the setup window until it is closed.
     /// </summary>
-    public class App : Application
+    public class App
     {
-        public App()
+        public int Run(OMInstallUI window)
         {
-            ShutdownMode = ShutdownMode.OnMainWindowClose;
+            return new Application { ShutdownMode = ShutdownMode.OnMainWindowClose }.Run(window.Window);
         }
     }
 }

@@ -9,9 +9,12 @@ namespace MWInstallManager.OMInstallUI
     /// <summary>
     /// The Onsite Manager setup window: checks the machine as it opens, then Start runs the step of
     /// the manager's type (new install, upgrade, configuration, registration) and shows its status and outcome.
+    /// The WPF window is held, not derived from: every type of the program loads without WPF, which the
+    /// silent verbs need where WPF is missing (WCF's configuration looks through all types of the program).
     /// </summary>
-    public class OMInstallUI : Window
+    public class OMInstallUI
     {
+        public readonly Window Window = new Window();
         private readonly OmInstallManager manager;
         private readonly TextBlock status = new TextBlock { TextWrapping = TextWrapping.Wrap, Margin = new Thickness(10) };
         private readonly Button button = new Button { Content = "Start", Width = 90, Margin = new Thickness(10), HorizontalAlignment = HorizontalAlignment.Right };
@@ -20,20 +23,20 @@ namespace MWInstallManager.OMInstallUI
         public OMInstallUI(OmInstallManager omInstallManager)
         {
             manager = omInstallManager;
-            Title = manager.Title;
-            Width = 560;
-            Height = 260;
+            Window.Title = manager.Title;
+            Window.Width = 560;
+            Window.Height = 260;
             DockPanel panel = new DockPanel();
             DockPanel.SetDock(button, Dock.Bottom);
             panel.Children.Add(button);
             panel.Children.Add(status);
-            Content = panel;
+            Window.Content = panel;
 
             manager.InstallStatusChangedEvent += (s, e) => ShowStatus(e.CurrentStatus, false);
             manager.InstallCompletedEvent += (s, e) => ShowStatus(e.InstallSucceeded ? Result(e.RebootPending) : e.FriendlyError, true);
             manager.RegisterCompletedEvent += (s, e) => ShowStatus(e.Succeeded ? Result(false) : e.FriendlyError, true);
             button.Click += (s, e) => Start();
-            Loaded += (s, e) => Validate();
+            Window.Loaded += (s, e) => Validate();
         }
 
         private void Validate()
@@ -51,9 +54,9 @@ namespace MWInstallManager.OMInstallUI
             }
 
             if (manager.OMInstallManagerType == OMInstallManagerType.OMNewInstall && manager.OnStartupHandleExistingMWDataDB(out text)
-                && MessageBox.Show(this, text, Title, MessageBoxButton.YesNo) != MessageBoxResult.Yes)
+                && MessageBox.Show(Window, text, Window.Title, MessageBoxButton.YesNo) != MessageBoxResult.Yes)
             {
-                Close();
+                Window.Close();
             }
         }
 
@@ -61,7 +64,7 @@ namespace MWInstallManager.OMInstallUI
         {
             if (finished)
             {
-                Close();
+                Window.Close();
                 return;
             }
 
@@ -69,7 +72,7 @@ namespace MWInstallManager.OMInstallUI
             {
                 SCOmInstallCheckResponse check = manager.CheckForExistingOMInstallation();
                 if (check != null && check.DoesOMAlreadyExist
-                    && MessageBox.Show(this, manager.ConstructSCOmInstallCheckResponse(check), Title, MessageBoxButton.YesNo) != MessageBoxResult.Yes)
+                    && MessageBox.Show(Window, manager.ConstructSCOmInstallCheckResponse(check), Window.Title, MessageBoxButton.YesNo) != MessageBoxResult.Yes)
                 {
                     return;
                 }
@@ -96,7 +99,7 @@ namespace MWInstallManager.OMInstallUI
 
         private void ShowStatus(string text, bool done)
         {
-            Dispatcher.BeginInvoke((System.Action)(() =>
+            Window.Dispatcher.BeginInvoke((System.Action)(() =>
             {
                 status.Text = text;
                 if (done)
