@@ -420,7 +420,7 @@ namespace MWInstallManager
         {
             // The SQL instance is set up before the config writes that follow.
             var connectionString = ConfigurationHelper.GetOMConnectionString(true);
-            SqlHelperGeneric.NonMWExperSystemOnly_SetInstance(connectionString, LANRITOR.DataAccess.Sql.DatabaseType.SqlServer);
+            SqlHelperGeneric.NonMWExperSystemOnly_SetInstance(connectionString, LANRITOR.DataAccess.Sql.DatabaseType.SqlCe);
 
             ConfigurationHelper.UpdateMWConfig(MWSettingEntryString.InstallationID, installationId.ToString());
             ConfigurationHelper.UpdateMWConfig(MWSettingEntryString.CustomerGuid, customerGuid.ToString());

@@ -1137,7 +1137,7 @@ namespace MWInstallManager
 
                 // Points the shared SQL helper back at the configured connection after the
                 // database upgrade, before anything else touches the database.
-                SqlHelperGeneric.NonMWExperSystemOnly_SetInstance(this.ConnectionString, DatabaseType.Sql2005);
+                SqlHelperGeneric.NonMWExperSystemOnly_SetInstance(this.ConnectionString, DatabaseType.SqlCe);
                 if (!bRet)
                 {
                     SetupLog.Fatal(strOutError);
@@ -2096,16 +2096,15 @@ namespace MWInstallManager
         /// </summary>
         public void InitOMSQLConnection()
         {
-            // Device Manager uses SQL CE with the Sql2005 type flag. Onsite Manager uses the SqlCe
-            // flag and also waits for its SQL Express instance. The pairing is passed to the
-            // helper exactly as written.
+            // Device Manager uses SQL CE. Onsite Manager uses SQL Server and also waits for its
+            // SQL Express instance.
             if (OMHelpers.IsOML())
             {
                 if (String.IsNullOrEmpty(this._strConnectionString))
                 {
                     this._strConnectionString = ConfigurationHelper.GetOMConnectionString(true);
                 }
-                SqlHelperGeneric.NonMWExperSystemOnly_SetInstance(_strConnectionString, DatabaseType.Sql2005);
+                SqlHelperGeneric.NonMWExperSystemOnly_SetInstance(_strConnectionString, DatabaseType.SqlCe);
             }
             else
             {
@@ -2113,7 +2112,7 @@ namespace MWInstallManager
                 {
                     this._strConnectionString = ConfigurationHelper.GetOMConnectionString(false);
                 }
-                SqlHelperGeneric.NonMWExperSystemOnly_SetInstance(_strConnectionString, DatabaseType.SqlCe);
+                SqlHelperGeneric.NonMWExperSystemOnly_SetInstance(_strConnectionString, DatabaseType.Sql2005);
 
                 // wait for the LPIMWOMEXPRESS service to start
                 int nCount = 0;

@@ -69,7 +69,7 @@ namespace MWInstallManager
 
         private static Guid InitConnectionAndGetSiteGuid(bool isDM)
         {
-            SqlHelperGeneric.NonMWExperSystemOnly_SetInstance(ConfigurationHelper.GetOMConnectionString(isDM), isDM ? DatabaseType.SqlCe : DatabaseType.SqlServer);
+            OMInstall.ConfigureOM.InitConnectionString(isDM);
             return new Guid(OMCommonDataProvider.GetValueFromMWConfig("InstallationID"));
         }
 
