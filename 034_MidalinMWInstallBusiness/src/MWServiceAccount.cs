@@ -56,21 +56,28 @@ namespace LANRITOR.Setup
         {
             try
             {
-                using (PrincipalContext machine = new PrincipalContext(ContextType.Machine))
-                using (GroupPrincipal group = GroupPrincipal.FindByIdentity(machine, IdentityType.Sid, EventLogReadersSid))
-                {
-                    string localSystem = new SecurityIdentifier(WellKnownSidType.LocalSystemSid, null).Value;
-                    if (!group.Members.Contains(machine, IdentityType.Sid, localSystem))
-                    {
-                        group.Members.Add(machine, IdentityType.Sid, localSystem);
-                        group.Save();
-                        SetupLog.Info("Added the local system account to the Event Log Readers group.");
-                    }
-                }
+                AddToEventLogReaders();
             }
             catch (Exception ex)
             {
                 SetupLog.Warn("AddLocalSystemUserToEventLogReaderGroup() exception: " + ex.ToString());
+            }
+        }
+
+        // Apart, so that a machine without the account management library (Mono) fails inside the try above.
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static void AddToEventLogReaders()
+        {
+            using (PrincipalContext machine = new PrincipalContext(ContextType.Machine))
+            using (GroupPrincipal group = GroupPrincipal.FindByIdentity(machine, IdentityType.Sid, EventLogReadersSid))
+            {
+                string localSystem = new SecurityIdentifier(WellKnownSidType.LocalSystemSid, null).Value;
+                if (!group.Members.Contains(machine, IdentityType.Sid, localSystem))
+                {
+                    group.Members.Add(machine, IdentityType.Sid, localSystem);
+                    group.Save();
+                    SetupLog.Info("Added the local system account to the Event Log Readers group.");
+                }
             }
         }
 

@@ -5,7 +5,8 @@
 // ReportOMUninstall/ReportOMLUninstall move a registered site's file to <dataDir>/Uninstalled/;
 // an unknown site is refused. GetSCInfo gives this SC's addresses; it and the registration say
 // whether the SC is hosted (customers.txt names a reseller other than "Default").
-// GetSCInstallationVersion answers the SC version written in <dataDir>/SCVersion.txt.
+// GetSCInstallationVersion answers the SC version written in <dataDir>/SCVersion.txt;
+// IsVarDomainNameValid: the reseller domain stands in customers.txt.
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -83,7 +84,7 @@ namespace ScStandIn
         {
             return Program.ReadCustomers().Values.Any(v => !string.Equals(v, "Default", StringComparison.OrdinalIgnoreCase));
         }
-        public bool IsVarDomainNameValid(string domainName) { throw new NotSupportedException(); }
+        public bool IsVarDomainNameValid(string domainName) { return Program.ReadCustomers().Values.Any(v => string.Equals(v, domainName, StringComparison.OrdinalIgnoreCase)); }
         public void ReportOMUninstall(Guid omGuid) { ReportUninstall(omGuid, "Onsite Manager"); }
         public byte[] GetOMLBrandingData(Guid omlGuid, out string Error) { throw new NotSupportedException(); }
         public void PostOMUpgrade(List<Guid> omGuids) { throw new NotSupportedException(); }
