@@ -1,0 +1,112 @@
+using System;
+using System.IO;
+using System.Xml;
+using Xunit;
+
+namespace LANRITOR.Tests.Installers
+{
+    /// <summary>
+    /// MWInstallManager.exe's verbs run from its Main, as the setups and the service start it, on an installed site
+    /// against the central-server stand-in (InstalledSite).
+    /// </summary>
+    public class MWInstallManagerTests
+    {
+        [Fact]
+        public void DeviceManagerRegistrationStoresItsResult_AnUnknownCustomerIsRefused_AnUnknownVerbExitsWithOne()
+        {
+            using (var site = new InstalledSite(true, InstalledSite.Older))
+            {
+                File.WriteAllText(Path.Combine(site.Setup, "MWSetting.xml"), "<MWSetting><Entry Key='CustomerGuid' Value='" + site.Customer
+                    + "'/><Entry Key='VarDomainName' Value='var.example.test'/><Entry Key='SCMessagingURL' Value='" + site.ScMessagingUrl
+                    + "'/><Entry Key='SCURL' Value='http://127.0.0.1/'/></MWSetting>");
+                Assert.Equal(0, site.Run("DMInstallerRegistration"));
+                Assert.Contains("CustomerGuid=" + site.Customer, File.ReadAllText(site.Sc("Agents", site.SiteGuid + ".txt")));
+                Assert.Equal("true", site.MWConfig("Registered"));
+                Assert.Equal("500", site.Reg("DmErrorCode"));
+
+                File.WriteAllText(site.Sc("customers.txt"), Guid.NewGuid() + "=var.example.test\n");
+                Assert.Equal(1, site.Run("DMInstallerRegistration"));
+                Assert.Equal("CustomerGuid could not be found", site.Reg("DmExitError"));
+                Assert.Equal("false", site.MWConfig("Registered"));
+
+                Assert.Equal(1, site.Run("NoSuchVerb"));
+                Assert.Equal("530", site.Reg("DmErrorCode"));
+            }
+        }
+
+        [Fact]
+        public void DeviceManagerUpgradeFromAnOlderVersionUpgradesTheDatabaseWithTheCdnPackageAndStopsAtMsi_AtItsOwnVersionItRunsTheCdnHotfix()
+        {
+            using (var site = new InstalledSite(true, InstalledSite.Older))
+            {
+                site.Cdn("OMLSetup", "OMLSetup.msi");
+                string scripts = Path.Combine(site.Setup, "DBUpgrade", "SQL", "Upgrade", "from_0701");
+                Directory.CreateDirectory(scripts);
+                File.WriteAllText(Path.Combine(site.Setup, "SupportedDBUpgradePath_OM_CE.xml"), "<configuration><MWData><add key='" + InstalledSite.Older
+                    + "' value='SQL\\Upgrade\\from_0701\\UpgradeFiles_from_0701_CE.xml'/></MWData></configuration>");
+                File.WriteAllText(Path.Combine(scripts, "UpgradeFiles_from_0701_CE.xml"), "<upgrade><file type='sql' path='01.sql'/></upgrade>");
+                File.WriteAllText(Path.Combine(scripts, "01.sql"), "CREATE TABLE Upgraded (A INT)\nGO\nINSERT INTO Upgraded VALUES (7)\nGO\n");
+
+                Assert.Equal(1, site.Run("Upgrade"));
+                string upgraded = Path.Combine(site.Dir, "site" + InstalledSite.Older + "_backup", "bin", "MWData_upgraded.sdf");
+                Assert.Equal(7, Convert.ToInt32(InstalledSite.Sql(upgraded, "SELECT A FROM Upgraded")));
+                Assert.Matches("Unable to launch msiexec.exe.* /i \"[^\"]*unzip/OMLSetup.msi\"", site.Log);
+            }
+            using (var site = new InstalledSite(true, InstalledSite.Current))
+            {
+                site.Cdn("OMLSetup", "OMLSetup.msi");
+                site.Cdn("OMLHotfix", "OMHotfix.exe");
+                Assert.Equal(1, site.Run("Upgrade"));
+                Assert.Contains("cannot be upgraded to the same version", site.Log);
+                var result = new XmlDocument();
+                result.Load(site.Sc("OMInstallResult", site.SiteGuid + ".xml"));
+                Assert.Equal("Unexpected error occurred in hotfix installation.", result.SelectSingleNode("//Table1/LastError").InnerText);
+                Assert.Contains("OMHotfix.exe", site.Log);
+            }
+        }
+
+        [Fact]
+        public void HotfixPatchesTheInstallUpToTheServiceStart_UninstallIsReported_RebootPendingIsCleared()
+        {
+            using (var site = new InstalledSite(true, InstalledSite.Older, "MWInstallLauncher_RebootPending=1"))
+            {
+                Assert.Equal(0, site.Run("RemoveMWInstallLauncherRebootPending"));
+                Assert.Null(site.Reg("MWInstallLauncher_RebootPending"));
+
+                File.WriteAllText(Path.Combine(site.Bin, "Patched.dll"), "old");
+                Directory.CreateDirectory(Path.Combine(site.Setup, "PatchedDll"));
+                File.WriteAllText(Path.Combine(site.Setup, "PatchedDll", "Patched.dll"), "new");
+                Assert.Equal(1, site.Run("HandleDMHotfix"));
+                Assert.Equal("new", File.ReadAllText(Path.Combine(site.Bin, "Patched.dll")));
+                Assert.Equal("old", File.ReadAllText(Path.Combine(site.Dir, "site", "HotFixBackup", InstalledSite.Older.ToString(), "PatchedDll", "Patched.dll")));
+                Assert.Equal(InstalledSite.Current.ToString(), site.Reg("MWProductVersion"));
+                Assert.Contains("FailedToStartMWExpertSystemService", site.Log);
+
+                Directory.CreateDirectory(site.Sc("Agents"));
+                File.WriteAllText(site.Sc("Agents", site.SiteGuid + ".txt"), "CustomerGuid=" + site.Customer + "\n");
+                Assert.Equal(0, site.Run("DMUninstallNotification"));
+                Assert.True(File.Exists(site.Sc("Uninstalled", site.SiteGuid + ".txt")));
+            }
+        }
+
+        [Fact]
+        public void OnsiteManagerSilentRegistrationRegistersTheSite_SilentInstallStopsAtTheMachineCheckThroughWmi()
+        {
+            using (var site = new InstalledSite(false, InstalledSite.Current))
+            {
+                File.WriteAllText(Path.Combine(site.Setup, "InstallPreference.xml"), "<OmIntallPreference Version='" + InstalledSite.Current
+                    + "'><Component ProductName='OM' AutoInstall='true'><Setting Name='SCMessagingUrl' Value='" + site.ScMessagingUrl
+                    + "'/><Setting Name='VarDomainName' Value='var.example.test'/></Component></OmIntallPreference>");
+                File.WriteAllText(Path.Combine(site.Setup, "InstallSupport.xml"), "<OmIntallSupport/>");
+                Assert.Equal(0, site.Run("OMSilentRegistration"));
+                Assert.Equal("true", site.MWConfig("Registered"));
+                Assert.Contains("VarCode=var.example.test", File.ReadAllText(site.Sc("Agents", site.SiteGuid + ".txt")));
+                Assert.True(File.Exists(site.Sc("OMSettings", site.SiteGuid + ".xml")));
+
+                Assert.Equal(1, site.Run("OMSilentNewInstall"));
+                Assert.Equal("528", site.Reg("DmErrorCode"));
+                Assert.Contains("OnStartupValidationWarning", site.Reg("DmExitError"));
+            }
+        }
+    }
+}
