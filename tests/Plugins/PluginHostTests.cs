@@ -82,6 +82,8 @@ namespace LANRITOR.Tests.Plugins
             Devices().Clear();
             typeof(DeviceFactory).GetField("loaded", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(DeviceFactory.Instance(), false);
             Directory.Delete(PluginManager.PluginsFolder, true);
+            // the plug-in's events wait in the service's buffer for a send: none here, so they go, not to a later test
+            Midalin.MW.OM.MWExpertSystem.Business.Sdk.SdkEventsBuffer.Instance.Flush();
         }
 
         private static List<Device> Devices()
