@@ -14,7 +14,7 @@ namespace LANRITOR.Tests.Service
     /// <summary>
     /// Main.RegisterWithServiceCenter and IsRegistered against the central-server stand-in, run in
     /// an application domain that reads the service's own config (its endpoints and binding) with
-    /// ServiceCenterURL pointed at the stand-in.
+    /// ServiceCenterURL pointed at the stand-in; and the service's start on an unregistered site.
     /// </summary>
     public class RegistrationTests : IDisposable
     {
@@ -112,6 +112,36 @@ namespace LANRITOR.Tests.Service
             Assert.Contains("CustomerGuid=" + customer, agent);
             Assert.Contains("VarCode=reseller.example", agent);
             Assert.Contains("Version=12.0.3.4", agent);
+        }
+
+        // An installed Onsite Manager site not yet registered: the service starts MWInstallManager.exe OMSilentRegistration
+        // beside it, which registers the site at the stand-in, and goes on to its modules.
+        [Fact]
+        public void OnAnUnregisteredSiteTheServiceHasTheInstallManagerRegisterIt_AndGoesOn()
+        {
+            using (var site = new LANRITOR.Tests.Installers.InstalledSite(false, LANRITOR.Tests.Installers.InstalledSite.Current))
+            {
+                using (var cp = Process.Start(new ProcessStartInfo("sh", "-c \"find '" + AppDomain.CurrentDomain.BaseDirectory + "' -maxdepth 1 -type f -exec cp -ln -t '" + site.Bin + "' {} +\"") { UseShellExecute = false }))
+                    cp.WaitForExit();   // the installed bin (hard links: Mono runs a symbolic link from its target's folder)
+                File.WriteAllText(Path.Combine(site.Bin, "InstallPreference.xml"), "<OmIntallPreference/>");
+                File.WriteAllText(Path.Combine(site.Bin, "InstallSupport.xml"), "<OmIntallSupport/>");
+                foreach (string statement in File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Schema", "Communication.sql")).Split(';'))
+                    if (statement.Trim().Length > 0) LANRITOR.Tests.Installers.InstalledSite.Sql(Path.Combine(site.Bin, "MWData.sdf"), statement);
+                string config = Path.Combine(site.Bin, "MWExpertSystem.exe.config");
+                var xml = new XmlDocument();
+                xml.Load(config);
+                xml.SelectSingleNode("/configuration/connectionStrings/add[@name='MWData']/@connectionString").Value = "Data Source=" + Path.Combine(site.Bin, "MWData.sdf");
+                xml.Save(config);
+                using (var service = new ServiceProcess(site.Dir, site.Bin, Path.Combine(site.Dir, "drive")))
+                {
+                    Assert.True(service.WaitFor("OM is registered"), service.Output + site.Log);
+                    Assert.Contains("OM still not registered. Attempting to register", service.Output);
+                    Assert.Equal("true", site.MWConfig("Registered"));
+                    Assert.Contains("CustomerGuid=" + site.SiteGuid, File.ReadAllText(site.Sc("Agents", site.SiteGuid + ".txt")));
+                    Assert.True(service.WaitFor("Transmission to the Service Center started for site " + site.SiteGuid), service.Output);
+                    Assert.True(service.WaitFor("Manager: running"), service.Output);
+                }
+            }
         }
     }
 }

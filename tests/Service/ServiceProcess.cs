@@ -69,7 +69,7 @@ namespace LANRITOR.Tests.Service
                 "<values>\n<value name=\"" + name + "\"\ntype=\"string\">" + System.Security.SecurityElement.Escape(value) + "</value>\n</values>");
         }
 
-        public ServiceProcess(string siteDir, string binDir = null)
+        public ServiceProcess(string siteDir, string binDir = null, string systemDrive = null)
         {
             SiteDir = siteDir;
             string exe = Path.Combine(binDir ?? Path.Combine(siteDir, "bin"), "MWExpertSystem.exe");
@@ -86,6 +86,7 @@ namespace LANRITOR.Tests.Service
             psi.EnvironmentVariables["MONO_IOMAP"] = "all";
             psi.EnvironmentVariables["MONO_REGISTRY_PATH"] = Path.Combine(siteDir, "registry");
             psi.EnvironmentVariables["LPIMWOMRoot"] = Path.Combine(siteDir, "bin");
+            if (systemDrive != null) psi.EnvironmentVariables["SystemDrive"] = systemDrive;
             process = new Process { StartInfo = psi };
             process.OutputDataReceived += (s, e) => { if (e.Data != null) lock (lines) lines.Add(e.Data); };
             process.ErrorDataReceived += (s, e) => { if (e.Data != null) lock (lines) lines.Add(e.Data); };
@@ -144,6 +145,7 @@ namespace LANRITOR.Tests.Service
         {
             if (!process.HasExited)
             {
+                using (var children = Process.Start(new ProcessStartInfo("pkill", "-P " + process.Id) { UseShellExecute = false })) children.WaitForExit();   // e.g. MWInstallManager.exe
                 process.Kill();
                 process.WaitForExit(10000);
             }
