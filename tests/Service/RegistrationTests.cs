@@ -123,7 +123,8 @@ namespace LANRITOR.Tests.Service
             {
                 using (var cp = Process.Start(new ProcessStartInfo("sh", "-c \"find '" + AppDomain.CurrentDomain.BaseDirectory + "' -maxdepth 1 -type f -exec cp -ln -t '" + site.Bin + "' {} +\"") { UseShellExecute = false }))
                     cp.WaitForExit();   // the installed bin (hard links: Mono runs a symbolic link from its target's folder)
-                File.WriteAllText(Path.Combine(site.Bin, "InstallPreference.xml"), "<OmIntallPreference/>");
+                File.WriteAllText(Path.Combine(site.Bin, "InstallPreference.xml"), "<OmIntallPreference Version='" + LANRITOR.Tests.Installers.InstalledSite.Current
+                    + "'><Component ProductName='OM'><Setting Name='SCMessagingUrl' Value='" + site.ScMessagingUrl + "'/></Component></OmIntallPreference>");
                 File.WriteAllText(Path.Combine(site.Bin, "InstallSupport.xml"), "<OmIntallSupport/>");
                 foreach (string statement in File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Schema", "Communication.sql")).Split(';'))
                     if (statement.Trim().Length > 0) LANRITOR.Tests.Installers.InstalledSite.Sql(Path.Combine(site.Bin, "MWData.sdf"), statement);
