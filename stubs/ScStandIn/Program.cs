@@ -27,10 +27,10 @@ namespace ScStandIn
             listener.Start();
             WcfServices.Start(port, dataDir);
             ScWebServices.Start(port);
-            Console.WriteLine("ScStandIn listening on http://127.0.0.1:" + port + "/");
             TicketManagement.Start(port, dataDir);
             RemoteBridgeService.Start(port);
             Cdn.Start(port, dataDir);
+            Console.WriteLine("ScStandIn listening on http://127.0.0.1:" + port + "/");
             while (true)
             {
                 HttpListenerContext context = listener.GetContext();

@@ -130,6 +130,8 @@ namespace LANRITOR.Tests.Desktop
             Process desktop = null;
             try
             {
+                string line;
+                while ((line = sc.StandardOutput.ReadLine()) != null && !line.StartsWith("ScStandIn listening")) { }
                 desktop = StartDesktop();
                 WaitFor(() => IconIs(true), 30);
                 int[] at = Icon();
