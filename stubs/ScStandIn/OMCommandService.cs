@@ -78,11 +78,15 @@ namespace ScStandIn
 
         public void AddCommandResult(FastCommandResult result)
         {
-            File.AppendAllText(Path.Combine(StandInState.SiteDir("CommandResults"), result.OMGuid + ".txt"),
-                result.CommandGuid + "\t" + result.GetType().FullName + Environment.NewLine);
             string kept = Path.Combine(StandInState.SiteDir("CommandResults"), result.OMGuid.ToString());
             Directory.CreateDirectory(kept);
-            File.WriteAllBytes(Path.Combine(kept, result.CommandGuid + ".bin"), new LANRITOR.Communication.Core.BinarySerializer().Serialize(result));
+            // moved into place whole, then listed
+            string file = Path.Combine(kept, result.CommandGuid + ".bin");
+            File.WriteAllBytes(file + ".part", new LANRITOR.Communication.Core.BinarySerializer().Serialize(result));
+            File.Delete(file);
+            File.Move(file + ".part", file);
+            File.AppendAllText(Path.Combine(StandInState.SiteDir("CommandResults"), result.OMGuid + ".txt"),
+                result.CommandGuid + "\t" + result.GetType().FullName + Environment.NewLine);
             lock (this)
             {
                 results[result.CommandGuid] = result;

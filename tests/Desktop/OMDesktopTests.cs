@@ -140,7 +140,9 @@ namespace LANRITOR.Tests.Desktop
                 Run("xdotool", "mousemove_relative -- -100 -42 click 1");
                 Click(Window("Request service"), 270, 295);
                 string ticket = Path.Combine(data, "Tickets", "1.xml");
-                WaitFor(() => File.Exists(ticket), 30);
+                // Under Mono a call made on a WinForms thread now and then waits for its send timeout (60 s) the first time,
+                // here the deep link that Submit asks for; the ticket goes after it.
+                WaitFor(() => File.Exists(ticket), 90);
                 string kept = File.ReadAllText(ticket);
                 Assert.Contains("<Title>Service request</Title>", kept);
                 Assert.Contains("6f9619ff-8b86-d011-b42d-00c04fc964ff", kept);
@@ -190,7 +192,8 @@ namespace LANRITOR.Tests.Desktop
                 // A prompt still open (asked here on a channel of its own) is closed by DesktopReporter's cancel.
                 var other = new OMDesktopServiceClient(new System.ServiceModel.NetTcpBinding(), new System.ServiceModel.EndpointAddress(
                     "net.tcp://127.0.0.1:" + (6000 + Process.GetCurrentProcess().SessionId) + "/OMDesktopService"));
-                reboot = Task.Run(() => other.NotifyRebootRequired());
+                // Mono leaves the ambient transaction of a net.tcp channel's opening on its thread, here a pool thread.
+                reboot = Task.Run(() => { try { return other.NotifyRebootRequired(); } finally { System.Transactions.Transaction.Current = null; } });
                 Window("Onsite Manager");
                 reporter.Cancel();
                 Assert.Equal(WUANotifierResult.Postpone, reboot.Result);
