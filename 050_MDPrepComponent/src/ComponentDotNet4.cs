@@ -30,18 +30,7 @@ namespace MDPrep.Component
         {
             string log = Path.Combine(SetupLog.GetLanritorSetupLogFileDir(), "DotNet46SetupLog.html");
             int? exitCode = LaunchInstaller(installProcess, PackageFilePath, string.Format("/q /norestart /log \"{0}\"", log), 45);
-            if (exitCode == null)
-            {
-                LastError = string.Format(GetInstallResourceManager().GetString("IDS_OMAbortedDueToTimeout"), productName);
-            }
-            else if (exitCode == 3010 || exitCode == 1641)
-            {
-                requireReboot = true;
-            }
-            else if (exitCode != 0)
-            {
-                LastError = string.Format(GetInstallResourceManager().GetString("IDS_InstallationExitCode"), productName, exitCode);
-            }
+            LastError = InstallerError(exitCode, ref requireReboot) ?? LastError;
         }
 
         public override bool IsInstallOK()

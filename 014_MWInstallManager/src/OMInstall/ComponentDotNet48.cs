@@ -32,21 +32,13 @@ namespace MWInstallManager.OMInstall
             string log = Path.Combine(SetupLog.GetLanritorSetupLogFileDir(), "DotNet48SetupLog.html");
             string arguments = string.Format("{0} /norestart /log \"{1}\"", SilentInstall ? "/q" : "/passive", log);
             int? exitCode = LaunchInstaller(installProcess, PackageFilePath, arguments, 45);
-            if (exitCode == null)
-            {
-                LastError = string.Format(GetInstallResourceManager().GetString("IDS_OMAbortedDueToTimeout"), productName);
-            }
-            else if (exitCode == 3010 || exitCode == 1641)
-            {
-                requireReboot = true;
-            }
-            else if (exitCode == 1602)
+            if (exitCode == 1602)
             {
                 IsInstallCanceled = true;
             }
-            else if (exitCode != 0)
+            else
             {
-                LastError = string.Format(GetInstallResourceManager().GetString("IDS_InstallationExitCode"), productName, exitCode);
+                LastError = InstallerError(exitCode, ref requireReboot) ?? LastError;
             }
         }
 

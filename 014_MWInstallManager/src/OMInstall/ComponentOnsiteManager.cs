@@ -49,21 +49,13 @@ namespace MWInstallManager.OMInstall
             }
 
             int? exitCode = LaunchInstaller(installProcess, "msiexec.exe", arguments, 30);
-            if (exitCode == null)
-            {
-                LastError = string.Format(GetInstallResourceManager().GetString("IDS_OMAbortedDueToTimeout"), productName);
-            }
-            else if (exitCode == 3010 || exitCode == 1641)
-            {
-                requireReboot = true;
-            }
-            else if (exitCode == 1602)
+            if (exitCode == 1602)
             {
                 IsInstallCanceled = true;
             }
-            else if (exitCode != 0)
+            else
             {
-                LastError = string.Format(GetInstallResourceManager().GetString("IDS_InstallationExitCode"), productName, exitCode);
+                LastError = InstallerError(exitCode, ref requireReboot) ?? LastError;
             }
         }
 

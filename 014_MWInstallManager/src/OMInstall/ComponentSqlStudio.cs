@@ -30,18 +30,7 @@ namespace MWInstallManager.OMInstall
         {
             string arguments = string.Format("{0} /ACTION=Install /FEATURES=Tools /IACCEPTSQLSERVERLICENSETERMS", SilentInstall ? "/Q" : "/QS");
             int? exitCode = LaunchInstaller(installProcess, PackageFilePath, arguments, 60);
-            if (exitCode == null)
-            {
-                LastError = string.Format(GetInstallResourceManager().GetString("IDS_OMAbortedDueToTimeout"), productName);
-            }
-            else if (exitCode == 3010 || exitCode == 1641)
-            {
-                requireReboot = true;
-            }
-            else if (exitCode != 0)
-            {
-                LastError = string.Format(GetInstallResourceManager().GetString("IDS_InstallationExitCode"), productName, exitCode);
-            }
+            LastError = InstallerError(exitCode, ref requireReboot) ?? LastError;
         }
 
         public override bool IsInstallOK()

@@ -167,5 +167,26 @@ namespace Midalin.MW.Install.Business.Component
             SetupLog.Info(string.Format("{0} installation ExitCode = {1}", GetProductName(), installProcess.ExitCode));
             return installProcess.ExitCode;
         }
+
+        /// <summary>
+        /// What an installer's exit code says: null (it ran past its time) and codes other than 0 are the
+        /// error returned; 3010 and 1641 succeed and ask for a reboot.
+        /// </summary>
+        protected string InstallerError(int? exitCode, ref bool requireReboot)
+        {
+            if (exitCode == null)
+            {
+                return string.Format(GetInstallResourceManager().GetString("IDS_OMAbortedDueToTimeout"), GetProductName());
+            }
+            if (exitCode == 3010 || exitCode == 1641)
+            {
+                requireReboot = true;
+            }
+            else if (exitCode != 0)
+            {
+                return string.Format(GetInstallResourceManager().GetString("IDS_InstallationExitCode"), GetProductName(), exitCode);
+            }
+            return null;
+        }
     }
 }
