@@ -89,7 +89,11 @@ namespace ScStandIn
                 }
                 string dir = Path.Combine(dataDir, "DMInstallStatus");
                 Directory.CreateDirectory(dir);
-                doc.Save(Path.Combine(dir, Path.GetFileName(omGuid.Value) + ".xml"));
+                // The program does not wait for the answer: the file is written whole, then named.
+                string file = Path.Combine(dir, Path.GetFileName(omGuid.Value) + ".xml");
+                doc.Save(file + ".part");
+                File.Delete(file);
+                File.Move(file + ".part", file);
                 Answer(context, 200, "text/plain", "OK");
             }
             else

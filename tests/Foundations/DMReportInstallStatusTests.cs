@@ -63,6 +63,8 @@ namespace LANRITOR.Tests.Foundations
                     Assert.False(File.Exists(posted));
 
                     ProgramRunner.Run("DMReportInstallStatus.exe", dir, out output, omGuid, "0", "Success");
+                    // The program exits once its request is sent, without reading the answer.
+                    for (int i = 0; i < 100 && !File.Exists(posted); i++) System.Threading.Thread.Sleep(100);
                     var status = new XmlDocument();
                     status.Load(posted);
                     Assert.Equal("var.example.test", status.SelectSingleNode("/status/add[@name='VarDomainName']/@value").Value);
