@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using Midalin.MW.SCInterface.RmmAgent.Scheduling;
 using Midalin.MW.SCInterface.RmmAgent.Scheduling.AutomationScheduling;
 using Xunit;
@@ -53,6 +54,30 @@ namespace LANRITOR.Tests.Automation
             var byWeek = new AutomationMonthSchedule();
             byWeek.SetMonthSchedule(new DateTime(2024, 1, 1, 8, 0, 0), MonthSchedule.WeekOfMonth.Second, DayOfWeek.Tuesday, null, "W. Europe Standard Time");
             Assert.Equal(Utc(2024, 7, 9, 6, 0), byWeek.GetNextRunTimeAfter(Utc(2024, 6, 16, 0, 0), true));
+        }
+
+        /// <summary>
+        /// 010's Scheduler, as the automation module runs it: a wake of its thread by a schedule change
+        /// (here removing the schedules of another tag) does not run the task it waits for before its time.
+        /// </summary>
+        [Fact]
+        public void Scheduler_WokenByAScheduleChange_RunsNoTaskBeforeItsTime()
+        {
+            int runs = 0;
+            var scheduler = new Midalin.MW.Business.Scheduling.Scheduler();
+            try
+            {
+                scheduler.Resume();
+                scheduler.SubmitSchedules((tag, at, next) => Interlocked.Increment(ref runs), new OnceSchedule(DateTime.UtcNow.AddHours(1)) { Tag = "later" });
+                Thread.Sleep(1000);
+                scheduler.RemoveSchedules("another");
+                Thread.Sleep(2000);
+                Assert.Equal(0, runs);
+            }
+            finally
+            {
+                scheduler.Close();
+            }
         }
     }
 }

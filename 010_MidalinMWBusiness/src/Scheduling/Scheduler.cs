@@ -575,8 +575,8 @@ namespace Midalin.MW.Business.Scheduling
         /// <summary>
         /// Each loop first dispatches the slot chosen in the previous pass, then selects and
         /// removes the next earliest slot, queueing that slot's following occurrence ahead of time,
-        /// and then waits. Waking early through the semaphore runs the current NextTimeSlot
-        /// immediately, even before it is due.
+        /// and then waits. Woken through the semaphore before the current NextTimeSlot is due, it
+        /// waits on for that slot.
         /// </summary>
         private void Execute()
         {
@@ -591,8 +591,9 @@ namespace Midalin.MW.Business.Scheduling
                     {
                         if (m_state != RunState.Paused)
                         {
+                            bool early = NextTimeSlot != null && NextTimeSlot.NextRunTime > DateTime.UtcNow.AddSeconds(1);
                             // Run the most recently removed task in this iteration
-                            if (NextTimeSlot != null)
+                            if (NextTimeSlot != null && !early)
                             {
                                 if (NextTimeSlot.Schedule.CallBack != null)
                                 {
@@ -625,7 +626,11 @@ namespace Midalin.MW.Business.Scheduling
                             }
 
                             // Select the next run task
-                            if (TimeSlots.Count > 0)
+                            if (early)
+                            {
+                                sleepTime = GetSleepTime(NextTimeSlot);
+                            }
+                            else if (TimeSlots.Count > 0)
                             {
                                 if (logger.IsDebugEnabled) logger.Debug("Available TimeSlots: " + System.Environment.NewLine
                                                                                                 + string.Join(Environment.NewLine,
