@@ -80,11 +80,8 @@ namespace ScStandIn
         {
             string kept = Path.Combine(StandInState.SiteDir("CommandResults"), result.OMGuid.ToString());
             Directory.CreateDirectory(kept);
-            // moved into place whole, then listed
-            string file = Path.Combine(kept, result.CommandGuid + ".bin");
-            File.WriteAllBytes(file + ".part", new LANRITOR.Communication.Core.BinarySerializer().Serialize(result));
-            File.Delete(file);
-            File.Move(file + ".part", file);
+            // kept whole, then listed
+            StandInState.KeepWhole(Path.Combine(kept, result.CommandGuid + ".bin"), new LANRITOR.Communication.Core.BinarySerializer().Serialize(result));
             File.AppendAllText(Path.Combine(StandInState.SiteDir("CommandResults"), result.OMGuid + ".txt"),
                 result.CommandGuid + "\t" + result.GetType().FullName + Environment.NewLine);
             lock (this)

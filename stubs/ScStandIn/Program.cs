@@ -89,11 +89,12 @@ namespace ScStandIn
                 }
                 string dir = Path.Combine(dataDir, "DMInstallStatus");
                 Directory.CreateDirectory(dir);
-                // The program does not wait for the answer: the file is written whole, then named.
-                string file = Path.Combine(dir, Path.GetFileName(omGuid.Value) + ".xml");
-                doc.Save(file + ".part");
-                File.Delete(file);
-                File.Move(file + ".part", file);
+                // The program does not wait for the answer.
+                using (MemoryStream content = new MemoryStream())
+                {
+                    doc.Save(content);
+                    StandInState.KeepWhole(Path.Combine(dir, Path.GetFileName(omGuid.Value) + ".xml"), content.ToArray());
+                }
                 Answer(context, 200, "text/plain", "OK");
             }
             else

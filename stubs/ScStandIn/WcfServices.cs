@@ -47,5 +47,13 @@ namespace ScStandIn
             Directory.CreateDirectory(dir);
             return dir;
         }
+
+        // Written whole, then named: a reader that waits for the file never sees it half written.
+        public static void KeepWhole(string file, byte[] content)
+        {
+            File.WriteAllBytes(file + ".part", content);
+            File.Delete(file);
+            File.Move(file + ".part", file);
+        }
     }
 }

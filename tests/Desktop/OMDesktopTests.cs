@@ -140,8 +140,8 @@ namespace LANRITOR.Tests.Desktop
                 Run("xdotool", "mousemove_relative -- -100 -42 click 1");
                 Click(Window("Request service"), 270, 295);
                 string ticket = Path.Combine(data, "Tickets", "1.xml");
-                // Under Mono a call made on a WinForms thread now and then waits for its send timeout (60 s) the first time,
-                // here the deep link that Submit asks for; the ticket goes after it.
+                // Under Mono a call made on a WinForms thread now and then waits for its send timeout (60 s), mostly the
+                // first, the form's device link; the ticket goes after it (README).
                 WaitFor(() => File.Exists(ticket), 90);
                 string kept = File.ReadAllText(ticket);
                 Assert.Contains("<Title>Service request</Title>", kept);
