@@ -48,7 +48,7 @@ namespace LANRITOR.Tests.Patching
         }
 
         [Fact]
-        public void ScanDownload_AcceptsEulasAndDownloads_WithoutInstalling()
+        public void ScanDownload_AcceptsEulasAndDownloads_WithoutInstalling_ScanDownloadInstallThenInstalls()
         {
             string dir = NewAgent(), output;
 
@@ -57,6 +57,9 @@ namespace LANRITOR.Tests.Patching
             Assert.Contains("UpdatesDownloaded: 3", output);
             Assert.Equal("downloaded,eula,reboot", Flags(dir, Kb1));
             Assert.Contains("ServiceEnabled=True", File.ReadAllText(Path.Combine(dir, "updates.txt")));
+
+            Assert.Equal(0, ProgramRunner.Run("SynoTia.exe", dir, out output, "-a", "SCANDOWNLOADINSTALL"));
+            Assert.Equal("downloaded,eula,installed", Flags(dir, Kb2));
         }
 
         [Fact]

@@ -130,14 +130,31 @@ namespace LANRITOR.Tests.RemoteControl
             Assert.Equal("Failed to retrieve child keys.", keys.ErrorMessage);
         }
 
-        /// <summary>The safe-boot setting is read through bcdedit, which Mono lacks: the call's fault names it.</summary>
+        /// <summary>
+        /// The safe-boot setting is read and set through bcdedit, which Mono lacks: the call's fault names it. A bcdedit
+        /// on PATH (the hosts run in this process) keeps the mode it is set to.
+        /// </summary>
         [Fact]
-        public void RebootServiceReadsTheSafeBootSettingThroughBcdedit()
+        public void RebootServiceReadsAndSetsTheSafeBootSettingThroughBcdedit()
         {
             IReBootService reboot = Open<IReBootService>();
             Assert.True(reboot.IsOnline());
             var fault = Assert.Throws<FaultException<ExceptionDetail>>(() => reboot.GetSafeMode());
             Assert.Contains("bcdedit", fault.Detail.Message);
+
+            string dir = ProgramRunner.NewDir(), bcdedit = Path.Combine(dir, "bcdedit.exe"), path = Environment.GetEnvironmentVariable("PATH");
+            File.WriteAllText(bcdedit, "#!/bin/sh\ncase $1 in /set) echo safeboot $4 >$0.txt;; /enum) cat $0.txt;; esac\n");
+            Process.Start("chmod", "+x " + bcdedit).WaitForExit();
+            Environment.SetEnvironmentVariable("PATH", dir + Path.PathSeparator + path);
+            try
+            {
+                Assert.True(reboot.SetSafeMode(SafeBootOption.SafemodeMinimal).Succeeded);
+                Assert.Equal(SafeBootOption.SafemodeMinimal, reboot.GetSafeMode());
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PATH", path);
+            }
         }
 
         /// <summary>The service checks for a domain controller through netapi32 when it starts, which Mono lacks: each call answers that fault.</summary>

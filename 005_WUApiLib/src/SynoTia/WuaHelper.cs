@@ -92,7 +92,8 @@ namespace SynoTia
 
         /// <summary>
         /// Returns a new collection holding only updates that report IsDownloaded after a download
-        /// call that returned orcSucceeded. Otherwise it stays empty.
+        /// call that returned orcSucceeded, or all of them when none needed downloading. Otherwise it
+        /// stays empty.
         /// </summary>
         private UpdateCollection DownloadUpdatesInternal(UpdateCollection updateCollection)
         {
@@ -153,6 +154,10 @@ namespace SynoTia
                 else
                 {
                     Logger.Warn("There is no updates to downloaded.");
+                    foreach (IUpdate update in updateCollection)
+                    {
+                        downloadedUpdates.Add(update);
+                    }
                 }
             }
 

@@ -73,7 +73,7 @@ namespace LANRITOR.ManagementTools.Server.RebootService
 			RebootManagementResult rebootResult = new RebootManagementResult();
 			try
 			{
-				rebootResult.Succeeded = RebootManager.RebootManager.SetSafeMode(SafeBootOption.SafemodeNetwork);
+				rebootResult.Succeeded = RebootManager.RebootManager.SetSafeMode(mode);
 			}
 			catch (Exception ex)
 			{
