@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Data.SqlServerCe;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Text.RegularExpressions;
-using System.Threading;
 using System.Xml;
 using LANRITOR.Common;
 using LANRITOR.Tests.Service;
@@ -92,13 +90,10 @@ namespace LANRITOR.Tests.Automation
                 Assert.Contains("Active Schedules: N/A", service.Output);
                 Assert.Single(Regex.Matches(service.Output, "automated task 9 ended"));
 
-                // Reset reloads the tasks, and the scheduler runs today's once-task again.
+                // Reset reloads the tasks; the once-task with a result for its run time is not run again.
                 service.Send(((int)LightAgentConstants.Command.ResetTodayTasks).ToString());
                 Assert.True(service.WaitFor("Automation Task Scheduler Reset End"), service.Output);
-                Assert.Contains("ResetScheduler: 1 automated tasks scheduled", service.Output);
-                var watch = Stopwatch.StartNew();
-                while (Regex.Matches(service.Output, "automated task 9 ended").Count < 2 && watch.Elapsed < TimeSpan.FromSeconds(60))
-                    Thread.Sleep(250);
+                Assert.Contains("ResetScheduler: 0 automated tasks scheduled", service.Output);
                 service.Send("stop");
                 Assert.True(service.WaitForExit(), service.Output);
             }
@@ -120,7 +115,7 @@ namespace LANRITOR.Tests.Automation
                         Assert.Equal("2", nodes.First()["ReturnCode"].InnerText);
                     }
                 }
-                Assert.Equal(2, runs);
+                Assert.Equal(1, runs);
             }
         }
     }

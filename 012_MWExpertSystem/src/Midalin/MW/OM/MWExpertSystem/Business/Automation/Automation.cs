@@ -104,7 +104,7 @@ namespace Midalin.MW.OM.MWExpertSystem.Business.Automation
 
         /// <summary>
         /// Loads the tasks from MWData again and schedules them from now on; a once-task still
-        /// running is left alone.
+        /// running is left alone, and one with a result for its run time is not run again.
         /// </summary>
         public void ResetScheduler()
         {
@@ -116,6 +116,13 @@ namespace Midalin.MW.OM.MWExpertSystem.Business.Automation
                 {
                     Schedule schedule = (Schedule)new BinaryFormatter().Deserialize(stream);
                     schedule.Tag = task["AutomatedTaskID"];
+                    if (schedule.ScheduleType == ScheduleType.Once && Convert.ToInt32(SqlHelperGeneric.ExecuteScalar(new ParameterizedQuery(
+                        "SELECT COUNT(*) FROM AutomatedTaskResult WHERE AutomatedTaskID = @AutomatedTaskID AND ScheduledRunTime = @ScheduledRunTime",
+                        SqlHelperGeneric.CreateDbParameterInt("@AutomatedTaskID", Convert.ToInt32(schedule.Tag)),
+                        SqlHelperGeneric.CreateDbParameter("@ScheduledRunTime", SqlDbType.DateTime, ((OnceSchedule)schedule).RunTime)))) > 0)
+                    {
+                        continue;
+                    }
                     schedules.Add(schedule);
                 }
             }
