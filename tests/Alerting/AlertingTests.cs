@@ -14,13 +14,14 @@ using Xunit;
 namespace LANRITOR.Tests.Alerting
 {
     /// <summary>
-    /// The service's alerting module, started as the service starts it (Entry.Main), on a fresh
-    /// MWData database (the SQL CE stand-in over SQLite) holding the rules of each test. Rule IDs
-    /// differ from test to test, since the module keeps one tracker a rule for the process.
+    /// The service's alerting module, started as the service starts it (Entry.Main) or in the
+    /// service process, on a fresh site's MWData database (the SQL CE stand-in over SQLite) holding
+    /// the rules of each test. Rule IDs differ from test to test, since the module keeps one
+    /// tracker a rule for the process.
     /// </summary>
     public class AlertingTests : IDisposable
     {
-        private readonly string databaseFile = Path.Combine(ProgramRunner.NewDir(), "MWData.sdf");
+        private readonly string databaseFile = Path.Combine(Service.ServiceProcess.NewSite(), "MWData.sdf");
         private readonly DateTime t0 = new DateTime(2024, 5, 1, 10, 0, 0, DateTimeKind.Utc);
 
         public AlertingTests()
@@ -108,6 +109,31 @@ namespace LANRITOR.Tests.Alerting
             // The occurrences are kept in the database, the ones out of device 8's window dropped.
             Assert.Equal(3L, Convert.ToInt64(Scalar("SELECT COUNT(*) FROM AlertOccurrence WHERE ObjectID = 7")));
             Assert.Equal(2L, Convert.ToInt64(Scalar("SELECT COUNT(*) FROM AlertOccurrence WHERE ObjectID = 8")));
+        }
+
+        [Fact]
+        public void InTheServiceACounterRuleIsRaisedBySamplesOfItsCounterOnly()
+        {
+            // The type's CounterID names the counter (a key attribute), its SampleValue is a limit.
+            Run("INSERT INTO AlertAttributeType (AlertAttributeTypeID, AlertTypeID, AttributeName, DataType, KeyIndex) VALUES (1, 3, 'CounterID', 'Int32', 0), (2, 3, 'SampleValue', 'Double', NULL)");
+            Run("INSERT INTO AlertRule (AlertRuleID, AlertID, AlertTypeID) VALUES (501, 50, 3)");
+            Run("INSERT INTO AlertRuleAttribute (AlertRuleID, AlertAttributeTypeID, Name, Value, DataType) VALUES (501, 1, 'CounterID', '7', 'Int32'), (501, 2, 'SampleValue', '0', 'Double')");
+            Run("INSERT INTO MWConfig ([Key], [Value]) VALUES ('Registered', 'true'), ('InstallationID', @p0), ('CustomerGuid', @p0)", Guid.NewGuid().ToString());
+            string site = Path.GetDirectoryName(databaseFile);
+            Service.ServiceProcess.InstallBin(site, "http://127.0.0.1:9/");
+            File.WriteAllText(Path.Combine(site, "bin", "CSharpCode.cs"), @"using Midalin.MW.OM.MWExpertSystem.Business.Monitoring; using Midalin.MW.OM.MWExpertSystem.Business.Monitoring.PerformanceCounter;
+public class RunCSharp { public static void Run() { for (int i = 7; i < 9; i++) MonitoringService.Instance.AddMonitor(new PerformanceCounterMonitor { CounterID = i,
+    Device = new LANRITOR.ExpertSystem.Factories.Device { DeviceID = 5 + i }, PollingInterval = System.TimeSpan.FromHours(1), StartDelayInterval = System.TimeSpan.FromHours(1),
+    Counter = new System.Diagnostics.PerformanceCounter(""Processor"", ""% Processor Time"", ""_Total"", true) }); } }");
+            using (var service = new Service.ServiceProcess(site))
+            {
+                Assert.True(service.WaitFor("1 attribute-based rules"), service.Output);
+                service.Send("142");
+                service.Send("153");   // polls counter 7 of device 12 and counter 8 of device 13
+                Assert.True(service.WaitFor("SCAN Performance Counter Monitor End"), service.Output);
+                Assert.Contains("Alert raised: AlertRuleID 501, PerformanceCounters 12", service.Output);
+                Assert.DoesNotContain("PerformanceCounters 13", service.Output);
+            }
         }
 
         [Fact]

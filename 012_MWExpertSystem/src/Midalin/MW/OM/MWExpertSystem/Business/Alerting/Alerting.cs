@@ -76,20 +76,20 @@ namespace Midalin.MW.OM.MWExpertSystem.Business.Alerting
         public void ProcessDataPoint(AlertType alertType, int objectID, DateTime timeInUtc, List<DataPointAttributeData> attributes)
         {
             List<AlertRuleDTO> rules;
+            AlertTypeDTO type;
             lock (trackers)
             {
                 rules = alertRules.Where(r => r.Specification.AlertType == alertType).ToList();
+                alertTypes.TryGetValue((int)alertType, out type);
             }
             foreach (AlertRuleDTO rule in rules)
             {
-                if (!IsRuleMet(rule.Specification, attributes))
+                if (!IsRuleMet(rule.Specification, type, attributes))
                     continue;
                 OccurrenceTracker.CheckThresholdResult result;
                 if (!IsThresholdReached(rule.Specification.AlertRuleID, rule.OccurrenceThreshold, objectID, timeInUtc, 1, out result))
                     continue;
 
-                AlertTypeDTO type;
-                alertTypes.TryGetValue((int)alertType, out type);
                 DataSet alert = new DataSet();
                 alert.Tables.Add(AttributesBasedAlertSchema.AttributesBasedRaiseAlert.GetAttributesBasedRaiseAlertTable(rule.Specification.AlertID, objectID,
                     (type != null && type.AlertSourceType.HasValue ? type.AlertSourceType.Value : AlertSourceType.Device).ToString()));
@@ -142,10 +142,12 @@ namespace Midalin.MW.OM.MWExpertSystem.Business.Alerting
         }
 
         /// <summary>
-        /// Each rule attribute that the data point also carries must be met: a number is a limit
-        /// the data point's value reaches (at or over it), any other value must be equivalent.
+        /// Each rule attribute that the data point also carries must be met: a key attribute of the
+        /// alert type (one with a KeyIndex, naming the subject, e.g. the counter) must be equivalent;
+        /// any other number is a limit the data point's value reaches (at or over it), any other
+        /// value must be equivalent.
         /// </summary>
-        private static bool IsRuleMet(AlertRuleSpecification rule, List<DataPointAttributeData> attributes)
+        private static bool IsRuleMet(AlertRuleSpecification rule, AlertTypeDTO type, List<DataPointAttributeData> attributes)
         {
             foreach (AlertRuleAttribute ruleAttribute in rule.Attributes)
             {
@@ -153,7 +155,8 @@ namespace Midalin.MW.OM.MWExpertSystem.Business.Alerting
                 if (data == null)
                     continue;
                 object limit = AttributesBasedAlertingUtil.ConvertAttributeValueFromDbType(ruleAttribute.Value, ruleAttribute.DataType);
-                if (limit is IComparable && !(limit is bool) && !(limit is char) && !(limit is DateTime) && limit.GetType().IsPrimitive)
+                bool key = type != null && type.AlertAttributes.Any(a => a.AlertAttributeTypeID == ruleAttribute.AlertAttributeTypeID && a.KeyIndex.HasValue);
+                if (!key && limit is IComparable && !(limit is bool) && !(limit is char) && !(limit is DateTime) && limit.GetType().IsPrimitive)
                 {
                     object value = AttributesBasedAlertingUtil.ConvertAttributeValueFromDbType(data.Value, ruleAttribute.DataType);
                     if (value == null || ((IComparable)value).CompareTo(limit) < 0)
