@@ -14,7 +14,7 @@ namespace LANRITOR.Tests.Desktop
     /// <summary>
     /// OMDesktop.exe as its own process under Xvfb, with an Onsite Manager install in the registry and
     /// a system tray (trayer) for its icon; the service side is DesktopReporter (041) in its own
-    /// AppDomain with the binding configuration its host would have. Mono names a process by its
+    /// AppDomain with the service's config as built. Mono names a process by its
     /// executable, so OMDesktop runs under a copy of mono called OMDesktop, as DesktopReporter finds it by name.
     /// </summary>
     public class OMDesktopTests : IDisposable
@@ -26,15 +26,12 @@ namespace LANRITOR.Tests.Desktop
 
         public OMDesktopTests()
         {
-            string bin = Path.Combine(install, "bin");
+            string bin = Path.Combine(install, "bin"), xml = Path.Combine(bin, "omdesktop.xml");
             Directory.CreateDirectory(bin);
             Run("ln", "-s bin \"" + Path.Combine(install, "Bin") + "\"");
-            File.Copy(Path.Combine(Here, "omdesktop.xsd"), Path.Combine(bin, "omdesktop.xsd"));
-            File.WriteAllText(Path.Combine(bin, "omdesktop.xml"),
-                File.ReadAllText(Path.Combine(Here, "omdesktop.xml")).Replace("<ucdelay>60</ucdelay>", "<ucdelay>3</ucdelay>"));
-            File.WriteAllText(Path.Combine(bin, "MWExpertSystem.exe.config"),
-                "<configuration><MW><Primary><add key=\"ServiceCenterURL\" value=\"http://127.0.0.1:46181/Messaging\" /></Primary>" +
-                "<General><add key=\"DesktopReporterBasePort\" value=\"6000\" /></General></MW></configuration>");
+            Service.ServiceProcess.InstallBin(install, "http://127.0.0.1:46181/Messaging");
+            File.Delete(xml);
+            File.WriteAllText(xml, File.ReadAllText(Path.Combine(Here, "omdesktop.xml")).Replace("<ucdelay>60</ucdelay>", "<ucdelay>3</ucdelay>"));
             File.Copy(Process.GetCurrentProcess().MainModule.FileName, Path.Combine(install, "OMDesktop"));
             Run("chmod", "+x \"" + Path.Combine(install, "OMDesktop") + "\"");
             SetValue(InstallKey, "IsOML", "True");
@@ -159,17 +156,14 @@ namespace LANRITOR.Tests.Desktop
         [Fact]
         public void DesktopReporter_ReachesTheDesktop_AndStopSwitchEndsIt()
         {
-            string config = Path.Combine(install, "reporter.config");
-            File.WriteAllText(config, "<configuration><system.serviceModel><bindings><netTcpBinding>" +
-                "<binding name=\"NetTcpBinding_IOMDesktopService\" sendTimeout=\"00:05:00\" receiveTimeout=\"00:10:00\" />" +
-                "</netTcpBinding></bindings></system.serviceModel></configuration>");
+            string config = Path.Combine(install, "bin", "MWExpertSystem.exe.config");
             AppDomain domain = AppDomain.CreateDomain("MWExpertSystem", null, new AppDomainSetup { ApplicationBase = Here, ConfigurationFile = config });
             Process desktop = StartDesktop("/l");
             try
             {
                 WaitFor(() => IconIs(true), 30);
                 var reporter = (ReporterHost)domain.CreateInstanceAndUnwrap(typeof(ReporterHost).Assembly.FullName, typeof(ReporterHost).FullName);
-                reporter.Start(Path.Combine(install, "bin", "MWExpertSystem.exe.config"));
+                reporter.Start(config);
 
                 reporter.Status(OMLSTATUS.OML_SC_NOTCONNECTED);
                 WaitFor(() => IconIs(false), 10);
