@@ -105,10 +105,10 @@ public class RunCSharp { public static void Run() {
                 foreach (string statement in new[] { File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Schema", "S1.sql")).Split(new[] { "\n" }, 2, StringSplitOptions.None)[1],
                     "INSERT INTO AlertRule (AlertRuleID, AlertID, AlertTypeID) VALUES (5, 50, 3)",
                     "INSERT INTO AlertRuleAttribute (AlertRuleID, AlertAttributeTypeID, Name, Value, DataType) VALUES (5, 1, 'SampleValue', '0', 'Double')",
-                    "INSERT INTO DiscoveryDevice (DeviceGuid) VALUES ('" + device + "')",
-                    "INSERT INTO DiscoveryIpAddress (Address, IsLocalIP, IsGatewareAddress, IsInLocalSubnet, DeviceGuid, IcmpStatus) VALUES ('127.0.0.1', 1, 0, 1, '" + device + "', 1)" })
+                    "INSERT INTO DiscoveryDevice (DeviceGuid) VALUES (@device)",
+                    "INSERT INTO DiscoveryIpAddress (Address, IsLocalIP, IsGatewareAddress, IsInLocalSubnet, DeviceGuid, IcmpStatus) VALUES ('127.0.0.1', 1, 0, 1, @device, 1)" })
                 {
-                    using (var command = new SqlCeCommand(statement, connection)) command.ExecuteNonQuery();
+                    using (var command = new SqlCeCommand(statement, connection)) { command.Parameters.AddWithValue("@device", device.ToString()); command.ExecuteNonQuery(); }
                 }
             }
             var probe = new TcpListener(IPAddress.Loopback, 0);
