@@ -120,7 +120,8 @@ namespace LANRITOR.Tests.Plugins
             MonitoringService.Instance.Stop();
 
             Assert.Empty(MonitorRepository.Instance.GetMonitors(typeof(PluginPollingMonitor)));
-            Assert.ThrowsAny<Exception>(() => monitor.PollNow());
+            monitor.PollNow();
+            Assert.Contains(memory.GetEvents(), e => e.RenderedMessage == "Poll of monitor " + monitor.MonitorID + " failed");
         }
 
         [Fact]
@@ -184,17 +185,17 @@ namespace LANRITOR.Tests.Plugins
         private class CounterMonitor : PerformanceCounterMonitor
         {
             public int Polls;
-            public override void PollNow() { Polls++; }
+            protected override void Poll() { Polls++; }
         }
 
         private class TestAssetMonitor : AssetMonitor
         {
-            public override void PollNow() { }
+            protected override void Poll() { }
         }
 
         private class TestSnmpMonitor : SnmpCounterMonitor
         {
-            public override void PollNow() { }
+            protected override void Poll() { }
         }
 
         [Fact]

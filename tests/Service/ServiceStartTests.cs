@@ -213,5 +213,40 @@ public class RunCSharp { public static void Run() {
                 Directory.Delete(site, true);   // a copy of the service's folder
             }
         }
+
+        // Run by command 142: a counter monitor without device and counter and a plug-in monitor whose poll throws, due in an hour.
+        private const string FailingMonitors = @"using System; using Midalin.MW.OM.MWExpertSystem.Business.Monitoring; using Midalin.MW.OM.MWExpertSystem.Business.Monitoring.PerformanceCounter;
+using LANRITOR.PluginManagement.Monitoring.HostView; public class Fails : IPollingMonitor { public void Poll(IMonitoringContext c) { throw new InvalidOperationException(); } public void Update(System.Collections.Generic.Dictionary<string, object> s) { } }
+public class RunCSharp { public static void Run() {
+    TimeSpan hour = TimeSpan.FromHours(1);
+    MonitoringService.Instance.AddMonitor(new PerformanceCounterMonitor { MonitorID = 1, PollingInterval = hour, StartDelayInterval = hour });
+    MonitoringService.Instance.AddMonitor(new LANRITOR.ExpertSystem.Monitoring.Plugin.PluginPollingMonitor(""Fails"", """", new Fails()) { MonitorID = 2, PollingInterval = hour, StartDelayInterval = hour });
+} }";
+
+        [Fact]
+        public void FailedPollsAndReportAskedForByCommandsAreLogged_AndTheServiceGoesOn()
+        {
+            string site = ServiceProcess.NewSite();
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            string closed = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
+            probe.Stop();
+            CreateDatabase(Path.Combine(site, "MWData.sdf"), "Registered", "true", "InstallationID", Guid.NewGuid().ToString(), "CustomerGuid", Guid.NewGuid().ToString(), "MwusUrl", closed);
+            ServiceProcess.InstallBin(site, closed + "scmessaging/");
+            File.WriteAllText(Path.Combine(site, "bin", "CSharpCode.cs"), FailingMonitors);
+            using (var service = new ServiceProcess(site))
+            {
+                Assert.True(service.WaitFor("Manager: running"), service.Output);
+                foreach (string code in new[] { "142", "152", "153", "162", "128" })   // monitors, plug-in and counter polls, ASM patch data, probe
+                    service.Send(code);
+                Assert.True(service.WaitFor("License valid"), service.Output);
+                Assert.Contains("Poll of monitor 2 failed", service.Output);
+                Assert.Contains("Poll of monitor 1 failed", service.Output);
+                Assert.Contains("ASM patch data report failed", service.Output);
+                service.Send("stop");
+                Assert.True(service.WaitForExit(), service.Output);
+                Assert.Equal(0, service.ExitCode);
+            }
+        }
     }
 }

@@ -83,6 +83,18 @@ namespace Midalin.MW.OM.MWExpertSystem.Business.ASM.PatchStatusReport
 
         public void SendASMPatchDataToSCNow()
         {
+            try
+            {
+                SendASMPatchData();
+            }
+            catch (Exception ex)
+            {
+                logger.Error("ASM patch data report failed", ex);
+            }
+        }
+
+        private void SendASMPatchData()
+        {
             Container mwus = UpdateServicesManager.CreateMwusClients();
             if (mwus == null)
             {

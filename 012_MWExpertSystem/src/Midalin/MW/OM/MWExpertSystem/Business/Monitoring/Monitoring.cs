@@ -87,14 +87,7 @@ namespace Midalin.MW.OM.MWExpertSystem.Business.Monitoring
         {
             PollingMonitor monitor = (PollingMonitor)state;
             monitor.ExpectedNextPollTime = DateTime.Now + monitor.PollingInterval;
-            try
-            {
-                monitor.PollNow();
-            }
-            catch (Exception ex)
-            {
-                logger.Error("Poll of monitor " + monitor.MonitorID + " failed", ex);
-            }
+            monitor.PollNow();
         }
 
         /// <summary>
@@ -221,7 +214,24 @@ namespace Midalin.MW.OM.MWExpertSystem.Business.Monitoring
 
     public abstract class PollingMonitor : Monitor
     {
-        public abstract void PollNow();
+        private static readonly ILog logger = LogManager.GetLogger(typeof(MonitoringService));
+
+        /// <summary>
+        /// Polls the monitor, on its schedule or when a command asks; a failed poll is logged.
+        /// </summary>
+        public void PollNow()
+        {
+            try
+            {
+                Poll();
+            }
+            catch (Exception ex)
+            {
+                logger.Error("Poll of monitor " + MonitorID + " failed", ex);
+            }
+        }
+
+        protected abstract void Poll();
     }
 }
 
@@ -243,7 +253,7 @@ namespace Midalin.MW.OM.MWExpertSystem.Business.Monitoring.PerformanceCounter
         public int CounterID { get; set; }
         public System.Diagnostics.PerformanceCounter Counter { get; set; }
 
-        public override void PollNow()
+        protected override void Poll()
         {
             PerformanceCounterDataCommandData data = new PerformanceCounterDataCommandData();
             data.PerformanceCounterDataPoints.Add(new PerformanceCounterDataPoint

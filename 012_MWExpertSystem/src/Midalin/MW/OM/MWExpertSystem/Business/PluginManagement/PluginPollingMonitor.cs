@@ -49,7 +49,7 @@ namespace LANRITOR.ExpertSystem.Monitoring.Plugin
             }
         }
 
-        public override void PollNow()
+        protected override void Poll()
         {
             lock (results)
             {
