@@ -237,12 +237,13 @@ public class RunCSharp { public static void Run() {
             using (var service = new ServiceProcess(site))
             {
                 Assert.True(service.WaitFor("Manager: running"), service.Output);
-                foreach (string code in new[] { "142", "152", "153", "162", "128" })   // monitors, plug-in and counter polls, ASM patch data, probe
+                foreach (string code in new[] { "142", "152", "153", "162", "163", "128" })   // monitors, plug-in and counter polls, ASM patch and device data, probe
                     service.Send(code);
                 Assert.True(service.WaitFor("License valid"), service.Output);
                 Assert.Contains("Poll of monitor 2 failed", service.Output);
                 Assert.Contains("Poll of monitor 1 failed", service.Output);
                 Assert.Contains("ASM patch data report failed", service.Output);
+                Assert.Contains("ASM patch device data report failed", service.Output);
                 service.Send("stop");
                 Assert.True(service.WaitForExit(), service.Output);
                 Assert.Equal(0, service.ExitCode);

@@ -127,13 +127,20 @@ namespace Midalin.MW.OM.MWExpertSystem.Business.ASM.PatchStatusReport
 
         public void SendASMPatchDeviceDataToSCNow()
         {
-            Container mwus = UpdateServicesManager.CreateMwusClients();
-            if (mwus == null)
+            try
             {
-                logger.Info("No update server is set; no ASM patch device data to send");
-                return;
+                Container mwus = UpdateServicesManager.CreateMwusClients();
+                if (mwus == null)
+                {
+                    logger.Info("No update server is set; no ASM patch device data to send");
+                    return;
+                }
+                Send("ASMPatchDeviceData", DeviceTable(mwus));
             }
-            Send("ASMPatchDeviceData", DeviceTable(mwus));
+            catch (Exception ex)
+            {
+                logger.Error("ASM patch device data report failed", ex);
+            }
         }
 
         private static DataTable DeviceTable(Container mwus)
