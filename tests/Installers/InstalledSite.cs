@@ -70,7 +70,7 @@ namespace LANRITOR.Tests.Installers
                 if (statement.Trim().Length > 0) Sql(sdf, statement);
             foreach (string row in new[] { "InstallationID=" + SiteGuid, "CustomerGuid=" + (dm ? Customer : SiteGuid), "VarDomainName=var.example.test",
                 "VersionNumber=" + installed.ToString(3), "BuildNumber=" + installed.Revision })
-                Sql(sdf, "INSERT INTO MWConfig ([Key], [Value]) VALUES ('" + row.Replace("=", "', '") + "')");
+                Sql(sdf, "INSERT INTO MWConfig ([Key], [Value]) VALUES (@p0, @p1)", row.Split('='));
 
             bool mono = Type.GetType("Mono.Runtime") != null;
             string exe = Path.Combine(tests, "ScStandIn.exe");
@@ -109,7 +109,7 @@ namespace LANRITOR.Tests.Installers
 
         public string MWConfig(string key)
         {
-            return Convert.ToString(Sql(Path.Combine(Bin, "MWData.sdf"), "SELECT [Value] FROM MWConfig WHERE [Key] = '" + key + "'"));
+            return Convert.ToString(Sql(Path.Combine(Bin, "MWData.sdf"), "SELECT [Value] FROM MWConfig WHERE [Key] = @p0", key));
         }
 
         /// <summary>The CDN's package &lt;name&gt;.7z (a zip, which the 7z stand-in opens as well) holding the named files, with its manifest.</summary>
@@ -126,12 +126,16 @@ namespace LANRITOR.Tests.Installers
                 + Current + "/" + name + ".7z\",\"PackageHash\":\"" + hash + "\"}");
         }
 
-        public static object Sql(string sdf, string sql)
+        public static object Sql(string sdf, string sql, params object[] values)
         {
             using (var connection = new SqlCeConnection("Data Source=" + sdf))
             {
                 connection.Open();
-                using (var command = new SqlCeCommand(sql, connection)) return command.ExecuteScalar();
+                using (var command = new SqlCeCommand(sql, connection))
+                {
+                    for (int i = 0; i < values.Length; i++) command.Parameters.AddWithValue("@p" + i, values[i]);
+                    return command.ExecuteScalar();
+                }
             }
         }
 

@@ -90,19 +90,12 @@ namespace LANRITOR.Tests.Installers
         }
 
         [Fact]
-        public void OnsiteManagerSilentRegistrationRegistersTheSite_SilentInstallStopsAtTheMachineCheckThroughWmi()
+        public void OnsiteManagerSilentInstallStopsAtTheMachineCheckThroughWmi()
         {
             using (var site = new InstalledSite(false, InstalledSite.Current))
             {
-                File.WriteAllText(Path.Combine(site.Setup, "InstallPreference.xml"), "<OmIntallPreference Version='" + InstalledSite.Current
-                    + "'><Component ProductName='OM' AutoInstall='true'><Setting Name='SCMessagingUrl' Value='" + site.ScMessagingUrl
-                    + "'/><Setting Name='VarDomainName' Value='var.example.test'/></Component></OmIntallPreference>");
+                File.WriteAllText(Path.Combine(site.Setup, "InstallPreference.xml"), "<OmIntallPreference/>");
                 File.WriteAllText(Path.Combine(site.Setup, "InstallSupport.xml"), "<OmIntallSupport/>");
-                Assert.Equal(0, site.Run("OMSilentRegistration"));
-                Assert.Equal("true", site.MWConfig("Registered"));
-                Assert.Contains("VarCode=var.example.test", File.ReadAllText(site.Sc("Agents", site.SiteGuid + ".txt")));
-                Assert.True(File.Exists(site.Sc("OMSettings", site.SiteGuid + ".xml")));
-
                 Assert.Equal(1, site.Run("OMSilentNewInstall"));
                 Assert.Equal("528", site.Reg("DmErrorCode"));
                 Assert.Contains("OnStartupValidationWarning", site.Reg("DmExitError"));

@@ -123,8 +123,7 @@ namespace LANRITOR.Tests.Service
             {
                 using (var cp = Process.Start(new ProcessStartInfo("sh", "-c \"find '" + AppDomain.CurrentDomain.BaseDirectory + "' -maxdepth 1 -type f -exec cp -ln -t '" + site.Bin + "' {} +\"") { UseShellExecute = false }))
                     cp.WaitForExit();   // the installed bin (hard links: Mono runs a symbolic link from its target's folder)
-                File.WriteAllText(Path.Combine(site.Bin, "InstallPreference.xml"), "<OmIntallPreference Version='" + LANRITOR.Tests.Installers.InstalledSite.Current
-                    + "'><Component ProductName='OM'><Setting Name='SCMessagingUrl' Value='" + site.ScMessagingUrl + "'/></Component></OmIntallPreference>");
+                File.WriteAllText(Path.Combine(site.Bin, "InstallPreference.xml"), "<OmIntallPreference/>");
                 File.WriteAllText(Path.Combine(site.Bin, "InstallSupport.xml"), "<OmIntallSupport/>");
                 foreach (string statement in File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Schema", "Communication.sql")).Split(';'))
                     if (statement.Trim().Length > 0) LANRITOR.Tests.Installers.InstalledSite.Sql(Path.Combine(site.Bin, "MWData.sdf"), statement);
@@ -139,6 +138,7 @@ namespace LANRITOR.Tests.Service
                     Assert.Contains("OM still not registered. Attempting to register", service.Output);
                     Assert.Equal("true", site.MWConfig("Registered"));
                     Assert.Contains("CustomerGuid=" + site.SiteGuid, File.ReadAllText(site.Sc("Agents", site.SiteGuid + ".txt")));
+                    Assert.True(File.Exists(site.Sc("OMSettings", site.SiteGuid + ".xml")) && File.Exists(site.Sc("OMInstallResult", site.SiteGuid + ".xml")));
                     Assert.True(service.WaitFor("Transmission to the Service Center started for site " + site.SiteGuid), service.Output);
                     Assert.True(service.WaitFor("Manager: running"), service.Output);
                 }
