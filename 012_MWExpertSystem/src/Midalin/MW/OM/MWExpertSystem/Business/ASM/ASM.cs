@@ -83,13 +83,24 @@ namespace Midalin.MW.OM.MWExpertSystem.Business.ASM.PatchStatusReport
 
         public void SendASMPatchDataToSCNow()
         {
+            Logged("ASM patch data", SendASMPatchData);
+        }
+
+        public void SendASMPatchDeviceDataToSCNow()
+        {
+            Logged("ASM patch device data", SendASMPatchDeviceData);
+        }
+
+        /// <summary>A report asked for by a command: its failure is logged, and the service goes on.</summary>
+        private void Logged(string report, Action send)
+        {
             try
             {
-                SendASMPatchData();
+                send();
             }
             catch (Exception ex)
             {
-                logger.Error("ASM patch data report failed", ex);
+                logger.Error(report + " report failed", ex);
             }
         }
 
@@ -125,22 +136,15 @@ namespace Midalin.MW.OM.MWExpertSystem.Business.ASM.PatchStatusReport
             Send("ASMPatchData", patchStatus, deviceTimes);
         }
 
-        public void SendASMPatchDeviceDataToSCNow()
+        private void SendASMPatchDeviceData()
         {
-            try
+            Container mwus = UpdateServicesManager.CreateMwusClients();
+            if (mwus == null)
             {
-                Container mwus = UpdateServicesManager.CreateMwusClients();
-                if (mwus == null)
-                {
-                    logger.Info("No update server is set; no ASM patch device data to send");
-                    return;
-                }
-                Send("ASMPatchDeviceData", DeviceTable(mwus));
+                logger.Info("No update server is set; no ASM patch device data to send");
+                return;
             }
-            catch (Exception ex)
-            {
-                logger.Error("ASM patch device data report failed", ex);
-            }
+            Send("ASMPatchDeviceData", DeviceTable(mwus));
         }
 
         private static DataTable DeviceTable(Container mwus)

@@ -32,7 +32,7 @@ namespace Midalin.MW.OM.MWExpertSystem.Business.Monitoring
     /// </summary>
     public class MonitoringService
     {
-        private static readonly ILog logger = LogManager.GetLogger(typeof(MonitoringService));
+        internal static readonly ILog logger = LogManager.GetLogger(typeof(MonitoringService));
 
         public static readonly MonitoringService Instance = new MonitoringService();
 
@@ -214,8 +214,6 @@ namespace Midalin.MW.OM.MWExpertSystem.Business.Monitoring
 
     public abstract class PollingMonitor : Monitor
     {
-        private static readonly ILog logger = LogManager.GetLogger(typeof(MonitoringService));
-
         /// <summary>
         /// Polls the monitor, on its schedule or when a command asks; a failed poll is logged.
         /// </summary>
@@ -227,7 +225,7 @@ namespace Midalin.MW.OM.MWExpertSystem.Business.Monitoring
             }
             catch (Exception ex)
             {
-                logger.Error("Poll of monitor " + MonitorID + " failed", ex);
+                MonitoringService.logger.Error("Poll of monitor " + MonitorID + " failed", ex);
             }
         }
 
