@@ -76,11 +76,15 @@ namespace LANRITOR.Tests.Automation
                 Execute(connection, "INSERT INTO [MWConfig] ([Key], [Value]) VALUES ('CustomerGuid', @id)", "@id", Guid.NewGuid().ToString());
                 Execute(connection, "INSERT INTO AutomatedTask (AutomatedTaskID, ExecutionTimeout, Schedule, TaskPackage) VALUES (9, 60, @schedule, @package)",
                     "@schedule", Serialized(new OnceSchedule(DateTime.UtcNow)), "@package", Serialized(package));
+                // Task 10 is set to run immediately: the scheduler queues it at the time it is submitted.
+                Execute(connection, "INSERT INTO AutomatedTask (AutomatedTaskID, ExecutionTimeout, Schedule, TaskPackage) VALUES (10, 60, @schedule, @package)",
+                    "@schedule", Serialized(new OnceSchedule()), "@package", Serialized(package));
             }
 
             using (var service = new ServiceProcess(site))
             {
                 Assert.True(service.WaitFor("RunTask: automated task 9 ended"), service.Output);
+                Assert.True(service.WaitFor("RunTask: automated task 10 ended"), service.Output);
                 service.Send(((int)LightAgentConstants.Command.DumpRunningTaskInstances).ToString());
                 Assert.True(service.WaitFor("Dump All Running Automation Task Instances End"), service.Output);
                 service.Send(((int)LightAgentConstants.Command.DumpTaskSchedules).ToString());
@@ -90,7 +94,7 @@ namespace LANRITOR.Tests.Automation
                 Assert.Contains("Active Schedules: N/A", service.Output);
                 Assert.Single(Regex.Matches(service.Output, "automated task 9 ended"));
 
-                // Reset reloads the tasks; the once-task with a result for its run time is not run again.
+                // Reset reloads the tasks; a once-task with a result for its run time, or set to run immediately and with a result, is not run again.
                 service.Send(((int)LightAgentConstants.Command.ResetTodayTasks).ToString());
                 Assert.True(service.WaitFor("Automation Task Scheduler Reset End"), service.Output);
                 Assert.Contains("ResetScheduler: 0 automated tasks scheduled", service.Output);
@@ -99,14 +103,15 @@ namespace LANRITOR.Tests.Automation
             }
 
             using (var connection = new SqlCeConnection("Data Source=" + database))
-            using (var command = new SqlCeCommand("SELECT State, Result FROM AutomatedTaskResult WHERE AutomatedTaskID = 9", connection))
+            using (var command = new SqlCeCommand("SELECT State, Result, AutomatedTaskID FROM AutomatedTaskResult ORDER BY AutomatedTaskID", connection))
             {
                 connection.Open();
-                int runs = 0;
+                var runs = new List<int>();
                 using (var reader = command.ExecuteReader())
                 {
-                    for (; reader.Read(); runs++)
+                    while (reader.Read())
                     {
+                        runs.Add(Convert.ToInt32(reader.GetValue(2)));
                         Assert.Equal((int)AutomationTaskState.ScriptError, Convert.ToInt32(reader.GetValue(0)));
                         var result = new XmlDocument();
                         result.LoadXml(reader.GetString(1));
@@ -115,7 +120,7 @@ namespace LANRITOR.Tests.Automation
                         Assert.Equal("2", nodes.First()["ReturnCode"].InnerText);
                     }
                 }
-                Assert.Equal(1, runs);
+                Assert.Equal(new[] { 9, 10 }, runs);
             }
         }
     }

@@ -15,7 +15,7 @@ namespace LANRITOR.Tests.Installers
 {
     /// <summary>
     /// An installed Device Manager (dm) or Onsite Manager site for MWInstallManager.exe, in a folder of its own: the
-    /// registry the setup wrote (Install key with Path, MWProductVersion, IsOML; the service's ImagePath; .NET 4.8) under
+    /// registry the setup wrote (Install key with Path, MWProductVersion, IsOML; the service's ImagePath; .NET 4.8 and 3.5 SP1) under
     /// its own MONO_REGISTRY_PATH, site\bin with MWExpertSystem.exe.config (ServiceCenterURL at the stand-in; DbType SqlCe
     /// on an Onsite Manager), LANRITOR.Setup.dll and MWData.sdf (InstallationID, CustomerGuid, version), the setup folder the program runs
     /// from (links of the tests' files), and ScStandIn accepting the customer (an Onsite Manager's is its site).
@@ -50,11 +50,14 @@ namespace LANRITOR.Tests.Installers
             File.WriteAllText(Sc("SCVersion.txt"), Current.ToString());
 
             installKey = LANRITOR.Common.Utils.RegistryRedirectionFor64bitMode(@"SOFTWARE\Level Platforms\Managed Workplace\Onsite Manager\Install");
-            var values = new List<string> { "Path=" + Path.Combine(Dir, "site") + "\\", "MWProductVersion=" + installed, "IsOML=" + dm };
+            var values = new List<string> { "Path=" + Path.Combine(Dir, "site") + "\\", "IsOML=" + dm };
+            if (installed != null) values.Add("MWProductVersion=" + installed);
+            installed = installed ?? Current;
             values.AddRange(installValues);
             WriteKey(installKey, values.ToArray());
             WriteKey(@"SYSTEM\CurrentControlSet\Services\MWExpertSystem", "ImagePath=" + Path.Combine(Bin, "MWExpertSystem.exe"));
             WriteKey(@"SOFTWARE\Microsoft\NET Framework Setup\NDP\v4\Full", "Install=1", "Release=528040");
+            WriteKey(@"SOFTWARE\Microsoft\NET Framework Setup\NDP\v3.5", "Install=1", "SP=1");
 
             var config = new XmlDocument();
             config.Load(Path.Combine(tests, "MWExpertSystem.exe.config"));

@@ -104,7 +104,8 @@ namespace Midalin.MW.OM.MWExpertSystem.Business.Automation
 
         /// <summary>
         /// Loads the tasks from MWData again and schedules them from now on; a once-task still
-        /// running is left alone, and one with a result for its run time is not run again.
+        /// running is left alone, and one with a result for its run time is not run again (one set to
+        /// run immediately runs at the time it is queued, so any result of it counts).
         /// </summary>
         public void ResetScheduler()
         {
@@ -117,7 +118,7 @@ namespace Midalin.MW.OM.MWExpertSystem.Business.Automation
                     Schedule schedule = (Schedule)new BinaryFormatter().Deserialize(stream);
                     schedule.Tag = task["AutomatedTaskID"];
                     if (schedule.ScheduleType == ScheduleType.Once && Convert.ToInt32(SqlHelperGeneric.ExecuteScalar(new ParameterizedQuery(
-                        "SELECT COUNT(*) FROM AutomatedTaskResult WHERE AutomatedTaskID = @AutomatedTaskID AND ScheduledRunTime = @ScheduledRunTime",
+                        "SELECT COUNT(*) FROM AutomatedTaskResult WHERE AutomatedTaskID = @AutomatedTaskID" + (((OnceSchedule)schedule).RunImmediately ? "" : " AND ScheduledRunTime = @ScheduledRunTime"),
                         SqlHelperGeneric.CreateDbParameterInt("@AutomatedTaskID", Convert.ToInt32(schedule.Tag)),
                         SqlHelperGeneric.CreateDbParameter("@ScheduledRunTime", SqlDbType.DateTime, ((OnceSchedule)schedule).RunTime)))) > 0)
                     {
