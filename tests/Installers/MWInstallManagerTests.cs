@@ -97,7 +97,7 @@ namespace LANRITOR.Tests.Installers
                 site.Cdn("OMLSetup", "OMLSetup.msi");
                 File.WriteAllText(Path.Combine(site.Setup, "MWSetting.xml"), "<MWSetting><Entry Key='CustomerGuid' Value='" + site.Customer
                     + "'/><Entry Key='SCMessagingURL' Value='" + site.ScMessagingUrl + "'/><Entry Key='CustomerContact_Name' Value='Ann'/></MWSetting>");
-                // the MSI's omDesktop.xml, in the folder as the install names it (site\\Bin)
+                // the MSI's omDesktop.xml, in the folder as the install names it (site\Bin)
                 Directory.CreateDirectory(Path.Combine(site.Dir, "site", "Bin"));
                 File.WriteAllText(Path.Combine(site.Dir, "site", "Bin", "omDesktop.xml"), "<omdesktop><accounts><account><password>secret</password></account></accounts></omdesktop>");
                 Assert.Equal(1, site.Run("NewInstall"));
