@@ -57,8 +57,8 @@ namespace agentui
 			// at 15 gives X=105.
 			var newLocation = new Point( Location.X - lastLocation.X + e.X, Location.Y - lastLocation.Y + e.Y );
 
-			newLocation.X = Math.Max(0, newLocation.X);											// left border
-			newLocation.Y = Math.Max(0, newLocation.Y);											// top border
+			newLocation.X = Math.Max(screen.Left, newLocation.X);								// left border
+			newLocation.Y = Math.Max(screen.Top, newLocation.Y);								// top border
 			newLocation.X = Math.Min( screen.Left + screen.Width - Width,  newLocation.X ); 	// right border
 			newLocation.Y = Math.Min( screen.Top  + screen.Height - Height, newLocation.Y ); 	// bottom border
 
