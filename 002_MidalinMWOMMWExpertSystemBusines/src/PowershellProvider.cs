@@ -107,7 +107,15 @@ namespace Midalin.MW.OM.MWExpertSystem.Business.Sdk.Data.Powershell
             try
             {
                 // The pool keeps at least one and at most two sessions open at a time.
-                return RunspaceFactory.CreateRunspacePool(1, 2, GetConnectionInfo());
+                RunspaceConnectionInfo connectionInfo = GetConnectionInfo();
+                if (connectionInfo != null)
+                {
+                    return RunspaceFactory.CreateRunspacePool(1, 2, connectionInfo);
+                }
+
+                // Without Windows credentials the pool runs on the local machine instead of the
+                // device.
+                return RunspaceFactory.CreateRunspacePool(1, 2);
             }
             catch (Exception ex)
             {
