@@ -16,8 +16,12 @@ namespace Midalin.Mwus.Client.Config
         /// <param name="container"></param>
         public static void RegisterServices(Container container)
         {
-            var configProvider = container.GetInstance<ITenantConfigProvider>();
-            RegisterTenantApiServices(container, configProvider.TenantGuid);
+            container.Register<ITenantGuidContainer>(() => new TenantGuidContainer(container.GetInstance<ITenantConfigProvider>().TenantGuid), Lifestyle.Singleton);
+            container.Register<ITenantConfigService, TenantConfigService>();
+            container.Register<ITargetGroupService, TargetGroupService>();
+            container.Register<IApprovalService, ApprovalService>();
+            container.Register<IDeviceService, DeviceService>();
+            container.Register<IPatchStatusService, PatchStatusService>();
         }
         /// <summary>
         /// Register API services and provide tenant configuration provider implementation.
