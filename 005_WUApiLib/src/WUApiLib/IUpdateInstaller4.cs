@@ -39,7 +39,7 @@ namespace WUApiLib
         /// <summary>
         /// dwFlags is passed as 0 by the only caller.
         /// </summary>
-        [DispId(1610874882)]
+        [DispId(1610940416)]
         [MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
         new void Commit([In] uint dwFlags);
     }
