@@ -292,6 +292,13 @@ namespace LANRITOR.Setup
             }
             catch
             { }
+            finally
+            {
+                if (LanritorSetupEventLog != null)
+                {
+                    LanritorSetupEventLog.Dispose();
+                }
+            }
 
             // Always mirrors the message to the setup log, even when the event log write failed,
             // and always returns true.

@@ -52,6 +52,13 @@ namespace LANRITOR.Setup
             catch
             {
             }
+            finally
+            {
+                if (LanritorSetupEventLog != null)
+                {
+                    LanritorSetupEventLog.Dispose();
+                }
+            }
             WriteToSetupLog(strMsg, type);
 
             return true;

@@ -50,6 +50,13 @@ namespace LANRITOR.Setup
             catch
             {
             }
+            finally
+            {
+                if (LanritorSetupEventLog != null)
+                {
+                    LanritorSetupEventLog.Dispose();
+                }
+            }
 
             
             // also write to setup log
