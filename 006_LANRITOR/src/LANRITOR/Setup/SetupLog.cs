@@ -18,6 +18,7 @@ namespace LANRITOR.Setup
     {
         private static readonly Object fileLock;
         private static string m_strLANRITORSetupEventLogFile;
+        private static bool m_bInAppendFallback;
         private const string LOG_FILE_NAME = "LanritorSetups.log";
         public static bool EnableConsole;
 
@@ -68,8 +69,11 @@ namespace LANRITOR.Setup
         #region File Append
         private static void Append(string strMessage, LogPriority level)
         {
-            // FileInfo throws when the path is null, which happens when the log directory could
-            // not be set up; the exception is not caught here.
+            // The path is null when the log directory could not be set up; nothing is written then.
+            if (string.IsNullOrEmpty(m_strLANRITORSetupEventLogFile))
+            {
+                return;
+            }
             System.IO.FileInfo eventInfo = new System.IO.FileInfo(m_strLANRITORSetupEventLogFile);
             if (eventInfo.Exists)
             {
@@ -113,9 +117,20 @@ namespace LANRITOR.Setup
             catch (Exception ex)
             {
                 // The fallback writes to the event log and then back into SetupLog; a second
-                // failure here can recurse again.
-                Installer NewInstaller = new Installer();
-                NewInstaller.WriteLogEntry("SetupLog LANRITORSetup Append Exception: " + ex.ToString(), EventLogEntryType.Warning);
+                // failure here does not fall back again.
+                if (!m_bInAppendFallback)
+                {
+                    m_bInAppendFallback = true;
+                    try
+                    {
+                        Installer NewInstaller = new Installer();
+                        NewInstaller.WriteLogEntry("SetupLog LANRITORSetup Append Exception: " + ex.ToString(), EventLogEntryType.Warning);
+                    }
+                    finally
+                    {
+                        m_bInAppendFallback = false;
+                    }
+                }
             }
             finally
             {

@@ -25,6 +25,7 @@ namespace LANRITOR.Setup
         /// Member to hold the full path for the Setup log-file
         /// </summary>
         private static string m_strLANRITORSetupEventLogFile;
+        private static bool m_bInAppendFallback;
         /// <summary>
         /// Filename for the Log file
         /// </summary>
@@ -125,10 +126,21 @@ namespace LANRITOR.Setup
             }
             catch (Exception exc)
             {
-                // A write failure is reported to the event log instead. That path can throw from
-                // the event source check.
-                Installer oSetup = new Installer();
-                oSetup.WriteLogEntry("SetupLog LANRITORSetup Append Exception: " + exc.ToString(), EventLogEntryType.Warning);
+                // A write failure is reported to the event log instead, but not again from within
+                // that report. That path can throw from the event source check.
+                if (!m_bInAppendFallback)
+                {
+                    m_bInAppendFallback = true;
+                    try
+                    {
+                        Installer oSetup = new Installer();
+                        oSetup.WriteLogEntry("SetupLog LANRITORSetup Append Exception: " + exc.ToString(), EventLogEntryType.Warning);
+                    }
+                    finally
+                    {
+                        m_bInAppendFallback = false;
+                    }
+                }
             }
             finally
             {
