@@ -508,7 +508,7 @@ namespace LANRITOR.RemoteAccess
         /// <param name="ppBuffer">Pointer to a variable that receives a pointer to the requested information</param>
         /// <param name="pBytesReturned">Pointer to a variable that receives the number of bytes returned</param>
         /// <returns>Returns TRUE if the function succeeds or FALSE otherwise</returns>
-        [DllImport("Wtsapi32.dll", EntryPoint = "WTSQuerySessionInformation", SetLastError = true)]
+        [DllImport("Wtsapi32.dll", EntryPoint = "WTSQuerySessionInformation", SetLastError = true, CharSet = CharSet.Unicode)]
         private static extern bool WTSQuerySessionInformation(IntPtr hServer, int sessionId, WTS_INFO_CLASS wtsInfoClass, out IntPtr ppBuffer, out uint pBytesReturned);
 
         /// <summary>
@@ -780,7 +780,7 @@ namespace LANRITOR.RemoteAccess
             {
                 try
                 {
-                    retCode = WTSLogoffSession(IntPtr.Zero, WTS_CURRENT_SESSION, true);
+                    retCode = retCode || WTSLogoffSession(IntPtr.Zero, WTS_CURRENT_SESSION, true);
                 }
                 catch (Exception ex)
                 {
@@ -803,7 +803,7 @@ namespace LANRITOR.RemoteAccess
             if (WTSQuerySessionInformation(this.m_serverHandle, WTSServices.WTS_CURRENT_SESSION, WTS_INFO_CLASS.WTSUserName,
                 out ptrBuff, out len))
             {
-                this.m_username = Marshal.PtrToStringAuto(ptrBuff, (int)len);
+                this.m_username = Marshal.PtrToStringUni(ptrBuff);
                 logger.InfoFormat("UserName: ({0})", this.m_username);
             }
             else
@@ -842,7 +842,7 @@ namespace LANRITOR.RemoteAccess
             if (WTSQuerySessionInformation(this.m_serverHandle, WTSServices.WTS_CURRENT_SESSION, WTS_INFO_CLASS.WTSApplicationName,
                 out ptrBuff, out len))
             {
-                this.m_applicationName = Marshal.PtrToStringAuto(ptrBuff, (int)len);
+                this.m_applicationName = Marshal.PtrToStringUni(ptrBuff);
                 logger.InfoFormat("ApplicationName: {0}", this.m_applicationName);
             }
             else
@@ -915,7 +915,7 @@ namespace LANRITOR.RemoteAccess
 
             if (WTSQuerySessionInformation(this.m_serverHandle, WTSServices.WTS_CURRENT_SESSION, WTS_INFO_CLASS.WTSClientName, out buffer, out bytesReturned))
             {
-                this.m_clientName = Marshal.PtrToStringAuto(buffer);
+                this.m_clientName = Marshal.PtrToStringUni(buffer);
             }
             else
             {
