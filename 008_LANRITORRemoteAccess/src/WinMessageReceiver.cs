@@ -107,7 +107,7 @@ namespace LANRITOR.RemoteAccess
 
             if (!WTSRegisterSessionNotification(this.Handle, WinMessageReceiver.NOTIFY_FOR_THIS_SESSION))
             {
-                Marshal.ThrowExceptionForHR(Marshal.GetLastWin32Error());
+                Marshal.ThrowExceptionForHR(Marshal.GetHRForLastWin32Error());
                 logger.ErrorFormat("WTSRegisterSessionNotification: error({0})", Marshal.GetLastWin32Error().ToString());
                 return false;
             }
