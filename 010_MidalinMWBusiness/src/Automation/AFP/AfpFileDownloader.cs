@@ -161,9 +161,8 @@ namespace Midalin.MW.Business.Automation.AFP
                 long startIndex = (long)i * maxSizePerRequest;
                 long endIndex = startIndex + maxSizePerRequest - 1;
                 // Clamps the last range to fileSize - 1, as range ends are inclusive; a range
-                // ending exactly at fileSize fails this check and still asks one byte past the
-                // end.
-                if (endIndex > fileSize)  // For the last fragment, its end boundary should be end of the file.
+                // ending at or past fileSize is clamped to the last byte of the file.
+                if (endIndex >= fileSize)  // For the last fragment, its end boundary should be end of the file.
                 {
                     endIndex = fileSize - 1;
                 }
