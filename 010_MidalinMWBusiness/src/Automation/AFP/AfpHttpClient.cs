@@ -112,6 +112,7 @@ namespace Midalin.MW.Business.Automation.AFP
                     // Cancellation here cuts off only the next attempt; this delay itself ignores
                     // the token.
                     await Task.Delay(500).ConfigureAwait(false);
+                    response?.Dispose();
 
                     // Create a new requestMessage because we cannot resend request.
                     // Note, if the HttpRequestMessage object was used in the client.SendAsync(requestMessage) function earlier,
@@ -143,6 +144,7 @@ namespace Midalin.MW.Business.Automation.AFP
             }
 
             logger.Error($"SendRequestWithRetry(): Failed to get the expected response for {requestString}. Response: {response}");
+            response?.Dispose();
 
             return null;
         }
