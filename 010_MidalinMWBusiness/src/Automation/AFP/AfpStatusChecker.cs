@@ -65,8 +65,8 @@ namespace Midalin.MW.Business.Automation.AFP
                 }
                 else
                 {
-                    // A failed fetch returns null and overwrites the cache with it.
-                    afpMetadata = GetStatusFromAfp(afpUrl);
+                    // A failed fetch returns null and keeps the previous cached metadata.
+                    afpMetadata = GetStatusFromAfp(afpUrl) ?? afpMetadata;
                 }
             }
             catch
@@ -75,7 +75,7 @@ namespace Midalin.MW.Business.Automation.AFP
 
                 try
                 {
-                    afpMetadata = GetStatusFromAfp(afpUrl);
+                    afpMetadata = GetStatusFromAfp(afpUrl) ?? afpMetadata;
                 }
                 catch (Exception e)
                 {
