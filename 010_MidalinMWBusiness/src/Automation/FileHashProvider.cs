@@ -8,7 +8,7 @@ namespace Midalin.MW.Business.Automation
     {
         public static string GetSHA256HashFromFile(string filePath)
         {
-            using (FileStream fs = new FileStream(filePath, FileMode.Open))
+            using (FileStream fs = new FileStream(filePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
             {
                 return GetSHA256HashFromStream(fs);
             }
@@ -24,7 +24,7 @@ namespace Midalin.MW.Business.Automation
 
         public static string GetSHA1HashFromFile(string filePath)
         {
-            using (FileStream fs = new FileStream(filePath, FileMode.Open))
+            using (FileStream fs = new FileStream(filePath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
             {
                 using (var sha1 = new SHA1CryptoServiceProvider())
                 {
