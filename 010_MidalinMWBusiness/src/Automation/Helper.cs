@@ -21,7 +21,7 @@ namespace Midalin.MW.Business.Automation
                 // Found it - parse the version string
                 try
                 {
-                    Version requiredVersion = new Version(parts[2]);
+                    Version requiredVersion = new Version(parts[2].Contains(".") ? parts[2] : parts[2] + ".0");
                     return (requiredVersion.Major >= 6);
                 }
                 catch (Exception e)
