@@ -27,7 +27,7 @@ namespace Midalin.MW.Business.RestApiClientBase.Extensions
         /// <returns></returns>
         public static string ToBase64String(this string source)
         {
-            return Convert.ToBase64String(System.Text.Encoding.ASCII.GetBytes(source));
+            return Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(source));
         }
         public static string AddGuid(this String data)
         {
@@ -53,8 +53,8 @@ namespace Midalin.MW.Business.RestApiClientBase.Extensions
         {
             if (data.Contains(@"\"))
             {
+                int i = data.LastIndexOf(@"\");
                 data = data.Replace(@"\", replacementChar);
-                int i = data.LastIndexOf(replacementChar);
                 if (i > 0)
                 {
                     return data.Substring(i + 1);
