@@ -316,9 +316,9 @@ namespace Midalin.MW.Business.Scheduling
         }
 
         /// <summary>
-        /// The Tag is compared as a string. A non-string Tag throws InvalidCastException. Unlike
-        /// the other removal methods, TimeSlots is not rebuilt here, so slots for removed schedules
-        /// stay queued until the next rebuild.
+        /// The Tag is compared as a string. A non-string Tag throws InvalidCastException. Like
+        /// the other removal methods, TimeSlots is rebuilt here, so slots for removed schedules
+        /// are dropped.
         /// </summary>
         public void RemoveSchedules(String tag)
         {
@@ -345,6 +345,9 @@ namespace Midalin.MW.Business.Scheduling
                 {
                     Schedules.Remove(item);
                 }
+                TimeSlots.Clear();
+                this.InitializeTimeSlots(Schedules);
+                NextTimeSlot = null;
             }
             this.PauseAndRestartSchedulerMainThread();
         }
@@ -396,16 +399,18 @@ namespace Midalin.MW.Business.Scheduling
         /// <summary>
         /// After the first call, the slots are rebuilt from the current time so that runs missed
         /// during suspension are not replayed. The first call skips this because the constructor
-        /// has just built them. This work happens without the lock unless the caller already holds
-        /// it, as Resume does.
+        /// has just built them. This work happens under the lock.
         /// </summary>
         public void ReleaseTaskSemaphore()
         {
             if (!firstRun)
             {
-                TimeSlots.Clear();
-                this.InitializeTimeSlots(Schedules);
-                NextTimeSlot = null;
+                lock (this)
+                {
+                    TimeSlots.Clear();
+                    this.InitializeTimeSlots(Schedules);
+                    NextTimeSlot = null;
+                }
             }
             else
             {
@@ -604,16 +609,15 @@ namespace Midalin.MW.Business.Scheduling
                                     ParametrizedRunTask runTask = new ParametrizedRunTask(NextTimeSlot.Schedule.CallBack, NextTimeSlot.Schedule.Tag, NextTimeSlot.ScheduledRunTime, nextScheduledRunTime);
                                     ThreadPool.Run(new RunTask(runTask.Run));
 
-                                    if (nextScheduledRunTime == null)
+                                    if (nextScheduledRunTime == null && Schedules.ContainsKey(NextTimeSlot.Schedule.CallBack))
                                     {
                                         logger.DebugFormat("Execute: No more run time. So Delete the schedule: {0}.", NextTimeSlot.Schedule.Tag);
                                         Schedules[NextTimeSlot.Schedule.CallBack].Remove(NextTimeSlot.Schedule);
                                     }
 
-                                    // Assumes the callback is still registered. If it was removed
-                                    // by tag in the meantime, the dictionary lookup throws
-                                    // KeyNotFoundException and ends the thread.
-                                    if (Schedules[NextTimeSlot.Schedule.CallBack].Count == 0)
+                                    // The callback may have been removed by tag in the meantime,
+                                    // so its entry is checked before the lookup.
+                                    if (Schedules.ContainsKey(NextTimeSlot.Schedule.CallBack) && Schedules[NextTimeSlot.Schedule.CallBack].Count == 0)
                                     {
                                         logger.DebugFormat("Execute: No more run time. So Delete the callback for  the schedule: {0}.", NextTimeSlot.Schedule.Tag);
                                         Schedules.Remove(NextTimeSlot.Schedule.CallBack);
@@ -645,7 +649,7 @@ namespace Midalin.MW.Business.Scheduling
                                 NextTimeSlot = TimeSlots.Values[0];
                                 DateTime? timeNextRunTime = NextTimeSlot.Schedule.GetNextRunTimeAfter(NextTimeSlot.NextRunTime, true);
                                 
-                                if (timeNextRunTime.HasValue)
+                                if (timeNextRunTime.HasValue && !TimeSlots.Values.Any(t => t.Schedule == NextTimeSlot.Schedule && t.ScheduledRunTime == timeNextRunTime.Value))
                                 {
                                     TimeSlot newTimeSlot = new TimeSlot();
                                     newTimeSlot.ScheduledRunTime = timeNextRunTime.Value;
