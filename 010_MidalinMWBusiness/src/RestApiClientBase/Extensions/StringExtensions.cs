@@ -55,7 +55,7 @@ namespace Midalin.MW.Business.RestApiClientBase.Extensions
             {
                 int i = data.LastIndexOf(@"\");
                 data = data.Replace(@"\", replacementChar);
-                if (i > 0)
+                if (i >= 0)
                 {
                     return data.Substring(i + 1);
                 }

@@ -22,7 +22,7 @@ namespace Midalin.MW.Business.UnifiedAV.Extensions
 
         public static string ToBase64String(this string source)
         {
-            return Convert.ToBase64String(Encoding.ASCII.GetBytes(source));
+            return Convert.ToBase64String(Encoding.UTF8.GetBytes(source));
         }
 
         public static string AddGuid(this string data)
@@ -57,17 +57,15 @@ namespace Midalin.MW.Business.UnifiedAV.Extensions
         }
 
         /// <summary>
-        /// Keeps only the text after the last backslash. "C:\dir\f.pdf" gives "f.pdf". Any "="
-        /// already in the name is also treated as a separator, because backslashes are first turned
-        /// into "=".
+        /// Keeps only the text after the last backslash. "C:\dir\f.pdf" gives "f.pdf".
         /// </summary>
         public static string RemovePathFromSting(this string data)
         {
             if (data.Contains(@"\"))
             {
+                int endSubString = data.LastIndexOf(@"\");
                 data = data.Replace(@"\", replacementChar);
-                int endSubString = data.LastIndexOf(replacementChar);
-                if (endSubString > 0)
+                if (endSubString >= 0)
                     return data.Substring(endSubString + 1);
             }
 
