@@ -166,10 +166,15 @@ namespace Midalin.MW.Business.UnifiedAV.Providers.SyberaProvider
         }
 
         /// <summary>
-        /// No blank-id check is made here, so blank ids produce a malformed URL rather than false.
+        /// Like DeleteDevice, blank ids return false without a call.
         /// </summary>
         public async Task<bool> DeleteDeviceAsync(string syberaAccountId, string agentUuid)
         {
+            if (string.IsNullOrWhiteSpace(syberaAccountId) || string.IsNullOrWhiteSpace(agentUuid))
+            {
+                return false;
+            }
+
             await SyberaHandleRequestAsync(new SyberaDeleteRequest()
             {
                 Url = UrlDeviceByAgentUuid(syberaAccountId, agentUuid)
@@ -202,10 +207,15 @@ namespace Midalin.MW.Business.UnifiedAV.Providers.SyberaProvider
         }
 
         /// <summary>
-        /// Like DeleteDeviceAsync, this sends the request without checking for blank ids.
+        /// Like DeleteDeviceAsync, blank ids return false without a call.
         /// </summary>
         public async Task<bool> UpdateDeviceStatusAsync(string syberaAccountId, string agentUuid, bool enabled)
         {
+            if (string.IsNullOrWhiteSpace(syberaAccountId) || string.IsNullOrWhiteSpace(agentUuid))
+            {
+                return false;
+            }
+
             await SyberaHandleRequestAsync(new SyberaPutRequest()
             {
                 Url = UrlPutDevice(syberaAccountId, agentUuid),
@@ -1758,11 +1768,10 @@ namespace Midalin.MW.Business.UnifiedAV.Providers.SyberaProvider
                 return null;
             }
 
-            // The URL is built with UrlGetVirusVault's own defaults, limit 1000 and page 1,
-            // whatever limit and page this method receives.
+            // The URL is built with the limit and page this method receives.
             var res = SyberaHandleRequest(new SyberaGetRequest()
             {
-                Url = UrlGetVirusVault(syberaAccountId, deviceId)
+                Url = UrlGetVirusVault(syberaAccountId, deviceId, limit, page)
             });
 
             if (!string.IsNullOrWhiteSpace(res))
@@ -1785,10 +1794,9 @@ namespace Midalin.MW.Business.UnifiedAV.Providers.SyberaProvider
                 return null;
             }
 
-            // The same defaults apply here, so the 10 declared above does not reach the request.
             var res = await SyberaHandleRequestAsync(new SyberaGetRequest()
             {
-                Url = UrlGetVirusVault(syberaAccountId, deviceId)
+                Url = UrlGetVirusVault(syberaAccountId, deviceId, limit, page)
             });
 
             if (!string.IsNullOrWhiteSpace(res))
