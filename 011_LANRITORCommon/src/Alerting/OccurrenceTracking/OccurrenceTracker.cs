@@ -78,21 +78,25 @@ namespace LANRITOR.Common.Alerting.OccurrenceTracking
         public CheckThresholdResult TrackAndCheckThreshold(int objectID, OccurrenceInstance occurrence, out bool isMultipleOfThreshold)
         {
             isMultipleOfThreshold = false;
-            CheckThresholdResult result = TrackAndCheckThreshold(objectID, occurrence);
-            // Evaluated after the new occurrence is enqueued and stale entries are removed.
-            isMultipleOfThreshold = IsNumberOfOccurrencesIsMultipleOfThreshold(objectID);
-
-            if (result != null)
-            {
-                // Replaces the window start with the start of the current round of
-                // NumberOfOccurrences entries.
-                if (_firstOccurrenaceInRound != null)
+            lock (TrackAndCheckThresholdInProgressLock)
+                lock (_occurrences)
                 {
-                    result.SetFirstOccurrence(_firstOccurrenaceInRound.DataObservedDateTimeInUTC);
-                }
-            }
+                    CheckThresholdResult result = TrackAndCheckThreshold(objectID, occurrence);
+                    // Evaluated after the new occurrence is enqueued and stale entries are removed.
+                    isMultipleOfThreshold = IsNumberOfOccurrencesIsMultipleOfThreshold(objectID);
 
-            return result;
+                    if (result != null)
+                    {
+                        // Replaces the window start with the start of the current round of
+                        // NumberOfOccurrences entries.
+                        if (_firstOccurrenaceInRound != null)
+                        {
+                            result.SetFirstOccurrence(_firstOccurrenaceInRound.DataObservedDateTimeInUTC);
+                        }
+                    }
+
+                    return result;
+                }
         }
 
         /// <summary>
@@ -128,6 +132,7 @@ namespace LANRITOR.Common.Alerting.OccurrenceTracking
                         var queueOverloadedException = new MaxOccurrenceQueueException(_alertRuleID, MaxQueueItemCountSafetyLimit, objectID);
                         _logger.Error(queueOverloadedException);
                         _occurrences[objectID].Clear();
+                        _occurrenceTrackerDataProvider.DeleteOccurrences(_alertRuleID, objectID);
                         throw queueOverloadedException;
                     }
 
@@ -331,8 +336,9 @@ namespace LANRITOR.Common.Alerting.OccurrenceTracking
 
             if (latestAlertTimeInQueue > timeEntryToCheckAgainstQueue)
             {
-                // Wipe data for the object in memory because the new data is older than what is tracked
+                // Wipe data for the object in memory and storage because the new data is older than what is tracked
                 _occurrences[objectID].Clear();
+                _occurrenceTrackerDataProvider.DeleteOccurrences(_alertRuleID, objectID);
                 var exception = new OccurrenceOutOfSequenceException(objectID, latestAlertTimeInQueue, timeEntryToCheckAgainstQueue);
                 _logger.Warn(exception);
                 throw exception;
