@@ -73,7 +73,7 @@ namespace LANRITOR.Common.AttributeBasedAlert
                 otherAttributeValue = SearchOptions.FromXmlString((string)otherAttributeValue);
             }
 
-            if (!myAttributeValue.Equals(otherAttributeValue)) return false;
+            if (!object.Equals(myAttributeValue, otherAttributeValue)) return false;
 
             return true;
         }
