@@ -98,9 +98,9 @@ namespace LANRITOR.Common
             options.CompilerOptions = "/optimize"; // Optimize code.
             // Perform the compilation
             CompilerResults results = provider.CompileAssemblyFromSource(options, new string[] {source});
-            // Errors also holds warnings, so any warning reported at level 1 throws as well. The
+            // Errors also holds warnings, but only actual errors cause a throw. The
             // message includes the full source.
-            if (results.Errors.Count > 0)
+            if (results.Errors.HasErrors)
             {
                 StringBuilder errors = new StringBuilder();
                 errors.AppendFormat("Errors building {0} into {1}\n\n",
