@@ -422,7 +422,7 @@ namespace LANRITOR.Common.CompressionLibrary
             long numberOfStrings =  GetPlatformBasedWord(sizeOfWordInBytes, uncompressedBytes, ref currentIndex);
 
 
-            while( currentIndex < numberOfStrings + sizeOfWordInBytes + 1 )
+            while( currentIndex < numberOfStrings * sizeOfWordInBytes + sizeOfWordInBytes + 1 )
             {
                 long stringLength = GetPlatformBasedWord(sizeOfWordInBytes, uncompressedBytes, ref currentIndex);
                 
