@@ -5,6 +5,8 @@ namespace LANRITOR.Common.Configuration
 	using System.Configuration;
 	using System.IO;
 	using System.Reflection;
+	using System.Runtime.CompilerServices;
+	using System.Runtime.Serialization;
 	using System.Security;
 	using System.Text;
 	using System.Threading;
@@ -30,6 +32,9 @@ namespace LANRITOR.Common.Configuration
 		public static string MWExpertSystemConfigPathOverride;
 
 		private string				m_configFileName;
+		[NonSerialized]
+		private Assembly			m_callingAssembly;
+		[NonSerialized]
 		private System.Xml.XmlDocument doc; 
 
         /// <summary>
@@ -37,6 +42,7 @@ namespace LANRITOR.Common.Configuration
         /// </summary>
 		public Configurator()
 		{
+			m_callingAssembly = Assembly.GetCallingAssembly();
 			m_configFileName = GetMwConfigurationConfigPath();
 
 			doc = new System.Xml.XmlDocument();
@@ -50,6 +56,16 @@ namespace LANRITOR.Common.Configuration
 		{
 			m_configFileName = path;
 
+			doc = new System.Xml.XmlDocument();
+			doc.Load(m_configFileName);
+		}
+
+        /// <summary>
+        /// Reloads the configuration document after deserialization.
+        /// </summary>
+		[OnDeserialized]
+		private void OnDeserialized(StreamingContext context)
+		{
 			doc = new System.Xml.XmlDocument();
 			doc.Load(m_configFileName);
 		}
@@ -103,7 +119,7 @@ namespace LANRITOR.Common.Configuration
 						{
 							//okay, we've found one
 						}
-						else if (Assembly.GetCallingAssembly() != null && File.Exists((path = Path.Combine(Path.GetDirectoryName(Assembly.GetCallingAssembly().Location), CONFIGFILENAME))))
+						else if (m_callingAssembly != null && File.Exists((path = Path.Combine(Path.GetDirectoryName(m_callingAssembly.Location), CONFIGFILENAME))))
 						{
 							//found next to the calling assembly; this may not be correct if the EXE is more than one level up
 						}
@@ -119,9 +135,14 @@ namespace LANRITOR.Common.Configuration
                     path = mwExpertSystemRk.GetValue("ImagePath").ToString().Trim('"') + ".config";
                 }
             }
-            catch (Exception)
+            catch (ConfigurationErrorsException)
             {
-                //errors while locating the file are ignored; the last attempted path is returned
+                throw;
+            }
+            catch (Exception ex)
+            {
+                //other errors while locating the file are reported as a configuration error
+                throw new ConfigurationErrorsException("Cannot locate the MWExpertSystem.exe.config file.", ex);
             }
             finally
             {
@@ -193,6 +214,7 @@ namespace LANRITOR.Common.Configuration
         /// <param name="sectionName">The full path of the section expressed as XPath.  Example:  MW/Logging/LogFile</param>
         /// <param name="section">An instance of NameValueCollection with all of the key/value pairs for the section.</param>
         /// <returns>0 if no errors occur</returns>
+		[MethodImpl(MethodImplOptions.Synchronized)]
 		public int SetSection(string sectionName, NameValueCollection section)
 		{
 			bool sectionGroupElementFound = false;
@@ -216,7 +238,7 @@ namespace LANRITOR.Common.Configuration
 			{
 				foreach(XmlNode n in sectionElements)
 				{
-					if(n.Attributes["name"].Value == sectionElementName)
+					if(n.Attributes != null && n.Attributes["name"] != null && n.Attributes["name"].Value == sectionElementName)
 					{
 						sectionElement = (XmlElement)n;
 						sectionGroupElementFound = true;
@@ -247,7 +269,7 @@ namespace LANRITOR.Common.Configuration
 			{
 				foreach(XmlNode n in sectionGroupElements)
 				{
-					if(n.Attributes["name"].Value == sectionGroupElementName)
+					if(n.Attributes != null && n.Attributes["name"] != null && n.Attributes["name"].Value == sectionGroupElementName)
 					{
 						sectionGroupElement = (XmlElement)n;
 						sectionElementFound = true;
@@ -327,6 +349,8 @@ namespace LANRITOR.Common.Configuration
 					xmlTextWriter.WriteRaw(xml);
 					xmlTextWriter.Flush();
 					xmlTextWriter.Close();
+
+					doc.Load(m_configFileName);
 				}
 			}
 
@@ -393,6 +417,7 @@ namespace LANRITOR.Common.Configuration
         /// <param name="keyName">The name of the key</param>
         /// <param name="keyValue">The value of the new key</param>
         /// <returns>0 if no errors encountered.</returns>
+		[MethodImpl(MethodImplOptions.Synchronized)]
 		public int SetKey(string sectionName, string keyName, string keyValue)
 		{
 			bool result = false;
