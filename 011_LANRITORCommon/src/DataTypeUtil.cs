@@ -70,6 +70,7 @@ namespace LANRITOR.Common
                     {
                         return null;
                     }
+                case "System.Float":
                 case "System.Single":
                     return Single.Parse(value);
                 case "System.Guid":
@@ -85,8 +86,7 @@ namespace LANRITOR.Common
                 case "String128":
                     return value;
                 default:
-                    // Names not listed give null rather than throwing. This includes
-                    // "System.Float", which FromClrTypeName accepts.
+                    // Names not listed give null rather than throwing.
                     return null;
             }
         }
