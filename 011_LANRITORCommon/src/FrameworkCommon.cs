@@ -773,9 +773,8 @@ namespace LANRITOR.Common
                 xmldoc.LoadXml(xml);
                 foreach (XmlElement item in xmldoc.DocumentElement.ChildNodes)
                 {
-                    // Reads the element's text, not its address attribute, so output from
-                    // ConvertListToXML comes back as empty strings.
-                    returnvalue.Add(item.InnerText.ToString());
+                    // Reads the element's address attribute, falling back to the element's text.
+                    returnvalue.Add(item.HasAttribute("address") ? item.GetAttribute("address") : item.InnerText.ToString());
                 }
 
             }
@@ -919,12 +918,12 @@ namespace LANRITOR.Common
                         dhcp = 1;
                         shared = 1;
                     }
-                    // This line reads IDescriptor even when it is null, so a null descriptor
-                    // throws and the whole result becomes an empty string.
-                    returnvalue += @"<AmtInterface MacAddressAmt=""" + interfaceitem.IDescriptor.MACAddress +
+                    // A null descriptor is written with empty values.
+                    InterfaceDescriptorGetType descriptor = interfaceitem.IDescriptor ?? new InterfaceDescriptorGetType();
+                    returnvalue += @"<AmtInterface MacAddressAmt=""" + descriptor.MACAddress +
                                    @""" InterfaceTypeID=""" + interfaceitem.InterfaceIndex + @""" HardwareDescription=""" +
-                                   interfaceitem.IDescriptor.HardwareAddressDescription + @""" LinkPolicyType=""" +
-                                   interfaceitem.IDescriptor.LinkPolicy + @""" IsDhcpEnabled=""" + dhcp +
+                                   descriptor.HardwareAddressDescription + @""" LinkPolicyType=""" +
+                                   descriptor.LinkPolicy + @""" IsDhcpEnabled=""" + dhcp +
                                    @""" IsShared=""" + shared + @"""/>";
                 }
                 returnvalue += "</root>";
