@@ -34,14 +34,14 @@ namespace LANRITOR.Common
         public virtual void WriteLog(MWErrorCode code, Exception exception, params MWLogEntryParameter[] parameters)
         {
             // No context is written on this path.
-            Write(code, exception.ToString(), parameters);
+            this.WriteLog(code, exception.ToString(), parameters);
         }
 
         public virtual void WriteLog(MWErrorCode code, Exception exception, string context, params MWLogEntryParameter[] parameters)
         {
             // The context goes on its own line before the exception text; an empty context leaves
             // a leading blank line.
-            Write(code, context + Environment.NewLine + exception.ToString(), parameters);
+            this.WriteLog(code, context + Environment.NewLine + exception.ToString(), parameters);
         }
 
         public virtual void WriteLog(MWErrorCode code, string details, params MWLogEntryParameter[] parameters)
@@ -51,7 +51,7 @@ namespace LANRITOR.Common
             {
                 entry.AddParameter(parameter);
             }
-            Write(entry);
+            this.WriteLog(entry);
         }
 
         /// <summary>
