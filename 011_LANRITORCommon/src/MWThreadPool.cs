@@ -51,23 +51,20 @@ namespace LANRITOR.Common
         {
             MwThreadPool returnPool;
 
-            // This first lookup takes no lock, so it can race with an Add made under the lock; the
-            // second lookup inside the lock keeps two callers from creating the same pool twice.
-            if (!ThreadPools.TryGetValue(name, out returnPool))
+            // The lookup is made under the lock, so it cannot race with an Add and two callers
+            // never create the same pool twice.
+            lock (ThreadPools)
             {
-                lock (ThreadPools)
+                if (!ThreadPools.TryGetValue(name, out returnPool))
                 {
-                    if (!ThreadPools.TryGetValue(name, out returnPool))
-                    {
-                        //create the requested thread pool
-                        returnPool = new MwThreadPool(name, startingNumberOfThreads, maxNumberOfThreads);
+                    //create the requested thread pool
+                    returnPool = new MwThreadPool(name, startingNumberOfThreads, maxNumberOfThreads);
 
-                        returnPool.Initialize();
+                    returnPool.Initialize();
 
-                        // The pool is initialized before it is published, so other callers never
-                        // receive a pool without threads.
-                        ThreadPools.Add(name, returnPool);
-                    }
+                    // The pool is initialized before it is published, so other callers never
+                    // receive a pool without threads.
+                    ThreadPools.Add(name, returnPool);
                 }
             }
 
@@ -262,6 +259,8 @@ namespace LANRITOR.Common
                     WorkItem aWorkItem;
                     lock (jobQueue)
                     {
+                        if (jobQueue.Count == 0)
+                            continue;
                         aWorkItem = jobQueue.Dequeue();
                         // Clearing the identifier when the job leaves the queue means an identical
                         // task can be queued again while this one runs. Duplicates are only
@@ -498,9 +497,8 @@ namespace LANRITOR.Common
                     {
                         lock (jobQueue)
                         {
-                            // The queue is rebuilt without the item, but jobSemaphore keeps its
-                            // count. jobQueue is also replaced rather than mutated, while other
-                            // methods lock on the jobQueue field.
+                            // The queue is rebuilt in place without the item, and jobSemaphore
+                            // gives up the count that the item held.
                             Queue<WorkItem> aQueue = new Queue<WorkItem>();
 
                             IEnumerator<WorkItem> jobs =
@@ -512,7 +510,12 @@ namespace LANRITOR.Common
                                     aQueue.Enqueue(jobs.Current);
                             }
 
-                            jobQueue = aQueue;
+                            if (aQueue.Count < jobQueue.Count)
+                                jobSemaphore.WaitOne(0);
+
+                            jobQueue.Clear();
+                            foreach (WorkItem job in aQueue)
+                                jobQueue.Enqueue(job);
                         }
                     }
 
