@@ -233,7 +233,7 @@ namespace LANRITOR.Common
 
                     var r = this.workItem.WorkProcedure;
                     logger.Info("Attempting to abort thread " + thread.ManagedThreadId + " doing " +
-                        ((r != null) ? workItem.WorkProcedure.Method.ToString() : "unknown"));
+                        ((r != null) ? r.Method.ToString() : "unknown"));
 
                     thread.Abort("Timeout");
 
