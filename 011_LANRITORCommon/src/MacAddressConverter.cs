@@ -77,7 +77,15 @@ namespace LANRITOR.Common
                     {
                         if (!IsAGoodMac(badMac) && GetBadMacAddressFromGoodMac(goodMac) == badMac)
                         {
-                            result = result.Replace(badMac, goodMac);
+                            string[] entries = result.Split(',');
+                            for (int i = 0; i < entries.Length; i++)
+                            {
+                                if (entries[i] == badMac)
+                                {
+                                    entries[i] = goodMac;
+                                }
+                            }
+                            result = string.Join(",", entries);
                         }
                     }
                 }
