@@ -66,8 +66,10 @@ namespace LANRITOR.Common.OMInstall
         {
             DataSet dsOmlBranding = new DataSet();
 
-            Stream xmlSchema = GetOmlBrandingXmlSchema();
-            dsOmlBranding.ReadXmlSchema(xmlSchema);
+            using (Stream xmlSchema = GetOmlBrandingXmlSchema())
+            {
+                dsOmlBranding.ReadXmlSchema(xmlSchema);
+            }
             XmlReaderSettings readerSettings = new XmlReaderSettings();
             readerSettings.DtdProcessing = DtdProcessing.Ignore;
             readerSettings.XmlResolver = null;
@@ -77,9 +79,9 @@ namespace LANRITOR.Common.OMInstall
             }
             string passwordString = "";
 
-            // The row count is tested on "accounts" but the password is read from "account"; the
+            // The row count is tested on "account", the table the password is read from; the
             // first row's value is returned, otherwise an empty string.
-            if (dsOmlBranding.Tables["accounts"] != null && dsOmlBranding.Tables["accounts"].Rows.Count > 0)
+            if (dsOmlBranding.Tables["account"] != null && dsOmlBranding.Tables["account"].Rows.Count > 0)
             {
                 DataRowCollection rows = dsOmlBranding.Tables["account"].Rows;
                 passwordString = (string)rows[0]["password"];
