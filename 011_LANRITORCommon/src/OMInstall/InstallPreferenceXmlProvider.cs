@@ -47,8 +47,8 @@ namespace LANRITOR.Common.OMInstall
         {
             get
             {
-                return Convert.ToBoolean( 
-                    this.GetSettingValue(EComponentProductName.OM, EComponentSettingName.IsHosted) );
+                string isHosted = this.GetSettingValue(EComponentProductName.OM, EComponentSettingName.IsHosted);
+                return !String.IsNullOrEmpty(isHosted) && Convert.ToBoolean(isHosted);
             }
             set
             {
@@ -167,7 +167,7 @@ namespace LANRITOR.Common.OMInstall
             {
                 if (component.ProductName == productName)
                 {
-                    foreach (OmIntallPreferenceComponentSetting setting in component.Setting)
+                    foreach (OmIntallPreferenceComponentSetting setting in component.Setting ?? new OmIntallPreferenceComponentSetting[0])
                     {
                         if (setting.Name == settingName)
                         {
@@ -191,6 +191,10 @@ namespace LANRITOR.Common.OMInstall
                 if( component.ProductName == productName )
                 {
                     bool isUpdated = false;
+                    if (component.Setting == null)
+                    {
+                        component.Setting = new OmIntallPreferenceComponentSetting[0];
+                    }
                     foreach (OmIntallPreferenceComponentSetting setting in component.Setting)
                     {
                         if (setting.Name == settingName)
