@@ -69,7 +69,10 @@ namespace LANRITOR.Common.OMInstall
                             if (ieRootKey == null)
                                 retVal = false;
                             else
+                            {
                                 retVal = true;
+                                ieRootKey.Close();
+                            }
                         }
                     }
 
@@ -367,6 +370,7 @@ namespace LANRITOR.Common.OMInstall
                     Process procExtract = new Process();
                     procExtract.StartInfo = processInfo;
                     procExtract.Start();
+                    procExtract.Close();
 
                     retVal = true;
                 }
@@ -412,6 +416,7 @@ namespace LANRITOR.Common.OMInstall
                     {
                         regKey.SetValue(KeyMDPrepRunOnce, strMDPrep);
                     }
+                    regKey.Close();
                 }
             }
             catch
