@@ -122,6 +122,7 @@ namespace LANRITOR.Common.OMInstall
 
             string standardOutputHeader = "Standard Output: ";
             StringBuilder standardOutput = new StringBuilder(standardOutputHeader);
+            StringBuilder standardError = new StringBuilder();
 
             ProcessStartInfo processInfo = new ProcessStartInfo();
             processInfo.FileName = processName;
@@ -132,20 +133,29 @@ namespace LANRITOR.Common.OMInstall
             processInfo.RedirectStandardOutput = true;
             processInfo.RedirectStandardError = true;
             processInfo.WindowStyle = ProcessWindowStyle.Hidden;
-            Process procExtract = new Process();
-            // Only standard output is captured. Standard error is redirected but never read.
-            procExtract.OutputDataReceived += (seder, e) => { standardOutput.Append(Environment.NewLine); standardOutput.Append(e.Data);  };
-            procExtract.StartInfo = processInfo;
-            procExtract.Start();
-            procExtract.BeginOutputReadLine();
-            procExtract.WaitForExit();
-            procExtract.CancelOutputRead();
-            // The output is logged only when the process wrote something beyond the header.
-            if (!standardOutput.ToString().Trim().Equals(standardOutputHeader.Trim()))
+            using (Process procExtract = new Process())
             {
-                log.Info(standardOutput.ToString());
+                // Standard output and standard error are both read asynchronously.
+                procExtract.OutputDataReceived += (seder, e) => { standardOutput.Append(Environment.NewLine); standardOutput.Append(e.Data);  };
+                procExtract.ErrorDataReceived += (seder, e) => { if (e.Data != null) { standardError.Append(Environment.NewLine); standardError.Append(e.Data); } };
+                procExtract.StartInfo = processInfo;
+                procExtract.Start();
+                procExtract.BeginOutputReadLine();
+                procExtract.BeginErrorReadLine();
+                procExtract.WaitForExit();
+                procExtract.CancelOutputRead();
+                procExtract.CancelErrorRead();
+                // The output is logged only when the process wrote something beyond the header.
+                if (!standardOutput.ToString().Trim().Equals(standardOutputHeader.Trim()))
+                {
+                    log.Info(standardOutput.ToString());
+                }
+                if (standardError.Length > 0)
+                {
+                    log.Info("Standard Error: " + standardError.ToString());
+                }
+                processExitCode = procExtract.ExitCode;
             }
-            processExitCode = procExtract.ExitCode;
             log.Info(processName + " ExitCode = "+processExitCode);
 
             return processExitCode;
