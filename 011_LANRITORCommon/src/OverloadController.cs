@@ -116,6 +116,11 @@ namespace LANRITOR.Common
             else
             {
                 // From a period greater than window size to the current window
+                numberOfErrorsInPreviousWindow = 0;
+                if (numberOfErrorsInPreviousWindow < normalModeThreshold)
+                {
+                    ChangeState(false);
+                }
                 numberOfErrorsInWindow = 0;
             }
 
