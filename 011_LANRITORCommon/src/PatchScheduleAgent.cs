@@ -206,9 +206,8 @@ namespace LANRITOR.Common
             }
             else if (patchSchedule.ScheduleType == PatchScheduleType.Weekly && patchSchedule.IsDailySchedule())
             {
-                // For a weekly plan that covers every day, this is always today at the scheduled
-                // hour, even after that hour has passed.
-                nextSchedule = currentDateTime.CurrentDateTime.Date.AddHours(patchSchedule.ScheduleTime);
+                // A weekly plan that covers every day runs like a daily plan.
+                nextSchedule = GetNextRunTimeForDailySchedule();
             }
             else if (patchSchedule.ScheduleType == PatchScheduleType.Weekly && patchSchedule.IsOnceAWeekSchedule())
             {
@@ -755,9 +754,9 @@ namespace LANRITOR.Common
             }
             if ((int)PrevScheduledDay > (int)DayNow)
             {
-                // Algebraically this equals PrevScheduledDay - 1 and does not wrap across the
-                // week. It is only reached when the previous day is later in the week than today.
-                return ((int)DayNow - 1) + ((int)PrevScheduledDay - (int)DayNow);
+                // The previous day lies in last week, so the distance wraps across the week. It
+                // is only reached when the previous day is later in the week than today.
+                return (7 - (int)PrevScheduledDay) + (int)DayNow;
             }
 
             return (int)DayNow - (int)PrevScheduledDay;
@@ -769,13 +768,13 @@ namespace LANRITOR.Common
             List<ScheduledInstallDay> ListOfScheuduledDays = patchSchedule.GetAllScheduledDays();
             List<ScheduledInstallDay> Temp = null;
 
-            // For Sunday, "previous" is taken as the last scheduled day from Sunday on, which
-            // makes it last week's final scheduled day.
+            // For Sunday, today is returned when included and scheduled; otherwise "previous" is
+            // last week's final scheduled day.
             if (DayNow == ScheduledInstallDay.Sunday)
             {
                 if (IncludeToday)
                 {
-                    Temp = ListOfScheuduledDays.Where(x => x >= DayNow).ToList();
+                    Temp = ListOfScheuduledDays.Where(x => x == DayNow).ToList();
                 }
                 else
                 {
