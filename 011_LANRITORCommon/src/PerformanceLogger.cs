@@ -157,7 +157,8 @@ namespace LANRITOR.Common
 				}
 
 				logRec.StartValue = startValue;
-				logRec.EndValue = beginMemoryUsed;
+				if (startValue != 0)
+					logRec.EndValue = beginMemoryUsed;
 			}
 			else
 			{
@@ -245,8 +246,8 @@ namespace LANRITOR.Common
 
 		/// <summary>
 		/// Maps the configured level to the samples taken: the *Summary levels ignore detail calls,
-		/// and All takes the timing sample first so the memory collection does not count toward the
-		/// time.
+		/// and All takes the memory sample before a timing start and after a timing stop so the
+		/// memory collection does not count toward the time.
 		/// </summary>
 		private void logInfo(string descriptionOfDump, bool summaryLevel, bool endOfTracing)
 		{
@@ -277,8 +278,11 @@ namespace LANRITOR.Common
 					else
 						return;
 				case LoggingLevel.All:
+					if (!endOfTracing)
+						logInfoMemory(descriptionOfDump, summaryLevel, endOfTracing);
 					logInfoTiming(descriptionOfDump, summaryLevel, endOfTracing);
-					logInfoMemory(descriptionOfDump, summaryLevel, endOfTracing);
+					if (endOfTracing)
+						logInfoMemory(descriptionOfDump, summaryLevel, endOfTracing);
 					break;
 			}
 		}
