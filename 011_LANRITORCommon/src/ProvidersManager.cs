@@ -43,8 +43,8 @@ namespace LANRITOR.Common
                 {
                     // This loads AsmName.dll from the application base directory, then resolves
                     // the type again.
-                    Assembly.LoadFile(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, providerTypeDef.Split(',')[1].Trim() + ".dll"));
-                    providerType = Type.GetType(providerTypeDef);
+                    Assembly providerAssembly = Assembly.LoadFile(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, providerTypeDef.Split(',')[1].Trim() + ".dll"));
+                    providerType = providerAssembly.GetType(providerTypeDef.Split(',')[0].Trim());
 
                     if (providerType == null)
                     {
