@@ -76,6 +76,8 @@ namespace LANRITOR.Common
 			{
 				throw new Exception("Error happens while opening the registry Software\\Level Platforms\\Managed Workplace");
 			}
+			try
+			{
 			if (EnableProxy)
 			{
 				String Auth = "";
@@ -94,7 +96,11 @@ namespace LANRITOR.Common
 			}
 			// Written as "true" or "false" so that Boolean.Parse in LoadSettings can read it back.
 			rk.SetValue("UseProxyServer", EnableProxy.ToString().ToLower());
-			rk.Close();
+			}
+			finally
+			{
+				rk.Close();
+			}
 		}
 
 		/// <summary>
@@ -204,7 +210,7 @@ namespace LANRITOR.Common
 								CredentialCache cc = new CredentialCache();
 								cc.Add(new Uri(ServerAddress), auth, nc);
 
-								wp.Credentials = nc;
+								wp.Credentials = auth.Length > 0 ? (ICredentials)cc : nc;
 							}
 						}
 						else
@@ -260,7 +266,7 @@ namespace LANRITOR.Common
 					CredentialCache cc = new CredentialCache();
 					cc.Add(useWP.Address, auth, nc);
 
-					useWP.Credentials = nc;
+					useWP.Credentials = auth.Length > 0 ? (ICredentials)cc : nc;
 				}
 			}
 			else

@@ -174,7 +174,7 @@ namespace LANRITOR.Tests.Foundations
                     Assert.Equal("http://127.0.0.1:3128", loaded.ServerAddress);
                     Assert.Equal(AuthenticationSchemes.Digest, loaded.AuthenticationType);
                     Assert.Equal("s3cret", loaded.Password);
-                    var credential = (NetworkCredential)loaded.BuildWebProxy().Credentials;
+                    var credential = loaded.BuildWebProxy().Credentials.GetCredential(new Uri("http://127.0.0.1:3128"), "Digest");
                     Assert.Equal(new[] { "site", "ops", "s3cret" }, new[] { credential.Domain, credential.UserName, credential.Password });
 
                     new ProxyConfiguration { EnableProxy = false }.PersistSettings();
