@@ -57,7 +57,10 @@ namespace LANRITOR.Common
                     rules.Add(new ComparisonRule(element.Regex, element.Replacement));
                 }
             }
-            catch { }
+            catch (Exception ex)
+            {
+                System.Diagnostics.Trace.TraceError("Failed to load ComparisonRules configuration section: " + ex);
+            }
         }
 
         public static string BuildRegularExpressionStringFromCompareToString(string stringToCompareTo)
@@ -95,7 +98,10 @@ namespace LANRITOR.Common
             if (searchOptions.UseRegularExpression == false)
                 regularExpression = Regex.Escape(regularExpression);
             if (searchOptions.MatchWholeWord)
+            {
+                regularExpression = "(?:" + regularExpression + ")";
                 regularExpression = "(^" + regularExpression + "$)|(\\W" + regularExpression + "\\W)|(^" + regularExpression + "\\W)|(\\W" + regularExpression + "$)";
+            }
             return Regex.IsMatch(inputString, regularExpression, regexOptions);
         }
     }
