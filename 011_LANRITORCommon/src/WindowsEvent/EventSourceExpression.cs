@@ -113,10 +113,19 @@ namespace LANRITOR.Common.WindowsEvent
       /// <param name="commaSeparatedEventSources">You must comma separate each eventSource in here</param>
       public void SetEventSources(string commaSeparatedEventSources)
       {
-         // The value is assigned before it is validated. If validation throws, this instance keeps
-         // the rejected string.
+         // The value is assigned before it is validated. If validation throws, the previous value
+         // is restored.
+         string previousEventSources = this.eventSources;
          this.eventSources = commaSeparatedEventSources;
-         this.ValidateEventSources();
+         try
+         {
+            this.ValidateEventSources();
+         }
+         catch
+         {
+            this.eventSources = previousEventSources;
+            throw;
+         }
       }
       #endregion set methods
 
