@@ -769,7 +769,7 @@ namespace MWExpertSystem
                 // Stop Desktop Request Processing
                 DesktopReporter.Instance.StopReporting();
                 // Release the memory manager
-                WorkingSetManager.Instance.Start();
+                WorkingSetManager.Instance.Stop();
             }
             OnStop();
         }

@@ -8,7 +8,7 @@ namespace LANRITOR.SelfHealth.MemoryManagement
 {
     /// <summary>
     /// Keeps the service's working set small: once started, it asks the system every five
-    /// minutes to trim the process's working set (SetProcessWorkingSetSize with -1, -1).
+    /// minutes, until stopped, to trim the process's working set (SetProcessWorkingSetSize with -1, -1).
     /// </summary>
     public class WorkingSetManager
     {
@@ -28,6 +28,16 @@ namespace LANRITOR.SelfHealth.MemoryManagement
             {
                 timer = new Timer(Trim, null, TimeSpan.Zero, TrimInterval);
                 logger.Info("Working set manager started");
+            }
+        }
+
+        public void Stop()
+        {
+            if (timer != null)
+            {
+                timer.Dispose();
+                timer = null;
+                logger.Info("Working set manager stopped");
             }
         }
 
