@@ -75,11 +75,13 @@ namespace Midalin.MW.OM.MWExpertSystem.Business.OMExpertSystem
                 try
                 {
                     // Try to stop the MWExpertSystem service.
-                    ServiceController s = new ServiceController("MWExpertSystem", ".");
-                    if (s != null && s.Status == ServiceControllerStatus.Running)
+                    using (ServiceController s = new ServiceController("MWExpertSystem", "."))
                     {
-                        s.Stop();
-                        s.WaitForStatus(ServiceControllerStatus.Stopped, TimeSpan.FromSeconds(30.0));
+                        if (s != null && s.Status == ServiceControllerStatus.Running)
+                        {
+                            s.Stop();
+                            s.WaitForStatus(ServiceControllerStatus.Stopped, TimeSpan.FromSeconds(30.0));
+                        }
                     }
                 }
                 catch (System.ServiceProcess.TimeoutException)
@@ -266,7 +268,7 @@ namespace Midalin.MW.OM.MWExpertSystem.Business.OMExpertSystem
                 // 
                 this.serviceInstaller1.DisplayName = "MWExpertSystem";
                 this.serviceInstaller1.ServiceName = "MWExpertSystem";
-                this.serviceInstaller1.StartType = System.ServiceProcess.ServiceStartMode.Manual;
+                this.serviceInstaller1.StartType = System.ServiceProcess.ServiceStartMode.Automatic;
                 this.serviceInstaller1.DelayedAutoStart = true;
                 this.Installers.AddRange(new System.Configuration.Install.Installer[] {
             this.serviceProcessInstaller1,
