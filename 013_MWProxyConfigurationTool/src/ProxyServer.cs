@@ -349,6 +349,7 @@ namespace MWProxyConfigurationTool
         private bool ValidatePort()
         {
             bool ok = true;
+            int parsedPort;
             if (port.Text == "")
             {
                 errorProvider1.SetError(port, "Port is a required field");
@@ -357,6 +358,11 @@ namespace MWProxyConfigurationTool
             else if (Regex.IsMatch(port.Text, @"^\d+$") == false)
             {
                 errorProvider1.SetError(port, "Port should be a number");
+                ok = false;
+            }
+            else if (int.TryParse(port.Text, out parsedPort) == false)
+            {
+                errorProvider1.SetError(port, "Port number is too large");
                 ok = false;
             }
             else errorProvider1.SetError(port, "");
