@@ -463,12 +463,13 @@ namespace MWInstallManager
                 CreateNoWindow = true
             };
 
-            Process proc = new Process
+            using (Process proc = new Process
             {
                 StartInfo = startInfo
-            };
-
-            proc.Start();
+            })
+            {
+                proc.Start();
+            }
         }
 
         private bool StartMWExpertSystem()
