@@ -1133,7 +1133,7 @@ namespace MWInstallManager
                 {
                     bRet = UpgradeSQLCE.ExecSqlScript(prepareUpgradeDM.SdfFileUsedByUpgrade);
                 }
-                bRet = UpgradeSQLCE.ExeDMUpgrade(prepareUpgradeDM.SdfFileUsedByUpgrade, "MWData");
+                bRet = bRet && UpgradeSQLCE.ExeDMUpgrade(prepareUpgradeDM.SdfFileUsedByUpgrade, "MWData");
 
                 // Points the shared SQL helper back at the configured connection after the
                 // database upgrade, before anything else touches the database.
@@ -1481,6 +1481,10 @@ namespace MWInstallManager
                 {
                     SetupLog.Fatal("Failed to create a run key - OMDesktop.");
                 }
+                finally
+                {
+                    cRegistryKey.Close();
+                }
             }
             else
             {
@@ -1637,7 +1641,7 @@ namespace MWInstallManager
                     }
 
                     // A second record is sent for the hotfix with the same status and error as the
-                    // main record. If both sends run, bSucc reflects only the hotfix send.
+                    // main record. If both sends run, bSucc is true only when both succeed.
                     if (HotfixInstallLaunched)
                     {
                         SetupLog.Info("Sending hotfix installation information to Service Center.");
@@ -1654,9 +1658,10 @@ namespace MWInstallManager
                             {
                                 SetupLog.Info("Sending hotfix installation error - " + LastInstallationError + " to Service Center");
                             }
-                            bSucc = SCMessaging.SendInstallInfoToSC(SCMessagingURL, ds, out strOutError);
-                            if (!bSucc)
+                            bool bHotfixSucc = SCMessaging.SendInstallInfoToSC(SCMessagingURL, ds, out strOutError);
+                            if (!bHotfixSucc)
                             {
+                                bSucc = false;
                                 SetupLog.Fatal("SCMessaging.SendInstallInfoToSC for hotfix install - error: " + strOutError);
                                 InstallStatus = OMInstallStatus.Warning;
                             }
@@ -1881,6 +1886,8 @@ namespace MWInstallManager
                         Process cProcess = new Process();
                         cProcess.StartInfo = pInfo;
                         cProcess.Start();
+                        cProcess.BeginOutputReadLine();
+                        cProcess.BeginErrorReadLine();
                         cProcess.WaitForExit();
                         nExitCode = cProcess.ExitCode;
                         SetupLog.Info("Hotfix exit code: " + nExitCode.ToString());
@@ -2352,6 +2359,7 @@ namespace MWInstallManager
             catch (Exception e)
             {
                 SetupLog.Info(String.Format("HandleOMUpgradeReboot() exception: {0}", e));
+                scMessagingUrl = null;
             }
         }
 
