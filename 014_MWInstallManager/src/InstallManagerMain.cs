@@ -116,6 +116,8 @@ namespace MWInstallManager
             {
                 SetupLog.Fatal("backgroundWorker1_DoWork() Exception: " + Environment.NewLine + err.ToString());
                 _bInstallOK = false;
+                if (string.IsNullOrEmpty(_strLastFriendlyError))
+                    _strLastFriendlyError = err.Message;
             }
         }
 
