@@ -127,22 +127,25 @@ namespace MWInstallManager
                     regKey.DeleteValue(CommonConst.OMNewInstallUI_RebootPending);
                     SetupLog.Info("OMNewInstallAfterReboot() - dirty environment - removed OMNewInstallUI_RebootPending key");
                 }
+                regKey.Close();
                 return 1;
             }
 
             long ticksLastBootUpTime = Convert.ToInt64(objWMILastBootUpTime);
             string strQuery = "SELECT LastBootUpTime FROM Win32_OperatingSystem WHERE Primary='true'";
-            ManagementObjectSearcher query = new ManagementObjectSearcher(@"root\CIMV2", strQuery);
-
-            foreach (ManagementObject obj in query.Get())
+            using (ManagementObjectSearcher query = new ManagementObjectSearcher(@"root\CIMV2", strQuery))
+            using (ManagementObjectCollection results = query.Get())
             {
-                DateTime dateTime = ManagementDateTimeConverter.ToDateTime(obj.Properties[OMInstallHelper.KeyLastBootUpTime].Value.ToString());
-                long ticks = dateTime.Ticks;
-                if (ticks > ticksLastBootUpTime)
+                foreach (ManagementObject obj in results)
                 {
-                    bRebootByOMSiteFlag = true;
+                    DateTime dateTime = ManagementDateTimeConverter.ToDateTime(obj.Properties[OMInstallHelper.KeyLastBootUpTime].Value.ToString());
+                    long ticks = dateTime.Ticks;
+                    if (ticks > ticksLastBootUpTime)
+                    {
+                        bRebootByOMSiteFlag = true;
+                    }
+                    break;
                 }
-                break;
             }
 
             if (bRebootByOMSiteFlag)
@@ -318,6 +321,8 @@ namespace MWInstallManager
                             SetupLog.Info(string.Format("{0} installation failed. Please check DotNet48SetupLog.html.", productName));
                         }
                     }
+
+                    process.Dispose();
                 }
                 else
                 {
