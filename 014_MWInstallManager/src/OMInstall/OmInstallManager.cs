@@ -494,16 +494,16 @@ namespace MWInstallManager.OMInstall
                 SetupLog.Info(string.Format("SilentRegisterOM() VarDomainName = {0}", ro.VarDomain));
                 SetupLog.Info(string.Format("SilentRegisterOM() SCMessagingUrl = {0}", ro.SCMessagingUrl));
 
-                // When ReRegisterSite fails, the restart still runs if requested, and its result
-                // then overwrites Succeeded. A successful restart can therefore hide a failed
-                // registration.
+                // When ReRegisterSite fails, the restart still runs if requested. Succeeded stays
+                // true only when both registration and restart succeed.
                 Succeeded = ro.ReRegisterSite();
                 if (!Succeeded) this.FriendlyError = ro.LastError;
 
                 if (restartOMServices)
                 {
-                    Succeeded = ro.ReStartOMServices();
-                    if (!Succeeded) this.FriendlyError += ro.LastError;
+                    bool restarted = ro.ReStartOMServices();
+                    if (!restarted) this.FriendlyError += ro.LastError;
+                    Succeeded = Succeeded && restarted;
                 }
             }
             // If not handled explicitly from here, the exception is unhandled and shows a useless hexadecimal-only message box.
@@ -879,6 +879,7 @@ namespace MWInstallManager.OMInstall
             set
             {
                 PreferenceProvider.SaveSettingValue(EComponentProductName.SQLEXPRESS, EComponentSettingName.Destination, value);
+                destinationFolder_sqlExpress = value;
             }
         }
 
@@ -898,6 +899,7 @@ namespace MWInstallManager.OMInstall
             set
             {
                 PreferenceProvider.SaveSettingValue(EComponentProductName.OMADMIN, EComponentSettingName.Destination, value);
+                destinationFolder_om = value;
             }
         }
 
@@ -1393,7 +1395,7 @@ namespace MWInstallManager.OMInstall
             }
             catch (Exception oEx)
             {
-                SetupLog.Warn(string.Format("SaveAutoScanSetting() to {0} exception: {1}", this.AutoScanLocalSubnet.ToString(), oEx)); // ignore error
+                SetupLog.Warn(string.Format("SaveAutoScanSetting() to {0} exception: {1}", PreferenceProvider.GetSettingValue(EComponentProductName.OMADMIN, EComponentSettingName.AutoScan), oEx)); // ignore error
                 
                 // The auto scan failure is ignored by design. We just log and ignore it.
                 // try again
@@ -1403,7 +1405,7 @@ namespace MWInstallManager.OMInstall
                 }
                 catch (Exception exe)
                 {
-                    SetupLog.Fatal(string.Format("SaveAutoScanSetting() to {0} exception: {1}", this.AutoScanLocalSubnet.ToString(), exe));
+                    SetupLog.Fatal(string.Format("SaveAutoScanSetting() to {0} exception: {1}", PreferenceProvider.GetSettingValue(EComponentProductName.OMADMIN, EComponentSettingName.AutoScan), exe));
                 }
             }
         }
@@ -1639,6 +1641,7 @@ namespace MWInstallManager.OMInstall
                         {
                             rebootPending = true;
                         }
+                        localKey.Close();
                     }
                 }
                 catch (Exception e)
@@ -1686,6 +1689,7 @@ namespace MWInstallManager.OMInstall
                         SetupLog.Info("DelayMachineRebootPending() - removed PendingFileRenameOperations");
                         rebootPending = true;
                     }
+                    localKey.Close();
                 }
 
                 // Postpone our own registry entry - MW ..\Install
@@ -2124,7 +2128,6 @@ namespace MWInstallManager.OMInstall
                     sb.Append(Environment.NewLine);
                     sb.Append(_resourceManager.GetString("IDS_DetectedACorruptedOM"));
                     SetupLog.Warn(sb.ToString());
-                    isOK = true;
                 }
             }
 
