@@ -164,11 +164,11 @@ namespace MWInstallManager.OMInstall
         public bool SilentRegisterOMWithHandleOMService()
         {
             bool bRet = ReRegisterSite();
-            // A service restart here sets bRet again and replaces the ReRegisterSite result, so a
-            // failed re-registration followed by a successful restart returns true.
+            // A service restart here still runs after a failed re-registration, and a failure of
+            // either step makes the result false.
             if(this.NeedToRestartService || this.NeedToSaveUrlToConfigFile)
             {
-                bRet = ReStartOMServices();
+                bRet = ReStartOMServices() && bRet;
             }
             return bRet;
         }
@@ -890,6 +890,10 @@ namespace MWInstallManager.OMInstall
                 {
                     SetupLog.Fatal(String.Format("SetRunOnceKey_OMNewInstallAfterReboot() Exception: {0}", ex.ToString()));
                 }
+                finally
+                {
+                    keyRunOnce.Close();
+                }
             }
             else
             {
@@ -935,10 +939,11 @@ namespace MWInstallManager.OMInstall
                         // to be stored in ticks; a value saved in any other unit makes the
                         // comparison meaningless.
                         Int64 iLastBootUpTime = Convert.ToInt64(oKey2.ToString());
-                        System.Management.ManagementObjectSearcher query =
-                            new System.Management.ManagementObjectSearcher("root\\CIMV2", "SELECT LastBootUpTime FROM Win32_OperatingSystem WHERE Primary='true'");
-
-                        foreach (System.Management.ManagementObject mo in query.Get())
+                        using (System.Management.ManagementObjectSearcher query =
+                            new System.Management.ManagementObjectSearcher("root\\CIMV2", "SELECT LastBootUpTime FROM Win32_OperatingSystem WHERE Primary='true'"))
+                        using (System.Management.ManagementObjectCollection results = query.Get())
+                        {
+                        foreach (System.Management.ManagementObject mo in results)
                         {
                             DateTime dateTime = System.Management.ManagementDateTimeConverter.ToDateTime(
                                 mo.Properties[OMInstallHelper.KeyLastBootUpTime].Value.ToString());
@@ -953,6 +958,7 @@ namespace MWInstallManager.OMInstall
                             // The query is filtered to the primary OS, so at most the first result
                             // is examined.
                             break; // Only need to look at the primary OS drive.
+                        }
                         }
                     }
                     else
@@ -1034,6 +1040,10 @@ namespace MWInstallManager.OMInstall
                 catch
                 {
                     SetupLog.Fatal("Failed to create a run key - LANRITORRemoteAccessLauncher.");
+                }
+                finally
+                {
+                    keyRun.Close();
                 }
             }
             else
