@@ -83,11 +83,11 @@ namespace MWInstallManager
                         int retVal = Convert.ToInt32(outputBMO.Properties["ReturnValue"].Value);
 
                         // A Delete return value of 16 is handled by killing every process found
-                        // under the name "mmc.exe"; the service itself is not deleted again
+                        // under the name "mmc"; the service itself is not deleted again
                         // afterwards.
                         if (retVal == 16)
                         {
-                            Process[] processes = Process.GetProcessesByName("mmc.exe");
+                            Process[] processes = Process.GetProcessesByName("mmc");
                             if (processes.Length >= 1)
                             {
                                 foreach (Process p in processes)
@@ -225,16 +225,18 @@ namespace MWInstallManager
             try
             {
                 strPath = @"SOFTWARE\Level Platforms\Managed Workplace\Onsite Manager\Install";
-                RegistryKey omKey = Registry.LocalMachine.OpenSubKey(Utils.RegistryRedirectionFor64bitMode(strPath), true);
-                if (omKey != null)
+                using (RegistryKey omKey = Registry.LocalMachine.OpenSubKey(Utils.RegistryRedirectionFor64bitMode(strPath), true))
                 {
-                    bSucceeded = true;
-                    omKey.SetValue("SilentUpgradeOM", "SilentUpgradeOM");
-                }
-                else
-                {
-                    bSucceeded = false;
-                    SetupLog.Fatal("Failed to find key " + strPath);
+                    if (omKey != null)
+                    {
+                        bSucceeded = true;
+                        omKey.SetValue("SilentUpgradeOM", "SilentUpgradeOM");
+                    }
+                    else
+                    {
+                        bSucceeded = false;
+                        SetupLog.Fatal("Failed to find key " + strPath);
+                    }
                 }
             }
             catch (Exception ex)
