@@ -26,18 +26,19 @@ namespace MWInstallManager
                     return false;
                 }
 
-                Process p = new Process();
+                using (Process p = new Process())
+                {
+                    string strLogfile = SetupLog.GetLanritorSetupLogFileDir();
+                    strLogfile = Path.Combine(strLogfile, "DMSilentUninstall.txt");
+                    p.StartInfo.FileName = "msiexec";
+                    p.StartInfo.Arguments = string.Format(" /x {0} /q /log \"{1}\"", productcode, strLogfile);
+                    
+                    p.Start();
+                    SetupLog.Info("Launched msiexe.exe to uninstall Managed Workplace Device Manager");
 
-                string strLogfile = SetupLog.GetLanritorSetupLogFileDir();
-                strLogfile = Path.Combine(strLogfile, "DMSilentUninstall.txt");
-                p.StartInfo.FileName = "msiexec";
-                p.StartInfo.Arguments = string.Format(" /x {0} /q /log \"{1}\"", productcode, strLogfile);
-                
-                p.Start();
-                SetupLog.Info("Launched msiexe.exe to uninstall Managed Workplace Device Manager");
-
-                //wait for 5 minutes for uninstall to complete
-                p.WaitForExit(300000);
+                    //wait for 5 minutes for uninstall to complete
+                    p.WaitForExit(300000);
+                }
 
                 if (SetupHelper.IsThisOMInstalled())
                 {
@@ -83,7 +84,7 @@ namespace MWInstallManager
                     {
                         SetupLog.Warn("UninstallMWInstallLauncher() - Failed to delete MWInstallLauncherOnStart values" + ex.ToString());
                     }
-                   
+                    key.Close();
                 }
 
                 string strProductCode = "{1927C67C-242D-4929-AFD4-658FDD1809E4}";
