@@ -20,9 +20,13 @@ namespace MWInstallManager
 
             FileInfo fi = new FileInfo(strFileName);
             string strArg = "";
-            if (fi.Extension.Equals(".7z"))
+            if (fi.Extension.Equals(".7z", StringComparison.OrdinalIgnoreCase))
             {
                 strArg = string.Format("x \"{0}\" -t7z -r -aoa -y -o\"{1}\"", strFullFileName, strOutputdir);
+            }
+            else
+            {
+                return false;
             }
 
             SetupHelper.StartHiddenPocess(str7ZFile, strArg, strExeDir);
@@ -39,9 +43,13 @@ namespace MWInstallManager
 
             FileInfo fi = new FileInfo(strFileName);
             string strArg = "";
-            if (fi.Extension.Equals(".zip"))
+            if (fi.Extension.Equals(".zip", StringComparison.OrdinalIgnoreCase))
             {
                 strArg = string.Format("x \"{0}\" -tzip -r -aoa -y -o\"{1}\"", strFullFileName, strOutputdir);
+            }
+            else
+            {
+                return false;
             }
         
             SetupHelper.StartHiddenPocess(str7ZFile, strArg, strExeDir);
