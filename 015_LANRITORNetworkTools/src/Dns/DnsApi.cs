@@ -154,7 +154,7 @@ namespace LANRITOR.NetworkTools.Dns
 
             // The list is native memory and must be freed. If an exception is thrown while walking
             // it, this free does not run.
-            DnsRecordListFree(QueryResultsSet, 0);
+            DnsRecordListFree(QueryResultsSet, 1);
 
             return results;       
         }
