@@ -114,27 +114,34 @@ namespace LANRITOR.NetworkTools.Icmp
         public List<IcmpResponse> GetIcmpResponses(List<string> ips)
         {
             Socket host = new Socket(AddressFamily.InterNetwork, SocketType.Raw, ProtocolType.Icmp);
+            ReceivePingReplies receivePinReplies;
+            Thread receiveThread;
+            try
+            {
+                //Bind the socket to the IP address and an anonymous port. 
+                EndPoint ep = new IPEndPoint(IPAddress.Any, 0);
+                // A raw ICMP socket has to be bound before ReceiveFrom can be used on it.
+                host.Bind(ep);
 
-            //Bind the socket to the IP address and an anonymous port. 
-            EndPoint ep = new IPEndPoint(IPAddress.Any, 0);
-            // A raw ICMP socket has to be bound before ReceiveFrom can be used on it.
-            host.Bind(ep);
+                // Start the thread Receiving 
+                receivePinReplies = new ReceivePingReplies(host, ips);
+                receiveThread = new Thread(new ThreadStart(receivePinReplies.Receive));
+                receiveThread.IsBackground = true;
+                // The receiver starts before anything is sent, so fast replies are not missed.
+                receiveThread.Start();
 
-            // Start the thread Receiving 
-            ReceivePingReplies receivePinReplies = new ReceivePingReplies(host, ips);
-            Thread receiveThread = new Thread(new ThreadStart(receivePinReplies.Receive));
-            receiveThread.IsBackground = true;
-            // The receiver starts before anything is sent, so fast replies are not missed.
-            receiveThread.Start();
+                // SendPackets
+                SendIcmpPackets(host, ips);
+            }
+            finally
+            {
+                // Closing the socket makes the blocked ReceiveFrom throw, which is how the receive
+                // thread ends.
+                host.Close();
+            }
+            receiveThread.Join();
 
-            // SendPackets
-            SendIcmpPackets(host, ips);
-
-            // Closing the socket makes the blocked ReceiveFrom throw, which is how the receive
-            // thread ends.
-            host.Close();
-
-            // The receive thread may still be adding to this list when it is returned.
+            // The receive thread has ended, so the list no longer changes once it is returned.
             return receivePinReplies.IcmpResponses;
         }
 
@@ -250,20 +257,25 @@ namespace LANRITOR.NetworkTools.Icmp
 
             //Bind the socket to the IP address and an anonymous port. 
             EndPoint ep = new IPEndPoint(IPAddress.Any, 0);
-            host.Bind(ep);
+            try
+            {
+                host.Bind(ep);
 
-            // Start the thread Receiving 
-            ReceivePingReplies receivePinReplies = new ReceivePingReplies(host, ips, callBack);
-            Thread receiveThread = new Thread(new ThreadStart(receivePinReplies.Receive));
-            receiveThread.IsBackground = true;
-            receiveThread.Start();
+                // Start the thread Receiving 
+                ReceivePingReplies receivePinReplies = new ReceivePingReplies(host, ips, callBack);
+                Thread receiveThread = new Thread(new ThreadStart(receivePinReplies.Receive));
+                receiveThread.IsBackground = true;
+                receiveThread.Start();
 
-            // SendPackets
-            var results = SendIcmpPackets(host, ips, checkArp);
+                // SendPackets
+                var results = SendIcmpPackets(host, ips, checkArp);
 
-            host.Close();
-
-            return results;
+                return results;
+            }
+            finally
+            {
+                host.Close();
+            }
 
         }
 
@@ -385,10 +397,10 @@ namespace LANRITOR.NetworkTools.Icmp
                                     if (logger.IsDebugEnabled)
                                         logger.DebugFormat("ICMP packet received from {0}", response.IPAddress);
 
-                                    if (callBack == null)
-                                        IcmpResponses.Add(response);
-                                    else
+                                    if (callBack != null)
                                         callBack(response);
+                                    else if (IcmpResponses != null)
+                                        IcmpResponses.Add(response);
                                 }
                             }
                         }

@@ -63,7 +63,15 @@ namespace LANRITOR.NetworkTools.Icmp
 
                 //Bind the socket to the IP address and an anonymous port. 
                 EndPoint ep = new IPEndPoint(IPAddress.Any, 0);
-                pingSocket.Bind(ep);
+                try
+                {
+                    pingSocket.Bind(ep);
+                }
+                catch (Exception)
+                {
+                    pingSocket.Close();
+                    throw;
+                }
 
                 Thread receiveThread = new Thread(new ThreadStart(ReceivePingReplies));
                 receiveThread.IsBackground = true;
