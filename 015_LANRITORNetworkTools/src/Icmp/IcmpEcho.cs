@@ -138,7 +138,7 @@ namespace LANRITOR.NetworkTools.Icmp
                         if(this.pingReply.Status == IPStatus.Success)
                         {
                             this.rtt        = this.pingReply.RoundtripTime;
-                            this.replyTtl   = this.pingReply.Options.Ttl;
+                            this.replyTtl   = (this.pingReply.Options != null) ? this.pingReply.Options.Ttl : 0;
                             this.res        = true;
                         }
 
