@@ -94,7 +94,7 @@ namespace LANRITOR.NetworkTools.Icmp
             byte[] tmpStartBytes = tmpStartIPAddress.GetAddressBytes();
             Array.Reverse(tmpStartBytes, 0, tmpStartBytes.Length);
 
-            int tmpStartInt = BitConverter.ToInt32(tmpStartBytes, 0);
+            uint tmpStartInt = BitConverter.ToUInt32(tmpStartBytes, 0);
 
 
             byte[] tmpEndBytes = tmpEndIPAddress.GetAddressBytes();
@@ -102,13 +102,13 @@ namespace LANRITOR.NetworkTools.Icmp
 
 
 
-            int tmpEndInt = BitConverter.ToInt32(tmpEndBytes, 0);
+            uint tmpEndInt = BitConverter.ToUInt32(tmpEndBytes, 0);
 
 
 
-            for (int i = tmpStartInt; i <= tmpEndInt; i++)
+            for (long i = tmpStartInt; i <= tmpEndInt; i++)
             {
-                byte[] tmpIPBytes = BitConverter.GetBytes(i);
+                byte[] tmpIPBytes = BitConverter.GetBytes((uint)i);
                 Array.Reverse(tmpIPBytes, 0, tmpIPBytes.Length);
 
 
