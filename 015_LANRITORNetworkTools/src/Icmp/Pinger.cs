@@ -92,20 +92,28 @@ namespace LANRITOR.NetworkTools.Icmp
             // on the same response.
             if (!alreadyRegistered)
             {
-                IncrementSequenceNumber();
-                // icmpPacket is an instance field shared by concurrent callers. The sequence
-                // number is read after the lock is released.
-                icmpPacket = IcmpForWindows.GetIcmpPacket(IcmpForWindows.IdentifierForWindows, SequenceNumber, out icmpPacketSize);
+                lock (incrementLock)
+                {
+                    IncrementSequenceNumber();
+                    // icmpPacket is an instance field shared by concurrent callers, so it and the
+                    // sequence number are used under the lock.
+                    icmpPacket = IcmpForWindows.GetIcmpPacket(IcmpForWindows.IdentifierForWindows, SequenceNumber, out icmpPacketSize);
 
-                if (logger.IsDebugEnabled)
-                    logger.DebugFormat("Legacy - IcmpForWindows packet sent to {0} with id={1} and Seq={2}", ipAddress, IcmpForWindows.IdentifierForWindows, SequenceNumber);
+                    if (logger.IsDebugEnabled)
+                        logger.DebugFormat("Legacy - IcmpForWindows packet sent to {0} with id={1} and Seq={2}", ipAddress, IcmpForWindows.IdentifierForWindows, SequenceNumber);
 
-                pingSocket.SendTo(icmpPacket, icmpPacketSize, SocketFlags.None, ep);
+                    pingSocket.SendTo(icmpPacket, icmpPacketSize, SocketFlags.None, ep);
+                }
             }
 
             response.Wait(timeout);
             // Removing the entry lets the next ping to this address send a fresh packet.
-            ClearPingResponse(ipAddress);
+            lock (pingResponses)
+            {
+                PingResponse current;
+                if (pingResponses.TryGetValue(ipAddress, out current) && current == response)
+                    pingResponses.Remove(ipAddress);
+            }
 
             return response.IsUp;
         }
@@ -184,10 +192,12 @@ namespace LANRITOR.NetworkTools.Icmp
             }
             catch (SocketException)
             {
+                pingSocket.Close();
                 IsStarted = false;
             }
             catch (Exception)
             {
+                pingSocket.Close();
                 IsStarted = false;
                 throw;
             }
