@@ -13,6 +13,7 @@ namespace LANRITOR.NetworkTools.MW
     {
         private Timer keepAliveTimer;
         private UdpClient client;
+        private Thread listenerThread;
         private DeviceIdentityPacket deviceIdentityPacket;
         private string ipAddress;
 
@@ -29,7 +30,7 @@ namespace LANRITOR.NetworkTools.MW
 
         private MwDiscoveryClient()
         {
-            client = new UdpClient();
+            client = new UdpClient(0);
             ConnectionEstablished = false;
         }
 
@@ -40,9 +41,13 @@ namespace LANRITOR.NetworkTools.MW
             Thread myThread;
             byte[] serializedAndCompressedDatagram;
 
-            myThread = new Thread(StartListening);
-            myThread.IsBackground = true;
-            myThread.Start();
+            if (listenerThread == null)
+            {
+                myThread = new Thread(StartListening);
+                myThread.IsBackground = true;
+                myThread.Start();
+                listenerThread = myThread;
+            }
 
             this.deviceIdentityPacket = deviceIdentityPacket;
             this.ipAddress = ipAddress;
@@ -56,6 +61,8 @@ namespace LANRITOR.NetworkTools.MW
 
 
 
+            if (keepAliveTimer != null)
+                keepAliveTimer.Dispose();
             keepAliveTimer = new Timer(KeepAliveTimerCallback, null, TimeSpan.FromSeconds(30), TimeSpan.FromSeconds(30));
 
             System.Threading.Thread.Sleep(TimeSpan.FromSeconds(5));
@@ -90,19 +97,24 @@ namespace LANRITOR.NetworkTools.MW
 
             while (true)
             {
-                ipEndPoint = new IPEndPoint(IPAddress.Any, 0);
-
-                receivedDatagram = client.Receive(ref ipEndPoint);
-                decompressedDatagram = CompressionHelper.DecompressAndDeserialize(receivedDatagram);
-
-                if (decompressedDatagram is DeviceIdentityPacket)
+                try
                 {
-                    ConnectionEstablished = true;
-                    LastCommunication = DateTime.UtcNow;
+                    ipEndPoint = new IPEndPoint(IPAddress.Any, 0);
 
-                    serializedAndCompressedDatagram = CompressionHelper.SerializeAndCompress(deviceIdentityPacket);
-                    client.Send(serializedAndCompressedDatagram, serializedAndCompressedDatagram.Length, new IPEndPoint(IPAddress.Parse(ipAddress), 6996));
+                    receivedDatagram = client.Receive(ref ipEndPoint);
+                    decompressedDatagram = CompressionHelper.DecompressAndDeserialize(receivedDatagram);
+
+                    if (decompressedDatagram is DeviceIdentityPacket)
+                    {
+                        ConnectionEstablished = true;
+                        LastCommunication = DateTime.UtcNow;
+
+                        serializedAndCompressedDatagram = CompressionHelper.SerializeAndCompress(deviceIdentityPacket);
+                        client.Send(serializedAndCompressedDatagram, serializedAndCompressedDatagram.Length, new IPEndPoint(IPAddress.Parse(ipAddress), 6996));
+                    }
                 }
+                catch (Exception)
+                { }
             }
         }
     }
