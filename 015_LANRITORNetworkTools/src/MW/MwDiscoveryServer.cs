@@ -60,20 +60,31 @@ namespace LANRITOR.NetworkTools.MW
                 }
                 catch (Exception)
                 {
+                    continue;
                 }
 
-                decompressedDatagram = CompressionHelper.DecompressAndDeserialize(buffer);
+                try
+                {
+                    decompressedDatagram = CompressionHelper.DecompressAndDeserialize(buffer);
+                }
+                catch (Exception)
+                {
+                    continue;
+                }
 
                 if (decompressedDatagram is DeviceIdentityPacket)
                 {
                     deviceIdentityPacket = (DeviceIdentityPacket)decompressedDatagram;
 
                     ipString = ((IPEndPoint)remoteEndPoint).Address.ToString();
-                    if (requests.ContainsKey(ipString))
+                    lock (requests)
                     {
-                        requestState = requests[ipString];
-                        requestState.DeviceIdentityPacket = deviceIdentityPacket;
-                        requestState.Signal();
+                        if (requests.ContainsKey(ipString))
+                        {
+                            requestState = requests[ipString];
+                            requestState.DeviceIdentityPacket = deviceIdentityPacket;
+                            requestState.Signal();
+                        }
                     }
 
                     mwEndPoint = new MwEndPoint(((IPEndPoint)remoteEndPoint).Address, ((IPEndPoint)remoteEndPoint).Port);
@@ -105,6 +116,7 @@ namespace LANRITOR.NetworkTools.MW
             RequestState requestState;
             byte[] serializedAndCompressedDatagram;
             bool answered;
+            RequestState existing;
 
             mwEndPoint = null;
             lock (mwEndPoints)
@@ -125,11 +137,16 @@ namespace LANRITOR.NetworkTools.MW
 
 
             requestState = new RequestState();
-            requests.Add(mwEndPoint.Address.ToString(), requestState);
+            lock (requests)
+                requests[mwEndPoint.Address.ToString()] = requestState;
             serializedAndCompressedDatagram = CompressionHelper.SerializeAndCompress(new DeviceIdentityPacket());
             socket.SendTo(serializedAndCompressedDatagram, mwEndPoint);
             answered = requestState.Wait();
-            requests.Remove(mwEndPoint.Address.ToString());
+            lock (requests)
+            {
+                if (requests.TryGetValue(mwEndPoint.Address.ToString(), out existing) && existing == requestState)
+                    requests.Remove(mwEndPoint.Address.ToString());
+            }
             if (answered)
                 return requestState.DeviceIdentityPacket.DeviceGuid;
             else
@@ -166,7 +183,13 @@ namespace LANRITOR.NetworkTools.MW
             }
             public void Signal()
             {
-                semaphore.Release();
+                try
+                {
+                    semaphore.Release();
+                }
+                catch (SemaphoreFullException)
+                {
+                }
             }
         }
         class MwEndPoint : IPEndPoint
