@@ -126,6 +126,7 @@ namespace LANRITOR.NetworkTools.RemoteCommand
 				if (client != null)
 				{
 					client.Disconnect();
+					client.Dispose();
 
 					if (logger.IsDebugEnabled)
 					{
@@ -153,7 +154,7 @@ namespace LANRITOR.NetworkTools.RemoteCommand
 				client.Connect();
 
 				// Change the current directory first
-				client.ChangeDirectory(dst.Remove(dst.LastIndexOf('/')));
+				client.ChangeDirectory(dst.LastIndexOf('/') == 0 ? "/" : dst.Remove(dst.LastIndexOf('/')));
 
 				using (var fs = File.OpenRead(src))
 				{
@@ -199,6 +200,7 @@ namespace LANRITOR.NetworkTools.RemoteCommand
 				if (client != null)
 				{
 					client.Disconnect();
+					client.Dispose();
 				}
 			}
 		}
@@ -225,16 +227,14 @@ namespace LANRITOR.NetworkTools.RemoteCommand
 				dirParent = "/";
 			}
 
-			// The name goes inside the grep pattern's own quotes, so only quotes are escaped.
-			// Regex characters in the name still act as regex, and an exact whole-line match of
-			// the ls output is required.
-			var strCommand = string.Format("ls {0} | grep '^{1}$'", QuoteShellArgument(dirParent), dirName.Replace("'", "'\\''"));
+			// test -d succeeds only for an existing directory, and echo then prints a marker.
+			var strCommand = string.Format("test -d {0} && echo 1", QuoteShellArgument(dirPath));
 			string stdoutMsg;
 			string stderrMsg;
 			int retCode;
 			ExecuteQuickCommand(targetIPAddress, userName, password, strCommand, out stdoutMsg, out stderrMsg, out retCode);
-			// grep exits with 0 only when a line matched. The stdout check also guards against an
-			// empty result.
+			// The exit status is 0 only when the directory exists. The stdout check also guards
+			// against an empty result.
 			if (retCode == 0 && !string.IsNullOrEmpty(stdoutMsg))
 			{
 				bRet = true;
@@ -329,7 +329,8 @@ namespace LANRITOR.NetworkTools.RemoteCommand
 
 				client.Connect();
 
-				SshCommand sshCmd = client.CreateCommand(command);
+				using (SshCommand sshCmd = client.CreateCommand(command))
+				{
 				// TimeSpan.Zero means the command's default timeout is kept rather than set to
 				// zero.
 				if (commandTimeout != TimeSpan.Zero)
@@ -342,6 +343,7 @@ namespace LANRITOR.NetworkTools.RemoteCommand
 				retCode = sshCmd.ExitStatus;
 				stdOut = sshCmd.Result;
 				stdErr = sshCmd.Error;
+				}
  
 			}
 			catch (SshAuthenticationException)
@@ -383,6 +385,7 @@ namespace LANRITOR.NetworkTools.RemoteCommand
 				if (client != null)
 				{
 					client.Disconnect();
+					client.Dispose();
 					if (logger.IsDebugEnabled)
 					{
 						logger.DebugFormat("ExecuteCommand disconnected from target: {0}.", targetIPAddress);
