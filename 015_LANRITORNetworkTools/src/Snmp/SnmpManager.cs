@@ -184,7 +184,7 @@ namespace LANRITOR.NetworkTools.Snmp
                             walkOIDs[r] = var.ObjectIdentifier;
                             // The first response OID leaving the prefix ends the walk. That row is
                             // not stored.
-                            if (!response[0].ObjectIdentifier.StartsWith(startOid))
+                            if (!response[0].ObjectIdentifier.StartsWith(startOid.EndsWith(".") ? startOid : startOid + "."))
                             {
                                 error = true;
                                 break; //finish
