@@ -220,13 +220,14 @@ namespace LANRITOR.NetworkTools.WNet
         /// <summary>
         /// Cancels the connection only if Connect succeeded. The flag value 1 also removes any
         /// remembered connection, and the last argument forces the close even when files are open.
-        /// m_isConnected is never reset, so a later Connect on the same object does not reconnect.
+        /// m_isConnected is reset once the connection is gone, so a later Connect reconnects.
         /// </summary>
         public void Disconnect()
         {
             if (m_isConnected)
             {
                 int retVal = WNetCancelConnection2(m_fullPathResource, 0x00000001, 1);
+                m_isConnected = retVal != 0 && retVal != ERROR_NOT_CONNECTED;
                 if (retVal == 0)
                 {
                     if (Logger.IsDebugEnabled)
