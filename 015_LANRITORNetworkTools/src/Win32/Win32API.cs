@@ -19,16 +19,16 @@ namespace LANRITOR.NetworkTools.Win32
         }
 
         /// <summary>
-        /// The field order here is not the native layout, where the count comes first and is
+        /// The field order here follows the native layout, where the count comes first and is
         /// followed by the LUID and its attributes. Reordering the fields changes what the native
         /// call reads.
         /// </summary>
         [StructLayout(LayoutKind.Sequential)]
         public struct TOKEN_PRIVILEGES
         {
+            public int PrivilegeCount;
             public LUID Luid;
             public int Attributes;
-            public int PrivilegeCount;
         }
 
         /// <summary>
@@ -77,6 +77,12 @@ namespace LANRITOR.NetworkTools.Win32
         /// </summary>
         [DllImport("wtsapi32.dll", SetLastError = true)]
         public static extern Int32 WTSQuerySessionInformation(IntPtr hServer, int SessionId, WTS_INFO_CLASS WTSInfoClass, [MarshalAs(UnmanagedType.LPStr)] out string ppBuffer, out int BytesReturned);
+
+        [DllImport("wtsapi32.dll", SetLastError = true)]
+        private static extern Int32 WTSQuerySessionInformation(IntPtr hServer, int SessionId, WTS_INFO_CLASS WTSInfoClass, out IntPtr ppBuffer, out int BytesReturned);
+
+        [DllImport("wtsapi32.dll")]
+        private static extern void WTSFreeMemory(IntPtr pMemory);
         
         [DllImport("advapi32.dll", SetLastError=true)]
         public static extern long RegLoadKey(uint hKey, string lpSubKey, string lpFile);
@@ -96,6 +102,18 @@ namespace LANRITOR.NetworkTools.Win32
         [DllImport("advapi32.dll",CharSet = CharSet.Auto,SetLastError=true)]
         public static extern bool AdjustTokenPrivileges(int tokenHandle,bool disablePrivileges,ref TOKEN_PRIVILEGES newstate,int bufferlength,int previousState,int returnlength);
 
+        [DllImport("advapi32.dll", SetLastError = true)]
+        private static extern bool OpenProcessToken(IntPtr ProcessHandle, int DesiredAccess, out IntPtr tokenhandle);
+
+        [DllImport("kernel32.dll", EntryPoint = "GetCurrentProcess")]
+        private static extern IntPtr GetCurrentProcessHandle();
+
+        [DllImport("advapi32.dll", SetLastError = true)]
+        private static extern bool AdjustTokenPrivileges(IntPtr tokenHandle, bool disablePrivileges, ref TOKEN_PRIVILEGES newstate, int bufferlength, IntPtr previousState, IntPtr returnlength);
+
+        [DllImport("kernel32.dll", SetLastError = true)]
+        private static extern bool CloseHandle(IntPtr hObject);
+
         /// <summary>
         /// Returns an empty string if the server cannot be opened. If the query fails, errors are
         /// logged and the result is whatever ret then holds. The server handle is always closed
@@ -110,11 +128,17 @@ namespace LANRITOR.NetworkTools.Win32
                 try
                 {
                     int returnLen;
-                    Int32 result = WTSQuerySessionInformation(tokenServer, sessionID, wtsInfo, out ret, out returnLen);
+                    IntPtr buffer;
+                    Int32 result = WTSQuerySessionInformation(tokenServer, sessionID, wtsInfo, out buffer, out returnLen);
                     if (result == 0)
                     {
                         int errorCode = Marshal.GetLastWin32Error();
                         logger.Error("QueryWTSSessionInformation - WTSQuerySessionInformation - Error code: " + errorCode);
+                    }
+                    else
+                    {
+                        ret = Marshal.PtrToStringAnsi(buffer);
+                        WTSFreeMemory(buffer);
                     }
                 }
                 catch (Exception error)
@@ -169,13 +193,13 @@ namespace LANRITOR.NetworkTools.Win32
         /// <summary>
         /// Enables the restore and backup privileges on this process's token, one privilege per
         /// call. Returns false and logs the last Win32 error if any step fails. The token handle is
-        /// not closed.
+        /// closed before returning.
         /// </summary>
         public static bool GrantBackupAndRestorePrivileges()
         {
             bool ret = false;
-            int hToken = 0;
-            if (OpenProcessToken(Win32API.GetCurrentProcess(), (int)Win32API.TOKEN_ADJUST_PRIVILEGES | (int)Win32API.TOKEN_QUERY, ref hToken))
+            IntPtr hToken = IntPtr.Zero;
+            if (OpenProcessToken(GetCurrentProcessHandle(), (int)Win32API.TOKEN_ADJUST_PRIVILEGES | (int)Win32API.TOKEN_QUERY, out hToken))
             {
                 LUID luidBackup = new LUID();
                 LUID luidRestore = new LUID();
@@ -198,8 +222,8 @@ namespace LANRITOR.NetworkTools.Win32
                     Int32 tokenPrivilegesCount = Marshal.SizeOf(typeof(TOKEN_PRIVILEGES));
 
                     // Short-circuits, so backup is only tried once restore has succeeded.
-                    if (AdjustTokenPrivileges(hToken, false, ref tokenPrivilegesRestore,0, 0, 0) 
-                        && AdjustTokenPrivileges(hToken, false, ref tokenPrivilegesBackup, 0, 0, 0) )
+                    if (AdjustTokenPrivileges(hToken, false, ref tokenPrivilegesRestore, 0, IntPtr.Zero, IntPtr.Zero) 
+                        && AdjustTokenPrivileges(hToken, false, ref tokenPrivilegesBackup, 0, IntPtr.Zero, IntPtr.Zero) )
                     {
                         ret = true;
                     }
@@ -214,6 +238,7 @@ namespace LANRITOR.NetworkTools.Win32
                     int errorCode = Marshal.GetLastWin32Error();
                     logger.Error("GrantPrivileges - LookupPrivilegeValue - Error: " + errorCode);
                 }
+                CloseHandle(hToken);
             }
             else
             {
