@@ -170,10 +170,11 @@ namespace LANRITOR.NetworkTools.Wmi
                 #endregion sanity_check
 
 
-                    // Captures the type of the structure now starting, so that the next pass can
-                    // record it.
-                    prevType = rawData[offset];
                 }
+
+                // Captures the type of the structure now starting, so that the next pass can
+                // record it.
+                prevType = rawData[offset];
 
                 nullTerminatorCount = 0;
 
@@ -507,7 +508,7 @@ namespace LANRITOR.NetworkTools.Wmi
             // The processor ID is not decoded here and is always set to 0.
             res.ProcessorID = 0;
 
-            res.ExternalClock = rawData[CurOffset + 18];
+            res.ExternalClock = BitConverter.ToUInt16(rawData, CurOffset + 18);
             res.Status = rawData[CurOffset + 24];
 
 
@@ -910,15 +911,15 @@ namespace LANRITOR.NetworkTools.Wmi
         }
 
         /// <summary>
-        /// Applies the mapping records in table order. The walk stops at the first field whose
-        /// offset lies beyond EndIndex, so with ascending offsets every later field keeps its
-        /// default value too.
+        /// Applies the mapping records in table order. The walk stops at the first field that
+        /// does not fit inside the formatted area, so with ascending offsets every later field
+        /// keeps its default value too.
         /// </summary>
         protected void FillCustom(List<MappingRecord> mappingTable, SmBiosStructure smBiosStructure, Byte[] rawSmBiosData)
         {
             foreach(var mappingRecord in mappingTable)
             {
-                if (StartIndex + mappingRecord.Offset > EndIndex)
+                if (mappingRecord.Offset + (mappingRecord.DataType == SmBiosDataType.Word ? 2 : 1) > Length)
                     return; // most likely this is a cpu that is used without being socketed
 
                 mappingRecord.Setter(smBiosStructure, GetValue(mappingRecord.DataType, mappingRecord.Offset, rawSmBiosData));
