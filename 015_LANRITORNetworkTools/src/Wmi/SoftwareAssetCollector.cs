@@ -926,11 +926,10 @@ namespace LANRITOR.NetworkTools.Wmi
                                                                             }
                                                                         }
 
-                                                                        // The Software ID here is the Products key name, not
-                                                                        // the product code, so every entry from one SID
-                                                                        // shares it.
+                                                                        // The Software ID here is the product's own key name
+                                                                        // under Products.
                                                                         softwareAssetInfo.properties["Software ID"] =
-                                                                            ver;
+                                                                            packCode;
 
                                                                         softwareAssets.Add(softwareAssetInfo);
                                                                     }
@@ -1129,10 +1128,10 @@ namespace LANRITOR.NetworkTools.Wmi
                 // empty Name to skip such entries.
                 ic.HasName = bytes[4] == 1 ? true : false;
                 if (!ic.HasName) return ic;
-                // The name is read as UTF-16 from offset 28 for 260 bytes (130 characters), and
-                // trailing NULs are trimmed. A blob shorter than 288 bytes throws, and the empty
+                // The name is read as UTF-16 from offset 28 for 520 bytes (260 characters), and
+                // trailing NULs are trimmed. A blob shorter than 548 bytes throws, and the empty
                 // catch below then returns whatever fields were filled so far.
-                ic.Name = Encoding.Unicode.GetString(bytes, 28, 260).Trim('\0');
+                ic.Name = Encoding.Unicode.GetString(bytes, 28, 520).Trim('\0');
                 // The usage count is a little-endian 32-bit integer at offsets 24-27. For example,
                 // bytes 05 00 00 00 give a frequency of 5.
                 ic.Frequency = (bytes[27] << 24) | (bytes[26] << 16) | (bytes[25] << 8) | (bytes[24] << 0);
@@ -1210,9 +1209,9 @@ namespace LANRITOR.NetworkTools.Wmi
                                 var merge = false;
                                 if (matched)
                                 {
-                                    // If a repeated name equals its own subkey name, the method
-                                    // returns at once and skips every later key in this root.
-                                    if (softwareName == softwareId) return;
+                                    // If a repeated name equals its own subkey name, that key is
+                                    // skipped and the scan moves on to the next key in this root.
+                                    if (softwareName == softwareId) continue;
                                     merge = true;
                                 }
 
