@@ -453,9 +453,9 @@ namespace LANRITOR.NetworkTools.Wmi
             {
                 threadsForWmi.RunAndWait(() =>
                 {
-                    // includeQualifiers is not passed on; false is always sent.
+                    // includeQualifiers is passed on to the wrapped provider.
                     retVal = defaultWmiProvider.QueryForCimMetaData(session, wmiNamespace, wmiQuery,
-                        false);
+                        includeQualifiers);
                 }, GetTimeout("QueryForCimObject"));
             };
             RunWmiQuery(action, session, wmiQuery);
