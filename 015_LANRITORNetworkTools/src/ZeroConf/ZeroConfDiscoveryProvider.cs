@@ -163,6 +163,16 @@ namespace LANRITOR.NetworkTools.ZeroConf
 		private Object m_syncMultiCastSockets = new Object();
 
 		/// <summary>
+		/// Lock object for the session id
+		/// </summary>
+		private Object m_syncID = new Object();
+
+		/// <summary>
+		/// Thread running the response processor
+		/// </summary>
+		private Thread m_processorThread;
+
+		/// <summary>
 		/// Event used to notify main thread that a packet has arrived
 		/// </summary>
 		private AutoResetEvent receiveEvent;
@@ -242,6 +252,15 @@ namespace LANRITOR.NetworkTools.ZeroConf
 		public ZeroConfResult[] QueryService( string queryString, int timeOutInSeconds )
 		{
 			if (logger.IsDebugEnabled) { logger.DebugFormat("QueryService: service({0}) timeout({1})", queryString, timeOutInSeconds); }
+
+			// The check comes before any shared state is replaced, so a second call leaves the
+			// active query untouched. A flag left set without a running processor is not a query.
+			if (queryActive && m_processorThread != null && m_processorThread.IsAlive)
+			{
+				if(logger.IsDebugEnabled) { logger.DebugFormat("QueryService: a second query  while a query is active is not supported"); }
+				return null;
+			}
+
 			timeout = timeOutInSeconds;  // Set the class variable to be used in the ReceiveData loop
 
 			m_results = new List<ZeroConfResult>();
@@ -263,15 +282,6 @@ namespace LANRITOR.NetworkTools.ZeroConf
 			m_serviceResponses = 0;
 			m_dupServiceResponses = 0;
 			m_unknownResponses = 0;
-
-			// Collections and counters were already replaced above this check. A second concurrent
-			// call therefore resets the state that the active query is still using, and only then
-			// returns null.
-			if (queryActive)
-			{
-				if(logger.IsDebugEnabled) { logger.DebugFormat("QueryService: a second query  while a query is active is not supported"); }
-				return null;
-			}
 
 			queryActive = true; // flag to service queries to process results
 			this.endQuery = false; // flag to response processors
@@ -325,6 +335,8 @@ namespace LANRITOR.NetworkTools.ZeroConf
 
 			// Terminate the query
 			queryActive = false;
+			receiveEvent.Set();
+			m_processorThread.Join();
 
 			int addedBroadCasts = 0;
 
@@ -407,18 +419,22 @@ namespace LANRITOR.NetworkTools.ZeroConf
 		{
 			if (endQuery) { return; }
 
+			Socket socket = null;
 			try
 			{
-				Socket socket;
 				QueryPacket queryPacket = obj as QueryPacket;
 
 				Question q = new Question(queryPacket.query, queryPacket.qtype, queryPacket.qclass);
 				Request r = new Request();
 				r.AddQuestion(q);
-				// mcastID is incremented without a lock, and several ManageQuery threads run at
-				// once. The ID is a 16-bit value and wraps from 65535 to 0. A reply with ID 0 is
-				// classified as Broadcast in IdentifyResponse.
-				r.header.ID = mcastID++;
+				// mcastID is shared by the ManageQuery threads, so it is taken under a lock. The ID
+				// is a 16-bit value; 0 is skipped because a reply with ID 0 is classified as
+				// Broadcast in IdentifyResponse.
+				lock (m_syncID)
+				{
+					if (mcastID == 0) { mcastID = 1; }
+					r.header.ID = mcastID++;
+				}
 				r.header.RD = true;
 
 				//
@@ -463,6 +479,13 @@ namespace LANRITOR.NetworkTools.ZeroConf
 			{
 				logger.ErrorFormat("ManageQuery: ex({0})", ex);
 			}
+			finally
+			{
+				if (socket != null)
+				{
+					socket.Close();
+				}
+			}
 		}
 
 		/// <summary>
@@ -479,10 +502,16 @@ namespace LANRITOR.NetworkTools.ZeroConf
 
 			try
 			{
-				// The deadline is checked only after a packet arrives. A quiet socket therefore
-				// blocks until it is closed, not until endTime.
+				// The receive timeout is set to the time left before endTime, so a quiet socket
+				// stops waiting at the deadline even if it is never closed.
 				while (timeOut)
 				{
+					int remaining = (int)(endTime - DateTime.Now).TotalMilliseconds;
+					if (remaining <= 0)
+					{
+						break;
+					}
+					receiveSocket.ReceiveTimeout = remaining;
 					EndPoint peer = new IPEndPoint(IPAddress.Any, 5353);
 					SocketFlags flags = SocketFlags.None;
 					IPPacketInformation info;
@@ -546,6 +575,7 @@ namespace LANRITOR.NetworkTools.ZeroConf
 		{
 			Thread t = new Thread(new ThreadStart(ProcessData));
 			t.IsBackground = true;
+			m_processorThread = t;
 			t.Start();
 		}
 
@@ -1039,12 +1069,16 @@ namespace LANRITOR.NetworkTools.ZeroConf
 			//
 			Socket s = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
 
-
-			// Send the service request
-			byte[] bytes = r.Data;
-			s.SendTo(bytes, mcastEndPoint);
-
-			s.Close();
+			try
+			{
+				// Send the service request
+				byte[] bytes = r.Data;
+				s.SendTo(bytes, mcastEndPoint);
+			}
+			finally
+			{
+				s.Close();
+			}
 			// Setting queryActive keeps a later response processor looping. Only
 			// RunZeroConfMulticastReceiver or QueryService clears it again.
 			queryActive = true;
@@ -1064,12 +1098,14 @@ namespace LANRITOR.NetworkTools.ZeroConf
 			m_responses = new Queue<Response>();
 			m_services = new List<String>();
 			// This path sends no query of its own and relies only on announcements heard during
-			// the timeout. It returns m_results, but broadcast results are collected into
-			// m_resultsBroadcast.
+			// the timeout. Broadcast results are collected into m_resultsBroadcast and merged
+			// into m_results at the end.
 			m_networkInterfaces = GetNetworkInterface(null, IPAddress.Parse("224.0.0.251"));
 			receiveEvent = new AutoResetEvent(false);
 			timoutEvent = new AutoResetEvent(false);
 
+			queryActive = true;
+			endQuery = false;
 
 			StartResponseProcessor();
 
@@ -1077,8 +1113,8 @@ namespace LANRITOR.NetworkTools.ZeroConf
 
 			timoutEvent.Reset();
 			timoutEvent.WaitOne(timeout * 1000);
-			// endQuery is not reset before the receivers start. After an earlier query each
-			// callback handles one packet and then stops re-arming.
+			// endQuery is reset before the receivers start, so each callback keeps re-arming
+			// until this point.
 			endQuery = true;
 
 			if (logger.IsDebugEnabled) { logger.DebugFormat("StartZeroConfMulticastReceiver timeout"); }
@@ -1093,6 +1129,17 @@ namespace LANRITOR.NetworkTools.ZeroConf
 			timoutEvent.WaitOne(1 * 1000);
 
 			if (logger.IsDebugEnabled) { logger.DebugFormat("StartZeroConfMulticastReceiver: stats responses({0}) broadcasts({1})", m_responses.Count, m_broadCastPacketsReceived); }
+
+			receiveEvent.Set();
+			m_processorThread.Join();
+
+			foreach (ZeroConfResult broadcast in m_resultsBroadcast)
+			{
+				if (m_results.FirstOrDefault(z => z.IPAddress == broadcast.IPAddress && z.ServiceName == broadcast.ServiceName) == null)
+				{
+					m_results.Add(broadcast);
+				}
+			}
 
 			return m_results.ToArray();
 		}
@@ -1244,11 +1291,32 @@ namespace LANRITOR.NetworkTools.ZeroConf
 			}
 			catch (SocketException sex)
 			{
+				RestartMulticastReceive(ar, sex);
 				return;
 			}
 			catch (Exception ex)
 			{
+				RestartMulticastReceive(ar, ex);
 				return;
+			}
+		}
+
+		/// <summary>
+		/// Logs a receive error and re-arms the multicast receive while the query is running.
+		/// </summary>
+		private void RestartMulticastReceive(IAsyncResult ar, Exception error)
+		{
+			if (endQuery) { return; }
+			logger.ErrorFormat("ZeroConfMulticastReceiverCallback: ex({0})", error);
+			try
+			{
+				SocketState state = (SocketState)ar.AsyncState;
+				EndPoint srcEndPoint = new IPEndPoint(IPAddress.Any, 5353);
+				state.sock.BeginReceiveMessageFrom(state.data, 0, 512, SocketFlags.None, ref srcEndPoint, new AsyncCallback(ZeroConfMulticastReceiverCallback), state);
+			}
+			catch (Exception ex)
+			{
+				logger.ErrorFormat("ZeroConfMulticastReceiverCallback: ex({0})", ex);
 			}
 		}
 		#endregion
