@@ -195,7 +195,7 @@ namespace LANRITOR.RemoteAccess.HostGateway.RemoteAssistance
                 || (standardError.Contains("Returned error code is 1008")))
             {
                 logger.ErrorFormat("Failed to get invitation file for MSRA: {0} on device {1}. Return Code: {2}. " +
-                    "\r\nTask Error: {3} \r\nStd Error: {4} \r\nStd Out: {5}", new object[] {msraScriptFullPath + msraArgs, preferredIP, 
+                    "\r\nTask Error: {3} \r\nStd Error: {4} \r\nStd Out: {5}", new object[] {msraScriptFullPath, preferredIP, 
                             returnCode.HasValue ? returnCode.Value.ToString() : string.Empty,
                             taskError, standardOut, standardError });
                 logger.ErrorFormat("MSRA Script failed to execute. STDOUT: {0} STDERR: {1} ReturnCode: {2}",
