@@ -158,8 +158,8 @@ namespace LANRITOR.RemoteAccess.HostGateway.RemoteAssistance
                                             password);
                 
                 // Determine where the invitation file will be created on XP
-                string userProfilePath = Environment.GetEnvironmentVariable("USERPROFILE");
-                invitationFilePath = String.Format(@"{0}\My Documents\{1}.msrcincident", userProfilePath, invitationFileName);
+                string publicPath = Environment.GetEnvironmentVariable("PUBLIC");
+                invitationFilePath = String.Format(@"{0}\{1}.msrcincident", publicPath, invitationFileName);
             }
             else
             {
