@@ -67,7 +67,8 @@ namespace Midalin.MW.OM.Business
         }
         public virtual string GetBaseServiceUrl()
         {
-            return new Configurator().GetKey("MW/Primary", "ServiceCenterURL").ToLower().TrimEnd("scwebservices.asmx".ToCharArray());
+            string url = new Configurator().GetKey("MW/Primary", "ServiceCenterURL").ToLower();
+            return url.EndsWith("scwebservices.asmx", StringComparison.Ordinal) ? url.Substring(0, url.Length - "scwebservices.asmx".Length) : url;
         }
 
         public virtual Guid? GetClientID()
