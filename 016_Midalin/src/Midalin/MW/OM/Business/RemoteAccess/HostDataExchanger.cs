@@ -161,6 +161,10 @@ namespace Midalin.MW.OM.Business.RemoteAccess
                     {
                         ((IChannel)channel).Close();
                     }
+                    else
+                    {
+                        ((IChannel)channel).Abort();
+                    }
                 }
                 catch (Exception)
                 {
