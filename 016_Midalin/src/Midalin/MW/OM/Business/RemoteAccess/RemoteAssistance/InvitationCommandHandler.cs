@@ -94,8 +94,20 @@ namespace Midalin.MW.OM.Business.RemoteAccess.RemoteAssistance
                                                                                      command.Password,
                                                                                      isThisDevice);
             }
-            catch (Exception)
+            catch (Exception exc)
             {
+                logger.Error("Error generating Remote Assistance invitation.", exc);
+                result.ErrorMessage = string.Format("Could not generate the Remote Assistance invitation for {0}: {1}",
+                    command.IPAddress, exc.Message);
+                result.ErrorCode = RemoteAssistanceErrorCode.CouldNotGenerateInvitationFile;
+                try
+                {
+                    PerformCleanUpOnDevice(command.DeviceGuid, command.IPAddress, cred, isThisDevice);
+                }
+                catch (Exception cleanUpExc)
+                {
+                    logger.Error("Error restoring device state for Remote Assistance.", cleanUpExc);
+                }
             }
             AdminProxy.CurrentAdminProxy.GetOMCommandService().AddCommandResult(result);
         }
