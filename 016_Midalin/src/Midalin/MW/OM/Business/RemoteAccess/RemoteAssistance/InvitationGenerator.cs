@@ -201,7 +201,7 @@ namespace Midalin.MW.OM.Business.RemoteAccess.RemoteAssistance
             WNetConnection conn = null;
             try
             {
-                if (!isThisDevice)
+                if (!isThisDevice && credentials != null)
                 {
                     conn = new WNetConnection(credentials.GetFullyQualifiedUserName(),
                                               credentials.Password,
