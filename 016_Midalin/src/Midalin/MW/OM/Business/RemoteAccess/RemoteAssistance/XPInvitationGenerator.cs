@@ -39,8 +39,7 @@ namespace Midalin.MW.OM.Business.RemoteAccess.RemoteAssistance
             // name with spaces stays one argument.
             string msraPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + @"\msraxp.exe";
             string arguments = string.Format("\"{0}\"", invitationFileName);
-            // The boolean result is not checked; only a nonzero exit code below is treated as
-            // failure, so a run that yields no exit code passes silently.
+            // A false result or a nonzero exit code below is treated as failure.
             bool scriptStatus = ScriptRunnerManager.Instance.ScriptRunner.RunScript(deviceGuid, preferredIP, 
                 msraPath, new List<string>(), arguments,
                false, 30000, out exitCode, out stdError, out stdOut, out executedScript, out scriptingError);       
@@ -49,8 +48,8 @@ namespace Midalin.MW.OM.Business.RemoteAccess.RemoteAssistance
             // callers before the exit code check throws.
             invitationFilePath = string.Format("\\\\{0}\\ADMIN$\\{1}.msrcincident", preferredIP, invitationFileName);
  
-           // A null exit code (the runner produced none) is not treated as an error here.
-           if (exitCode.HasValue && exitCode.Value != 0)
+           // A null exit code (the runner produced none) is not treated as an error here on its own.
+           if (!scriptStatus || (exitCode.HasValue && exitCode.Value != 0))
            {
                 logger.ErrorFormat("MSRA Script failed to execute. STDOUT: {0} STDERR: {1}", stdOut, stdError);
                 // Standard output is preferred for the user-facing message; standard error is used
