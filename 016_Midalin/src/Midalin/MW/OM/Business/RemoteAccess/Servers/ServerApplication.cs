@@ -105,6 +105,8 @@ namespace Midalin.MW.OM.Business.RemoteAccess.Servers
                 }
                 failureMessage += string.Format(Resources.CouldNotConnectMessageFormat, this.request.HostIP, this.request.HostPort);
                 SessionEventArgs args = new SessionEventArgs(this.request.SessionGuid, ConnectionStatus.Error, TerminationReason.CouldNotCreateSocketWithRemoteDevice, failureMessage);
+                if (socket != null)
+                    socket.Close();
                 this.FireAppStoppedEvent(args);
 
                 
@@ -162,16 +164,17 @@ namespace Midalin.MW.OM.Business.RemoteAccess.Servers
         protected void FireAppStoppedEvent(SessionEventArgs e)
         {
             // close our connection with the host gateway
+            IHostGatewayV6 hostGateway = null;
             try
             {
-                IHostGatewayV6 hostGateway = AdminProxy.CurrentAdminProxy.GetHostGatewayService();
+                hostGateway = AdminProxy.CurrentAdminProxy.GetHostGatewayService();
                 hostGateway.CloseFromSite(e.SessionGuid, e.TerminationReasonCode, e.TerminationReason);
-                CloseChannel(hostGateway as IChannel);
             }
             catch (Exception ex)
             {
                 logger.ErrorFormat("Could not call 'CloseFromSite'. Exception: {0}. Termination reason would have been '{1}'", ex.ToString(), e.TerminationReasonCode);
             }
+            CloseChannel(hostGateway as IChannel);
             if (OnServerAppStopped != null)
                 this.OnServerAppStopped.Invoke(this, e);
         }
@@ -195,6 +198,10 @@ namespace Midalin.MW.OM.Business.RemoteAccess.Servers
                     if (channel.State != System.ServiceModel.CommunicationState.Faulted)
                     {
                         ((IChannel)channel).Close();
+                    }
+                    else
+                    {
+                        channel.Abort();
                     }
                 }
                 catch (Exception)
