@@ -17,9 +17,18 @@ namespace Midalin.MW.OM.Business.RemoteFileIO
 
             //Create an instance of our class in the new application domain
             Type type = typeof(T);
-            _value = (T)_domain.CreateInstanceAndUnwrap(
-                type.Assembly.FullName,
-                type.FullName);
+            try
+            {
+                _value = (T)_domain.CreateInstanceAndUnwrap(
+                    type.Assembly.FullName,
+                    type.FullName);
+            }
+            catch
+            {
+                AppDomain.Unload(_domain);
+                _domain = null;
+                throw;
+            }
         }
 
         public T Value
