@@ -137,7 +137,7 @@ namespace Midalin.MW.OM.Business.RemoteFileIO
             foreach (string tempFile in fileList)
             {                
                 string subRelDir = Path.GetDirectoryName(tempFile);//eg.  directoy_source/subdir_1
-                subRelDir = subRelDir.Substring(srcDir.Length);
+                subRelDir = subRelDir.Substring(Path.GetFullPath(srcDir).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar).Length);
                 if (subRelDir.Length > 0 && subRelDir[0] == '\\')
                     subRelDir = subRelDir.Substring(1);
                 string destFile = Path.Combine(targetDir, subRelDir, Path.GetFileName(tempFile));
