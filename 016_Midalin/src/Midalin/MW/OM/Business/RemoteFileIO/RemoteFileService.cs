@@ -83,6 +83,7 @@ namespace Midalin.MW.OM.Business.RemoteFileIO
                         string destFile = Path.Combine(destDirFromItem, Path.GetFileName(source));
                         try
                         {
+                            Directory.CreateDirectory(destDirFromItem);
                             File.Copy(source, destFile, true);
                         }
                         catch (Exception ex)
@@ -316,7 +317,7 @@ namespace Midalin.MW.OM.Business.RemoteFileIO
                 if (netconn.IsConnected)
                 {
                     int i = 0;
-                    bool bMissing = true;
+                    bool bMissing = !File.Exists(pathToFile) && !Directory.Exists(pathToFile);
                     while (bMissing && i < waitingInSeconds)
                     {
                         Thread.Sleep(1000);
@@ -395,6 +396,11 @@ namespace Midalin.MW.OM.Business.RemoteFileIO
                         while (bytesGetTotal != totalBytes)
                         {
                             bytesRead = fs.Read(buffer, 0, buffer.Length);
+                            if (bytesRead == 0)
+                            {
+                                Array.Resize(ref fileContentForTransfer, bytesGetTotal);
+                                break;
+                            }
                             Array.Copy(buffer, 0, fileContentForTransfer, bytesGetTotal, bytesRead);
                             bytesGetTotal = bytesGetTotal + bytesRead;
                         }

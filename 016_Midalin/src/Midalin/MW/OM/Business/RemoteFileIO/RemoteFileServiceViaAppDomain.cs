@@ -275,8 +275,7 @@ namespace Midalin.MW.OM.Business.RemoteFileIO.RemoteFileServiceViaAppDomain
 
         /// <summary>
         /// Polls once a second, for up to waitingInSeconds polls, until the path exists as a file
-        /// or a directory. If waitingInSeconds is zero or less, nothing is checked and the result
-        /// is false. The first check happens only after a one-second sleep.
+        /// or a directory. The path is checked once before the first sleep.
         /// </summary>
         public RemoteFileServiceResult FileExits(string ipaddress, WindowsCredential credential, string pathToFile, int waitingInSeconds)
         {
@@ -293,7 +292,7 @@ namespace Midalin.MW.OM.Business.RemoteFileIO.RemoteFileServiceViaAppDomain
             {
 
                 int count = 0;
-                bool waitMore = true;
+                bool waitMore = !File.Exists(pathToFile) && !Directory.Exists(pathToFile);
                 while (waitMore && count < waitingInSeconds)
                 {
                     Thread.Sleep(1000);
