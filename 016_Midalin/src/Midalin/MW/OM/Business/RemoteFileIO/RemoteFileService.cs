@@ -395,7 +395,7 @@ namespace Midalin.MW.OM.Business.RemoteFileIO
 
                         while (bytesGetTotal != totalBytes)
                         {
-                            bytesRead = fs.Read(buffer, 0, buffer.Length);
+                            bytesRead = fs.Read(buffer, 0, totalBytes - bytesGetTotal);
                             if (bytesRead == 0)
                             {
                                 Array.Resize(ref fileContentForTransfer, bytesGetTotal);

@@ -98,6 +98,8 @@ namespace Midalin.MW.OM.Business.RemoteFileIO.RemoteFileServiceViaAppDomain
 
             }
             conn.Connect();
+            if (!conn.IsConnected)
+                Disconnect();
             return conn;
 
         }
@@ -112,7 +114,10 @@ namespace Midalin.MW.OM.Business.RemoteFileIO.RemoteFileServiceViaAppDomain
                 impContext.Undo();
 
             if (impToken != IntPtr.Zero)
+            {
                 CloseHandle(impToken);
+                impToken = IntPtr.Zero;
+            }
 
 
             if (wnetConnection != null && wnetConnection.IsConnected)
@@ -248,7 +253,9 @@ namespace Midalin.MW.OM.Business.RemoteFileIO.RemoteFileServiceViaAppDomain
                     byte[] fileData = new byte[size];
                     while (numBytesRead != size)
                     {
-                        numBytesToRead = fStream.Read(bytes, 0, bytes.Length);
+                        numBytesToRead = fStream.Read(bytes, 0, size - numBytesRead);
+                        if (numBytesToRead == 0)
+                            throw new EndOfStreamException();
                         Array.Copy(bytes, 0, fileData, numBytesRead, numBytesToRead);
                         numBytesRead += numBytesToRead;
                     }

@@ -263,7 +263,9 @@ namespace Midalin.MW.OM.Business.RemoteAccess.RemoteAssistance
                     invitationFile = new byte[fileSize];
                     while (totalRead != fileSize)
                     {
-                        numRead = fs.Read(tempBuffer, 0, tempBuffer.Length);
+                        numRead = fs.Read(tempBuffer, 0, fileSize - totalRead);
+                        if (numRead == 0)
+                            throw new EndOfStreamException();
                         Array.Copy(tempBuffer, 0, invitationFile, totalRead, numRead);
                         totalRead += numRead;
                     }
