@@ -36,6 +36,11 @@ namespace LANRITOR.Security.CredentialManagement.DataModel
             get { return ((IObjectContextAdapter)this).ObjectContext.MetadataWorkspace; }
         }
 
+        public DbConnection Connection
+        {
+            get { return ((IObjectContextAdapter)this).ObjectContext.Connection; }
+        }
+
         public void AddToCredentialSets(CredentialSet credentialSet)
         {
             CredentialSets.Add(credentialSet);

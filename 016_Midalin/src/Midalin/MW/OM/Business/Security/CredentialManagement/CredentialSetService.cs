@@ -85,6 +85,8 @@ namespace Midalin.MW.OM.Business.Security.CredentialManagement
 			using (CredentialManagementEntities context = EntityDbContextManager.GetDbContext<CredentialManagementEntities>())
 			{
 				context.MetadataWorkspace.LoadFromAssembly(typeof(CredentialSet).Assembly);
+				context.Connection.Open();
+				IDbTransaction transaction = context.Connection.BeginTransaction();
 
                 foreach (CredentialSet credentialSetDto in context.CredentialSets)
                 {
@@ -140,6 +142,7 @@ namespace Midalin.MW.OM.Business.Security.CredentialManagement
 				}
 
 				context.SaveChanges();
+				transaction.Commit();
 			}
 
             SqlHelperGeneric.ExecuteQueryListInTransaction(SqlHelperGeneric.QList_ReplaceTable("Community", communityNames, true));
