@@ -82,7 +82,7 @@ namespace Midalin.MW.OM.Business.Security.CredentialManagement
                     // attributes must not be empty.
                     property.SetValue(credential, setGuid, null);                    
                 }
-                else
+                else if (row != null)
                 {
                     // but we are also assuming that datatypes in DB and CLR will ALWAYS match up
                     
