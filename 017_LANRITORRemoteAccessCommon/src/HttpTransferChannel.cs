@@ -65,7 +65,8 @@ namespace LANRITOR.RemoteAccess.Common
         {
             // Throws KeyNotFoundException if txGuid was never posted or its response was already
             // taken.
-            SoapTransferMessage message = this.responseBuffer[txGuid];
+            SoapTransferMessage message;
+            lock (this.responseBuffer) message = this.responseBuffer[txGuid];
             message.Body = response;
             message.ItemArrivedEvent.Set();
         }
@@ -84,10 +85,12 @@ namespace LANRITOR.RemoteAccess.Common
         public SoapTransferMessage GetResponse(Guid txGuid)
         {
             // Waits at most 2 minutes, that is 120000 ms. On timeout it returns null and the entry
-            // stays in responseBuffer.
-            if (this.responseBuffer[txGuid].ItemArrivedEvent.WaitOne((int)TimeSpan.FromMinutes(2).TotalMilliseconds))
+            // is removed from responseBuffer.
+            SoapTransferMessage pending;
+            lock (this.responseBuffer) pending = this.responseBuffer[txGuid];
+            if (pending.ItemArrivedEvent.WaitOne((int)TimeSpan.FromMinutes(2).TotalMilliseconds))
             {
-                SoapTransferMessage msg = this.responseBuffer[txGuid];
+                SoapTransferMessage msg = pending;
                 msg.ChannelClosed = ChannelClosed;
                 lock (this.responseBuffer)
                 {
@@ -97,6 +100,10 @@ namespace LANRITOR.RemoteAccess.Common
             }
             else
             {
+                lock (this.responseBuffer)
+                {
+                    this.responseBuffer.Remove(txGuid);
+                }
                 return null;
             }
         }
@@ -134,7 +141,7 @@ namespace LANRITOR.RemoteAccess.Common
         {
             // The event is reset only when nothing is queued. This keeps a request posted before
             // this call from being missed, and lets an event set by Close stay set.
-            if (!RequestWaiting())
+            if (!RequestWaiting() && !channelClosed)
                 requestHasArrivedEvent.Reset();
             // A signal can arrive while the buffer is empty, for example after Close, so the count
             // check under the lock returns null in that case.
