@@ -192,9 +192,12 @@ namespace LANRITOR.RemoteAccess.Common
                             skipByteArray = false;
                     } while (skipByteArray);
 
+                    if (header > receivedBuffer.Length)
+                        receivedBuffer = new byte[header];
+
                     while (rec < header)
                     {
-                        int count = GetResponseStream().Read(receivedBuffer, rec, Math.Min(header - rec, receivedBuffer.Length));
+                        int count = GetResponseStream().Read(receivedBuffer, rec, Math.Min(header - rec, receivedBuffer.Length - rec));
                         rec += count;
                         if (count == 0)
                         {
@@ -266,7 +269,10 @@ namespace LANRITOR.RemoteAccess.Common
                     int value = 2000000000; //Keepalive id
                     byte[] tosend = GetBytesFromInt32(value);
 
-                    GetRequestStream().Write(tosend, 0, tosend.Length);
+                    lock (sendLock)
+                    {
+                        GetRequestStream().Write(tosend, 0, tosend.Length);
+                    }
                 }
                 else
                 {
@@ -328,7 +334,14 @@ namespace LANRITOR.RemoteAccess.Common
                 if (this.timeOfLastSentByte < DateTime.UtcNow.Subtract(TimeSpan.FromSeconds(90)))
                 {
                     logger.Info("Sending keepAlive packet");
-                    this.Send(null, true);
+                    try
+                    {
+                        this.Send(null, true);
+                    }
+                    catch (System.Exception exc)
+                    {
+                        logger.Info("Keep alive send failed: " + exc.ToString());
+                    }
                 }
             }
             else
