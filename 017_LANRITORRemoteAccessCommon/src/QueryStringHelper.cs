@@ -20,10 +20,9 @@ namespace LANRITOR.RemoteAccess.Common
             if (string.IsNullOrEmpty(query))
                 return false;
             
-            // The whole query is URL-decoded once before parsing, and ParseQueryString decodes
-            // each value again. A literal plus sign that survives the first pass therefore becomes
-            // a space in the second.
-            var nameValueCollection = HttpUtility.ParseQueryString(HttpUtility.UrlDecode(query));
+            // ParseQueryString decodes each value exactly once. A literal plus sign therefore
+            // becomes a space.
+            var nameValueCollection = HttpUtility.ParseQueryString(query);
 
             remoteParms.AlternateShell = nameValueCollection["AlternateShell"];
             remoteParms.VCName = nameValueCollection["VCName"];
