@@ -63,6 +63,7 @@ namespace LANRITOR.RemoteAccess.Common
         /// </summary>
         public void Close(TerminationReason terminationReasonCode, string terminationReason)
         {
+            System.Threading.Interlocked.CompareExchange(ref this.syncRoot, new object(), null);
             lock (this.syncRoot)
             {
                 if (this.status != ConnectionStatus.Disconnected)
