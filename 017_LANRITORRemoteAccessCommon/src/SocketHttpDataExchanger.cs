@@ -181,7 +181,7 @@ namespace LANRITOR.RemoteAccess.Common
                     }
 
                     errMsg = string.Format("Error sending data to socket. {0}", ex.Message);
-                    CloseSession(ConnectionStatus.Error, TerminationReason.SocketClosed, errMsg);
+                    CloseSession(ConnectionStatus.Error, ex.ErrorCode == 10060 ? TerminationReason.SocketTimedOutFromRemoteDevice : TerminationReason.SocketClosed, errMsg);
                 }
                 else
                 {
