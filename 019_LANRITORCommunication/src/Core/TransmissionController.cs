@@ -172,15 +172,15 @@ namespace LANRITOR.Communication.Core
 
                     // The release sits in finally so that a failed lookup or restore still
                     // unblocks CheckStatus, RunDiagnostics and the next acknowledgement.
-                    logger.Debug("Releasing semaphore in TransactionCompleted");
-                    this.binarySem.Release();
-                    logger.Debug("Released semaphore in TransactionCompleted");
-
                     if (realTransaction != null)
                     {
                         transactions.Remove(realTransaction);
                         realTransaction.Dispose();
                     }
+
+                    logger.Debug("Releasing semaphore in TransactionCompleted");
+                    this.binarySem.Release();
+                    logger.Debug("Released semaphore in TransactionCompleted");
                 }
                 logger.Debug("Transaction Completed");
             }
@@ -739,7 +739,6 @@ namespace LANRITOR.Communication.Core
 
             this.AckProcessedID = memento.AckProcessedID;
             this.AckReceivedID = memento.AckReceivedID;
-            this.MaxPackageID = memento.MaxPackageID;
             this.ProcessedID = memento.ProcessedID;
         }
 
