@@ -370,7 +370,14 @@ namespace LANRITOR.Communication.Core
 
         public void OnCleanupTimer(object state)
         {
-            this.Cleanup();
+            try
+            {
+                this.Cleanup();
+            }
+            catch (Exception ex)
+            {
+                this.MyTrace.WriteLine("ERROR - running cleanup: " + ex.ToString());
+            }
         }
 
         private void OnSendDataTimer(object state)
@@ -396,10 +403,12 @@ namespace LANRITOR.Communication.Core
         }
         /// <summary>
         /// Handlers are called one by one so each can be traced. An exception stops the remaining
-        /// handlers and is not caught here.
+        /// handlers and is caught and traced here.
         /// </summary>
         private void RunOnWarningSendingDataTriggered()
         {
+            try
+            {
             foreach (Delegate invocationMethod in this.WarningSendingDataTriggered.GetInvocationList())
             {
                 if (invocationMethod.Target != null)
@@ -410,6 +419,11 @@ namespace LANRITOR.Communication.Core
 
                 if (invocationMethod.Target != null)
                     this.MyTrace.WriteLine("OnWarningSendingDataTriggered on " + invocationMethod.Target.GetType().FullName + " succeeded");
+            }
+            }
+            catch (Exception ex)
+            {
+                this.MyTrace.WriteLine("ERROR - OnWarningSendingDataTriggered handler: " + ex.ToString());
             }
         }
 
@@ -488,11 +502,11 @@ namespace LANRITOR.Communication.Core
 
             void Start_()
             {
-                // The event is raised with the handler object, not the client, as sender.
+                // The event is raised with the client as sender.
                 if (this.tc.OutOfSyncConditionDetected != null)
                     try
                     {
-                        this.tc.OutOfSyncConditionDetected(this, new OutOfSyncConditionDetectedEventArgs(condition));
+                        this.tc.OutOfSyncConditionDetected(this.tc, new OutOfSyncConditionDetectedEventArgs(condition));
                     }
                     catch (Exception unexpectedException)
                     {
@@ -725,6 +739,12 @@ namespace LANRITOR.Communication.Core
                 this.m_sendDataTimer.Change(-1, -1); // Stop the timer;
                 this.m_sendDataTimer.Dispose();
             }
+            if (this.cleanupTimer != null)
+            {
+                this.cleanupTimer.Change(-1, -1);
+                this.cleanupTimer.Dispose();
+            }
+            this.m_sendDataMutex.Close();
         }
 
         public void RepairDataIntegrityIssuesIfNecessary()
