@@ -44,6 +44,17 @@ namespace LANRITOR.Communication.Wcf
                 }
                 catch { }
             }
+            foreach (object peerChannel in this.peerChannels.Values)
+            {
+                ICommunicationObject channel = peerChannel as ICommunicationObject;
+                try
+                {
+                    if (channel != null)
+                        channel.Close();
+                }
+                catch { }
+            }
+            this.peerChannels.Clear();
         }
     }
 }
