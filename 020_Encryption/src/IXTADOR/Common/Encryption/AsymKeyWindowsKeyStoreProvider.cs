@@ -20,10 +20,12 @@ namespace IXTADOR.Common.Encryption
                 Flags = CspProviderFlags.UseMachineKeyStore | CspProviderFlags.UseExistingKey
             };
 
-            var provider = new RSACryptoServiceProvider(cp);
-            var privateKey = provider.ToXmlString(true);
+            using (var provider = new RSACryptoServiceProvider(cp))
+            {
+                var privateKey = provider.ToXmlString(true);
 
-            return privateKey;
+                return privateKey;
+            }
         }
     }
 }
