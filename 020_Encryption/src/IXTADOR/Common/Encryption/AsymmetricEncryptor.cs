@@ -34,11 +34,11 @@ namespace IXTADOR.Common.Encryption
 
             try
             {
-                if (clearText.Length <= 117)
+                if ((proxyEncryption ? clearText.Length : Encoding.UTF8.GetByteCount(clearText)) <= 117)
                 {
                     provider = new RSACryptoServiceProvider(new CspParameters { Flags = CspProviderFlags.UseMachineKeyStore });
                     provider.FromXmlString(this.rsaKey);
-                    var dataToEncrypt = proxyEncryption ? Encoding.Unicode.GetBytes(clearText) : Encoding.ASCII.GetBytes(clearText);
+                    var dataToEncrypt = proxyEncryption ? Encoding.Unicode.GetBytes(clearText) : Encoding.UTF8.GetBytes(clearText);
                     var encryptedData = provider.Encrypt(dataToEncrypt, false);
 
                     if (proxyEncryption)
@@ -100,9 +100,12 @@ namespace IXTADOR.Common.Encryption
             
             try
             {
-                if (EncryptionCache.ContainsKey(encryptedText))
+                lock (EncryptionCache)
                 {
-                    return EncryptionCache[encryptedText];
+                    if (EncryptionCache.ContainsKey(encryptedText))
+                    {
+                        return EncryptionCache[encryptedText];
+                    }
                 }
 
                 lock (EncryptionCache)
@@ -118,7 +121,7 @@ namespace IXTADOR.Common.Encryption
                         provider.FromXmlString(this.rsaKey);
                         var encryptedBytes = proxyEncryption ? encryptedText.Split(' ').Select(x => Convert.ToByte(x)).ToArray() : Convert.FromBase64String(encryptedText);
                         var decryptedBytes = provider.Decrypt(encryptedBytes, false);
-                        clearText = proxyEncryption ? Encoding.Unicode.GetString(decryptedBytes) : Encoding.ASCII.GetString(decryptedBytes);
+                        clearText = proxyEncryption ? Encoding.Unicode.GetString(decryptedBytes) : Encoding.UTF8.GetString(decryptedBytes);
                     }
                     else
                     {
