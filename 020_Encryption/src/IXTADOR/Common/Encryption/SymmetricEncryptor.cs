@@ -114,12 +114,17 @@ namespace IXTADOR.Common.Encryption
 
                 using (MemoryStream msDecrypt = new MemoryStream(cipherBytes))
                 {
+                    plainBytes = new byte[cipherBytes.Length];
+
                     using (CryptoStream csDecrypt = new CryptoStream(msDecrypt, ctDecryptor, CryptoStreamMode.Read))
                     {
-                        decryptCount = csDecrypt.Read(cipherBytes, 0, cipherBytes.Length);
+                        decryptCount = 0;
+                        int read;
+                        while ((read = csDecrypt.Read(plainBytes, decryptCount, plainBytes.Length - decryptCount)) > 0)
+                        {
+                            decryptCount += read;
+                        }
                     }
-
-                    plainBytes = msDecrypt.ToArray();
                 }
             }
 
