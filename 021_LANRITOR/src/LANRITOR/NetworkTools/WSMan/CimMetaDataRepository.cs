@@ -10,15 +10,19 @@ namespace LANRITOR.NetworkTools.WSMan
     public class CimMetaDataRepository
     {
         static CimMetaDataRepository instance;
+        static readonly object instanceLock = new object();
         Dictionary<string, Dictionary<string,CimClassMetaData>> CimClasses;
         public static CimMetaDataRepository Instance
         {
             get 
             { 
-                if (instance == null) 
-                { 
-                    instance = new CimMetaDataRepository(); 
-                } return instance; 
+                lock (instanceLock)
+                {
+                    if (instance == null) 
+                    { 
+                        instance = new CimMetaDataRepository(); 
+                    } return instance; 
+                }
             }
         }
 
