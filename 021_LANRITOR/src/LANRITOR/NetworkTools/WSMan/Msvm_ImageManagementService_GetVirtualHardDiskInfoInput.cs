@@ -17,8 +17,8 @@ namespace LANRITOR.NetworkTools.WSMan
         }
         public virtual string ToXml()
         {
-            // Path goes into the element exactly as given, without escaping.
-            return String.Format("<p:GetVirtualHardDiskInfo_INPUT xmlns:p=\"http://schemas.microsoft.com/wbem/wsman/1/wmi/{0}/Msvm_ImageManagementService\" ><p:Path>{1}</p:Path></p:GetVirtualHardDiskInfo_INPUT>", NameSpace, Path);
+            // Path goes into the element with XML special characters escaped.
+            return String.Format("<p:GetVirtualHardDiskInfo_INPUT xmlns:p=\"http://schemas.microsoft.com/wbem/wsman/1/wmi/{0}/Msvm_ImageManagementService\" ><p:Path>{1}</p:Path></p:GetVirtualHardDiskInfo_INPUT>", NameSpace, System.Security.SecurityElement.Escape(Path));
         }
     }
 }

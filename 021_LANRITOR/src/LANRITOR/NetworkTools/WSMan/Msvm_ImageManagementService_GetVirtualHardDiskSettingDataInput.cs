@@ -17,8 +17,8 @@ namespace LANRITOR.NetworkTools.WSMan
         }
         public virtual string ToXml()
         {
-            // The path is written unescaped, so it must not contain XML markup characters.
-            return String.Format("<p:GetVirtualHardDiskSettingData_INPUT xmlns:p=\"http://schemas.microsoft.com/wbem/wsman/1/wmi/{0}/Msvm_ImageManagementService\" ><p:Path>{1}</p:Path></p:GetVirtualHardDiskSettingData_INPUT>", NameSpace, Path);
+            // The path is written with XML special characters escaped.
+            return String.Format("<p:GetVirtualHardDiskSettingData_INPUT xmlns:p=\"http://schemas.microsoft.com/wbem/wsman/1/wmi/{0}/Msvm_ImageManagementService\" ><p:Path>{1}</p:Path></p:GetVirtualHardDiskSettingData_INPUT>", NameSpace, System.Security.SecurityElement.Escape(Path));
         }
     }
 }

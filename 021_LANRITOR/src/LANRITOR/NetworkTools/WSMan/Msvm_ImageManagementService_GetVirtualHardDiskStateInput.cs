@@ -16,8 +16,8 @@ namespace LANRITOR.NetworkTools.WSMan
         }
         public virtual string ToXml()
         {
-            // NameSpace forms part of the URI, and Path is inserted without escaping.
-            return String.Format("<p:GetVirtualHardDiskState_INPUT xmlns:p=\"http://schemas.microsoft.com/wbem/wsman/1/wmi/{0}/Msvm_ImageManagementService\" ><p:Path>{1}</p:Path></p:GetVirtualHardDiskState_INPUT>", NameSpace, Path);
+            // NameSpace forms part of the URI, and Path is inserted with XML special characters escaped.
+            return String.Format("<p:GetVirtualHardDiskState_INPUT xmlns:p=\"http://schemas.microsoft.com/wbem/wsman/1/wmi/{0}/Msvm_ImageManagementService\" ><p:Path>{1}</p:Path></p:GetVirtualHardDiskState_INPUT>", NameSpace, System.Security.SecurityElement.Escape(Path));
         }
     }
 }
