@@ -25,13 +25,13 @@ namespace LANRITOR.NetworkTools.WSMan {
             // When VirtualDiskId is Guid.Empty, the detail lines are skipped entirely, so the
             // output holds only the summary and Path.
             if (!VirtualDiskId.Equals(Guid.Empty)) {
-                sb.AppendLine(string.Format(@"\tVirtualDiskId({0}) Format({1}) ",
+                sb.AppendLine(string.Format("\tVirtualDiskId({0}) Format({1}) ",
                     VirtualDiskId, Format));
-                sb.AppendLine(string.Format(@"\tBlockSize({0}) LogicalSectorSize({1}) PhysicalSectorSize({2})",
+                sb.AppendLine(string.Format("\tBlockSize({0}) LogicalSectorSize({1}) PhysicalSectorSize({2})",
                     BlockSize, LogicalSectorSize, PhysicalSectorSize));
             }
             // Path is always printed last, whether or not the detail lines were added.
-            sb.AppendLine(string.Format(@"\tPath({0})",
+            sb.AppendLine(string.Format("\tPath({0})",
                     Path));
             return sb.ToString();
         }
