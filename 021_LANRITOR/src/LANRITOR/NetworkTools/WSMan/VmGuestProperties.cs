@@ -32,8 +32,8 @@ namespace LANRITOR.NetworkTools.WSMan {
         /// </summary>
         public override string ToString() {
             return string.Format(
-                "MachineGuid({0}) FullyQualifiedDomainName({1}) IntegrationServicesVersion({2}) NetworkAddressIPv4({3}) OSName({4}) NetworkAddressIPv4({5})  ", 
-                MachineGuid, FullyQualifiedDomainName, IntegrationServicesVersion, NetworkAddressIPv4, OSName, NetworkAddressIPv4);
+                "MachineGuid({0}) FullyQualifiedDomainName({1}) IntegrationServicesVersion({2}) NetworkAddressIPv4({3}) OSName({4}) NetworkAddressIPv6({5})  ", 
+                MachineGuid, FullyQualifiedDomainName, IntegrationServicesVersion, NetworkAddressIPv4, OSName, NetworkAddressIPv6);
         }
     } // class VmGuestProperties
 }
