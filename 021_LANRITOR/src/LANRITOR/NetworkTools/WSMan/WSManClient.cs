@@ -105,6 +105,11 @@ namespace LANRITOR.NetworkTools.WSMan
                         Marshal.ReleaseComObject(session);
                         session = null;
                     }
+                    if (wsman != null)
+                    {
+                        Marshal.ReleaseComObject(wsman);
+                        wsman = null;
+                    }
                     this.IsDisposed = true;
                 }
             }
@@ -173,6 +178,7 @@ namespace LANRITOR.NetworkTools.WSMan
             {
                 // another error code encountered
                 logger.DebugFormat("InitializeSession: message({0})", e.Message);
+                throw;
             }
             return (mySession);
         }
@@ -250,6 +256,7 @@ namespace LANRITOR.NetworkTools.WSMan
                 WSManErrorCode = (uint)e.ErrorCode;
                 WSManErrorMessage = e.Message;
 
+                returnCode = (uint)e.ErrorCode;
                 logger.DebugFormat(" Enumerate: errorcode(0x{0:X}) message({1})", e.ErrorCode, e.Message);
                 if (resourceLocator != null)
                 {
@@ -349,6 +356,7 @@ namespace LANRITOR.NetworkTools.WSMan
                             "Discarding record", resourceLocator.resourceUri,  className, rawXmlData);
                     }
                 }
+                Marshal.ReleaseComObject(wsEnumerator);
                 returnCode = 0;
             }
             catch (COMException e)
@@ -441,11 +449,12 @@ namespace LANRITOR.NetworkTools.WSMan
                 }
                 catch (XmlException e1)
                 {
-                    // one bad record will not preclude us from evaluating other records
+                    // an unparsable reply is reported to the caller
                     logger.ErrorFormat("GET: Xml exception was encountered when parsing an element. " + Environment.NewLine +
                         "resourceUri({0})class({1})" + Environment.NewLine +
                         "raw data({2})" + Environment.NewLine +
                         "Discarding record", resourceLocator.resourceUri, className, rawXmlData);
+                    throw;
                 }
                 returnCode = 0;
             }
@@ -560,7 +569,7 @@ namespace LANRITOR.NetworkTools.WSMan
                         results.Add(xdoc);
                         count++;
 
-                        if (count > MaxRecords)
+                        if (count >= MaxRecords)
                         {
                             logger.InfoFormat("Enumerate: Reached the requested maximum number of records {0} ipaddress({1}) resource({2}) filter({3})",
                                 MaxRecords, ipAddress, resourceLocator.ToString(), filter);
@@ -615,6 +624,11 @@ namespace LANRITOR.NetworkTools.WSMan
 
                     logger.DebugFormat("Enumerate: completed in {0} milliseconds, Address({1}) count({2}) filter({3})",
                         timer.ElapsedMilliseconds, ipAddress.ToString(), count, (filter != null ? filter : "null"));
+                }
+                if (wsEnumerator != null)
+                {
+                    Marshal.ReleaseComObject(wsEnumerator);
+                    wsEnumerator = null;
                 }
             }
 
@@ -870,7 +884,7 @@ namespace LANRITOR.NetworkTools.WSMan
                 {
                     timer.Stop();
                     logger.DebugFormat("Invoke: completed in {0} milliseconds, Address({1}) resource({2})",
-                        timer.ElapsedMilliseconds, ipAddress.ToString(), resourceLocator.resourceUri);
+                        timer.ElapsedMilliseconds, ipAddress.ToString(), (resourceLocator != null ? resourceLocator.resourceUri : "null"));
                 }
                 if (resourceLocator != null)
                 {
