@@ -197,6 +197,11 @@ namespace LANRITOR.NetworkTools.WSMan
                             {
                                 foreach (string vhdPath in vhdPaths)
                                 {
+                                    if (diskInfo != null)
+                                    {
+                                        vm.StorageMax += (long)diskInfo.MaxInternalSize;
+                                        vm.StorageFree += (long)(diskInfo.MaxInternalSize - diskInfo.FileSize);
+                                    }
                                     diskInfo = GetVirtualHardDiskInfo(wmiSession, hostName, vhdPath);
                                 }
                             }
@@ -208,6 +213,11 @@ namespace LANRITOR.NetworkTools.WSMan
                             {
                                 foreach (string vhdPath in vhdPaths)
                                 {
+                                    if (diskInfo != null)
+                                    {
+                                        vm.StorageMax += (long)diskInfo.MaxInternalSize;
+                                        vm.StorageFree += (long)(diskInfo.MaxInternalSize - diskInfo.FileSize);
+                                    }
                                     diskInfo = GetVirtualHardDiskInfoV2(wmiSession, hostName, vhdPath);
                                 }
                             }
@@ -231,17 +241,17 @@ namespace LANRITOR.NetworkTools.WSMan
                         if (vmMemory != null)
                         {
                             vm.MemoryCurrent = vmMemory.BlockSize * vmMemory.NumberOfBlocks;
-                            vm.MemoryMin = vmMemory.VirtualQuantity * 1024L * 1000L;
+                            vm.MemoryMin = vmMemory.VirtualQuantity * 1024L * 1024L;
 
                             if (osVersion.CompareTo(new Version("6.1.7601")) > 0)
                             {
                                 vm.IsDynamicMemory = vmMemory.DynamicMemoryEnabled;
-                                vm.MemoryMax = vmMemory.Limit * 1024L * 1000L;
+                                vm.MemoryMax = vmMemory.Limit * 1024L * 1024L;
                             }
                             else
                             {
                                 vm.IsDynamicMemory = false;
-                                vm.MemoryMax = vmMemory.VirtualQuantity * 1024L * 1000L;
+                                vm.MemoryMax = vmMemory.VirtualQuantity * 1024L * 1024L;
                             }
 
                             //MachineGuid is retrieved when Instance ID is parsed. Use this as a opportunity
@@ -1205,12 +1215,21 @@ namespace LANRITOR.NetworkTools.WSMan
             {
                 throw new ArgumentException("CreateSession: ipaddress in wrong format");
             }
-            WmiSession wmiSession = new WmiSession(new WSManClient(ip, "Negotiate", domain, password));
+            WSManClient newClient = new WSManClient(ip, "Negotiate", domain, password);
+            WmiSession wmiSession = new WmiSession(newClient);
             wmiSession.IPAddress = ipAddress;
             // record the credentials in the WmiSession
             wmiSession.Credentials = credentials;
 
-            IdentifyAndValidate(wmiSession);
+            try
+            {
+                IdentifyAndValidate(wmiSession);
+            }
+            catch
+            {
+                newClient.Dispose();
+                throw;
+            }
 
             return wmiSession;
         }
@@ -1334,7 +1353,6 @@ namespace LANRITOR.NetworkTools.WSMan
             Int32 enumerationTimeout = 240000;
             Int32 maxConnections = 50;
             Int32 maxConcurrentOperationsPerUser = 1500;
-            auth = true;
 
             bool usingPrimaryClient = true;
             WSManClient wsmanClient = CastOrCreateClient(wmiSession, out usingPrimaryClient);
@@ -1355,19 +1373,11 @@ namespace LANRITOR.NetworkTools.WSMan
                     // Client Auth
 
                     var p2 = xDoc.Descendants().Where(e => { return e.Name.LocalName == "Client"; }).Descendants().Where(e => { return e.Name.LocalName == "Auth"; }).Descendants().Where(e => { return e.Name.LocalName == "Basic"; });
-                    if (p2 == null || Convert.ToBoolean(p2.First().Value) != auth)
-                    {
-                        logger.DebugFormat("ValidateConfiguration: failed scope({0}) Client Auth Basic({1})", wmiSession.IPAddress.ToString(), p2.First().Value);
-                        isConfigCorrect = false;
-                    }
 
                     // Service Auth
                     var p3 = xDoc.Descendants().Where(e => { return e.Name.LocalName == "Service"; }).Descendants().Where(e => { return e.Name.LocalName == "Auth"; }).Descendants().Where(e => { return e.Name.LocalName == "Basic"; });
-                    if (p3 == null || Convert.ToBoolean(p3.First().Value) != auth)
-                    {
-                        logger.DebugFormat("ValidateConfiguration: failed scope({0}) Service Auth Basic({1})", wmiSession.IPAddress.ToString(), p3.First().Value);
-                        isConfigCorrect = false;
-                    }
+                    // Basic authentication is neither checked nor turned on; a rewrite keeps it on only where both sides already have it.
+                    auth = Convert.ToBoolean(p2.First().Value) && Convert.ToBoolean(p3.First().Value);
 
                     var p4 = xDoc.Descendants().Where(e => { return e.Name.LocalName == "Service"; }).Descendants().Where(e => { return e.Name.LocalName == "EnumerationTimeoutms"; });
                     if (p4 == null || Convert.ToUInt32(p4.First().Value) < enumerationTimeout)
@@ -1546,7 +1556,7 @@ namespace LANRITOR.NetworkTools.WSMan
 
                 if (wmiQuery.Timeout != null)
                 {
-                    wsmanClient.SessionTimeout = wmiQuery.Timeout.Value.Milliseconds;
+                    wsmanClient.SessionTimeout = (int)wmiQuery.Timeout.Value.TotalMilliseconds;
                 }
 
                 lock (this)
@@ -2584,7 +2594,9 @@ namespace LANRITOR.NetworkTools.WSMan
             {
                 return null;
             }
-            return xdoc.Descendants(StdRegProvNS + "sNames").Select(element => element.Value).ToDictionary<string, string, int>(k => k, k => 1);
+            string[] names = xdoc.Descendants(StdRegProvNS + "sNames").Select(element => element.Value).ToArray();
+            int[] types = xdoc.Descendants(StdRegProvNS + "Types").Select(element => Convert.ToInt32(element.Value)).ToArray();
+            return names.Select((k, i) => new { k, i }).ToDictionary(x => x.k, x => x.i < types.Length ? types[x.i] : 1);
         }
 
         public byte[] GetBinaryRegistryValue(WmiSession session, RegistryHive hive, String path)
