@@ -42,8 +42,8 @@ namespace OMConfigureCertificateTool
         }
 
         /// <summary>
-        /// Deletes the row under the older name and inserts the current one. The current name's row
-        /// is not deleted, so a later call would add a second row.
+        /// Deletes the row under the older name and inserts the current one. Any existing row under the
+        /// current name is replaced, so a later call does not add a second row.
         /// </summary>
         public static void SaveOMCert(string thumbprint, byte[] pfxBytes)
         {
@@ -107,6 +107,9 @@ namespace OMConfigureCertificateTool
             args.Add(new SqlParameter("@certBinary", pfxBytes));
             args.Add(new SqlParameter("@dateModified", DateTime.UtcNow));
 
+            // SQL Server Compact runs one statement per command, so the current name's row is deleted on its own.
+            SqlHelperGeneric.ExecuteNonQuery(new ParameterizedQuery(@"DELETE FROM [Cert] WHERE [Feature] = @feature and [CertName] = @certName",
+                new SqlParameter("@feature", CertFeatureName), new SqlParameter("@certName", CertName)));
             SqlHelperGeneric.ExecuteNonQuery(
                 new ParameterizedQuery(insertOMCertPfxFileQuery, args.ToArray()));
         }
