@@ -98,6 +98,7 @@ namespace OMConfigureCertificateTool
                     // certificate being made.
                     if (PfxBytes == null)
                     {
+                        ReConfigSSL = false;
                         PfxBytes = CreateSelfSignCertificatePfx();
                         if(PfxBytes == null)
                         {
@@ -443,6 +444,7 @@ namespace OMConfigureCertificateTool
                 exists = true;
             }
 
+            pProcess.Dispose();
             return exists;
         }
 
@@ -504,6 +506,7 @@ namespace OMConfigureCertificateTool
                 SetupLog.Fatal(string.Format(@"Process {0}{1}ExitCode = {2}",
                     exePath, Environment.NewLine, pProcess.ExitCode));
             }
+            pProcess.Dispose();
             return success;
         }
 
