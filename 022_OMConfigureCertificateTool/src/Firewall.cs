@@ -148,6 +148,8 @@ namespace OMConfigureCertificateTool
                     SetupLog.Info("Firewall is not enabled.");
                 }
 
+                DeleteRule(name);
+
                 INetFwPolicy2 fw = (INetFwPolicy2)Activator.CreateInstance(Type.GetTypeFromProgID("HNetCfg.FwPolicy2"));
                 INetFwRule rule = (INetFwRule)Activator.CreateInstance(Type.GetTypeFromProgID("HNetCfg.FWRule"));
 
