@@ -182,8 +182,8 @@ namespace LANRITOR.Business.Administration.Client
         }
 
         /// <summary>
-        /// Validate the SSL certificate of the server. Since we're using self-signed certificates
-        /// we'll just return true all the time.
+        /// Validate the SSL certificate of the server. The certificate is accepted only
+        /// when no SSL policy errors were reported.
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="certificate"></param>
@@ -193,7 +193,7 @@ namespace LANRITOR.Business.Administration.Client
         protected virtual bool ValidateServerCertificate(object sender, X509Certificate certificate, 
             X509Chain chain, SslPolicyErrors sslPolicyErrors)
         {
-            return true;
+            return sslPolicyErrors == SslPolicyErrors.None;
         }
 
         protected string BuildServiceUrl()
