@@ -93,6 +93,19 @@ namespace LANRITOR.RemoteAccess
 
         public bool Write(string userName, IPAddress hostIP, string hostDNS, short hostPort, IPAddress clientIP, string clientDNS, string protocol, DateTime startTime, DateTime endTime, string reason)
         {
+            if (m_forwarder == null && m_remoteURL != null)
+            {
+                try
+                {
+                    m_forwarder = (MWRemotingInterfaces.IAuditSessionForwarder)Activator.GetObject(typeof(MWRemotingInterfaces.IAuditSessionForwarder), m_remoteURL);
+                }
+                catch (RemotingException re)
+                {
+                    m_forwarder = null;
+                    logger.ErrorFormat("Write: reconnect failed error({0})", re.Message);
+                }
+            }
+
             if (m_forwarder == null)
             {
                 return false;
