@@ -61,10 +61,13 @@ namespace IXTADOR.Common.DataContracts
             int rangeEnd3 = (ip3 & 255) | (~mask3 & 255);
             int rangeEnd4 = (ip4 & 255) | (~mask4 & 255);
 
+            // A /31 mask has no network or broadcast address, so both addresses are usable.
+            var adjust = Mask.Equals(IPAddress.Parse("255.255.255.254")) ? 0 : 1;
+
             var range = new IpAddressRange
             {
-                StartIpAddress = IPAddress.Parse(string.Format("{0}.{1}.{2}.{3}", rangeStart1, rangeStart2, rangeStart3, rangeStart4 + 1)),
-                EndIpAddress = IPAddress.Parse(string.Format("{0}.{1}.{2}.{3}", rangeEnd1, rangeEnd2, rangeEnd3, rangeEnd4 - 1))
+                StartIpAddress = IPAddress.Parse(string.Format("{0}.{1}.{2}.{3}", rangeStart1, rangeStart2, rangeStart3, rangeStart4 + adjust)),
+                EndIpAddress = IPAddress.Parse(string.Format("{0}.{1}.{2}.{3}", rangeEnd1, rangeEnd2, rangeEnd3, rangeEnd4 - adjust))
             };
 
             return range;
@@ -114,7 +117,7 @@ namespace IXTADOR.Common.DataContracts
         public override long GetIpAddressCount()
         {
             // The count comes from the usable range, so it excludes the network and broadcast
-            // addresses.
+            // addresses, except for a /31 mask where both addresses are usable.
             var range = GetRange();
             return GetIpAddressCountForRange(range.StartIpAddress, range.EndIpAddress);
         }
