@@ -726,6 +726,7 @@ namespace LANRITOR.OM.Desktop
             this.notifyContextMenuStrip.Items.Clear();
             for (int i = 0; i < m_configuration.ActionItems.Count; i++)
             {
+                separator = false;
                 if ((actionType != OMActiontype.UnKnown) && (actionType != m_configuration.ActionItems[i].actionType) && (!isLabel))
                 {
                     // set flag to add separator to end of previous set
@@ -756,7 +757,7 @@ namespace LANRITOR.OM.Desktop
                             this.notifyContextMenuStrip.Items.Add(new ToolStripSeparator());
                         }
                         notifyContextMenuStripItem = new ToolStripMenuItem(m_configuration.ActionItems[i].actionLabel);
-                        isLabel = false;
+                        isLabel = true;
                         break;
                     case OMActiontype.Url:
                         if (separator)
@@ -1136,6 +1137,7 @@ namespace LANRITOR.OM.Desktop
                 }
             }
 
+            newProcess.Dispose();
             return success;
         }
     }
