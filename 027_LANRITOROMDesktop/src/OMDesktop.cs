@@ -215,8 +215,10 @@ namespace LANRITOR.OM.Desktop
             {
                 logger.ErrorFormat("Unhandled exception: {0}",
                     ex);
-                // Ends the message loop; the exit handler then closes the host if it was created.
-                Application.Exit();
+                // No message loop runs yet, so the host is aborted if it was created and the
+                // process exits.
+                if (m_desktopService != null) m_desktopService.Abort();
+                Environment.Exit(-1);
             }
         }
         private static void OnClosing(object sender, EventArgs e)
@@ -267,8 +269,12 @@ namespace LANRITOR.OM.Desktop
             logger.InfoFormat("Application_ApplicationExit: {0}",
                 e.ToString());
 
-            // Close can throw if the host faulted; nothing here catches that.
-            if (m_desktopService != null) m_desktopService.Close();
+            // A faulted host cannot be closed, so it is aborted instead.
+            if (m_desktopService != null)
+            {
+                if (m_desktopService.State == CommunicationState.Faulted) m_desktopService.Abort();
+                else m_desktopService.Close();
+            }
         }
         private static string Log4NetPath()
         {
