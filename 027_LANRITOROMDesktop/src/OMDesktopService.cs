@@ -20,6 +20,8 @@ namespace LANRITOR.OM.Desktop
             MethodBase.GetCurrentMethod().DeclaringType
         );
 
+        private static readonly object consentLock = new object();
+
         /// <summary>
         /// Show UI for user consent
         /// </summary>
@@ -41,7 +43,8 @@ namespace LANRITOR.OM.Desktop
 
             AllowDenyResult result = AllowDenyResult.No;
 
-            Thread.CurrentThread.Name = "GetUserConsent";
+            if (Thread.CurrentThread.Name == null)
+                Thread.CurrentThread.Name = "GetUserConsent";
 
             // Don't show the form if the user's desktop is not
             // written to the console
@@ -61,6 +64,8 @@ namespace LANRITOR.OM.Desktop
 
             // Send blocks until the form has been shown on the UI thread. The answer is then
             // awaited separately on the event.
+            lock (consentLock)
+            {
             DesktopContext.m_uiSyncContext.Send
             (
                 new SendOrPostCallback( DesktopContext.m_userconsentForm.GetUserConsent ),
@@ -70,9 +75,10 @@ namespace LANRITOR.OM.Desktop
             // Waits without a timeout, so this WCF call is held until the user answers.
             DesktopContext.UserConsentEvent.WaitOne();
 
-            // The result is read from the shared form, so concurrent consent requests can read
-            // each other's answers.
+            // The result is read from the shared form; consent requests are taken one at a time
+            // so each reads its own answer.
             result = DesktopContext.m_userconsentForm.Allowdeny;
+            }
 
             if (logger.IsInfoEnabled)
             {
@@ -113,7 +119,8 @@ namespace LANRITOR.OM.Desktop
             }
 
             // Renames the pooled WCF thread, which is only for logging.
-            Thread.CurrentThread.Name = "SendOmStatus";
+            if (Thread.CurrentThread.Name == null)
+                Thread.CurrentThread.Name = "SendOmStatus";
 
             // The desktop is not visible so tell the caller there isn't anything to update
             // state

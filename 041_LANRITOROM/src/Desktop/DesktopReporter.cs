@@ -523,7 +523,8 @@ namespace LANRITOR.OM.Desktop
 			if (logger.IsDebugEnabled)
 				logger.Debug("OnTimedEven");
             
-			Thread.CurrentThread.Name = "DesktopReporterOnTimedEvent";
+			if (Thread.CurrentThread.Name == null)
+				Thread.CurrentThread.Name = "DesktopReporterOnTimedEvent";
             if (m_timer.Interval == FASTHEARTHBEAT)
             {
                 m_timer.Interval = HEARTHBEAT;
