@@ -221,7 +221,7 @@ namespace LANRITOR.OM.Desktop {
                     if (parentTargetSection.HasChildNodes && parentTargetSection.GetElementsByTagName(parentSectionName).Count > 0) {
                         targetSection = parentTargetSection[parentSectionName];
                         if (targetSection.HasChildNodes && targetSection.GetElementsByTagName("add").Count > 0) {
-                            XmlElement targetElement = (XmlElement)targetSection.SelectSingleNode("//add[@key=\"" + keyName + "\"]");
+                            XmlElement targetElement = (XmlElement)targetSection.SelectSingleNode(".//add[@key=\"" + keyName + "\"]");
                             if (targetElement != null) {
                                 cfgValue = targetElement.GetAttribute("value");
                             }
