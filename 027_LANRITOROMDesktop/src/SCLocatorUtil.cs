@@ -30,12 +30,13 @@ namespace LANRITOR.OM.Desktop
         {
             SCLocatorData scLocatorData = new SCLocatorData();
             scLocatorData.IsValid = false;
+            HttpWebResponse response = null;
             try
             {
                 String       SCLocatorUrl = SCLocatorHelper.GetSCLocatorURL().TrimEnd(new char[] { '/' }) + "?omGuid=" + customerGuid.ToString();
                 HttpWebRequest  request   = (HttpWebRequest) WebRequest.Create(SCLocatorUrl);
                 request.Method = "GET";
-                HttpWebResponse response  = (HttpWebResponse)request.GetResponse();
+                response  = (HttpWebResponse)request.GetResponse();
 
                 if (response != null)
                 {
@@ -61,6 +62,13 @@ namespace LANRITOR.OM.Desktop
             catch (Exception ex)
             {
                 logger.ErrorFormat("GetScMessagingUrl: error({0})", ex);
+            }
+            finally
+            {
+                if (response != null)
+                {
+                    response.Close();
+                }
             }
             if (logger.IsDebugEnabled)
             {
