@@ -107,8 +107,8 @@ namespace LANRITOR.OM.Desktop
                 }
                 else
                 {
-                    userInputLineRichTextBox.MaxLength   = 1024;
-                    userInputLineRichTextBox.Multiline   = true;
+                    userInputMultiLineRichTextBox.MaxLength   = 1024;
+                    userInputMultiLineRichTextBox.Multiline   = true;
                     singleLineInputPanel.Visible         = false;
                     multiLineInputPanel.Visible          = true;
                     height -= singleLineInputPanel.Size.Height;
