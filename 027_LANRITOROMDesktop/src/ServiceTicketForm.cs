@@ -201,7 +201,7 @@ namespace LANRITOR.OM.Desktop
             if (!m_actionItem.ticket.hideBody && bodyTicketRichTextBox.Text.Length == 0)
             {
                 missingFields = true;
-                missingFieldsLabel = String.Format(m_resMgr.GetString("omTicketMissingDataStr"), descriptionTicketLabel.Text);;
+                missingFieldsLabel += (missingFieldsLabel.Length > 0 ? Environment.NewLine : String.Empty) + String.Format(m_resMgr.GetString("omTicketMissingDataStr"), descriptionTicketLabel.Text);;
             }
             if (missingFields)
             {
