@@ -29,6 +29,8 @@ namespace LANRITOR.OM.Desktop.Wcf
 
         private static ITicketService proxy = null;
 
+        private static ChannelFactory<ITicketService> channelFactory = null;
+
         private static bool ConnectToTicketService(Uri scMessagingUrl)
         {
             if (logger.IsDebugEnabled)
@@ -69,7 +71,12 @@ namespace LANRITOR.OM.Desktop.Wcf
             string endpointAddress = string.Format("{0}/{1}", scMessagingUrl.AbsoluteUri, "TicketManagement.svc");
             EndpointAddress remoteAddress = new EndpointAddress(endpointAddress);
 
+            if (channelFactory != null)
+            {
+                channelFactory.Abort();
+            }
             ChannelFactory<ITicketService> factory = new ChannelFactory<ITicketService>(newBinding, remoteAddress);
+            channelFactory = factory;
 
             try
             {
@@ -140,6 +147,15 @@ namespace LANRITOR.OM.Desktop.Wcf
         {
             // Accept only certificates without policy errors.
             return sslPolicyErrors == SslPolicyErrors.None;
+        }
+
+        private static void AbortProxy()
+        {
+            ICommunicationObject channel = proxy as ICommunicationObject;
+            if (channel != null)
+            {
+                channel.Abort();
+            }
         }
 
         /// <summary>
@@ -223,6 +239,7 @@ namespace LANRITOR.OM.Desktop.Wcf
                                 MessageBoxButtons.OK,
                                 MessageBoxIcon.Error);
 
+                AbortProxy();
                 logger.ErrorFormat("SubmitTicket : fex({0})", fe.Message);
                 return ticketId;
             }
@@ -233,6 +250,7 @@ namespace LANRITOR.OM.Desktop.Wcf
                                 MessageBoxButtons.OK,
                                 MessageBoxIcon.Error);
 
+                AbortProxy();
                 logger.ErrorFormat("SubmitTicket : ex({0})", e);
                 return ticketId;
             }
@@ -283,10 +301,12 @@ namespace LANRITOR.OM.Desktop.Wcf
 
                 result = new Uri(proxy.GetDeviceOverviewDeepLinkUrl(ConfigurationManager.Instance.CustomerGuid,
                                                                   ConfigurationManager.Instance.GetDeviceGuid()));
+                ((ICommunicationObject)proxy).Close();
 
             }
             catch (Exception e)
             {
+                AbortProxy();
                 logger.Error(e);
 
             }
