@@ -221,8 +221,10 @@ namespace MWDiagnosticCollector.Collectors
                                 {
                                     netVersion.Add("  " + subKeyName + "  " + version);
                                 }
+                                subKey.Close();
                             }
                         }
+                        versionKey.Close();
                     }
                 }
             }
