@@ -13,7 +13,7 @@ namespace MWDiagnosticCollector.Collectors
 
         /// <summary>
         /// Turns the service ImagePath, such as "c:\x\bin\mwexpertsystem.exe", into "c:\x\logs\";
-        /// if IsDebug is missing, key is null or ImagePath is absent, this throws.
+        /// if the key is missing the path is empty; if IsDebug or ImagePath is absent, this throws.
         /// </summary>
         public override string GetLogFolderPath()
         {
@@ -21,6 +21,10 @@ namespace MWDiagnosticCollector.Collectors
             var regPath = @"SYSTEM\CurrentControlSet\Services\MWExpertSystem";
             using (var key = Registry.LocalMachine.OpenSubKey(regPath))
             {
+                if (key == null)
+                {
+                    return logPath;
+                }
                 string scPath = key.GetValue("ImagePath").ToString();
                 if (!string.IsNullOrEmpty(scPath))
                 {

@@ -21,6 +21,10 @@ namespace MWDiagnosticCollector.Collectors
             var regPath = @"SYSTEM\CurrentControlSet\Services\MWExpertSystem";
             using (var key = Registry.LocalMachine.OpenSubKey(regPath))
             {
+                if (key == null)
+                {
+                    return logPath;
+                }
                 string scPath = key.GetValue("ImagePath").ToString();
                 if (!string.IsNullOrEmpty(scPath))
                 {
