@@ -32,6 +32,7 @@ namespace MWDiagnosticCollector.Collectors
                 {
                     msiLogFileLoc = objTempPath.ToString();
                 }
+                setupLogLocationKey.Dispose();
             }
 
             try
@@ -61,12 +62,15 @@ namespace MWDiagnosticCollector.Collectors
                     foreach (string logFileName in logFiles)
                     {
                         // Rebuilds each path under the destination. File.Copy does not create the
-                        // folders it needs, so any missing destination folder makes it throw.
-                        File.Copy(logFileName, logFileName.Replace(sourceLogPath, destLogPath), true);
+                        // folders it needs, so they are created first.
+                        string destFileName = logFileName.Replace(sourceLogPath, destLogPath);
+                        Directory.CreateDirectory(Path.GetDirectoryName(destFileName));
+                        File.Copy(logFileName, destFileName, true);
                     }
                 }
                 else
                 {
+                    Directory.CreateDirectory(destLogPath);
                     File.Copy(msiLogFileLoc, Path.Combine(destLogPath, Path.GetFileName(msiLogFileLoc)), true);
                 }
 
