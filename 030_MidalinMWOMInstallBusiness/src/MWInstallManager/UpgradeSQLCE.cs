@@ -89,16 +89,16 @@ namespace MWInstallManager
                         LANRITOR.DataAccess.Sql.DatabaseType.SqlCe,
                         false);
 
-                    // This inner catch turns an upgrade exception into a false result without
-                    // logging it. Only exceptions thrown before this point reach the outer handler
-                    // and appear in the log.
+                    // This inner catch logs an upgrade exception and turns it into a false result.
+                    // Only exceptions thrown before this point reach the outer handler.
                     try
                     {
                         bReturn = dbUpgrade.UpgradeOM(true, strDBPath, false);
                     }
-                    catch
+                    catch (Exception ex)
                     {
                         bReturn = false;
+                        LANRITOR.Setup.SetupLog.Fatal("ExeDMUpgradeGeneric() upgrade exception: " + ex.ToString());
                     }
 
                 }

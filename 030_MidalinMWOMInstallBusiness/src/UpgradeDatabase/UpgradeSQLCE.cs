@@ -100,13 +100,14 @@ namespace Midalin.MW.OMInstall.Business.UpgradeDatabase
                     try
                     {
                         // The first argument forces every SQL file in the chain to run instead of
-                        // an optimized subset. Any exception from the chain is swallowed here and
-                        // reported only as false, so nothing about it is logged.
+                        // an optimized subset. Any exception from the chain is logged here and
+                        // reported as false.
                         result = mWDataDBUpgrade.UpgradeOM(true, strDBUpgradeXmlFilePath, false, DatabaseType.CE40); // This can bypass the optimization and force upgrade with all sql files.
                     }
-                    catch
+                    catch (Exception ex)
                     {
                         result = false;
+                        LANRITOR.Setup.SetupLog.Fatal("ExeDMUpgradeGeneric() upgrade exception: " + ex.ToString());
                     }
                 }
             }
