@@ -140,6 +140,7 @@ namespace Midalin.MW.OMInstall.Business.PreUpgrade
                     else
                     {
                         SetupLog.Warn("Failed to open MSI database " + strMSIPackagePath);
+                        bSucceeded = false;
                     }
 
                     // The database is reopened for the second update because the first handle was
@@ -165,6 +166,7 @@ namespace Midalin.MW.OMInstall.Business.PreUpgrade
                     else
                     {
                         SetupLog.Warn("Failed to open MSI database - 2 " + strMSIPackagePath); 
+                        bSucceeded = false;
                     }
 
                 }
