@@ -283,6 +283,7 @@ namespace Midalin.MW.OMInstall.Business.PreUpgrade
                         key.DeleteValue(omDeskTopRunKey);
                         SetupLog.Info("PrepareUpgradeDM: Removed OMDesktop run key.");
                     }
+                    key.Close();
                 }
                 else
                 {
@@ -314,6 +315,7 @@ namespace Midalin.MW.OMInstall.Business.PreUpgrade
                         key.SetValue(omDeskTopRunKey, strValue);
                         SetupLog.Info("PrepareUpgradeDM: Added back OMDesktop run key");
                     }
+                    key.Close();
                 }
                 else
                 {
@@ -382,13 +384,12 @@ namespace Midalin.MW.OMInstall.Business.PreUpgrade
             strOutError = "";
 
             //Deploy good backup
+            RollBackGoodBackup(Path.Combine(BackupDir, "bin"), Path.Combine(this.InstallRootDir, "bin"), out strOutError);
             if (strOutError.Length > 0)
             {
                 bRtn = false;
             }
-            // The restore error is written to strOutError after bRtn is chosen, so the result is
-            // still true even when the restore fails.
-            RollBackGoodBackup(Path.Combine(BackupDir, "bin"), Path.Combine(this.InstallRootDir, "bin"), out strOutError);
+            // The result is false when the restore reports an error in strOutError.
 
             RollBackService("MWExpertSystem");
             AddOMDesktopRunKey();
