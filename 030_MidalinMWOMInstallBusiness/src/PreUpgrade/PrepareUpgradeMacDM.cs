@@ -63,15 +63,15 @@ namespace Midalin.MW.OMInstall.Business.PreUpgrade
             // Back up application folder.
             bool succeeded = BackupApplication();
 
-            // This branch logs and reloads, but it does not return, so the method continues to the
-            // delete and database backup steps below.
+            // This branch logs, reloads and returns, so the delete and database backup steps below
+            // are skipped.
             if (!succeeded)
             {
                 SetupLog.Info("Rollback upgrade because BackupApplication failed.");
                 SetupHelper.LoadMWExpertSystem();
                 this.FriendlyError = OMInstallBusinessResourceManager.GetString("IDS_InstallationFailed");
                 SetupLog.Fatal(this.FriendlyError);
-
+                return;
             }
 
             //Delete application folder
@@ -109,10 +109,9 @@ namespace Midalin.MW.OMInstall.Business.PreUpgrade
             bool successful = true;
             SetupLog.Info("Backing up application directory to " + this.BackupDir);
 
-            // cp -r copies the install root into BackupDir. Later steps expect the database at
-            // BackupDir/bin, which holds when BackupDir does not exist yet, so cp creates it as a
-            // copy of the root.
-            string parameter = "-r -f \"" + InstallRootDir + "\" \"" + this.BackupDir + "\"";
+            // cp -r copies the contents of the install root into BackupDir. Later steps expect the
+            // database at BackupDir/bin, which holds whether or not BackupDir already exists.
+            string parameter = "-r -f \"" + Path.Combine(InstallRootDir, ".") + "\" \"" + this.BackupDir + "\"";
             successful = SetupHelper.LaunchProcess("cp", parameter, currentDir, true, false);
 
             if (!successful)
@@ -422,10 +421,9 @@ namespace Midalin.MW.OMInstall.Business.PreUpgrade
             try
             {
                 string pkgFile = Path.Combine(pkgDir, "MacDMSetup.pkg");
-                // The stream from File.Create is left open for the whole install. The flag file
-                // therefore exists for the installer to see, but the delete in the finally block
-                // can fail while the handle is still held.
-                File.Create(tempFlagFilePath);
+                // The stream from File.Create is closed at once. The flag file still exists for the
+                // installer to see, and no handle is held when the finally block deletes it.
+                File.Create(tempFlagFilePath).Dispose();
                 SetupLog.Info(string.Format("Created a temp file used for upgrade {0}", tempFlagFilePath));
 
                 // The target "/" installs to the root volume. -allowUntrusted lets the package
