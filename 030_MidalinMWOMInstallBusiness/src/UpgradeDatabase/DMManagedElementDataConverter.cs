@@ -543,7 +543,7 @@ namespace Midalin.MW.OMInstall.Business.UpgradeDatabase
                         List<SqlParameter> parameters = new List<SqlParameter>() 
                         {
                             new SqlParameter("@deviceGuid", instance.Item1),
-                            new SqlParameter("@timeLastAssetScan", timeLastAssetScan),
+                            new SqlParameter("@timeLastAssetScan", (object)timeLastAssetScan ?? DBNull.Value),
                             new SqlParameter("@dateCreated", instance.Item3),
                             new SqlParameter("@dateModified", dateModified)
                         };
