@@ -29,10 +29,10 @@ namespace Midalin.MW.OMInstall.Business.UpgradeDatabase
     {
         #region Definitions
         /// <summary>
-        /// Word boundaries keep GO inside names such as GOTO or CATEGORY from splitting a batch;
+        /// Requiring GO alone on its own line keeps GO inside names, comments or strings from splitting a batch;
         /// SplitTextSql applies this case-insensitively in multiline mode.
         /// </summary>
-        public const string DEFAULT_GO_REGEX = "\\bGO\\b";
+        public const string DEFAULT_GO_REGEX = "^\\s*GO\\s*$";
 
         public const string CONFIG_KEY_REGEX_GO = "GoRegEx";
 
