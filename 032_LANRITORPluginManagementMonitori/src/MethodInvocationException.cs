@@ -11,11 +11,11 @@ namespace LANRITOR.PluginManagement.Monitoring.HostView
 		public string MethodName { get; set; }
 
 		/// <summary>
-		/// The one-argument form formats the prefix twice, giving "An exception occured ... 'X'
-		/// method: An exception occured ... 'X' method".
+		/// The one-argument form uses the formatted prefix alone as the message.
 		/// </summary>
-		public MethodInvocationException(string methodName) : this(methodName, string.Format(PREFIX, methodName))
+		public MethodInvocationException(string methodName) : base(string.Format(PREFIX, methodName))
 		{
+			MethodName = methodName;
 		}
 
 		public MethodInvocationException(string methodName, string message)
