@@ -157,7 +157,11 @@ namespace LANRITOR.ManagementTools.Server.EventViewer
                                 });
                             }
                         }
+
+                        evntLogConf.Dispose();
                     }
+
+                    eventSession.Dispose();
 
                     // Every three-part chain is merged under a single root named "Microsoft",
                     // whatever its own first segment was. Two-part names were already added
@@ -242,6 +246,8 @@ namespace LANRITOR.ManagementTools.Server.EventViewer
                         break;
                     }
                 }
+
+                logConfig.Dispose();
 
                 if (!isFilterType)
                 {
@@ -515,10 +521,9 @@ namespace LANRITOR.ManagementTools.Server.EventViewer
                 string showName = GetDisplayName(eventSession, logName, session);
                 if (!showName.Equals(logName))
                 {
-                    // Dictionary.Add throws ArgumentException on a repeated key. Two logs with the
-                    // same display name, or a fixed name that is also a display name, make the
-                    // whole lookup fail. In GetEventLiteInfos this runs before the try block.
-                    showNameToLogNameDic.Add(showName, logName);
+                    // A repeated key replaces the earlier entry. Two logs with the same display
+                    // name, or a fixed name that is also a display name, keep the last mapping.
+                    showNameToLogNameDic[showName] = logName;
                 }
 
                 string fixedShowName = FixInconsistentName(showName);
@@ -526,10 +531,11 @@ namespace LANRITOR.ManagementTools.Server.EventViewer
                 {
                     // Corrected names map back to the display name, not to the channel name, and
                     // GetOriginalLogName does only one lookup.
-                    showNameToLogNameDic.Add(fixedShowName, showName);
+                    showNameToLogNameDic[fixedShowName] = showName;
                 }
             }
 
+            eventSession.Dispose();
             return showNameToLogNameDic;
         }
 
@@ -567,10 +573,10 @@ namespace LANRITOR.ManagementTools.Server.EventViewer
             EventLiteInfoSummary eventLiteInfoSummary = new EventLiteInfoSummary();
             eventLiteInfoSummary.Succeeded = true;
             long totalCount = 0;
-            var showNameToLogNameDic = BuildShowNameToLogNameDictionary();
-            string logName = GetOriginalLogName(showNameToLogNameDic, showLogName);
             try
             {
+                var showNameToLogNameDic = NewEventingApiSupported ? BuildShowNameToLogNameDictionary() : new Dictionary<string, string>();
+                string logName = GetOriginalLogName(showNameToLogNameDic, showLogName);
                 var eventLiteInfos = new List<EventLiteInfo>();
                 if (NewEventingApiSupported)
                 {
@@ -678,7 +684,7 @@ namespace LANRITOR.ManagementTools.Server.EventViewer
             OperationResult operationResult = new OperationResult();
             operationResult.Succeeded = true;
 
-            Dictionary<string, string> showNameToLogNameDic = BuildShowNameToLogNameDictionary();
+            Dictionary<string, string> showNameToLogNameDic = NewEventingApiSupported ? BuildShowNameToLogNameDictionary() : new Dictionary<string, string>();
             string logName = GetOriginalLogName(showNameToLogNameDic, showLogName);
             var originalCurrenctThread = Thread.CurrentThread.CurrentCulture;
             
@@ -697,12 +703,15 @@ namespace LANRITOR.ManagementTools.Server.EventViewer
                     if (eventRecord != null)
                     {
                         EventInfo evntInfo = GetEventInfo(eventRecord);
+                        eventRecord.Dispose();
                         operationResult.ReturnValue = evntInfo;
                     }
                     else
                     {
                         operationResult.SetError("EventNotFound");
                     }
+
+                    logReader.Dispose();
                 }
                 else
                 {
@@ -772,6 +781,7 @@ namespace LANRITOR.ManagementTools.Server.EventViewer
             var eventLogSession = new EventLogSession();
             EventLogInformation eventLogInformation = eventLogSession.GetLogInformation(logName, PathType.LogName);
             totalCount = eventLogInformation.RecordCount.HasValue ? eventLogInformation.RecordCount.Value : 0;
+            eventLogSession.Dispose();
 
             EventLogReader logReader = new EventLogReader(new EventLogQuery(logName, PathType.LogName, "*")
             {
@@ -787,6 +797,13 @@ namespace LANRITOR.ManagementTools.Server.EventViewer
                 eventRecords.Add(eventRecord);
                 eventRecord = logReader.ReadEvent();
             }
+
+            if (eventRecord != null)
+            {
+                eventRecord.Dispose();
+            }
+
+            var readRecords = eventRecords;
 
             if (sortDirection == SortDirection.Descending)
             {
@@ -809,6 +826,13 @@ namespace LANRITOR.ManagementTools.Server.EventViewer
                 EventLiteInfo eventLiteInfo = GetEventLiteInfo(record);
                 eventLiteInfos.Add(eventLiteInfo);
             }
+
+            foreach (EventRecord readRecord in readRecords)
+            {
+                readRecord.Dispose();
+            }
+
+            logReader.Dispose();
 
             return eventLiteInfos;
         }
@@ -989,7 +1013,7 @@ namespace LANRITOR.ManagementTools.Server.EventViewer
             // line instead.
             if (eventInfo.Message == null && record.Properties.Any())
             {
-                eventInfo.Message = String.Join(Environment.NewLine, record.Properties.Select(p => p.Value.ToString()).ToArray());
+                eventInfo.Message = String.Join(Environment.NewLine, record.Properties.Select(p => Convert.ToString(p.Value)).ToArray());
             }
 
             eventInfo.XML = record.ToXml();
