@@ -204,7 +204,10 @@ namespace LANRITOR.ManagementTools.Server.ProcessExplorer
 								{
 									try
 									{
-										newInfo.IsWin64 = IsWin64(Process.GetProcessById(ProcessID).Handle);
+										using (Process process = Process.GetProcessById(ProcessID))
+										{
+											newInfo.IsWin64 = IsWin64(process.Handle);
+										}
 									}
 									catch (Exception) { }
 								}
@@ -231,6 +234,7 @@ namespace LANRITOR.ManagementTools.Server.ProcessExplorer
 											processOwnerReaderWriterLock.EnterWriteLock();
 											try
 											{
+												userName = "SYSTEM";
 												String[] args = new String[2];
 												if (Convert.ToInt32(managementObject.InvokeMethod("GetOwner", args)) == 0)
 												{
@@ -261,6 +265,10 @@ namespace LANRITOR.ManagementTools.Server.ProcessExplorer
 							// Owners are filled on a separate thread, which receives the same WMI
 							// collection.
 							new Thread(FillProcessOwners).Start(moc);
+						}
+						else
+						{
+							moc.Dispose();
 						}
 					}
 				}
@@ -419,6 +427,10 @@ namespace LANRITOR.ManagementTools.Server.ProcessExplorer
 				}
 				finally
 				{
+					if (moc != null)
+					{
+						moc.Dispose();
+					}
 					FillProcessOwnersRunning = false;
 					WriteToLog("FillProcessOwners End");
 				}
@@ -455,13 +467,16 @@ namespace LANRITOR.ManagementTools.Server.ProcessExplorer
 
 			try
 			{
-				Process p = Process.GetProcessById(processID);
-				// The key is built before Kill, while the process details can still be read.
-				string mapKEy = p.Id + p.ProcessName;
-				p.Kill();
-				// Waits up to 5 s. A timeout is not reported as an error.
-				p.WaitForExit(5000);
-				ProcessSummaryCache.RemoveProcessInfo(mapKEy);
+				using (Process p = Process.GetProcessById(processID))
+				{
+					// The key is built before Kill, while the process details can still be read. The
+					// cache keys use the image name, which keeps the ".exe" that ProcessName drops.
+					string mapKEy = p.Id + p.ProcessName + ".exe";
+					p.Kill();
+					// Waits up to 5 s. A timeout is not reported as an error.
+					p.WaitForExit(5000);
+					ProcessSummaryCache.RemoveProcessInfo(mapKEy);
+				}
 			}
 			catch (Exception ex)
 			{
