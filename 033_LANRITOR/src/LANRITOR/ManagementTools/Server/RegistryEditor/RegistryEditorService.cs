@@ -356,13 +356,13 @@ namespace LANRITOR.ManagementTools.Server.RegistryEditor
                 try
                 {
                     // Collision check: the new name must not already exist among the siblings. The
-                    // match is exact and case-sensitive. Under the Users hive, sibling names may
+                    // match ignores letter case, as registry names do. Under the Users hive, sibling names may
                     // carry a "(user)" suffix from GetUserKeyName.
                     OperationResult childResult = GetChildKeys(RegistryEditorServiceExtensions.GetPathWithoutKey(keyPath));
 
                     if (!childResult.Succeeded)
                         result = childResult;
-                    else if (((List<RegKey>)childResult.ReturnValue).Any((k) => k.Name == newKeyName))
+                    else if (((List<RegKey>)childResult.ReturnValue).Any((k) => String.Equals(k.Name, newKeyName, StringComparison.OrdinalIgnoreCase)))
                         result.SetError("New key name matches an existing key name.");
                     else
                     {
@@ -392,8 +392,10 @@ namespace LANRITOR.ManagementTools.Server.RegistryEditor
 
                                 OperationResult importResult = ImportKeyHelper(regFile);
 
+                                File.Delete(regFile);
+
                                 if (importResult.Succeeded)
-                                    DeleteKey(keyPath);
+                                    result = DeleteKey(keyPath);
                                 else
                                     result = importResult;
                             }
@@ -443,6 +445,8 @@ namespace LANRITOR.ManagementTools.Server.RegistryEditor
                             result.SetError("No value found matching the specific name to rename.");
                         else if (!existingValue.CanRename)
                             result.SetError("Value cannot be renamed.");
+                        else if (((List<RegValue>)childResult.ReturnValue).Any((v) => String.Equals(v.Name, newValueName, StringComparison.OrdinalIgnoreCase)))
+                            result.SetError("New value name matches an existing value name.");
                         else
                         {
                             // Options: create new value with the new name, set its type and data, then delete existing value
@@ -540,7 +544,7 @@ namespace LANRITOR.ManagementTools.Server.RegistryEditor
                     // Get hive and path without hive
                     RegistryHive hive = RegistryEditorServiceExtensions.GetHive(keyPath);
                     string pathWithoutHive = RegistryEditorServiceExtensions.GetPathWithoutHive(keyPath);
-                    string[] childKeys = wmiService.EnumRegistryKeys(GetWmiSession(), hive, pathWithoutHive, false);
+                    string[] childKeys = IsNullOrWhiteSpace(pathWithoutHive) ? null : wmiService.EnumRegistryKeys(GetWmiSession(), hive, pathWithoutHive, false);
 
                     if (childKeys != null)
                     {
@@ -553,8 +557,8 @@ namespace LANRITOR.ManagementTools.Server.RegistryEditor
                         }
                     }
 
-                    // This check comes after the child loop, so when the path is a hive its
-                    // children are still deleted before the hive error is returned.
+                    // When the path is a hive, no children are enumerated or deleted and the
+                    // hive error is returned.
                     if (IsNullOrWhiteSpace(pathWithoutHive))
                         result.SetError("Cannot delete hive: " + hive.GetDescription());
                     else
