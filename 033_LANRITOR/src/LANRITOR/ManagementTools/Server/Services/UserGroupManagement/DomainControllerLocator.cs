@@ -89,17 +89,17 @@ namespace LANRITOR.ManagementTools.Server.Services.UserGroupManagement
             try
             {
                 // Empty computer, domain and site names ask about the local machine's own domain.
-                int result = DsGetDcName("", "", 0, "", DSGETDCNAME_FLAGS.DS_IS_DNS_NAME, out domainControllerInfoPointer);
+                int result = DsGetDcName("", "", 0, "", DSGETDCNAME_FLAGS.DS_IS_DNS_NAME | DSGETDCNAME_FLAGS.DS_RETURN_FLAT_NAME, out domainControllerInfoPointer);
                 if(result==0)
                 {
                     DomainControllerInfo = (DOMAIN_CONTROLLER_INFO)Marshal.PtrToStructure(domainControllerInfoPointer, typeof(DOMAIN_CONTROLLER_INFO));
 
                     if (logger.IsDebugEnabled)
                         logger.DebugFormat("isDomainController: dc({0}) ip({1}) domain({2})", DomainControllerInfo.DomainControllerName, DomainControllerInfo.DomainControllerAddress, DomainControllerInfo.DomainName);
-                    // The DC name comes back prefixed with two backslashes, which are stripped
-                    // before comparing to COMPUTERNAME; a prefix match also accepts longer names
-                    // that start with this computer's name.
-                    if (DomainControllerInfo.DomainControllerName.Replace(@"\\", "").StartsWith(_computerName, StringComparison.InvariantCultureIgnoreCase))
+                    // The DC's flat (NetBIOS) name comes back prefixed with two backslashes, which
+                    // are stripped before comparing to COMPUTERNAME; only the host label before the
+                    // first dot is compared, and it must match this computer's name exactly.
+                    if (DomainControllerInfo.DomainControllerName.Replace(@"\\", "").Split('.')[0].Equals(_computerName, StringComparison.InvariantCultureIgnoreCase))
                         _DomainController = true;
             }
             }
