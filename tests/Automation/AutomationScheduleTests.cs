@@ -79,5 +79,26 @@ namespace LANRITOR.Tests.Automation
                 scheduler.Close();
             }
         }
+
+        /// <summary>010's Scheduler: a schedule removed by its tag does not run at the time it was waited for.</summary>
+        [Fact]
+        public void Scheduler_RemovedByTag_DoesNotRun()
+        {
+            var ran = new System.Collections.Concurrent.ConcurrentBag<object>();
+            var scheduler = new Midalin.MW.Business.Scheduling.Scheduler();
+            try
+            {
+                scheduler.Resume();
+                scheduler.SubmitSchedules((tag, at, next) => ran.Add(tag), new System.Collections.Generic.List<Schedule> {
+                    new OnceSchedule(DateTime.UtcNow.AddSeconds(3)) { Tag = "removed" }, new OnceSchedule(DateTime.UtcNow.AddHours(1)) { Tag = "later" } });
+                scheduler.RemoveSchedules("removed");
+                Thread.Sleep(4000);
+                Assert.Empty(ran);
+            }
+            finally
+            {
+                scheduler.Close();
+            }
+        }
     }
 }
