@@ -65,6 +65,24 @@ namespace LANRITOR.Tests.Business
         }
 
         [Fact]
+        public void VirusChest_ReturnsTheRequestedPage()
+        {
+            var provider = new SyberaProvider(new UavConfigDataProvider());
+            var account = provider.RegisterAccount("site-3", SyberaAccountOriginType.CloudCare);
+            string agentUuid = Guid.NewGuid().ToString();
+            console.AgentReports(account.sybera_account_id, agentUuid, Report);
+
+            Assert.Equal(new[] { "b.dll" }, provider.GetVirusChest(account.sybera_account_id, agentUuid, 1, 2).Items.Select(i => i.FileName));
+        }
+
+        [Fact]
+        public async System.Threading.Tasks.Task DeleteDeviceAsync_WithABlankAgent_ReturnsFalse()
+        {
+            var provider = new SyberaProvider(new UavConfigDataProvider());
+            Assert.False(await provider.DeleteDeviceAsync(provider.RegisterAccount("site-4", SyberaAccountOriginType.CloudCare).sybera_account_id, ""));
+        }
+
+        [Fact]
         public void DeviceStatusAndRemoval_AndTheErrorPaths()
         {
             var provider = new SyberaProvider(new UavConfigDataProvider());
