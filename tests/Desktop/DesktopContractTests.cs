@@ -58,5 +58,30 @@ namespace LANRITOR.Tests.Desktop
                 host.Abort();
             }
         }
+
+        /// <summary>
+        /// WCF answers calls on pooled threads, so a second consent request can come on a thread the first one named:
+        /// it is answered too (here NOTSUPPORTED, as no desktop form runs in this process).
+        /// </summary>
+        [Fact]
+        public void ConsentIsAnsweredAgainOnTheSameThread()
+        {
+            var service = new OMDesktopService();
+            AllowDenyResult second = AllowDenyResult.Yes;
+            Exception fault = null;
+            var thread = new System.Threading.Thread(() =>
+            {
+                try
+                {
+                    service.GetUserConsent(new UserConsentCredentials());
+                    second = service.GetUserConsent(new UserConsentCredentials());
+                }
+                catch (Exception e) { fault = e; }
+            });
+            thread.Start();
+            thread.Join();
+            Assert.Null(fault);
+            Assert.Equal(AllowDenyResult.NOTSUPPORTED, second);
+        }
     }
 }
