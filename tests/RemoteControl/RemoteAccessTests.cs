@@ -92,6 +92,17 @@ namespace LANRITOR.Tests.RemoteControl
         }
 
         [Fact]
+        public void AnUpdateThatFailsToSave_KeepsTheStoredSets()
+        {
+            CredentialProvider.Instance = new CachedCredentialProvider();
+            Process(WindowsSet(deviceGuid, 2, "admin", "s3cret"));
+
+            Assert.Throws<InvalidOperationException>(() => Process(Set(99, customerGuid, 1)));
+
+            Assert.Equal(1L, Convert.ToInt64(SqlHelperGeneric.ExecuteScalar(new ParameterizedQuery("SELECT COUNT(*) FROM [CredentialSet]"))));
+        }
+
+        [Fact]
         public void InvitationCommand_ForADeviceWithRemoteAssistanceOpen_IsAnsweredWithThePassword()
         {
             TcpListener remoteAssistance = new TcpListener(IPAddress.Loopback, 3389);
