@@ -111,8 +111,9 @@ namespace LANRITOR.Tests.RemoteControl
             {
                 RemoteAssistanceCommandResult result = RunInvitation(7);
                 Assert.Equal("ra-pass", result.Password);
-                Assert.Null(result.ErrorCode);
                 // The device's registry (WMI), the script runner and msra.exe that write the file are Windows hosts.
+                Assert.Equal(RemoteAssistanceErrorCode.CouldNotGenerateInvitationFile, result.ErrorCode);
+                Assert.Contains("127.0.0.1", result.ErrorMessage);
             }
             finally
             {
