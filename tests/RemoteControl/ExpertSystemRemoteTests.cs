@@ -44,6 +44,24 @@ namespace LANRITOR.Tests.RemoteControl
                     MWExpertSystemTestHost.Instance.OnStop();
                 }
             }
+
+            public string AuditBeforeAndAfterStart(string mwConfig)
+            {
+                Configurator.MWExpertSystemConfigPathOverride = mwConfig;
+                IPAddress local = IPAddress.Parse("127.0.0.1");
+                Func<bool> audit = () => AuditSessionLogger.Instance.Write("joe", local, "host", 5900, local,
+                    "client", "VNC", DateTime.UtcNow.AddMinutes(-1), DateTime.UtcNow, "closed");
+                bool before = audit();
+                MWExpertSystemTestHost.Instance.OnStart();
+                try
+                {
+                    return before + "|" + audit();
+                }
+                finally
+                {
+                    MWExpertSystemTestHost.Instance.OnStop();
+                }
+            }
         }
 
         private readonly AppDomain domain = AppDomain.CreateDomain("ExpertSystemRemote", null, AppDomain.CurrentDomain.SetupInformation);
@@ -60,6 +78,19 @@ namespace LANRITOR.Tests.RemoteControl
 
             var host = (Host)domain.CreateInstanceAndUnwrap(typeof(Host).Assembly.FullName, typeof(Host).FullName);
             Assert.Equal("E10006|agent failed|disk|True", host.Run(config));
+        }
+
+        [Fact]
+        public void AnAuditRecordReachesTheServiceStartedAfterAFailedWrite()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            File.WriteAllText(config, "<configuration><MW><General><add key=\"RemotingPort\" value=\"" + port + "\" /></General></MW></configuration>");
+
+            var host = (Host)domain.CreateInstanceAndUnwrap(typeof(Host).Assembly.FullName, typeof(Host).FullName);
+            Assert.Equal("False|True", host.AuditBeforeAndAfterStart(config));
         }
 
         public void Dispose()
