@@ -47,5 +47,30 @@ namespace LANRITOR.Tests.Tools
                 File.Delete(zip);
             }
         }
+
+        [Fact]
+        public void TheSetupLog_IsCopiedIntoTheNewLanritorSetupLogsFolder_AndZipped()
+        {
+            string dir = ProgramRunner.NewDir(), msi = Path.Combine(dir, "msi", "setup.log");
+            Directory.CreateDirectory(Path.GetDirectoryName(msi));
+            File.WriteAllText(msi, "setup");
+            string reg = Path.Combine(dir, "registry");
+            string key = Path.Combine(reg, "LocalMachine", "software", "level platforms", "managed workplace", "onsite manager", "install");
+            Directory.CreateDirectory(key);
+            File.WriteAllText(Path.Combine(key, "values.xml"),
+                "<values><value name=\"MsiLogFileLocation\" type=\"string\">" + msi + "</value></values>");
+            var env = new Dictionary<string, string> { { "MONO_REGISTRY_PATH", reg }, { "SystemDrive", Path.Combine(dir, "drive") } };
+            string zip = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Setup.zip"), output;
+            try
+            {
+                Assert.Equal(0, ToolRunner.Run("MWDiagnosticCollector.exe", env, "", out output, "Setup"));
+                using (var archive = ZipFile.OpenRead(zip))
+                    Assert.Equal(new[] { "setup.log" }, archive.Entries.Select(e => e.FullName).ToArray());
+            }
+            finally
+            {
+                File.Delete(zip);
+            }
+        }
     }
 }
