@@ -98,6 +98,15 @@ namespace LANRITOR.Tests.NetworkTools
         }
 
         [Fact]
+        public void Snmp_WalkOfInterfacesGroup_StopsBeforeHostResourcesGroup()
+        {
+            using (SnmpManager manager = Snmp("2c"))
+            {
+                Assert.False(manager.GetTableOIDs("127.0.0.1", new[] { "1.3.6.1.2.1.2" }).ContainsKey("1.3.6.1.2.1.2"));
+            }
+        }
+
+        [Fact]
         public void Snmp_WalkPastTheView_V1NoSuchName_BecomesNoSuchSnmpObject()
         {
             using (SnmpManager manager = Snmp("1"))
