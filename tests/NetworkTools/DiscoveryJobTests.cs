@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 using LANRITOR.NetworkTools.MW;
 using Xunit;
@@ -29,6 +30,13 @@ namespace LANRITOR.Tests.NetworkTools
             Assert.Equal(deviceGuid, answered);
             Assert.True(established);
             Assert.Null(server.GetDeviceGuid("127.0.0.2"));
+        }
+
+        [Fact]
+        public void IpRange_AcrossTheMiddleOfTheAddressSpace_ListsEveryAddress()
+        {
+            Assert.Equal(new[] { "127.255.255.254", "127.255.255.255", "128.0.0.0", "128.0.0.1" },
+                LANRITOR.NetworkTools.Icmp.NetworkTools.GetIPAddressListFromRange("127.255.255.254", "128.0.0.1").Cast<string>());
         }
     }
 }
