@@ -89,6 +89,12 @@ namespace LANRITOR.Tests.NetworkTools
         }
 
         [Fact]
+        public void Ssh_FilePath_IsNotAnExistingDirectory()
+        {
+            Assert.False(ssh.DoesDirectoryExist(Host, LocalSshServer.User, LocalSshServer.Password, "/etc/passwd"));
+        }
+
+        [Fact]
         public void Ssh_WrongPassword_IsAnAuthenticationFailure()
         {
             Assert.Throws<RemoteCommandAuthenticationFailException>(() => ssh.TestRemoteCommandExecution(Host, LocalSshServer.User, "wrong"));
