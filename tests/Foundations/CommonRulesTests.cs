@@ -153,6 +153,15 @@ namespace LANRITOR.Tests.Foundations
             Assert.Throws<InvalidOperationException>(() => pool.RunAndWait(() => { throw new InvalidOperationException(); }, TimeSpan.FromSeconds(30)));
         }
         [Fact]
+        public void EncryptionUtil_DecryptsNonAsciiTextAsItWasEncrypted()
+        {
+            using (new MachineKeyContainer())
+            {
+                Assert.Equal("P\u00e4ssw\u00f6rd", EncryptionUtil.AsymmetricDecryptString(EncryptionUtil.AsymmetricEncryptString("P\u00e4ssw\u00f6rd", true), true));
+            }
+        }
+
+        [Fact]
         public void ProxyConfiguration_StoresThePasswordEncrypted_AndLoadsItBack()
         {
             const string key = @"Software\Level Platforms\Managed Workplace";
