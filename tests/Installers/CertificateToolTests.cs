@@ -77,6 +77,35 @@ namespace LANRITOR.Tests.Installers
             Assert.False(InMyStore(thumbprint));
         }
 
+        [Fact]
+        public void ConfigureReplacesAStoredRowThatHasNoThumbprint()
+        {
+            string connectionString = "Data Source=" + Path.Combine(dir, "MWData.sdf");
+            using (var connection = new SqlCeConnection(connectionString))
+            using (var command = new SqlCeCommand("INSERT INTO Cert (Feature, CertName) VALUES ('Native AV', 'Obsavio RMM Onsite Manager Service')", connection))
+            {
+                connection.Open();
+                command.ExecuteNonQuery();
+            }
+
+            string output;
+            try
+            {
+                Assert.Equal(0, ProgramRunner.Run("OMConfigureCertificateTool.exe", dir, out output));
+
+                using (var connection = new SqlCeConnection(connectionString))
+                using (var command = new SqlCeCommand("SELECT COUNT(*) FROM Cert WHERE Thumbprint IS NOT NULL AND CertBinary IS NOT NULL", connection))
+                {
+                    connection.Open();
+                    Assert.Equal(1, command.ExecuteScalar());
+                }
+            }
+            finally
+            {
+                ProgramRunner.Run("OMConfigureCertificateTool.exe", dir, out output, "Uninstall");
+            }
+        }
+
         private static bool InMyStore(string thumbprint)
         {
             var store = new X509Store(StoreName.My, StoreLocation.LocalMachine);
