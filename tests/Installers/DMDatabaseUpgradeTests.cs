@@ -96,6 +96,16 @@ namespace LANRITOR.Tests.Installers
         }
 
         [Fact]
+        public void RollbackWithNoBackupToRestoreReportsFailure()
+        {
+            string install = Path.Combine(ProgramRunner.NewDir(), "Device Manager");
+            Directory.CreateDirectory(Path.Combine(install, "bin"));
+            string error;
+            Assert.False(new PrepareUpgradeDM(ProductInitial.OM, "12.5.0.10", install).RollBackOML(out error));
+            Assert.NotEqual("", error);
+        }
+
+        [Fact]
         public void UnlistedOrUnreadableVersionFailsAndRunsNothing()
         {
             string unlisted = NewSdf("12.4.9", "1");
