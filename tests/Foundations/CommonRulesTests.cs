@@ -41,6 +41,32 @@ namespace LANRITOR.Tests.Foundations
         }
 
         [Fact]
+        public void Configurator_KeepsTheDocumentThatSetConfigDocumentWrote()
+        {
+            string file = Path.Combine(ProgramRunner.NewDir(), "MWExpertSystem.exe.config");
+            File.WriteAllText(file, "<configuration><configSections/></configuration>");
+
+            var configurator = new Configurator(file);
+            configurator.SetConfigDocument("<configuration><configSections/><MW><General><add key=\"RemotingPort\" value=\"8734\" /></General></MW></configuration>");
+            Assert.Equal("8734", configurator.GetKey("MW/General", "RemotingPort"));
+            configurator.SetKey("MW/Primary", "A", "1");
+
+            var reread = new Configurator(file);
+            Assert.Equal("8734", reread.GetKey("MW/General", "RemotingPort"));
+            Assert.Equal("1", reread.GetKey("MW/Primary", "A"));
+        }
+
+        [Fact]
+        public void Configurator_SetsKeysBesideCommentsInConfigSections()
+        {
+            string file = Path.Combine(ProgramRunner.NewDir(), "MWExpertSystem.exe.config");
+            File.WriteAllText(file, "<configuration><configSections><!-- MW settings --><sectionGroup name=\"MW\"><!-- primary --></sectionGroup></configSections></configuration>");
+
+            Assert.Equal(0, new Configurator(file).SetKey("MW/Primary", "A", "1"));
+            Assert.Equal("1", new Configurator(file).GetKey("MW/Primary", "A"));
+        }
+
+        [Fact]
         public void CompressionHelper_RoundTrips_AndRefusesEntriesOutsideTheFolder()
         {
             string text = new string('a', 5000) + "é";
