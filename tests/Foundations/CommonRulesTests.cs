@@ -178,6 +178,7 @@ namespace LANRITOR.Tests.Foundations
             Assert.Equal(1, ran);
             Assert.Throws<InvalidOperationException>(() => pool.RunAndWait(() => { throw new InvalidOperationException(); }, TimeSpan.FromSeconds(30)));
         }
+
         [Fact]
         public void EncryptionUtil_DecryptsNonAsciiTextAsItWasEncrypted()
         {
@@ -185,6 +186,27 @@ namespace LANRITOR.Tests.Foundations
             {
                 Assert.Equal("P\u00e4ssw\u00f6rd", EncryptionUtil.AsymmetricDecryptString(EncryptionUtil.AsymmetricEncryptString("P\u00e4ssw\u00f6rd", true), true));
             }
+        }
+
+        [Fact]
+        public void MwThreadPool_KeepsRunningJobsAfterAQueuedItemIsRemoved()
+        {
+            var pool = new MwThreadPool("FoundationsRemoveTest", 1, 1);
+            var gate = new System.Threading.ManualResetEvent(false);
+            var secondRan = new System.Threading.ManualResetEvent(false);
+            var ran = new System.Threading.ManualResetEvent(false);
+            Guid first = Guid.Empty, second = Guid.Empty, removed = Guid.Empty;
+            pool.Run(() => gate.WaitOne(), ref first);
+            pool.Run(() => secondRan.Set(), ref second);
+            System.Threading.Thread.Sleep(300);     // the dispatcher holds the second job, waiting for the busy thread
+            pool.Run(() => { }, ref removed);
+            pool.RemoveWorkItem(removed);
+            gate.Set();
+            Assert.True(secondRan.WaitOne(TimeSpan.FromSeconds(10)));
+            System.Threading.Thread.Sleep(300);     // the dispatcher waits for the next job
+
+            pool.Run(() => ran.Set());
+            Assert.True(ran.WaitOne(TimeSpan.FromSeconds(10)));
         }
 
         [Fact]
