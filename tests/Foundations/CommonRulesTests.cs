@@ -246,5 +246,13 @@ namespace LANRITOR.Tests.Foundations
                 }
             }
         }
+
+        [Fact]
+        public void BrandingUtil_GivesNoUninstallPasswordWhenTheAccountsHoldNoAccount()
+        {
+            string dir = ProgramRunner.NewDir();
+            File.WriteAllText(Path.Combine(dir, "omDesktop.xml"), "<omdesktop><accounts/></omdesktop>");
+            Assert.Equal("", LANRITOR.Common.OMInstall.BrandingUtil.ReadOmDesktopXmlAndExtractUninstallPassword(dir));
+        }
     }
 }
