@@ -92,10 +92,10 @@ namespace LANRITOR.Tests.Foundations
 
         class MemoryOccurrences : IOccurrenceTrackerDataProvider
         {
-            public int Inserted;
+            public int Inserted, Wiped;
             public void InsertOccurrence(int alertRuleID, int objectID, long ticks, int eventCount) { Inserted++; }
             public int DeleteOccurrences(int alertRuleID, int objectID, long cutOff) { return 0; }
-            public void DeleteOccurrences(int alertRuleID, int objectID) { }
+            public void DeleteOccurrences(int alertRuleID, int objectID) { Wiped++; }
             public void PurgeOccurrenceData(int alertRuleID) { }
             public OccurrenceTracker GetOccurrenceTracker(int alertRuleID, AlertOccurrenceThresholdDefinition threshold) { return null; }
         }
@@ -115,6 +115,19 @@ namespace LANRITOR.Tests.Foundations
             Assert.NotNull(at(29));
             Assert.Equal(5, store.Inserted);
             Assert.Equal(3, tracker.GetOccurrenceCount(7));
+        }
+
+        [Fact]
+        public void OccurrenceTracker_WipesTheStoredOccurrencesOfAnObjectWhoseDataComesOutOfSequence()
+        {
+            var store = new MemoryOccurrences();
+            var tracker = new OccurrenceTracker(1, new AlertOccurrenceThresholdDefinition(3, TimeSpan.FromMinutes(10)), store);
+            DateTime t = new DateTime(2024, 1, 1, 12, 0, 0, DateTimeKind.Utc);
+            tracker.TrackAndCheckThreshold(7, new OccurrenceTracker.OccurrenceInstance(t.AddMinutes(5), 1));
+
+            Assert.Throws<OccurrenceOutOfSequenceException>(() => tracker.TrackAndCheckThreshold(7, new OccurrenceTracker.OccurrenceInstance(t, 1)));
+            Assert.Equal(0, tracker.GetOccurrenceCount(7));
+            Assert.Equal(1, store.Wiped);
         }
 
         [Fact]
