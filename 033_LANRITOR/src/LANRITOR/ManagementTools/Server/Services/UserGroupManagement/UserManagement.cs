@@ -117,6 +117,17 @@ namespace LANRITOR.ManagementTools.Server.Services.UserGroupManagement
             out Int32 entriesRead,//amount of entries actually read
             out Int32 totalEntries); // total entries there are in all                  
                                     
+        [DllImport("NetApi32.dll", SetLastError = true)]
+        internal static extern int NetApiBufferFree(IntPtr Buffer);
+
+        [DllImport("NetApi32.dll", CharSet = CharSet.Unicode, SetLastError = true)]
+        internal static extern NET_API_STATUS NetLocalGroupAddMembers(
+            [MarshalAs(UnmanagedType.LPWStr)] string servername, //server name (can be null)
+            [MarshalAs(UnmanagedType.LPWStr)] string groupname, //the local group to add to
+            UInt32 level, //3: LOCALGROUP_MEMBERS_INFO_3
+            [MarshalAs(UnmanagedType.LPArray, ArraySubType = UnmanagedType.LPWStr)] string[] buf, //member names
+            UInt32 totalentries);
+
         [DllImport("NetApi32.dll", CharSet = CharSet.Unicode, SetLastError = true)]
         internal static extern NET_API_STATUS NetUserSetGroups(
             [MarshalAs(UnmanagedType.LPWStr)] string servername, //server name (can be null)
@@ -218,6 +229,7 @@ namespace LANRITOR.ManagementTools.Server.Services.UserGroupManagement
                     userEntry = (IntPtr)((Int32)userEntry + Marshal.SizeOf(typeof(USER_INFO_2)));
                 }
             }
+            NetApiBufferFree(pBuf);
             return localUsers;
         }
 
@@ -250,6 +262,7 @@ namespace LANRITOR.ManagementTools.Server.Services.UserGroupManagement
             UserAccount user = new UserAccount();
 
             USER_INFO_2 userInfo = (USER_INFO_2)Marshal.PtrToStructure(infoIntPtr, typeof(USER_INFO_2));
+            NetApiBufferFree(infoIntPtr);
 
             user.UserName = userInfo.usri2_name;
             user.FullName = userInfo.usri2_full_name;
@@ -331,10 +344,10 @@ namespace LANRITOR.ManagementTools.Server.Services.UserGroupManagement
             userInfo.usri2_full_name = user.FullName;
             userInfo.usri2_comment = user.Description;
 
-            // The flags are rebuilt from UF_SCRIPT plus the six modelled bits, not OR-ed into the
-            // current usri2_flags. Any other bit already set on the account is therefore dropped
+            // The six modelled bits are cleared from the current usri2_flags and set again from
+            // the user, with UF_SCRIPT added. Any other bit already set on the account is kept
             // when it is saved.
-            UserAccountFlags flags = UserAccountFlags.UF_SCRIPT;
+            UserAccountFlags flags = ((UserAccountFlags)userInfo.usri2_flags & ~(UserAccountFlags.UF_ACCOUNTDISABLED | UserAccountFlags.UF_LOCKOUT | UserAccountFlags.UF_PASSWD_NOTREQD | UserAccountFlags.UF_PASSWD_CANT_CHANGE | UserAccountFlags.UF_PASSWORD_EXPIRED | UserAccountFlags.UF_DONT_EXPIRE_PASSWD)) | UserAccountFlags.UF_SCRIPT;
 
             if (user.AccountDisabled)
             {
@@ -363,6 +376,7 @@ namespace LANRITOR.ManagementTools.Server.Services.UserGroupManagement
             userInfo.usri2_flags = (UInt32)flags;
 
             apiRetVal = NetUserSetInfo(null, user.UserName, level, ref userInfo, out parm_err);
+            NetApiBufferFree(infoIntPtr);
             if ((UInt32)apiRetVal != (UInt32)NET_API_STATUS.NERR_Success)
             {
                 string message = String.Format("SetLocalUserProperties - failed to set properties for {0} error({1:x}) parm({2})", user.UserName, apiRetVal.ToString(), parm_err);
@@ -618,6 +632,7 @@ namespace LANRITOR.ManagementTools.Server.Services.UserGroupManagement
 
             }
 
+            NetApiBufferFree(pBuf);
             return localUser;
         }
 
@@ -630,10 +645,11 @@ namespace LANRITOR.ManagementTools.Server.Services.UserGroupManagement
             // them stops the loop, leaving the earlier groups already applied.
             foreach (Member member in members)
             {
-                // bug... if the user is in the local group Administrators it will remove user from administrators when it sets all the users group entitlements
+                // each group is added to the user's existing local group memberships
                 AddLocalUserToGroup(userName, member.Name);
             }
 
+            retVal = true;
             return retVal;
         }
 
@@ -641,9 +657,9 @@ namespace LANRITOR.ManagementTools.Server.Services.UserGroupManagement
         {
             bool retVal = false;
 
-            UInt32 level = 0;    // GROUP_USERS_INFO_0
-            // Exactly one GROUP_USERS_INFO_0 is passed, so num_entries must stay 1 to match the
-            // single struct sent by ref.
+            UInt32 level = 3;    // LOCALGROUP_MEMBERS_INFO_3
+            // Exactly one member name is passed, so num_entries must stay 1 to match the
+            // single entry sent.
             UInt32 num_entries = 1;
             string serverName = null;
             GROUP_USERS_INFO_0 groupInfo = new GROUP_USERS_INFO_0();
@@ -652,7 +668,7 @@ namespace LANRITOR.ManagementTools.Server.Services.UserGroupManagement
 
             NET_API_STATUS apiRetVal = NET_API_STATUS.NERR_Success;
 
-            apiRetVal = NetUserSetGroups(serverName, userName, level, ref groupInfo, num_entries);
+            apiRetVal = NetLocalGroupAddMembers(serverName, groupName, level, new string[] { userName }, num_entries);
             if ((UInt32)apiRetVal != (UInt32)NET_API_STATUS.NERR_Success)
             {
                 // failure
