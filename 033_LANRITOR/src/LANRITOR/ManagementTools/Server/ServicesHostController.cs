@@ -49,10 +49,12 @@ namespace LANRITOR.ManagementTools.Server
                 {
                     logger.Error("Loader exception: ", exception);
                 }
+                throw;
             }
             catch (Exception ex)
             {
                 logger.Error("General error loading RMT services.", ex);
+                throw;
             }
         }
 
