@@ -66,10 +66,13 @@ namespace LANRITOR.ManagementTools.Server.StartupManager
                 {
                     //if we have a relative path make it absolute
                     string exeFile = GetExeFilePath(rawCommand);
-                    string fullPath = Path.GetFullPath(exeFile);
-                    // Only the first resolved file path is rewritten; if GetExeFilePath returns
-                    // null, Replace throws.
-                    result = rawCommand.Replace(exeFile, fullPath);
+                    if (exeFile != null)
+                    {
+                        string fullPath = Path.GetFullPath(exeFile);
+                        // Only the first resolved file path is rewritten; if GetExeFilePath returns
+                        // null, the blank command is kept.
+                        result = rawCommand.Replace(exeFile, fullPath);
+                    }
                 }
             }
             // Collapses one level of doubled spaces, e.g. "a   b" becomes "a  b" because Replace
@@ -84,7 +87,7 @@ namespace LANRITOR.ManagementTools.Server.StartupManager
         /// </summary>
         public static string GetExeFilePath(this string rawCommand)
         {
-            string extension = "exe";
+            string extension = ".exe";
             string tempCommand = rawCommand;
 
             if (rawCommand.StartsWith("rundll32", StringComparison.OrdinalIgnoreCase))
@@ -92,34 +95,37 @@ namespace LANRITOR.ManagementTools.Server.StartupManager
                 //if we have an exe name get rid of it.  we want the dll name
                 if (rawCommand.IndexOf("rundll32.exe", StringComparison.OrdinalIgnoreCase) > -1)
                 {
-                    // Cuts one character short of the prefix, e.g. "rundll32.exe x.dll" keeps "e
-                    // x.dll", so the searched text never begins past the argument.
-                    rawCommand = rawCommand.Substring("rundll32.exe".Length - 1);
+                    // Cuts the whole prefix, e.g. "rundll32.exe x.dll" keeps "x.dll", so the
+                    // searched text begins at the argument.
+                    rawCommand = rawCommand.Substring("rundll32.exe".Length).TrimStart();
                 }
                 else
                 {
-                    rawCommand = rawCommand.Substring("rundll32".Length - 1);
+                    rawCommand = rawCommand.Substring("rundll32".Length).TrimStart();
                 }
                 // For rundll32 the interesting file is the DLL argument, not the host executable.
-                extension = "dll";
+                extension = ".dll";
             }
             else if (rawCommand.StartsWith("regedit", StringComparison.OrdinalIgnoreCase))
             {
                 //if we have an exe name get rid of it.  we want the reg file name
                 if (rawCommand.IndexOf("regedit.exe", StringComparison.OrdinalIgnoreCase) > -1)
                 {
-                    rawCommand = rawCommand.Substring("regedit.exe".Length - 1);
+                    rawCommand = rawCommand.Substring("regedit.exe".Length).TrimStart();
                 }
                 else
                 {
-                    rawCommand = rawCommand.Substring("regedit".Length - 1);
+                    rawCommand = rawCommand.Substring("regedit".Length).TrimStart();
                 }
-                extension = "reg";
+                extension = ".reg";
             }
 
-            // First occurrence only, so an extension-like substring earlier in a name or folder
-            // ends the path there.
+            // First occurrence of the dotted extension that is not followed by a letter or digit.
             int extensionPosition = rawCommand.IndexOf(extension, StringComparison.OrdinalIgnoreCase);
+            while (extensionPosition > -1 && extensionPosition + extension.Length < rawCommand.Length && Char.IsLetterOrDigit(rawCommand[extensionPosition + extension.Length]))
+            {
+                extensionPosition = rawCommand.IndexOf(extension, extensionPosition + 1, StringComparison.OrdinalIgnoreCase);
+            }
             int startPosition = 0;
 
             if (extensionPosition > -1)
