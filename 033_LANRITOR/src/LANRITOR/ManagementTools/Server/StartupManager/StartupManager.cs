@@ -19,6 +19,7 @@ namespace LANRITOR.ManagementTools.Server.StartupManager
         private static DefaultWmiProvider wmiService = new DefaultWmiProvider();
         private static ManagementScope scope = new ManagementScope();
         private static WmiSession session = null;
+        private static readonly object sessionLock = new object();
 
         private const string HKLMLong = "HKEY_LOCAL_MACHINE";
         private const string HKLMShort = "HKLM";
@@ -174,6 +175,10 @@ namespace LANRITOR.ManagementTools.Server.StartupManager
                         }
                         VerifyStartupFolderItem(change, startupFolders);
                     }
+                    else
+                    {
+                        VerifyRegistryItem(change);
+                    }
 
                     if (change.Enable)
                     {
@@ -186,6 +191,10 @@ namespace LANRITOR.ManagementTools.Server.StartupManager
                             {
                                 ExecuteChange(p);
                             }, change, out uro);
+                            if (uro != UserRegistryOperation.ProfileAlreadyLoaded && uro != UserRegistryOperation.ProfileLoadingSuccess)
+                            {
+                                throw new InvalidOperationException("The user profile could not be loaded.");
+                            }
                         }
                         else
                         {
@@ -213,10 +222,14 @@ namespace LANRITOR.ManagementTools.Server.StartupManager
                             {
                                 ExecuteChange(p);
                             }, change, out uro);
+                            if (uro != UserRegistryOperation.ProfileAlreadyLoaded && uro != UserRegistryOperation.ProfileLoadingSuccess)
+                            {
+                                throw new InvalidOperationException("The user profile could not be loaded.");
+                            }
                         }
                     }
 
-                    result.Succeeded = true;
+                    result.Succeeded = result.FailedChanges.Count == 0;
                 }
                 catch (Exception ex)
                 {
@@ -284,11 +297,23 @@ namespace LANRITOR.ManagementTools.Server.StartupManager
             }
         }
 
+        private static void VerifyRegistryItem(StartupItemModification change)
+        {
+            string[] runKeys = { HKLMShort + @"\" + RunKey, HKLMShort + @"\" + RunKey32, HKCUShort + @"\" + RunKey, HKCUShort + @"\" + RunKey32 };
+            if (!runKeys.Any(k => string.Equals(k, change.Location, StringComparison.OrdinalIgnoreCase)))
+            {
+                throw new ArgumentException("Location is not a startup registry key.");
+            }
+        }
+
         private static WmiSession GetWmiSession()
         {
-            if (session == null)
+            lock (sessionLock)
             {
-                session = wmiService.Connect("127.0.0.1");
+                if (session == null)
+                {
+                    session = wmiService.Connect("127.0.0.1");
+                }
             }
 
             return session;
@@ -318,6 +343,10 @@ namespace LANRITOR.ManagementTools.Server.StartupManager
                             {
                                 var runKey = Registry.Users.OpenSubKey(u.UserSID + @"\SOFTWARE\Microsoft\Windows\CurrentVersion\Run", false);
                                 userInfo.HasRegistryKey = runKey != null;
+                                if (runKey != null)
+                                {
+                                    runKey.Close();
+                                }
                                 userInfo.UserStartupFolder = Registry.GetValue(@"HKEY_USERS\" + u.UserSID + @"\SOFTWARE\Microsoft\Windows\CurrentVersion\Explorer\Shell Folders", @"Startup", "").ToString();
                             }, null, out uro);
                             userInfo.UserRegistryOperation = uro;
@@ -361,10 +390,18 @@ namespace LANRITOR.ManagementTools.Server.StartupManager
                     // Ok, we'll accept this value as the key
                     FileVersionInfo info = GetFileVersionInfo(change.Command);
 
-                    if (info != null)
+                    // An item whose file cannot be resolved is recorded under its Run value name.
+                    if (info != null || !String.IsNullOrEmpty(change.CommandExe))
                     {
-                        string key = info.ProductName;
-                        RegistryKey newKey = metadataReg.CreateSubKey(key);
+                        string key = info != null ? info.ProductName : change.CommandExe;
+                        string newKeyName = key;
+                        int suffix = 1;
+                        while (subKeyNames.Contains(newKeyName, StringComparer.OrdinalIgnoreCase))
+                        {
+                            suffix++;
+                            newKeyName = key + " (" + suffix + ")";
+                        }
+                        RegistryKey newKey = metadataReg.CreateSubKey(newKeyName);
 
                         DateTime currentTime = DateTime.Now;
 
@@ -390,6 +427,10 @@ namespace LANRITOR.ManagementTools.Server.StartupManager
                         }
                         string strippedLocation = change.Location.Replace(@"HKLM\", "").Replace(@"HKCU\", "");
                         newKey.SetValue(@"key", strippedLocation, RegistryValueKind.String);
+                    }
+                    else
+                    {
+                        throw new InvalidOperationException("The startup item executable could not be resolved.");
                     }
                 }
             }
@@ -493,6 +534,7 @@ namespace LANRITOR.ManagementTools.Server.StartupManager
                     {
                         startupItems[userInfo].Add(item);
                     }
+                    runKey.Close();
                 }
             }
         }
@@ -648,7 +690,10 @@ namespace LANRITOR.ManagementTools.Server.StartupManager
                     }
                     catch (Exception)
                     {
-
+                        if (System.IO.File.Exists(filePath))
+                        {
+                            throw;
+                        }
                     }
                 }
             }
