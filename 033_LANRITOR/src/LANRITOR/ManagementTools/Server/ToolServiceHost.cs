@@ -44,7 +44,8 @@ namespace LANRITOR.ManagementTools.Server
 
             behaviour.HttpGetEnabled = true;
             MetadataPolicy.UsePolicy15(behaviour);
-            host.Description.Behaviors.Add(behaviour);
+            if (!host.Description.Behaviors.Contains(behaviour))
+                host.Description.Behaviors.Add(behaviour);
 
             host.AddServiceEndpoint(typeof(LANRITOR.ManagementTools.Entities.IWindowsServiceManagement), binding, serviceLocator.GetEndpointAddress(typeof(LANRITOR.ManagementTools.Entities.IWindowsServiceManagement), port));
 

@@ -43,7 +43,8 @@ namespace LANRITOR.ManagementTools.Server.FileManager
             // HTTP GET metadata relies on the http base address passed to the ServiceHost above.
             smb.HttpGetEnabled = true;
             MetadataPolicy.UsePolicy15(smb);
-            host.Description.Behaviors.Add(smb);
+            if (!host.Description.Behaviors.Contains(smb))
+                host.Description.Behaviors.Add(smb);
 
             host.AddServiceEndpoint(typeof(IFileManager), binding, 
                 serviceLocator.GetEndpointAddress(typeof(IFileManager), port));

@@ -54,7 +54,8 @@ namespace LANRITOR.ManagementTools.Server.ProcessExplorer
 			// Serves WSDL by HTTP GET at the base address.
 			mBehave.HttpGetEnabled = true;
 			MetadataPolicy.UsePolicy15(mBehave);
-			host.Description.Behaviors.Add(mBehave);
+			if (!host.Description.Behaviors.Contains(mBehave))
+				host.Description.Behaviors.Add(mBehave);
 
 			host.AddServiceEndpoint(typeof(IProcessManagement), binding, serviceLocator.GetEndpointAddress(typeof(IProcessManagement), port));
 

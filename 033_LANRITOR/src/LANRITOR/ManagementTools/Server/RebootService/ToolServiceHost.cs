@@ -53,7 +53,8 @@ namespace LANRITOR.ManagementTools.Server.RebootService
 			// Serves WSDL by HTTP GET at the base address.
 			mBehave.HttpGetEnabled = true;
 			MetadataPolicy.UsePolicy15(mBehave);
-			host.Description.Behaviors.Add(mBehave);
+			if (!host.Description.Behaviors.Contains(mBehave))
+				host.Description.Behaviors.Add(mBehave);
 
 			host.AddServiceEndpoint(typeof(IReBootService), binding, serviceLocator.GetEndpointAddress(typeof(IReBootService), port));
 

@@ -54,7 +54,8 @@ namespace LANRITOR.ManagementTools.Server.RegistryEditor
 			// Serves WSDL by HTTP GET at the base address.
 			mBehave.HttpGetEnabled = true;
 			MetadataPolicy.UsePolicy15(mBehave);
-			host.Description.Behaviors.Add(mBehave);
+			if (!host.Description.Behaviors.Contains(mBehave))
+				host.Description.Behaviors.Add(mBehave);
 
 			host.AddServiceEndpoint(typeof(IRegistryEditorService), binding, serviceLocator.GetEndpointAddress(typeof(IRegistryEditorService), port));
 

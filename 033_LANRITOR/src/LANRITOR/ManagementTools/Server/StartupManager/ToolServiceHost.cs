@@ -44,7 +44,8 @@ namespace LANRITOR.ManagementTools.Server.StartupManager
             smb.HttpGetEnabled = true;
             // Metadata is exported using WS-Policy 1.5.
             MetadataPolicy.UsePolicy15(smb);
-            host.Description.Behaviors.Add(smb);
+            if (!host.Description.Behaviors.Contains(smb))
+                host.Description.Behaviors.Add(smb);
 
             //Add a service endpoint
             host.AddServiceEndpoint(typeof(IStartupManager), binding, serviceLocator.GetEndpointAddress(typeof(IStartupManager), port));

@@ -33,15 +33,16 @@ namespace LANRITOR.ManagementTools.Server.UserGroupService
             host = new ServiceHost(
                     typeof(UserGroupService),
                     new Uri[] { new Uri(serviceMetadataBaseAddress) });
-            // Reuses an existing metadata behavior if there is one. Adding one that is already
-            // present throws, which is possible on the line below.
+            // Reuses an existing metadata behavior if there is one, and adds it only when it is
+            // not already present.
             ServiceMetadataBehavior smb = host.Description.Behaviors.Find<ServiceMetadataBehavior>();
             if (smb == null) {
                 smb = new ServiceMetadataBehavior();
             }
             smb.HttpGetEnabled = true;
             MetadataPolicy.UsePolicy15(smb);
-            host.Description.Behaviors.Add(smb);
+            if (!host.Description.Behaviors.Contains(smb))
+                host.Description.Behaviors.Add(smb);
 
             host.AddServiceEndpoint(
                 typeof(IUserGroupService),
