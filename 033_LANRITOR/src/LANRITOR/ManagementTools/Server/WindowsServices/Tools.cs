@@ -162,12 +162,11 @@ namespace LANRITOR.ManagementTools.Server.WindowsServices
 
             // A missing subkey or a non-integer value is swallowed and keeps the mode-based type.
             try {
-                object regValue =
-                    servicesKey
-                    .OpenSubKey( serviceName, false )
-                    .GetValue( "DelayedAutostart" );
-                if ( ( regValue != null ) && ( ( int )regValue == 1 ) ) {
-                    type = ServiceStartupType.AutomaticDelayedStart;
+                using ( RegistryKey serviceKey = servicesKey.OpenSubKey( serviceName, false ) ) {
+                    object regValue = serviceKey.GetValue( "DelayedAutostart" );
+                    if ( ( regValue != null ) && ( ( int )regValue == 1 ) ) {
+                        type = ServiceStartupType.AutomaticDelayedStart;
+                    }
                 }
             } catch ( Exception ) { }
 
@@ -177,8 +176,8 @@ namespace LANRITOR.ManagementTools.Server.WindowsServices
         public static int SetDelayedAutoStart( string serviceName, bool status )
         {
             int result = 0;
-            System.ServiceProcess.ServiceController controller =
-                    new System.ServiceProcess.ServiceController( serviceName );
+            using ( System.ServiceProcess.ServiceController controller =
+                    new System.ServiceProcess.ServiceController( serviceName ) ) {
             // Opening the handle throws when the service does not exist, and the exception reaches
             // the caller.
             IntPtr serviceHandle = controller.ServiceHandle.DangerousGetHandle();
@@ -198,6 +197,7 @@ namespace LANRITOR.ManagementTools.Server.WindowsServices
                 // Freed on both the success and failure paths, but an exception thrown between
                 // allocation and this line would skip it.
                 Marshal.FreeHGlobal( infoPtr );
+            }
             }
 
             return result;
