@@ -138,6 +138,7 @@ namespace LANRITOR.ManagementTools.Server.WindowsServices
         private const uint STATUS_ACCESS_DENIED = 0xC0000022;
         private const uint STATUS_INSUFFICIENT_RESOURCES = 0xC000009A;
         private const uint STATUS_NO_MEMORY = 0xC0000017;
+        private const uint STATUS_NO_MORE_ENTRIES = 0x8000001A;
 
         private struct LSA_ENUMERATION_INFORMATION
         {
@@ -174,6 +175,7 @@ namespace LANRITOR.ManagementTools.Server.WindowsServices
         }
 
         private IntPtr lsaHandle;
+        private readonly string systemName;
 
         /// <summary>Default constructor.</summary>
         public LsaWrapper() : this(null) { }
@@ -192,6 +194,7 @@ namespace LANRITOR.ManagementTools.Server.WindowsServices
 
             // Initialize a pointer for the policy handle.
             lsaHandle = IntPtr.Zero;
+            this.systemName = systemName;
 
             LSA_UNICODE_STRING[] machineName = null;
 
@@ -227,6 +230,8 @@ namespace LANRITOR.ManagementTools.Server.WindowsServices
         {
             // Pointer for the account SID.
             IntPtr pSID = GetSID(strAccountName);
+            try
+            {
 
             // Initialize a Unicode string.
             LSA_UNICODE_STRING[] userRights = new LSA_UNICODE_STRING[1];
@@ -249,6 +254,11 @@ namespace LANRITOR.ManagementTools.Server.WindowsServices
                 throw new OutOfMemoryException();
 
             throw new Win32Exception(Win32Sec.LsaNtStatusToWinError((int)hr));
+            }
+            finally
+            {
+                Marshal.FreeHGlobal(pSID);
+            }
         }
 
         /// <summary>Removes rights of an account.</summary>
@@ -258,6 +268,8 @@ namespace LANRITOR.ManagementTools.Server.WindowsServices
         {
             // Pointer for the account SID.
             IntPtr pSID = GetSID(strAccountName);
+            try
+            {
 
             // Initialize a Unicode string.
             LSA_UNICODE_STRING[] userRights = new LSA_UNICODE_STRING[1];
@@ -280,6 +292,11 @@ namespace LANRITOR.ManagementTools.Server.WindowsServices
                 throw new OutOfMemoryException();
 
             throw new Win32Exception(Win32Sec.LsaNtStatusToWinError((int)hr));
+            }
+            finally
+            {
+                Marshal.FreeHGlobal(pSID);
+            }
         }
 
         /// <summary>Determines whether the current user holds the specified privilege.</summary>
@@ -294,10 +311,12 @@ namespace LANRITOR.ManagementTools.Server.WindowsServices
             LSA_UNICODE_STRING[] userRights = new LSA_UNICODE_STRING[1];
             userRights[0] = InitLsaString(strPrivilege);
 
-            Win32Sec.LsaEnumerateAccountsWithUserRight(lsaHandle,
+            uint status = Win32Sec.LsaEnumerateAccountsWithUserRight(lsaHandle,
                               userRights,
                               out EnumerationBuffer,
                               out countReturned);
+            if (status != 0 && status != STATUS_NO_MORE_ENTRIES)
+                throw new Win32Exception(Win32Sec.LsaNtStatusToWinError((int)status));
             try
             {
 
@@ -329,8 +348,15 @@ namespace LANRITOR.ManagementTools.Server.WindowsServices
                     SecurityIdentifier sidIdentifier
                         = new SecurityIdentifier(strSid.ToString());
 
-                    System.Security.Principal.NTAccount acc
-                        = (System.Security.Principal.NTAccount)sidIdentifier.Translate(typeof(System.Security.Principal.NTAccount));
+                    System.Security.Principal.NTAccount acc;
+                    try
+                    {
+                        acc = (System.Security.Principal.NTAccount)sidIdentifier.Translate(typeof(System.Security.Principal.NTAccount));
+                    }
+                    catch (IdentityNotMappedException)
+                    {
+                        continue;
+                    }
 
                     if (acc.ToString().ToLower() == CurUser)
                     {
@@ -380,12 +406,17 @@ namespace LANRITOR.ManagementTools.Server.WindowsServices
 
             // Obtain the SID of the specified account.
             int use = 0;
-            Win32Sec.LookupAccountName(String.Empty, strAccount, pSID, ref cbSID, sbName, ref cbSystemName, ref use);
+            Win32Sec.LookupAccountName(systemName, strAccount, pSID, ref cbSID, sbName, ref cbSystemName, ref use);
 
             sbName = new StringBuilder(cbSystemName);
             pSID = Marshal.AllocHGlobal(cbSID);
 
-            Win32Sec.LookupAccountName(String.Empty, strAccount, pSID, ref cbSID, sbName, ref cbSystemName, ref use);
+            if (!Win32Sec.LookupAccountName(systemName, strAccount, pSID, ref cbSID, sbName, ref cbSystemName, ref use))
+            {
+                int error = Marshal.GetLastWin32Error();
+                Marshal.FreeHGlobal(pSID);
+                throw new Win32Exception(error);
+            }
 
             return pSID;
         }
