@@ -26,25 +26,24 @@ namespace LANRITOR.ManagementTools.Server.WindowsServices
         {
             // The registry key is passed down so the startup type can be refined with the
             // per-service DelayedAutostart value, which the WMI StartMode does not report.
-            RegistryKey servicesKey = Registry.LocalMachine
-                .OpenSubKey( "System" )
-                .OpenSubKey( "CurrentControlSet" )
-                .OpenSubKey( "Services" );
+            using ( RegistryKey systemKey = Registry.LocalMachine.OpenSubKey( "System" ) )
+            using ( RegistryKey controlSetKey = systemKey.OpenSubKey( "CurrentControlSet" ) )
+            using ( RegistryKey servicesKey = controlSetKey.OpenSubKey( "Services" ) ) {
 
             DataSet ds = LANRITOR.ManagementTools.Server.Common.Tools.ExecuteWmiQuery(
                 "SELECT * FROM Win32_Service"
                 );
 
             return GetServiceMetadatas( ds, servicesKey );
+            }
         }
 
         [CurrentUserPrincipalPermission( SecurityAction.Demand )]
         public ServiceMetadata GetServiceMetadata( string serviceName )
         {
-            RegistryKey servicesKey = Registry.LocalMachine
-                .OpenSubKey( "System" )
-                .OpenSubKey( "CurrentControlSet" )
-                .OpenSubKey( "Services" );
+            using ( RegistryKey systemKey = Registry.LocalMachine.OpenSubKey( "System" ) )
+            using ( RegistryKey controlSetKey = systemKey.OpenSubKey( "CurrentControlSet" ) )
+            using ( RegistryKey servicesKey = controlSetKey.OpenSubKey( "Services" ) ) {
 
             DataSet ds = LANRITOR.ManagementTools.Server.Common.Tools.ExecuteWmiQuery(
                 "SELECT * FROM Win32_Service WHERE Name='" + EscapeWqlValue( serviceName ) + "'"
@@ -52,15 +51,15 @@ namespace LANRITOR.ManagementTools.Server.WindowsServices
             // Index 0 throws when no service matches the name, so an unknown name ends in an
             // exception, not a null result.
             return GetServiceMetadatas( ds, servicesKey )[0];
+            }
         }
 
         [CurrentUserPrincipalPermission( SecurityAction.Demand )]
         public List<ServiceMetadata> GetDependentServices( string serviceName )
         {
-            RegistryKey servicesKey = Registry.LocalMachine
-                .OpenSubKey( "System" )
-                .OpenSubKey( "CurrentControlSet" )
-                .OpenSubKey( "Services" );
+            using ( RegistryKey systemKey = Registry.LocalMachine.OpenSubKey( "System" ) )
+            using ( RegistryKey controlSetKey = systemKey.OpenSubKey( "CurrentControlSet" ) )
+            using ( RegistryKey servicesKey = controlSetKey.OpenSubKey( "Services" ) ) {
 
             // Role=Antecedent returns the services that depend on the named service.
             DataSet ds = LANRITOR.ManagementTools.Server.Common.Tools.ExecuteWmiQuery(
@@ -68,15 +67,15 @@ namespace LANRITOR.ManagementTools.Server.WindowsServices
                 );
 
             return GetServiceMetadatas( ds, servicesKey );
+            }
         }
 
         [CurrentUserPrincipalPermission( SecurityAction.Demand )]
         public List<ServiceMetadata> GetDependedOnServices( string serviceName )
         {
-            RegistryKey servicesKey = Registry.LocalMachine
-                .OpenSubKey( "System" )
-                .OpenSubKey( "CurrentControlSet" )
-                .OpenSubKey( "Services" );
+            using ( RegistryKey systemKey = Registry.LocalMachine.OpenSubKey( "System" ) )
+            using ( RegistryKey controlSetKey = systemKey.OpenSubKey( "CurrentControlSet" ) )
+            using ( RegistryKey servicesKey = controlSetKey.OpenSubKey( "Services" ) ) {
 
             // Role=Dependent returns the services the named service depends on.
             DataSet ds = LANRITOR.ManagementTools.Server.Common.Tools.ExecuteWmiQuery(
@@ -84,6 +83,7 @@ namespace LANRITOR.ManagementTools.Server.WindowsServices
                 );
 
             return GetServiceMetadatas( ds, servicesKey );
+            }
         }
 
         /// <summary>
@@ -150,7 +150,7 @@ namespace LANRITOR.ManagementTools.Server.WindowsServices
             // Starts as success. Only a caught exception turns the result into a failure.
             opResult.Succeeded = true;
             try {
-                System.ServiceProcess.ServiceController controller = new System.ServiceProcess.ServiceController( serviceName );
+                using ( System.ServiceProcess.ServiceController controller = new System.ServiceProcess.ServiceController( serviceName ) ) {
                 // A Running service gets no command but still goes through the wait below, so
                 // calling this on a running service succeeds.
                 if ( controller.Status == System.ServiceProcess.ServiceControllerStatus.Stopped ||
@@ -169,6 +169,7 @@ namespace LANRITOR.ManagementTools.Server.WindowsServices
                 // service which started and then stopped, which is how the error name below reads
                 // it.
                 controller.WaitForStatus( System.ServiceProcess.ServiceControllerStatus.Running, TimeSpan.FromSeconds( 5 ) );
+                }
             } catch ( System.ServiceProcess.TimeoutException tex ) {
                 opResult.SetError( "ServiceStartedThenStoppedError", tex );
             } catch ( Exception ex ) {
@@ -188,7 +189,7 @@ namespace LANRITOR.ManagementTools.Server.WindowsServices
             OperationResult opResult = new OperationResult();
             opResult.Succeeded = true;
             try {
-                System.ServiceProcess.ServiceController controller = new System.ServiceProcess.ServiceController( serviceName );
+                using ( System.ServiceProcess.ServiceController controller = new System.ServiceProcess.ServiceController( serviceName ) ) {
                 // A service that refuses stop is left alone, yet the wait still runs and times out
                 // unless it is already stopped.
                 if ( controller.Status != System.ServiceProcess.ServiceControllerStatus.Stopped &&
@@ -198,6 +199,7 @@ namespace LANRITOR.ManagementTools.Server.WindowsServices
                 }
                 // The 10 second wait is longer than the 5 seconds allowed for starting.
                 controller.WaitForStatus( System.ServiceProcess.ServiceControllerStatus.Stopped, TimeSpan.FromSeconds( 10 ) );
+                }
             } catch ( Exception ex ) {
                 if ( !SetSystemErrorCode( ex, opResult ) ) {
                     opResult.SetError( "StopServiceError", ex );
@@ -212,7 +214,7 @@ namespace LANRITOR.ManagementTools.Server.WindowsServices
             OperationResult opResult = new OperationResult();
             opResult.Succeeded = true;
             try {
-                System.ServiceProcess.ServiceController controller = new System.ServiceProcess.ServiceController( serviceName );
+                using ( System.ServiceProcess.ServiceController controller = new System.ServiceProcess.ServiceController( serviceName ) ) {
                 // A service that is not running or starting, or cannot pause, is sent no command,
                 // and the wait then usually fails after 10 seconds.
                 if ( controller.Status == System.ServiceProcess.ServiceControllerStatus.Running ||
@@ -222,6 +224,7 @@ namespace LANRITOR.ManagementTools.Server.WindowsServices
                     }
                 }
                 controller.WaitForStatus( System.ServiceProcess.ServiceControllerStatus.Paused, TimeSpan.FromSeconds( 10 ) );
+                }
             } catch ( Exception ex ) {
                 if ( !SetSystemErrorCode( ex, opResult ) ) {
                     opResult.SetError( "PauseServiceError", ex );
@@ -236,7 +239,7 @@ namespace LANRITOR.ManagementTools.Server.WindowsServices
             OperationResult opResult = new OperationResult();
             opResult.Succeeded = true;
             try {
-                System.ServiceProcess.ServiceController controller = new System.ServiceProcess.ServiceController( serviceName );
+                using ( System.ServiceProcess.ServiceController controller = new System.ServiceProcess.ServiceController( serviceName ) ) {
                 // A service that cannot be stopped is left untouched and the call reports success.
                 if ( controller.CanStop ) {
                     if ( controller.Status != System.ServiceProcess.ServiceControllerStatus.Stopped &&
@@ -255,6 +258,7 @@ namespace LANRITOR.ManagementTools.Server.WindowsServices
                     // A timeout here is reported like a service that started and then stopped, and
                     // is indistinguishable from a timeout while stopping.
                     controller.WaitForStatus( System.ServiceProcess.ServiceControllerStatus.Running, TimeSpan.FromSeconds( 5 ) );
+                }
                 }
             } catch ( System.ServiceProcess.TimeoutException tex ) {
                 opResult.SetError( "ServiceStartedThenStoppedError", tex );
@@ -296,11 +300,10 @@ namespace LANRITOR.ManagementTools.Server.WindowsServices
             try {
                 // The final subkey is opened writable. A service that does not exist gives null,
                 // and SetValue then throws into the generic error.
-                RegistryKey serviceSubkey = Registry.LocalMachine
-                    .OpenSubKey( "System" )
-                    .OpenSubKey( "CurrentControlSet" )
-                    .OpenSubKey( "Services" )
-                    .OpenSubKey( serviceName, true );
+                using ( RegistryKey systemKey = Registry.LocalMachine.OpenSubKey( "System" ) )
+                using ( RegistryKey controlSetKey = systemKey.OpenSubKey( "CurrentControlSet" ) )
+                using ( RegistryKey servicesKey = controlSetKey.OpenSubKey( "Services" ) )
+                using ( RegistryKey serviceSubkey = servicesKey.OpenSubKey( serviceName, true ) ) {
                 int result = 0;
                 // These three enum values are written straight into Start, so their numeric values
                 // must stay 2, 4 and 3 as in the table above.
@@ -330,6 +333,7 @@ namespace LANRITOR.ManagementTools.Server.WindowsServices
                 // Start value has already been written at that point.
                 if ( result != 0 ) {
                     opResult.SetError( "DelayedAutoStartError" );
+                }
                 }
             } catch ( Exception ex ) {
                 opResult.SetError( "ChangeStartupTypeError", ex );
