@@ -32,6 +32,7 @@ namespace Midalin.MW.Install.Business.AFP
             {
                 return false;
             }
+            installProduct.Close();
 
             string productCode = Utils.ReadRegistryValue(Utils.RegistryRedirectionFor64bitMode(AFP_ROOT_KEY), "ProductCode");
 
@@ -55,7 +56,7 @@ namespace Midalin.MW.Install.Business.AFP
             // Get version of FSS installer that we are running
             Version thisInstallerVersion = GetThisFSSVersion();
 
-            int comparison = installedProductVersion.CompareTo(thisInstallerVersion);
+            int comparison = installedProductVersion == null ? -1 : installedProductVersion.CompareTo(thisInstallerVersion);
             if (thisInstallerVersion == null || comparison >= 0)
                 isUpgraded = true;
 
@@ -160,6 +161,7 @@ namespace Midalin.MW.Install.Business.AFP
                 catch (Exception ex)
                 {
                     SetupLog.Fatal(string.Format("Retry attempt failed to get {0} download URL from redirect service {1}, error: {2} ", "Windows Hosting Bundle", pServiceUrl, ex));
+                    return;
                 }
             }
 
