@@ -70,7 +70,7 @@ namespace Midalin.MW.Install.Business
                 return false;
             }
 
-            return bIsHttpActivationOk && bIsWcfOk;
+            return bIsHttpActivationOk || bIsWcfOk;
         }
 
          /// <summary>
