@@ -49,7 +49,7 @@ namespace Midalin.MW.Install.Business.Component
 
             // The feature enable runs only when the package install exited 0 on a workstation. On
             // a server the first command already installs GPMC.
-            if (installProcess.ExitCode == 0 && OSVersionHelper.IsWorkStation(out osEditionName))
+            if (installProcess.HasExited && installProcess.ExitCode == 0 && OSVersionHelper.IsWorkStation(out osEditionName))
             {
                 // Windows 10 names the features RSATClient, and earlier workstations use
                 // RemoteServerAdministrationTools. A wrong name fails the DISM call.
@@ -420,12 +420,18 @@ namespace Midalin.MW.Install.Business.Component
             try
             {
                 SelectQuery query = new SelectQuery("Win32_ComputerSystem");
-                ManagementObjectSearcher searcher = new ManagementObjectSearcher(query);
-                foreach (ManagementObject mo in searcher.Get())
+                using (ManagementObjectSearcher searcher = new ManagementObjectSearcher(query))
+                using (ManagementObjectCollection results = searcher.Get())
                 {
-                    // If several instances are returned, the last one wins. Any failure, including
-                    // a missing property, is logged and reported as false.
-                    partOfDomain = Convert.ToBoolean(mo["PartOfDomain"].ToString());
+                    foreach (ManagementObject mo in results)
+                    {
+                        using (mo)
+                        {
+                            // If several instances are returned, the last one wins. Any failure, including
+                            // a missing property, is logged and reported as false.
+                            partOfDomain = Convert.ToBoolean(mo["PartOfDomain"].ToString());
+                        }
+                    }
                 }
             }
             catch (System.Exception ex)
