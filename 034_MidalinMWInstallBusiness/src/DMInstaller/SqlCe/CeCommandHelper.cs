@@ -12,6 +12,7 @@ namespace Midalin.MW.Install.Business.DMInstaller.SqlCe
 	{
 		private static SqlCeConnection ceConnection;
 		private static SqlCeCommand ceCommand;
+		private static System.Transactions.Transaction enlistedTransaction;
 		private static volatile GenericDatabase ceDBInstance;
 		private static object syncRoot = new Object();
 
@@ -44,6 +45,13 @@ namespace Midalin.MW.Install.Business.DMInstaller.SqlCe
 				ceConnection = new SqlCeConnection();
 				ceConnection.ConnectionString = CeCommandHelper.SqlCeConnectionString;
 				ceConnection.Open();
+			}
+
+			System.Transactions.Transaction current = System.Transactions.Transaction.Current;
+			if (current != null && current != enlistedTransaction)
+			{
+				ceConnection.EnlistTransaction(current);
+				enlistedTransaction = current;
 			}
 
 			ceCommand = new SqlCeCommand(commandText);
@@ -79,10 +87,8 @@ namespace Midalin.MW.Install.Business.DMInstaller.SqlCe
 
 		public static SqlCeResultSet ExecuteResultSet(string commandText)
 		{
-			using (SqlCeCommand cmd = CeCommandHelper.GetSqlCeCommand(commandText))
-			{
-				return cmd.ExecuteResultSet(ResultSetOptions.None);
-			}
+			SqlCeCommand cmd = CeCommandHelper.GetSqlCeCommand(commandText);
+			return cmd.ExecuteResultSet(ResultSetOptions.None);
 		}
 
 		public static object ExecuteScalar(string commandText)
