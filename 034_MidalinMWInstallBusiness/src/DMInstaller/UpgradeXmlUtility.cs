@@ -187,6 +187,7 @@ namespace Midalin.MW.Install.Business.DMInstaller
 				{
 					string dirtySqlFile = UpgradeXmlUtility.DirtySqlFileName();
 					dirtySqlFileName = Path.GetFileName(dirtySqlFile);
+					skipScripts = !String.IsNullOrEmpty(dirtySqlFileName);
 				}
 
 				string splitPattern = "^\\s*GO\\s*$";
@@ -264,14 +265,20 @@ namespace Midalin.MW.Install.Business.DMInstaller
 			SqlCeResultSet rs = CeCommandHelper.ExecuteResultSet(query);
 			if (rs != null)
 			{
-				while (rs.Read())
+				try
 				{
-					int iCustomLogID = Convert.ToInt32(rs.GetValue(0));
-					int iDeviceIDRef = Convert.ToInt32(rs.GetValue(1));
-					query = string.Format("UPDATE [CustomLogMonitor] SET [DeviceIDRef] = {0} WHERE [CustomLogID] = {1}", iDeviceIDRef, iCustomLogID);
-					CeCommandHelper.ExecuteNonQuery(query);
+					while (rs.Read())
+					{
+						int iCustomLogID = Convert.ToInt32(rs.GetValue(0));
+						int iDeviceIDRef = Convert.ToInt32(rs.GetValue(1));
+						query = string.Format("UPDATE [CustomLogMonitor] SET [DeviceIDRef] = {0} WHERE [CustomLogID] = {1}", iDeviceIDRef, iCustomLogID);
+						CeCommandHelper.ExecuteNonQuery(query);
+					}
 				}
-				rs.Close();
+				finally
+				{
+					rs.Close();
+				}
 			}
 
 			query = "ALTER TABLE [CustomLogMonitor] ALTER COLUMN [DeviceIDRef] int NOT NULL"; 
