@@ -47,8 +47,8 @@ namespace Midalin.MW.Install.Business.Hotfix
 
         /// <summary>
         /// Deploys what PatchedOtherFiles.xml lists from the PatchedOtherFiles folder beside the
-        /// setup. Returns false if any copy threw or an exception escaped; CopyFolder failures are
-        /// only logged. If the data file is absent, nothing is done and true is returned.
+        /// setup. Returns false if any copy failed or an exception escaped. If the data file is
+        /// absent, nothing is done and true is returned.
         /// </summary>
         public static bool UpdateOtherFiles(string strMWRootPath, string strBackupHotFixSubFolder)
         {
@@ -101,9 +101,9 @@ namespace Midalin.MW.Install.Business.Hotfix
                         // newfile must be "true" or "false", or the whole method stops via the
                         // outer catch.
                         bool newFile = Convert.ToBoolean(fileNode.Attributes["newfile"].Value);
-                        // An empty targetpath means the file goes straight under the root. For
+                        // An empty targetpath or "\" means the file goes straight under the root. For
                         // example, targetpath "bin" with filename "a.dll" gives <root>\bin\a.dll.
-                        if (String.IsNullOrEmpty(targetPath))
+                        if (String.IsNullOrEmpty(targetPath) || targetPath.Equals(@"\"))
                         {
                             targetPath = strMWRootPath;
                         }
@@ -136,7 +136,16 @@ namespace Midalin.MW.Install.Business.Hotfix
 
                                 if (File.Exists(targetPath))
                                 {
-                                    File.Copy(targetPath, toBackup);
+                                    try
+                                    {
+                                        File.Copy(targetPath, toBackup);
+                                    }
+                                    catch (Exception exc)
+                                    {
+                                        blnResult = false;
+                                        SetupLog.Fatal("Failed to back up " + targetPath + Environment.NewLine + exc.Message);
+                                        continue;
+                                    }
 
                                     SetupLog.Info("Backed up to " + toBackup);
                                 }
@@ -197,7 +206,7 @@ namespace Midalin.MW.Install.Business.Hotfix
                         // parent path and is not combined with the folder name.
                         bool newFolder = Convert.ToBoolean(folderNode.Attributes["newfolder"].Value);
 
-                        if (String.IsNullOrEmpty(targetPath))
+                        if (String.IsNullOrEmpty(targetPath) || targetPath.Equals(@"\"))
                         {
                             targetPath = strMWRootPath;
                         }
@@ -215,7 +224,7 @@ namespace Midalin.MW.Install.Business.Hotfix
                             string toBackup = Path.Combine(backupFolder, folderName);
                             // An existing backup folder means an earlier run already saved the
                             // original, so it is left as is. The folder is created before the
-                            // copy, so a failed copy still counts as done on the next run.
+                            // copy and removed again if the copy fails, so the next run retries.
                             if (!Directory.Exists(toBackup))
                             {
                                 Directory.CreateDirectory(toBackup);
@@ -233,6 +242,9 @@ namespace Midalin.MW.Install.Business.Hotfix
                                     else
                                     {
                                         SetupLog.Fatal("Failed to backed up folder to " + toBackup + Environment.NewLine + "Error: " + err);
+                                        blnResult = false;
+                                        Directory.Delete(toBackup, true);
+                                        continue;
                                     }
                                 }
                                 else
@@ -262,6 +274,7 @@ namespace Midalin.MW.Install.Business.Hotfix
                                 }
                                 else
                                 {
+                                    blnResult = false;
                                     SetupLog.Fatal("Failed to deploy folder from " + folderPath + " to " + targetPath + Environment.NewLine + "Error: " + err);
                                 }
                             }
