@@ -253,7 +253,16 @@ namespace Midalin.MW.Install.Business.Hotfix
                                 }
                                 if (File.Exists(targetFolder))
                                 {
-                                    File.Copy(targetFolder, targetBackupPath);
+                                    try
+                                    {
+                                        File.Copy(targetFolder, targetBackupPath);
+                                    }
+                                    catch (Exception ex)
+                                    {
+                                        success = false;
+                                        SetupLog.Fatal("Failed to back up " + targetFolder + Environment.NewLine + ex.Message);
+                                        continue;
+                                    }
                                     SetupLog.Info("Backed up to " + targetBackupPath);
                                 }
                                 else
@@ -306,7 +315,7 @@ namespace Midalin.MW.Install.Business.Hotfix
                         string foldername = node.Attributes["foldername"].Value;
                         string targetPath = node.Attributes["targetpath"].Value;
                         bool bNewFolder = Convert.ToBoolean(node.Attributes["newfolder"].Value);
-                        if (string.IsNullOrEmpty(targetPath))
+                        if (string.IsNullOrEmpty(targetPath) || targetPath.Equals(@"\"))
                         {
                             targetPath = this.MWInstallPath;
                         }
@@ -330,8 +339,8 @@ namespace Midalin.MW.Install.Business.Hotfix
                                 if (Directory.Exists(targetPath))
                                 {
                                     string strError;
-                                    // A failed folder copy is only logged and does not clear the
-                                    // success flag; only exceptions do.
+                                    // A failed folder copy clears the success flag and removes the
+                                    // backup folder; the folder is not deployed and a rerun retries.
                                     if (SetupHelper.CopyFolder(targetPath, targetBackupPath, false, out strError))
                                     {
                                         SetupLog.Info("Backed up folder to " + targetBackupPath);
@@ -339,6 +348,9 @@ namespace Midalin.MW.Install.Business.Hotfix
                                     else
                                     {
                                         SetupLog.Fatal("Failed to backed up folder to " + targetBackupPath + Environment.NewLine + "Error: " + strError);
+                                        success = false;
+                                        Directory.Delete(targetBackupPath, true);
+                                        continue;
                                     }
                                 }
                                 else
@@ -367,6 +379,7 @@ namespace Midalin.MW.Install.Business.Hotfix
                                 }
                                 else
                                 {
+                                    success = false;
                                     SetupLog.Fatal("Failed to deploy folder from " + srcFileToOverwrite + " to " + targetPath + Environment.NewLine + "Error: " + strError);
                                 }
                             }
