@@ -49,8 +49,8 @@ namespace Midalin.MW.Install.Business
         public bool HaveWins;
         public IP_ADDR_STRING PrimaryWinsServer;
         public IP_ADDR_STRING SecondaryWinsServer;
-        public Int32 LeaseObtained;
-        public Int32 LeaseExpires;
+        public Int64 LeaseObtained;
+        public Int64 LeaseExpires;
     }
 
     // https://msdn.microsoft.com/en-us/library/windows/desktop/aa365461(v=vs.85).aspx
