@@ -42,8 +42,8 @@ namespace Midalin.MW.Install.Business.Mwus
                 // The MWUS package is expected in a sibling folder of the MSI source directory.
                 mwusPackageDir = Path.Combine(scMsiSourceDir, @"..\Mwus");
 
-                // Existence is judged only by whether a connection to the MWUS catalog opens, so
-                // any login or network failure also reads as "no database".
+                // Existence is judged first by whether a connection to the MWUS catalog opens; if
+                // it does not, master is asked whether the catalog is registered.
                 if (DoesMwusDatabaseExist())
                 {
                     string mwusDBVersion = GetMwusDBVersion();
@@ -161,10 +161,25 @@ namespace Midalin.MW.Install.Business.Mwus
                 }
                 catch (Exception)
                 {
-                    MwusDatabaseExisted = false;
+                    MwusDatabaseExisted = IsMwusDatabaseRegistered();
                 }
             }
             return MwusDatabaseExisted;
+        }
+
+        private bool IsMwusDatabaseRegistered()
+        {
+            SqlConnectionStringBuilder masterBuilder = new SqlConnectionStringBuilder(mwusConnectionString);
+            masterBuilder.InitialCatalog = "master";
+            using (SqlConnection masterConn = new SqlConnection(masterBuilder.ConnectionString))
+            {
+                using (SqlCommand sqlCmd = new SqlCommand("SELECT DB_ID('MWUS')", masterConn))
+                {
+                    masterConn.Open();
+                    object outObj = sqlCmd.ExecuteScalar();
+                    return outObj != null && outObj != DBNull.Value;
+                }
+            }
         }
 
         private bool IsSupportedMwusDatabaseUpgrade(string mwusDBVersion)
