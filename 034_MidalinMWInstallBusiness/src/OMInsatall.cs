@@ -23,8 +23,8 @@ namespace Midalin.MW.Install.Business
                                 + " from Win32_Process where CommandLine like \"%Level Platform%\"";
                 LANRITOR.Setup.SetupLog.Info(string.Format("Query = {0}.", strQuery));
                 
-                ManagementObjectSearcher objSearcher = new ManagementObjectSearcher(strQuery);
-                ManagementObjectCollection colProcesses = objSearcher.Get();
+                using (ManagementObjectSearcher objSearcher = new ManagementObjectSearcher(strQuery))
+                using (ManagementObjectCollection colProcesses = objSearcher.Get())
                 foreach (ManagementObject item in colProcesses)
                 {
                     // CommandLine can be null, for example for processes whose details cannot be
@@ -53,12 +53,12 @@ namespace Midalin.MW.Install.Business
                         //some process might have already exited, so need to do the try-catch
                         try
                         {
-                            Process sProcess = Process.GetProcessById(iProcessId);
+                            using (Process sProcess = Process.GetProcessById(iProcessId))
                             if (sProcess != null)
                             {
-                                // The kill is done by process name, not by ID, so any other
-                                // process with the same image name may also be affected.
-                                DMInstall.LaunchTaskKill(sProcess.ProcessName);
+                                // The kill is done by process ID, so other processes with the
+                                // same image name are not affected.
+                                sProcess.Kill();
                                 SetupLog.Warn(string.Format("CleanUpChildProcessesLaunchedByOM: Successfully kill process {0}.", strCommandLine));
                             }
                         }
