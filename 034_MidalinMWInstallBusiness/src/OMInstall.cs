@@ -34,8 +34,8 @@ namespace Midalin.MW.Install.Business
 
                 SetupLog.Info(string.Format("Query = {0}.", query));
 
-                ManagementObjectSearcher searcher = new ManagementObjectSearcher(query);
-                ManagementObjectCollection processList = searcher.Get();
+                using (ManagementObjectSearcher searcher = new ManagementObjectSearcher(query))
+                using (ManagementObjectCollection processList = searcher.Get())
 
                 foreach (ManagementObject managementProcess in processList)
                 {
@@ -67,12 +67,12 @@ namespace Midalin.MW.Install.Business
                             {
                                 // GetProcessById throws if the process exited after the WMI query;
                                 // the inner catch logs that and moves on to the next entry.
-                                Process process = Process.GetProcessById(processId);
+                                using (Process process = Process.GetProcessById(processId))
                                 if (process != null)
                                 {
-                                    // The kill is by process name, so every process sharing that
-                                    // name is targeted, not only this ID.
-                                    DMInstall.LaunchTaskKill(process.ProcessName, null);
+                                    // The kill targets only this process ID, not other processes
+                                    // sharing its name.
+                                    process.Kill();
                                     SetupLog.Warn(string.Format("CleanUpChildProcessesLaunchedByOM: Successfully kill process {0}.", commandLine));
                                 }
                             }

@@ -182,8 +182,8 @@ namespace MWExpertSystem
 
             Console.WriteLine("Query = {0}.", queryStr);
 
-            var searcher = new ManagementObjectSearcher(queryStr);
-            var instances = searcher.Get();
+            using (var searcher = new ManagementObjectSearcher(queryStr))
+            using (var instances = searcher.Get())
 
             // Go through all process outputs.
             foreach (ManagementObject instance in instances)
@@ -210,7 +210,7 @@ namespace MWExpertSystem
 
                         try
                         {
-                            Process process = Process.GetProcessById(processId);
+                            using (Process process = Process.GetProcessById(processId))
                             if (process != null)
                             {
                                 process.Kill();
