@@ -138,9 +138,8 @@ namespace Midalin.MW.Install.Business.PreUpgrade
         }
 
         /// <summary>
-        /// Copies the backup back over the application folder. The result reflects only exceptions,
-        /// since a false return from CopyFolder is ignored here and only its error text reaches
-        /// outError.
+        /// Copies the backup back over the application folder. The result is false when CopyFolder
+        /// reports failure or an exception is thrown; CopyFolder's error text reaches outError.
         /// </summary>
         public bool RollBackGoodBackup(string strFrom, string strTo, out string outError)
         {
@@ -152,9 +151,10 @@ namespace Midalin.MW.Install.Business.PreUpgrade
             {
                 //copy the files from sourceFolder to the app folder
                 bool forceAdmin = true;
-                CopyFolder(strFrom, strTo, forceAdmin, out outError);
+                bOK = CopyFolder(strFrom, strTo, forceAdmin, out outError);
                 
-                SetupLog.Info("Rolled back " + strTo);
+                if (bOK)
+                    SetupLog.Info("Rolled back " + strTo);
             }
             catch (Exception ex)
             {
