@@ -18,10 +18,11 @@ namespace Midalin.MW.Install.Business.SSO
 
         public static bool IsSSOEndpointInstalled()
         {
-            // The key handle is opened only to check that it exists and is never disposed.
+            // The key handle is opened only to check that it exists and is closed right after.
             var ssoRegKey = Registry.LocalMachine.OpenSubKey(Utils.RegistryRedirectionFor64bitMode(SSORootKey));
             if (ssoRegKey == null)
                 return false;
+            ssoRegKey.Close();
 
 
             var uninstallGuid = Utils.ReadRegistryValue(Utils.RegistryRedirectionFor64bitMode(SSORootKey), "ProductCode");
