@@ -28,8 +28,8 @@ namespace Midalin.MW.Install.Business.SqlScript
                 // Logs at most the first 300 characters, with "..." when cut. A null Sql throws
                 // here.
                 return Sql.Length <= 300 
-                    ? string.Format("[Sql={0}" + Sql + "{0}Sql]", System.Environment.NewLine) 
-                    : string.Format("[Sql={0}" + Sql.Substring(0, 300) + "{0}...{0}Sql]", System.Environment.NewLine); 
+                    ? string.Format("[Sql={0}{1}{0}Sql]", System.Environment.NewLine, Sql) 
+                    : string.Format("[Sql={0}{1}{0}...{0}Sql]", System.Environment.NewLine, Sql.Substring(0, 300)); 
             }
         }
 
