@@ -22,7 +22,7 @@ namespace Midalin.MW.OM.DataAccess.Antivirus
                 // This reads the _DeviceGuid field directly, so it skips the property getter.
                 sb.AppendLine(string.Format("SubserviceItemGuid({0}) DeviceGuid({1})  subservice_id({2}) DateCreated({3})",
                    this.SubserviceItemGuid, this._DeviceGuid, subservice_id, this.DateCreated));
-                sb.Append(string.Format("\\tmajor({0}) minor({1}) micro({2}) build({3}) incremental({4}) version_date({5}) out_of_date({6})",
+                sb.Append(string.Format("\tmajor({0}) minor({1}) micro({2}) build({3}) incremental({4}) version_date({5}) out_of_date({6})",
                 major, minor, micro, build, incremental, version_date, out_of_date));
                 return sb.ToString();
             }

@@ -726,12 +726,10 @@ namespace Midalin.MW.OM.DataAccess.Antivirus
             // Nullable values such as time_zone_id format as empty text when null. A device with
             // no time zone therefore prints "time_zone_id()".
             sb.AppendLine(string.Format("device_id({0}) account_id({1}) policy_id({2}) time_zone_id({3})", device_id, account_id, policy_id, time_zone_id));
-            // The verbatim pair "\\t" inside the regular string writes a backslash followed by t,
-            // not a tab character. Log parsers see those two characters.
-            sb.AppendLine(string.Format("\\tdevice_type_id({0}) device_status_id({1}) device_group_id({2}) device_detection_enabled({3})", device_type_id, device_status_id, device_group_id, device_detection_enabled));
+            sb.AppendLine(string.Format("\tdevice_type_id({0}) device_status_id({1}) device_group_id({2}) device_detection_enabled({3})", device_type_id, device_status_id, device_group_id, device_detection_enabled));
             // name, description, comment and manufacturer are printed unescaped. A null prints as
             // empty and embedded newlines break the line layout.
-            sb.AppendLine(string.Format("\\tname({0}) description({1}) comment({2}) manufacturer({3})", name, description, comment, manufacturer));
+            sb.AppendLine(string.Format("\tname({0}) description({1}) comment({2}) manufacturer({3})", name, description, comment, manufacturer));
             // Each AppendLine adds Environment.NewLine, so the result always ends with a line
             // break.
             return sb.ToString();

@@ -93,16 +93,15 @@ namespace Midalin.MW.OM.DataAccess.Antivirus
                         device_id, account_id, policy_id, time_zone_id
                         )
                     );
-            // The verbatim string keeps "\t" as a backslash and a letter, so no tab is written.
             builder.AppendLine(
                     string.Format(
-                        @"\tdevice_type_id({0}) device_status_id({1}) device_group_id({2}) device_detection_enabled({3})",
+                        "\tdevice_type_id({0}) device_status_id({1}) device_group_id({2}) device_detection_enabled({3})",
                         device_type_id, device_status_id, device_group_id, device_detection_enabled
                         )
                     );
             builder.AppendLine(
                     string.Format(
-                        @"\tname({0}) description({1}) comment({2}) manufacturer({3})",
+                        "\tname({0}) description({1}) comment({2}) manufacturer({3})",
                             name, description, comment, manufacturer
                         )
                     );
@@ -253,10 +252,9 @@ namespace Midalin.MW.OM.DataAccess.Antivirus
                         SubserviceItemGuid, DeviceGuid, subservice_id, DateCreated
                         )
                     );
-            // As with the device class, the verbatim "\t" is not a tab.
             builder.Append(
                     string.Format(
-                        @"\tmajor({0}) minor({1}) micro({2}) build({3}) incremental({4}) version_date({5}) out_of_date({6})",
+                        "\tmajor({0}) minor({1}) micro({2}) build({3}) incremental({4}) version_date({5}) out_of_date({6})",
                         major, minor, micro, build, incremental, version_date, out_of_date
                         )
                     );
