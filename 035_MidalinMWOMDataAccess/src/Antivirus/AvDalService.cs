@@ -375,6 +375,7 @@ namespace Midalin.MW.OM.DataAccess.Antivirus
                     {
                         avEntities.DeleteObject(agent);
                         avEntities.SaveChanges();
+                        success = true;
                         if (logger.IsDebugEnabled)
                         {
                             logger.DebugFormat("DeleteAV_CloudCareAgent: agent({0})", agent.ToString());
@@ -406,6 +407,7 @@ namespace Midalin.MW.OM.DataAccess.Antivirus
                 {
                     avEntities.DeleteObject(agent);
                     avEntities.SaveChanges();
+                    success = true;
                     if (logger.IsDebugEnabled)
                     {
                         logger.DebugFormat("DeleteInstanceAV_CloudCareAgent: agent({0})", agent.ToString());
@@ -646,6 +648,7 @@ namespace Midalin.MW.OM.DataAccess.Antivirus
                 {
                     avEntities.DeleteObject(policy);
                     avEntities.SaveChanges();
+                    success = true;
                     if (logger.IsDebugEnabled)
                     {
                         logger.DebugFormat("DeleteInstanceAV_Policy: agent({0})", policy.PolicyID);
@@ -915,6 +918,7 @@ namespace Midalin.MW.OM.DataAccess.Antivirus
                         }
                         avEntities.DeleteObject(action);
                         avEntities.SaveChanges();
+                        success = true;
                     }
                     else
                     {
@@ -955,6 +959,7 @@ namespace Midalin.MW.OM.DataAccess.Antivirus
                     // One SaveChanges for the whole set, so either every matching action is
                     // deleted or none is. With no matches it saves nothing.
                     avEntities.SaveChanges();
+                    success = true;
                 }
             }
             catch (Exception ex)
@@ -981,6 +986,7 @@ namespace Midalin.MW.OM.DataAccess.Antivirus
                 }
                 // All matching actions are committed together; with no matches nothing is written.
                 avEntities.SaveChanges();
+                success = true;
             }
             catch (Exception ex)
             {
@@ -1199,6 +1205,7 @@ namespace Midalin.MW.OM.DataAccess.Antivirus
                             logger.DebugFormat("DeleteAVCC_alert_event_types: alertType({0})", alertType.ToString());
                         }
                     }
+                    success = true;
                 }
             }
             catch (Exception ex)
@@ -1225,6 +1232,7 @@ namespace Midalin.MW.OM.DataAccess.Antivirus
                         logger.DebugFormat("DeleteInstanceAVCC_alert_event_types: alertType({0})", alertType.ToString());
                     }
                 }
+                success = true;
             }
             catch (Exception ex)
             {
@@ -1343,6 +1351,7 @@ namespace Midalin.MW.OM.DataAccess.Antivirus
                     {
                         avEntities.DeleteObject(device);
                         avEntities.SaveChanges();
+                        success = true;
                         if (logger.IsDebugEnabled)
                         {
                             logger.DebugFormat("DeleteAVCC_devices: device({0})", device.ToString());
@@ -1371,6 +1380,7 @@ namespace Midalin.MW.OM.DataAccess.Antivirus
                 {
                     avEntities.DeleteObject(device);
                     avEntities.SaveChanges();
+                    success = true;
                     if (logger.IsDebugEnabled)
                     {
                         logger.DebugFormat("DeleteInstanceAVCC_devices: device({0})", device.ToString());
@@ -1601,6 +1611,7 @@ namespace Midalin.MW.OM.DataAccess.Antivirus
                     {
                         avEntities.DeleteObject(nic);
                         avEntities.SaveChanges();
+                        success = true;
                         if (logger.IsDebugEnabled)
                         {
                             logger.DebugFormat("DeleteAVCC_nics: nic({0})", nic.ToString());
@@ -1635,6 +1646,7 @@ namespace Midalin.MW.OM.DataAccess.Antivirus
                     {
                         avEntities.DeleteObject(nic);
                         avEntities.SaveChanges();
+                        success = true;
                         if (logger.IsDebugEnabled)
                         {
                             logger.DebugFormat("DeleteAVCC_nics: nic({0})", nic.ToString());
