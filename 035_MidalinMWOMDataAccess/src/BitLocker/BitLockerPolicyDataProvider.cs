@@ -65,7 +65,7 @@ namespace Midalin.MW.OM.DataAccess.BitLocker
                         INSERT INTO BitLockerPolicyDevice (DeviceGuid)
                         VALUES (@deviceGuid)";
                     parameters.Add(new SqlParameter("@deviceGuid", deviceGuid));
-                    SqlHelperGeneric.ExecuteReader(
+                    SqlHelperGeneric.ExecuteNonQuery(
                         new ParameterizedQuery(sql, parameters.ToArray()));
 
                 }
