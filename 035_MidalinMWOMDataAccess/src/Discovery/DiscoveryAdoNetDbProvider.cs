@@ -1429,9 +1429,9 @@ namespace Midalin.MW.OM.DataAccess.Discovery
                 prop.ServiceName = zeroconfResponse.ServiceName;
                 queryList.Add(SqlHelperGeneric.GenerateDeleteQueryByParentTablePk(prop));
 
-                // The response row is deleted through the parent-key generator, using the
-                // DeviceGuid and ServiceName set on the item.
-                queryList.Add(SqlHelperGeneric.GenerateDeleteQueryByParentTablePk(zeroconfResponse));
+                // The response row is deleted by its primary key, using the DeviceGuid and
+                // ServiceName set on the item.
+                queryList.Add(SqlHelperGeneric.GenerateDeleteQueryByDtoPk(zeroconfResponse));
             }
 
             foreach (DiscoveryDeviceZeroConfResponse zeroconfResponse in zeroconfResponses)
