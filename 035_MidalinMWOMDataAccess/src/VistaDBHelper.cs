@@ -31,8 +31,10 @@ namespace Midalin.MW.OM.DataAccess
                 if (File.Exists(dbFileName))
                     File.Delete(dbFileName);
 
-            IVistaDBDDA vistaDBDDA = VistaDBEngine.Connections.OpenDDA();
-            IVistaDBDatabase vistaDBDatabase = vistaDBDDA.CreateDatabase(dbFileName, false, null, pageSize, lcid, caseSensitive);
+            using (IVistaDBDDA vistaDBDDA = VistaDBEngine.Connections.OpenDDA())
+            using (IVistaDBDatabase vistaDBDatabase = vistaDBDDA.CreateDatabase(dbFileName, false, null, pageSize, lcid, caseSensitive))
+            {
+            }
         }
 
         /// <summary>
@@ -230,7 +232,8 @@ namespace Midalin.MW.OM.DataAccess
 
             try
             {
-                IVistaDBDDA ddaInterface = VistaDBEngine.Connections.OpenDDA();
+                using (IVistaDBDDA ddaInterface = VistaDBEngine.Connections.OpenDDA())
+                {
                 var stpWatch = new Stopwatch();
                 stpWatch.Start();
                 
@@ -243,6 +246,7 @@ namespace Midalin.MW.OM.DataAccess
                 stpWatch.Stop();
                 logger.InfoFormat("PackAndBackupDatabase - Successfully packed the VistaDB. Execution time: {0} ms", stpWatch.ElapsedMilliseconds);
                 return true;
+                }
             }
             catch (Exception ex)
             {
