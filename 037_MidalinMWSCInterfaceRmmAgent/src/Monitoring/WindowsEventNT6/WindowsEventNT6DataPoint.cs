@@ -49,8 +49,8 @@ namespace Midalin.MW.SCInterface.RmmAgent.Monitoring.WindowsEventNT6
         /// </returns>
         public int CompareTo(WindowsEventNT6DataPoint other)
         {
-            // Null arguments, or points with no EventData on either side, always sort this
-            // instance after the other.
+            // Null arguments and points with no EventData sort before points that have EventData;
+            // two points with no EventData compare as equal.
             if (other == null)
             {
                 return 1;
@@ -58,12 +58,12 @@ namespace Midalin.MW.SCInterface.RmmAgent.Monitoring.WindowsEventNT6
 
             if (other.EventData == null)
             {
-                return 1;
+                return EventData == null ? 0 : 1;
             }
 
             if (EventData == null)
             {
-                return 1;
+                return -1;
             }
 
             return EventData.CompareTo(other.EventData);
