@@ -291,8 +291,7 @@ namespace Midalin.MW.SCInterface.RmmAgent.Scheduling.AutomationScheduling
                             proposedRunTimeUtc = proposedRunTimeUtc.AddDays(-1);
                         }
 
-                        // TimesToSkip is checked only in this first pass; runs found in the
-                        // next-day pass are not filtered by it.
+                        // TimesToSkip is checked in this first pass and in the next-day pass.
                         if (!TimesToSkip.Contains(proposedRunTimeUtc))
                         {
                             if (bestRunTimeUtc == null || proposedRunTimeUtc < bestRunTimeUtc.Value)
@@ -312,7 +311,7 @@ namespace Midalin.MW.SCInterface.RmmAgent.Scheduling.AutomationScheduling
                         DateTime nextRunTime = date.AddDays(1) + runTime;
                         DateTime nextRunTimeUtc = TimeZoneInformation.ToUniversalTime(TimeZoneID, nextRunTime);
 
-                        if (nextRunTimeUtc >= dateTime)
+                        if (nextRunTimeUtc >= dateTime && !TimesToSkip.Contains(nextRunTimeUtc))
                         {
                             if (bestRunTimeUtc == null || nextRunTimeUtc < bestRunTimeUtc.Value)
                             {
@@ -416,7 +415,12 @@ namespace Midalin.MW.SCInterface.RmmAgent.Scheduling.AutomationScheduling
                     DateTime firstDate = this.EndDate.HasValue != true ? this.StartDate.Value.Date : this.EndDate.Value.Date;
                     DateTime date = firstDate.Date + this.EndTime.Value;
                     DateTime dateUtc = TimeZoneInformation.ToUniversalTime(timeZoneForReplacement, date);
-                    this.EndTimeUtc = dateUtc.TimeOfDay;
+                    TimeSpan timeOfDayUtc = dateUtc.TimeOfDay;
+                    if (this.StartTimeUtc.HasValue && timeOfDayUtc.TotalMinutes < this.StartTimeUtc.Value.TotalMinutes)
+                    {
+                        timeOfDayUtc = timeOfDayUtc.Add(TimeSpan.FromHours(24));
+                    }
+                    this.EndTimeUtc = timeOfDayUtc;
                 }
             }
         }
