@@ -91,7 +91,7 @@ namespace Midalin.MW.SCInterface.RmmAgent.Scheduling.AutomationScheduling
 
                         if (numOfWeeks <= 4)
                         {
-                            bestDate = bestDate.AddDays(28);
+                            bestDate = GetSpecificWeekDayOfMonth(WeekIntervalModePositionIndex, bestDate.DayOfWeek, bestDate.AddMonths(1));
                         }
 
                         if (numOfWeeks > 4)
@@ -299,11 +299,11 @@ namespace Midalin.MW.SCInterface.RmmAgent.Scheduling.AutomationScheduling
         {
             bool equivalent = false;
 
-            // The cast assumes every Monthly schedule passed in is an AutomationMonthSchedule; any
-            // other Monthly type throws InvalidCastException.
-            if (schedule.ScheduleType == ScheduleType.Monthly)
+            // Only a Monthly schedule that is an AutomationMonthSchedule can be equivalent; any
+            // other Monthly type is reported as not equivalent.
+            AutomationMonthSchedule automationMonthSchedule = schedule as AutomationMonthSchedule;
+            if (schedule.ScheduleType == ScheduleType.Monthly && automationMonthSchedule != null)
             {
-                AutomationMonthSchedule automationMonthSchedule = (AutomationMonthSchedule)schedule;
 
                 equivalent = (automationMonthSchedule.m_monthDaysMask == this.m_monthDaysMask &&
                     automationMonthSchedule.RunOnLastDay == this.RunOnLastDay &&
