@@ -111,6 +111,8 @@ namespace Midalin.MW.SCInterface.RmmAgent.Scheduling.AutomationScheduling
                 copy.SetOnceScheduleRunOnce(this.RunTime.Value, this.RunAfterDeviceReboot, TimeZoneID);
             }
             copy.ScheduleID = 0;
+            copy.EndDate = this.EndDate;
+            copy.EndDateUtc = this.EndDateUtc;
 
             return copy;
         }
