@@ -191,8 +191,8 @@ namespace Midalin.MW.SCInterface.RmmAgent.Scheduling.AutomationScheduling
                     }
                 }
             }
-            // EndDate is the local date as stored, while runTime is UTC, so this comparison mixes
-            // the two.
+            // EndDate is the local date as stored, so runTime is converted from UTC to local time
+            // before the comparison.
             DateTime? endDateConsideringSchedule = EndDate;
 
             if (endDateConsideringSchedule != null)
@@ -202,7 +202,7 @@ namespace Midalin.MW.SCInterface.RmmAgent.Scheduling.AutomationScheduling
                 // still passes and a Saturday run is dropped.
                 if (considerEndDate && runTime.HasValue && endDateConsideringSchedule.HasValue)
                 {
-                    if (runTime > endDateConsideringSchedule)
+                    if (TimeZoneInformation.FromUniversalTime(TimeZoneID, runTime.Value) > endDateConsideringSchedule)
                     {
                         runTime = null;
                     }
@@ -267,18 +267,19 @@ namespace Midalin.MW.SCInterface.RmmAgent.Scheduling.AutomationScheduling
         }
 
         /// <summary>
-        /// Casts any schedule of type Weekly to AutomationWeekSchedule, so a different weekly
-        /// subclass would fail the cast. Saturday, the UTC fields and the time zone are not
+        /// Only a Weekly schedule that is an AutomationWeekSchedule can be equivalent; any other
+        /// weekly type is reported as not equivalent. The UTC fields and the time zone are not
         /// compared.
         /// </summary>
         public override bool EquivalentTo(Schedule schedule)
         {
             bool equivalent = false;
             
-            if (schedule.ScheduleType == ScheduleType.Weekly)
+            AutomationWeekSchedule weekSchedule = schedule as AutomationWeekSchedule;
+            if (schedule.ScheduleType == ScheduleType.Weekly && weekSchedule != null)
             {
-                AutomationWeekSchedule weekSchedule = (AutomationWeekSchedule)schedule;
                 equivalent = Schedule.Equivalent(weekSchedule.DaySchedule,DaySchedule)
+                            && weekSchedule.SaturdaySchedule == this.SaturdaySchedule
                             && weekSchedule.SundaySchedule == this.SundaySchedule
                             && weekSchedule.MondaySchedule == this.MondaySchedule
                             && weekSchedule.TuesdaySchedule == this.TuesdaySchedule
