@@ -244,11 +244,10 @@ namespace Midalin.MW.SCInterface.RmmAgent.Scheduling
                 {
                     foreach (TimeSpan runTime in this.RunTimes)
                     {
-                        // Next-day candidates are not checked against TimesToSkip, so a skipped
-                        // time can still be returned here.
+                        // Next-day candidates are checked against TimesToSkip as well.
                         DateTime possibleRunTime = dateTime.AddDays(1).Date + runTime;
 
-                        if (possibleRunTime >= dateTime)
+                        if (possibleRunTime >= dateTime && !this.TimesToSkip.Contains( possibleRunTime ))
                         {
                             if (nextRunTime.HasValue == false || possibleRunTime < nextRunTime.Value)
                             {
@@ -283,13 +282,13 @@ namespace Midalin.MW.SCInterface.RmmAgent.Scheduling
             {
                 // Each time of day is placed on today's date before conversion, so the resulting
                 // offset follows today's daylight-saving rules.
-                DateTime date = DateTime.UtcNow.Date + this.StartTime.Value;
+                DateTime date = DateTime.Today + this.StartTime.Value;
                 this.StartTime = date.ToUniversalTime().TimeOfDay;
             }
 
             if (this.EndTime != null)
             {
-                DateTime date = DateTime.UtcNow.Date + this.EndTime.Value;
+                DateTime date = DateTime.Today + this.EndTime.Value;
                 this.EndTime = date.ToUniversalTime().TimeOfDay;
             }
 
@@ -298,7 +297,7 @@ namespace Midalin.MW.SCInterface.RmmAgent.Scheduling
                 // Converts in place, so calling this twice shifts the times twice.
                 for (int i = m_runTimes.Count - 1; i > -1; i--)
                 {
-                    DateTime date = DateTime.UtcNow.Date + m_runTimes[i];
+                    DateTime date = DateTime.Today + m_runTimes[i];
                     TimeSpan convertedTime = date.ToUniversalTime().TimeOfDay;
                     m_runTimes[i] = convertedTime;
                 }
