@@ -208,11 +208,11 @@ namespace Midalin.MW.SCInterface.RmmAgent.Scheduling
                         szScheduleInfo += "Day " + day.ToString();
                     }
 
-                    // Only a separator is appended for the last-day option, so a summary of "Day
-                    // 5" with RunOnLastDay set ends in a trailing ", ".
+                    // The last-day option is listed after any chosen days.
                     if (RunOnLastDay)
                     {
                         szScheduleInfo += (String.IsNullOrEmpty(szScheduleInfo) ? "" : ", ");
+                        szScheduleInfo += "Last day";
                     }
                 }
             }
@@ -282,6 +282,10 @@ namespace Midalin.MW.SCInterface.RmmAgent.Scheduling
                     if (times.Count > 0)
                     {
                         timeOfDay = times[0];
+                    }
+                    else
+                    {
+                        timeOfDay = TimeSpan.Zero;
                     }
                 }
 
@@ -483,9 +487,12 @@ namespace Midalin.MW.SCInterface.RmmAgent.Scheduling
                         {
                             DateTime dateTimePlusTimeSpan = nextSchedule;
                             dateTimePlusTimeSpan += runTime;
-                            // For the current day, run times already past are dropped;
-                            // GetNextDayOfMonthAfter only walks forward, so a passed day this
-                            // month is not retried next month by this loop.
+                            // For the current day, run times already past move to the same day of
+                            // the following month.
+                            if (dateTimePlusTimeSpan < dateTime)
+                            {
+                                dateTimePlusTimeSpan = GetNextDayOfMonthAfter(nextSchedule.AddDays(1), day) + runTime;
+                            }
                             if (dateTimePlusTimeSpan >= dateTime)
                             {
                                 if (result == null || dateTimePlusTimeSpan < result)
@@ -655,7 +662,7 @@ namespace Midalin.MW.SCInterface.RmmAgent.Scheduling
                 {
                     day = LastDayOfTheMonth;
                 }
-                else if (day > 28)
+                else if (day > 31)
                 {
                     day = 1;
                 }
@@ -776,10 +783,10 @@ namespace Midalin.MW.SCInterface.RmmAgent.Scheduling
             if (copy.WeekIntervalMode == true)
             {
                 frequency = MonthlyRunFrequency.RunEveryWeekDay;
-                // Position and weekday come from the original, not the converted copy, so a shift
-                // that crosses midnight is not reflected here while the run time is.
-                monthweek = (WeekOfMonth)this.WeekIntervalModePositionIndex;
-                monthweekDay = this.WeekIntervalModeDayOfWeek;
+                // Position and weekday come from the converted copy, so a shift that crosses
+                // midnight is reflected here as it is in the run time.
+                monthweek = (WeekOfMonth)copy.WeekIntervalModePositionIndex;
+                monthweekDay = copy.WeekIntervalModeDayOfWeek;
             }
             else
             {
