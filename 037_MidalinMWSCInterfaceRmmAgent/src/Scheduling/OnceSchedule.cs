@@ -295,9 +295,9 @@ namespace Midalin.MW.SCInterface.RmmAgent.Scheduling
             OnceSchedule copy = ScheduleHelper.DeepCopy<OnceSchedule>(this);
             copy.UpdateForUserTimeZone(userTimeZone);
 
-            // Throws when RunTime is null, which includes a run-now schedule built by the default
-            // constructor.
-            DateTime adjustedRunDateTime = (DateTime)copy.RunTime;
+            // A null RunTime, which includes a run-now schedule built by the default constructor,
+            // yields the default date.
+            DateTime adjustedRunDateTime = copy.RunTime.GetValueOrDefault();
             // Only scheduled runs are trimmed; run-now keeps the exact time.
             if ( RunImmediately == false)
             {
