@@ -1138,7 +1138,7 @@ namespace Midalin.MW.SCInterface.RmmAgent.Scheduling
             adjustedWeekSchedule.UpdateForUserTimeZone(userTimeZone);
 
             // Then populate the summary outgoing structure with our adjusted day/start date/end date data
-            DaysOfWeekConfig daysOfWeek = new DaysOfWeekConfig(this);
+            DaysOfWeekConfig daysOfWeek = new DaysOfWeekConfig(adjustedWeekSchedule);
             DateTime runDateTimeAdjusted = (DateTime)adjustedWeekSchedule.StartDate + (TimeSpan)adjustedWeekSchedule.DaySchedule.StartTime;
             DateTime? endDateTimeAdjusted = null;
             if( adjustedWeekSchedule.EndDate != null )
