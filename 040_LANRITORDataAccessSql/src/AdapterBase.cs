@@ -30,13 +30,15 @@ public abstract class AdapterBase : IPromotableSinglePhaseNotification, ITransac
                 throw new InvalidOperationException("Cannot enlist in a non-transactional context");
             }
 
-            // When promotable enlistment is refused and the transaction already has a distributed
-            // identifier, the work cannot run locally, so it fails here instead of running outside
-            // the transaction.
-            if (!Transaction.Current.EnlistPromotableSinglePhase(this) &&
-                Transaction.Current.TransactionInformation.DistributedIdentifier != Guid.Empty)
+            // When promotable enlistment is refused, the work cannot run locally, so it fails here
+            // instead of running outside the transaction.
+            if (!Transaction.Current.EnlistPromotableSinglePhase(this))
             {
-                throw new InvalidOperationException("Cannot enlist in a distributed transaction");
+                if (Transaction.Current.TransactionInformation.DistributedIdentifier != Guid.Empty)
+                {
+                    throw new InvalidOperationException("Cannot enlist in a distributed transaction");
+                }
+                throw new InvalidOperationException("Cannot enlist: the transaction already has another promotable enlistment");
             }
         }
         else if (enlistedTransaction != Transaction.Current)
