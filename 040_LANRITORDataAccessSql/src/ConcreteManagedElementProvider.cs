@@ -331,7 +331,7 @@ namespace LANRITOR.DataAccess.Sql
                         // Fetch the RowVersion that was just inserted into the database
                         sql = "SELECT OMRowVersion FROM " + GetFullyQualifiedTableName(met) + " WHERE " + met.ManagedElementGuidColumnName + " = @ManagedElementGuid";
                         parameters = new List<SqlParameter>();
-                        parameters.Add(new SqlParameter("@ManagedElementGuid", (met.ManagedElementGuidColumnName == "DeviceGuid" ? managedElement.ObjectGuid : managedElement.ManagedElementGuid)));
+                        parameters.Add(new SqlParameter("@ManagedElementGuid", (met.ManagedElementGuidColumnName == "DeviceGuid" || met.ManagedElementGuidColumnName == "CustomerGuid" ? managedElement.ObjectGuid : managedElement.ManagedElementGuid)));
                         var resultObject = ExecuteScalar(CommandType.Text, sql, parameters.ToArray());
                         // Set the rowversion on the element
                         managedElement.RowVersion = (byte[])resultObject;
@@ -453,7 +453,7 @@ namespace LANRITOR.DataAccess.Sql
 
             // if the managedElement guid column name is DeviceGuid we need to pass in the
             // DeviceGuid, since it is the key of that table.
-            sqlParams.Add(new SqlParameter("@managedElementGuid", (met.ManagedElementGuidColumnName == "DeviceGuid" ? spec.ObjectGuid : spec.ManagedElementGuid)));
+            sqlParams.Add(new SqlParameter("@managedElementGuid", (met.ManagedElementGuidColumnName == "DeviceGuid" || met.ManagedElementGuidColumnName == "CustomerGuid" ? spec.ObjectGuid : spec.ManagedElementGuid)));
 
             if (insertOMRowVersion)
             {
@@ -469,7 +469,7 @@ namespace LANRITOR.DataAccess.Sql
                 // Fetch the RowVersion that was just written into the database
                 sql = " SELECT OMRowVersion FROM " + GetFullyQualifiedTableName(met) + " WHERE [" + met.ManagedElementGuidColumnName + "] = @managedElementGuid";
                 sqlParams = new List<SqlParameter>();
-                sqlParams.Add(new SqlParameter("@managedElementGuid", (met.ManagedElementGuidColumnName == "DeviceGuid" ? spec.ObjectGuid : spec.ManagedElementGuid)));
+                sqlParams.Add(new SqlParameter("@managedElementGuid", (met.ManagedElementGuidColumnName == "DeviceGuid" || met.ManagedElementGuidColumnName == "CustomerGuid" ? spec.ObjectGuid : spec.ManagedElementGuid)));
 
                 object executeObject = ExecuteScalar(CommandType.Text, sql, sqlParams.ToArray());
 
@@ -633,7 +633,7 @@ namespace LANRITOR.DataAccess.Sql
             List<SqlParameter> sqlParams = new List<SqlParameter>();
             sqlParams.Add(new SqlParameter("@CustomerGuid", siteGuid));
 
-            string sql = "SELECT * FROM " + GetFullyQualifiedTableName(met) + " INNER JOIN dbo.ApprovedSite_All WHERE GUID = @CustomerGuid";
+            string sql = "SELECT * FROM " + GetFullyQualifiedTableName(met) + " INNER JOIN dbo.ApprovedSite_All ON dbo.ApprovedSite_All.GUID = " + GetFullyQualifiedTableName(met) + ".CustomerGuid WHERE dbo.ApprovedSite_All.GUID = @CustomerGuid";
             using (IDataReader dreader = ExecuteDataReader(CommandType.Text, sql, sqlParams.ToArray()))
             {
 
