@@ -38,6 +38,11 @@ namespace LANRITOR.DataAccess.Sql
                 SELECT * FROM dbo.CustomEventAttributeType WHERE CustomEventTypeGuid=@typeGuid;
                                 ", new SqlParameter("typeGuid", customEventTypeGuid));
 
+            if (data.Tables[0].Rows.Count == 0)
+            {
+                return null;
+            }
+
             var eventType = ReadEventType(data.Tables[0].Rows[0]);
 
             foreach (DataRow row in data.Tables[1].Rows)
@@ -171,6 +176,10 @@ namespace LANRITOR.DataAccess.Sql
         public void DeleteCustomEventType(string schemaName, string tableName)
         {
             var eventType = GetCustomEventType(schemaName, tableName);
+            if (eventType == null)
+            {
+                return;
+            }
             foreach (var attributeType in eventType.GetAttributes())
             {
                 DeleteCustomEventAttributeType(attributeType.TypeGuid);
