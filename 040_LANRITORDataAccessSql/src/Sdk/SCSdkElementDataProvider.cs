@@ -549,8 +549,8 @@ namespace LANRITOR.DataAccess.Sql.Sdk
                 {
                     case 0: return sdkElementAttributeSpecification.SdkElementGuid;
                     case 1: return sdkElementAttributeSpecification.SdkElementAttributeTypeID;
-                    case 2: return sdkElementAttributeSpecification.DateModified;
-                    case 3: return sdkElementAttributeSpecification.Value;
+                    case 2: return sdkElementAttributeSpecification.Value;
+                    case 3: return sdkElementAttributeSpecification.DateModified;
                     default: return null;
                 }
             }
