@@ -184,7 +184,7 @@ namespace LANRITOR.DataAccess.Sql
             }
             else if (connection != null)
             {
-                bulkCopy = new SqlBulkCopy(connection.ConnectionString, options);
+                bulkCopy = new SqlBulkCopy(connection, options, null);
             }
             else if (!ConnectionPool.Instance.HasTransaction)
             {
@@ -198,7 +198,7 @@ namespace LANRITOR.DataAccess.Sql
             else
             {
                 SqlConnection connection = ConnectionPool.Instance.GetConnection(GetConnectionString());
-                bulkCopy = new SqlBulkCopy(connection.ConnectionString, options);
+                bulkCopy = new SqlBulkCopy(connection, options, null);
             }
             bulkCopy.BulkCopyTimeout = SqlHelper.CommandTimeout;
             return bulkCopy;
@@ -250,13 +250,21 @@ namespace LANRITOR.DataAccess.Sql
                ";
 
             SqlConnection connection = new System.Data.SqlClient.SqlConnection(ConnectionStringProvider.CurrentProvider.GetConnectionString());
-            connection.Open();
-            System.Data.SqlClient.SqlCommand cmd = connection.CreateCommand();
-            cmd.CommandText = sql;
-            cmd.CommandType = System.Data.CommandType.Text;
-            cmd.Parameters.AddRange(dataParameters);
+            try
+            {
+                connection.Open();
+                System.Data.SqlClient.SqlCommand cmd = connection.CreateCommand();
+                cmd.CommandText = sql;
+                cmd.CommandType = System.Data.CommandType.Text;
+                cmd.Parameters.AddRange(dataParameters);
 
-            return cmd.ExecuteReader(CommandBehavior.CloseConnection);
+                return cmd.ExecuteReader(CommandBehavior.CloseConnection);
+            }
+            catch
+            {
+                connection.Dispose();
+                throw;
+            }
         }
     }
 }
