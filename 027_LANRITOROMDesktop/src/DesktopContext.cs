@@ -36,7 +36,8 @@ namespace LANRITOR.OM.Desktop
             // Under UAC the administrators group counts only in an elevated token.
             IsElevated = principal.IsInRole(WindowsBuiltInRole.Administrator);
             IsAdministrator = IsElevated;
-            IsServer = "ServerNT".Equals(Registry.GetValue(@"HKEY_LOCAL_MACHINE\SYSTEM\CurrentControlSet\Control\ProductOptions", "ProductType", null));
+            object productType = Registry.GetValue(@"HKEY_LOCAL_MACHINE\SYSTEM\CurrentControlSet\Control\ProductOptions", "ProductType", null);
+            IsServer = "ServerNT".Equals(productType) || "LanmanNT".Equals(productType);
 
             m_desktopForm = new DesktopForm();
             m_userconsentForm = new UserConsentForm();

@@ -259,20 +259,29 @@ namespace LANRITOR.OM.Desktop
 	        {
                 OMDesktopServiceClient proxy = null;  // WCF proxy to each desktop
                 Dictionary<int, OMDesktopServiceClient> activeProxies = new Dictionary<int, OMDesktopServiceClient>();
+                Dictionary<int, OMDesktopServiceClient> staleProxies = new Dictionary<int, OMDesktopServiceClient>(m_omdesktopServers);
                 
                 Interlocked.Exchange(ref m_sessionChangeEvent, 0); // don't process anymore Sessions Change events
 
                 // Obtain all instances of the OMDesktop process
                 // as there could be one for each user who is logged on
+                if (m_desktopProcs != null)
+                {
+                    foreach (Process oldProc in m_desktopProcs)
+                    {
+                        if (oldProc != null)
+                            oldProc.Dispose();
+                    }
+                }
                 m_desktopProcs = Process.GetProcessesByName("OMDesktop");
 
                 foreach (Process desktopProc in m_desktopProcs)
                 {
                     if (desktopProc != null && !desktopProc.HasExited)
                     {
-                        if (m_omdesktopServers.TryGetValue(desktopProc.SessionId, out proxy))  // already have one already connected
+                        if (staleProxies.TryGetValue(desktopProc.SessionId, out proxy))  // already have one already connected
                         {	
-                            m_omdesktopServers.Remove(desktopProc.SessionId);
+                            staleProxies.Remove(desktopProc.SessionId);
                             if (proxy.State == CommunicationState.Opened) //  still attached save it
                             {
                                 activeProxies.Add(desktopProc.SessionId, proxy);
@@ -315,7 +324,7 @@ namespace LANRITOR.OM.Desktop
 
                 // cleanup stale references
 
-				foreach (KeyValuePair<int, OMDesktopServiceClient> kvp in m_omdesktopServers)
+				foreach (KeyValuePair<int, OMDesktopServiceClient> kvp in staleProxies)
 				{
 					if (kvp.Value != null)
 					{
@@ -330,7 +339,7 @@ namespace LANRITOR.OM.Desktop
 					}
 				} 
 
-                m_omdesktopServers.Clear();  // remove all entries
+                staleProxies.Clear();  // remove all entries
                 m_omdesktopServers = activeProxies;   // we are the winner!
             }
         }
@@ -477,7 +486,7 @@ namespace LANRITOR.OM.Desktop
 
             // Get product type (workstation or server)
             string strProductType = (string) Registry.GetValue(@"HKEY_LOCAL_MACHINE\SYSTEM\CurrentControlSet\Control\ProductOptions", "ProductType", null);
-            if (strProductType.Equals("ServerNT"))  // for NT group is all servers products, but for 2000 its serverNT
+            if (strProductType.Equals("ServerNT") || strProductType.Equals("LanmanNT"))  // for NT group is all servers products, but for 2000 its serverNT
             {
                 IsServer = true;
             }
@@ -800,7 +809,19 @@ namespace LANRITOR.OM.Desktop
 
             foreach (var item in m_omdesktopServers)
             {
-                item.Value.CancelPatchNotifications();
+                try
+                {
+                    item.Value.CancelPatchNotifications();
+                }
+                catch (System.TimeoutException tex)
+                {
+                    logger.WarnFormat("RequestPermission : TimeoutException({0})", tex.Message);
+                }
+                catch (System.ServiceModel.CommunicationException cex)
+                {
+                    Interlocked.Exchange(ref m_sessionChangeEvent, 1); // Recall, something went wrong, re-try on next SendStatus
+                    logger.ErrorFormat("RequestPermission : CommunicationException({0})", cex.Message);
+                }
             }
 
 			return ucResult;
@@ -907,7 +928,19 @@ namespace LANRITOR.OM.Desktop
 
             foreach (var item in m_omdesktopServers)
             {
-                item.Value.CancelPatchNotifications();
+                try
+                {
+                    item.Value.CancelPatchNotifications();
+                }
+                catch (System.TimeoutException tex)
+                {
+                    logger.WarnFormat("NotifyRebootRequired : TimeoutException({0})", tex.Message);
+                }
+                catch (System.ServiceModel.CommunicationException cex)
+                {
+                    Interlocked.Exchange(ref m_sessionChangeEvent, 1); // Recall, something went wrong, re-try on next SendStatus
+                    logger.ErrorFormat("NotifyRebootRequired : CommunicationException({0})", cex.Message);
+                }
             }
 
 			return ucResult;
