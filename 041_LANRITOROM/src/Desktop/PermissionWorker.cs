@@ -27,7 +27,7 @@ namespace LANRITOR.OM.Desktop
 
         void worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            if (Result.HasValue)
+            if (Result.HasValue || e.Error != null)
             {
                 AsyncWaitHandle.Set();
             }
