@@ -29,10 +29,7 @@ namespace LANRITOR.OM.Desktop
 
         void worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            if (Result.HasValue)
-            {
-                AsyncWaitHandle.Set();
-            }
+            AsyncWaitHandle.Set();
         }
 
         public void Start()
