@@ -112,8 +112,10 @@ namespace LANRITOR.PluginManagement.Monitoring.AddInSideAdapterV2
 
 		public List<CustomObject> GetCustomObject(Device device, string objectName)
 		{
-			// Not wrapped in CallMethod, so contract exceptions reach the add-in untranslated. A
+			// Wrapped in CallMethod so contract exceptions reach the add-in as SDK exception types. A
 			// null list from the contract throws NullReferenceException.
+			return CallMethod<List<CustomObject>>(delegate()
+			{
 			return _contract.GetCustomObject(device._deviceGuid, objectName).ConvertAll<LanritorCustomObject>(
 					delegate(GaltafenCustomObject sdk)
 					{
@@ -121,6 +123,7 @@ namespace LANRITOR.PluginManagement.Monitoring.AddInSideAdapterV2
                         // not from anything returned by the contract.
                         return new LanritorCustomObject(sdk.Name, device._ident, (Dictionary<string, object>)sdk.Properties, sdk.LastUpdate);
 					});
+			});
 		}
 
 		public DeviceInfo GetDeviceInfo(Device device)
@@ -152,7 +155,7 @@ namespace LANRITOR.PluginManagement.Monitoring.AddInSideAdapterV2
 
 		public ScriptResult ExecuteScript(Device device, string script, LanritorScriptType type, params string[] args)
 		{
-            try
+            return CallMethod<ScriptResult>(delegate()
             {
 				// PowerShell is the default, so a script type not matched below runs as
 				// PowerShell.
@@ -167,10 +170,7 @@ namespace LANRITOR.PluginManagement.Monitoring.AddInSideAdapterV2
 				// The out parameters write straight into the result's fields.
 				this._contract.ExecuteScript(device._deviceGuid, script, scriptType, out result.retcode, out result.stdout, out result.stderr, args);
 				return result;
-            }
-            catch (Exception)
-            { }
-            return null;
+            });
 		}
 
 		#region PRIVATE_METHODS
