@@ -88,13 +88,24 @@ namespace LANRITOR.PluginManagement.Monitoring.HostSideAdapters
         }
 
         /// <summary>
-        /// Unlike the other members there is no try/catch here, so host exceptions reach the caller
-        /// unmapped. The cast requires Properties to be a Dictionary&lt;string, object&gt; at run
-        /// time, otherwise it throws InvalidCastException.
+        /// Host exceptions are mapped to contract types as in the other members. The cast requires
+        /// Properties to be a Dictionary&lt;string, object&gt; at run time, otherwise it throws
+        /// InvalidCastException, which surfaces as MethodInvocationException.
         /// </summary>
         public List<CustomObject> GetCustomObject(Guid deviceGuid, string objectName)
         {
-            return _view.GetCustomObject(deviceGuid, objectName).ConvertAll(v => new CustomObject(v.Name, v.LastUpdate, (Dictionary<string, object>)v.Properties));
+            try
+            {
+                return _view.GetCustomObject(deviceGuid, objectName).ConvertAll(v => new CustomObject(v.Name, v.LastUpdate, (Dictionary<string, object>)v.Properties));
+            }
+            catch (HostView.InternalMonitoringError ex)
+            {
+                throw new InternalMonitoringError(ex);
+            }
+            catch (Exception ex)
+            {
+                throw new MethodInvocationException("GetCustomObject", ex.Message);
+            }
         }
 
         public virtual IWmiProvider GetWmiProvider()
@@ -173,8 +184,8 @@ namespace LANRITOR.PluginManagement.Monitoring.HostSideAdapters
         }
 
         /// <summary>
-        /// Only InternalMonitoringError is mapped here; any other exception from the host leaves
-        /// this method unwrapped.
+        /// InternalMonitoringError is rewrapped as the contract type; any other exception from the
+        /// host surfaces as MethodInvocationException.
         /// </summary>
         public virtual void InsertManagedElementAttributeType(Guid managedElementAttributeTypeGuid, Guid managedElementTypeGuid, string attributeName, int isKey, int isMonitored, string dataType, int isArray, string sqlDataType)
         {
@@ -185,6 +196,10 @@ namespace LANRITOR.PluginManagement.Monitoring.HostSideAdapters
             catch (HostView.InternalMonitoringError ex)
             {
                 throw new InternalMonitoringError(ex);
+            }
+            catch (Exception ex)
+            {
+                throw new MethodInvocationException("InsertManagedElementAttributeType", ex.Message);
             }
         }
 
