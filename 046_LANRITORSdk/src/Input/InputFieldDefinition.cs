@@ -71,6 +71,7 @@ namespace LANRITOR.Sdk.Input
             _toolTip = toolTip;
             DefaultValue = defaultValue;
             _isRequired = isRequired;
+            _visible = true;
         }
 
         /// <summary>
