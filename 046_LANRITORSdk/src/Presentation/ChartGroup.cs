@@ -86,7 +86,7 @@ namespace LANRITOR.Sdk.Presentation {
 			if (charts.Count < MaximumCharts)
 				charts.Add(chart);
 			else
-				throw new ArgumentOutOfRangeException("Maximum size " + MaximumCharts + " has been reached.");
+				throw new ArgumentOutOfRangeException("chart", "Maximum size " + MaximumCharts + " has been reached.");
 		}
 
 		#endregion

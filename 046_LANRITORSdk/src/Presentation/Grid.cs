@@ -50,7 +50,7 @@ namespace LANRITOR.Sdk.Presentation
             if (_columns.Count < MaximumColumns)
                 _columns.Add(column);
             else
-                throw new ArgumentOutOfRangeException("Maximum size " + MaximumColumns + " has been reached.");
+                throw new ArgumentOutOfRangeException("column", "Maximum size " + MaximumColumns + " has been reached.");
         }
 
         internal override void SubclassLock()

@@ -54,7 +54,7 @@ namespace LANRITOR.Sdk.Presentation
             }
             else
             {
-                throw new ArgumentOutOfRangeException("Maximum size " + MaxSize + " has been reached");
+                throw new ArgumentOutOfRangeException("value", "Maximum size " + MaxSize + " has been reached");
             }
         }
 
