@@ -43,6 +43,11 @@ namespace LANRITOR.Sdk.Presentation
 
         public ChartDataPoint(double value, string label, MWLink link)
         {
+            if (double.IsInfinity(value) || double.IsNaN(value))
+            {
+                throw new ArgumentOutOfRangeException("value", value, "cannot be infinity or NaN");
+            }
+
             _label = label;
             _value = value;
             Link = link;
