@@ -48,8 +48,8 @@ namespace LANRITOR.Sdk.Common
         }
 
         /// <summary>
-        /// Only stops the timer; the counters stay open and any handler already running may still
-        /// finish.
+        /// Stops and releases the timer and closes the counters; any handler already running may
+        /// still finish.
         /// </summary>
         public void StopMonitoring()
         {
@@ -59,6 +59,20 @@ namespace LANRITOR.Sdk.Common
                 if(timer != null)
                 {
                     this.timer.Stop();
+                    this.timer.Dispose();
+                    this.timer = null;
+                }
+
+                if (this.cpuCounter != null)
+                {
+                    this.cpuCounter.Dispose();
+                    this.cpuCounter = null;
+                }
+
+                if (this.memCounter != null)
+                {
+                    this.memCounter.Dispose();
+                    this.memCounter = null;
                 }
                 
             }
