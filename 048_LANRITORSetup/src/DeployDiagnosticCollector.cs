@@ -98,7 +98,8 @@ namespace LANRITOR.Setup
             startInfo.RedirectStandardError = true;
             startInfo.WindowStyle = System.Diagnostics.ProcessWindowStyle.Hidden;
 
-            System.Diagnostics.Process pro = new System.Diagnostics.Process();
+            using (System.Diagnostics.Process pro = new System.Diagnostics.Process())
+            {
             pro.StartInfo = startInfo;
             pro.Start();
             //Drain the redirected output so the child never blocks on a full pipe.
@@ -109,6 +110,7 @@ namespace LANRITOR.Setup
             pro.WaitForExit();
             int code = pro.ExitCode;
             return code;
+            }
         }
 
         /// <summary>
@@ -200,10 +202,12 @@ namespace LANRITOR.Setup
                         startInfo.FileName = windir;
                         startInfo.Arguments = tskilcommand;
 
-                        System.Diagnostics.Process pro = new System.Diagnostics.Process();
+                        using (System.Diagnostics.Process pro = new System.Diagnostics.Process())
+                        {
                         pro.StartInfo = startInfo;
                         pro.Start();
                         pro.WaitForExit();
+                        }
 
                         SetupLog.Info("Launched taskkill.exe to kill " + exeFileName);
 
