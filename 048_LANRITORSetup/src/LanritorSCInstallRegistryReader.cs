@@ -224,10 +224,9 @@ namespace LANRITOR.Setup
                     varAdminWebServerUrl = LanritorRegistryHelper.ReadRegistryValue(installRootKey, VarAdminWebServerUrl_Key);
                     if (string.IsNullOrEmpty(varAdminWebServerUrl))
                     {
-                        // The fallback is the text "false" rather than an empty URL, so callers
-                        // that compare against empty will not see it as missing. Once set, it
-                        // stays cached.
-                        varAdminWebServerUrl = "false";
+                        // The fallback is an empty string, so the registry is read again on every
+                        // later access.
+                        varAdminWebServerUrl = "";
                         SetupLog.Fatal(string.Format("{0} entry does not exist from {1}", VarAdminWebServerUrl_Key, installRootKey));
                     }
                 }
