@@ -84,15 +84,16 @@ namespace LANRITOR.Setup
             StreamWriter strWrtr = null;
             try
             {
-                // The file is created before the resource is looked up, so a missing resource
-                // leaves an empty file behind and Extract still returns true.
-                newFS = new FileStream(configFI.ToString(), FileMode.Create, FileAccess.Write, FileShare.None);
+                // The resource is read before the file is created, so a missing or unreadable
+                // resource leaves the existing file untouched.
                 System.IO.Stream str = asm.GetManifestResourceStream(GetFullConfigManifestName());
                 strRdr = new StreamReader(str, System.Text.Encoding.UTF8);
+                string configText = strRdr.ReadToEnd();
+                newFS = new FileStream(configFI.ToString(), FileMode.Create, FileAccess.Write, FileShare.None);
                 strWrtr = new StreamWriter(newFS, System.Text.Encoding.UTF8);
                 if (strRdr != null)
                 {
-                    strWrtr.Write(strRdr.ReadToEnd());
+                    strWrtr.Write(configText);
                 }
             }
             catch (Exception ex)
@@ -206,10 +207,11 @@ namespace LANRITOR.Setup
             bool success = true;
             try
             {
+                InstallStateFileBackupInfo.Refresh();
                 if (InstallStateFileBackupInfo.Exists)
                 {
                     // Overwrites the current state file. Returns true with no copy when no backup
-                    // existed at construction.
+                    // exists.
                     InstallStateFileBackupInfo.CopyTo(sAsmFolder + asm.GetName().Name + ".InstallState", true);
                 }
             }
@@ -225,6 +227,7 @@ namespace LANRITOR.Setup
             bool success = true;
             try
             {
+                InstallStateFileBackupInfo.Refresh();
                 if (InstallStateFileBackupInfo.Exists)
                 {
                     InstallStateFileBackupInfo.Delete();
@@ -275,15 +278,15 @@ namespace LANRITOR.Setup
                 strAssemblyName = "UnknowLanritorSetupAssembly";
             }
 
-            // Creating an event source needs administrator rights. This call is outside the try
-            // blocks, so it can throw to the caller; later write failures are swallowed.
-            if (!EventLog.SourceExists("LanritorSetup"))
-            {
-                EventLog.CreateEventSource("LanritorSetup", "Application");
-            }
-
+            // Creating an event source needs administrator rights; failures here and in the
+            // write are swallowed.
             try
             {
+                if (!EventLog.SourceExists("LanritorSetup"))
+                {
+                    EventLog.CreateEventSource("LanritorSetup", "Application");
+                }
+
                 LanritorSetupEventLog = new System.Diagnostics.EventLog();
                 LanritorSetupEventLog.Source = "LanritorSetup";
                 LanritorSetupEventLog.Log = "Application";
@@ -297,6 +300,7 @@ namespace LANRITOR.Setup
                 if (LanritorSetupEventLog != null)
                 {
                     LanritorSetupEventLog.Dispose();
+                    LanritorSetupEventLog = null;
                 }
             }
 
