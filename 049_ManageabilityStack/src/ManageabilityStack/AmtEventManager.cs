@@ -130,9 +130,11 @@ namespace ManageabilityStack
 
         public AmtAlert[] GetAlerts()
         {
-            // No lock is taken here, so a copy made while an alert is being inserted may or may
-            // not contain that alert.
-            return (AmtAlert[])AlertList.ToArray(typeof(AmtAlert));
+            // The same lock as the sink is taken here, so a copy never overlaps an insertion.
+            lock (AlertList)
+            {
+                return (AmtAlert[])AlertList.ToArray(typeof(AmtAlert));
+            }
         }
 
         public void ClearAlerts()
@@ -228,9 +230,14 @@ namespace ManageabilityStack
             else
             {
                 // The string is cut to 200 characters before encoding, so its UTF-8 length can
-                // exceed 200 bytes. Anything over 255 bytes wraps when cast to the byte length
-                // field.
-                byte[] unicodeData = System.Text.Encoding.UTF8.GetBytes(str.Length > 200 ? str.Substring(0, 200) : str);
+                // exceed 200 bytes. It is then shortened until it fits the byte length field.
+                string trimmed = str.Length > 200 ? str.Substring(0, 200) : str;
+                byte[] unicodeData = System.Text.Encoding.UTF8.GetBytes(trimmed);
+                while (unicodeData.Length > 255)
+                {
+                    trimmed = trimmed.Substring(0, trimmed.Length - ((trimmed.Length > 1 && char.IsLowSurrogate(trimmed[trimmed.Length - 1])) ? 2 : 1));
+                    unicodeData = System.Text.Encoding.UTF8.GetBytes(trimmed);
+                }
                 return (AmtCallStatus)service.SetAlertCommunityString((byte)unicodeData.Length, unicodeData);
             }
         }
@@ -472,7 +479,7 @@ namespace ManageabilityStack
             {
                 UInt32 totalElementCount, returnedElementCount;
                 // Positions are 1-based. Each pass moves forward by the number of records
-                // returned, until the position reaches the total.
+                // returned, until the position passes the total.
                 UInt32 positionToStart = 1;
                 ArrayList retval = new ArrayList();
                 do
@@ -500,7 +507,7 @@ namespace ManageabilityStack
                     }
                     positionToStart += returnedElementCount;
                 }
-                while (positionToStart < totalElementCount);
+                while (positionToStart <= totalElementCount);
                 EventLogCache = (AmtEvent[])retval.ToArray(typeof(AmtEvent));
             }
             return EventLogCache;
