@@ -38,6 +38,7 @@ namespace ManageabilityStack
             // null to mean not cached.
             this.GetEACStatusCached = false;
             this.GetPostureCache = null;
+            this.GetPostureHashCache = null;
         }
 
         /// <summary>
