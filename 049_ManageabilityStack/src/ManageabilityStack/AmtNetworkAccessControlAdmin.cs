@@ -23,11 +23,12 @@ namespace ManageabilityStack
 		}
 
 		/// <summary>
-		/// Only the EAC status is reset here, so a cached posture signer survives until
-		/// SetPostureSigner succeeds.
+		/// Both the EAC status and the cached posture signer are reset here, so the next
+		/// fetch queries the device again.
 		/// </summary>
 		public void ClearCache() {
 			GetEACStatusCached = false;
+			GetPostureCache = null;
 		}
 		/// <summary>
 		/// Exceptions are logged and swallowed, so a failed fetch leaves the affected caches empty
