@@ -264,7 +264,7 @@ namespace ManageabilityStack
                 string tStamp = logentry.Substring(0, p1);
                 // A time stamp that does not match throws FormatException. When no later ", " is
                 // found, both fields keep their defaults.
-                this.TimeStamp = DateTime.ParseExact(tStamp, "MM/dd/yyyy, HH:mm:ss", null);
+                this.TimeStamp = DateTime.ParseExact(tStamp, "MM/dd/yyyy, HH:mm:ss", EnglishCultureInfo);
                 logentry = logentry.Substring(p1 + 2);
                 // The last colon splits off the port, so an address that itself contains colons
                 // stays whole.
