@@ -1092,14 +1092,14 @@ namespace ManageabilityStack
                 {
                     CimReference u;
                     AMT_UserInitiatedConnectionService uiService = new AMT_UserInitiatedConnectionService(system.WsMan);
-                    // Success is recorded in the cache flags only; the cached values themselves
+                    // Success clears the cache flags only; the cached values themselves
                     // are not set on this path.
                     var ret = (AmtCallStatus)uiService.RequestStateChange(desiredState, null, out u);
                     if (ret != AmtCallStatus.SUCCESS)
                     {
                         return ret;
                     }
-                    UserInitiatedInterfaceConfigurationCacheSet = new bool[] { false, true };
+                    UserInitiatedInterfaceConfigurationCacheSet = new bool[] { false, false };
                     return ret;
                 }
                 catch (Exception ex)
