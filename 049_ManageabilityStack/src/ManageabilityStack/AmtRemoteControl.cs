@@ -110,7 +110,7 @@ namespace ManageabilityStack
         public AmtCallStatus SendRemoteControl(byte Command, uint IanaOemNumber, byte SpecialCommand,
             ushort SpecialCommandParameter, ushort BootOptions, ushort OEMparameters)
         {
-            if (execThread != null)
+            if (execThread != null && execThread.IsAlive)
                 return AmtCallStatus.FAILED_WEB_CALL;
 
             Object[] parameters = {
@@ -118,8 +118,8 @@ namespace ManageabilityStack
                 OEMparameters
             };
 
-            // Only one request runs per instance at a time. A second call while execThread is set
-            // gets FAILED_WEB_CALL at once and starts no thread. execThreadReturn must be reset to
+            // Only one request runs per instance at a time. A second call while the worker in
+            // execThread is still alive gets FAILED_WEB_CALL at once and starts no thread. execThreadReturn must be reset to
             // NOP before Start, or a result left from the previous call would end the wait
             // immediately.
             execThread = new Thread(SendRemoteControlEx);
@@ -140,10 +140,11 @@ namespace ManageabilityStack
             {
                 execThread.Interrupt();
                 execThreadReturn = AmtCallStatus.FAILED_WEB_CALL;
+                return AmtCallStatus.FAILED_WEB_CALL;
             }
 
-            // Clearing the thread reference is what allows the next call. This happens whether the
-            // worker finished or timed out.
+            // Clearing the thread reference is what allows the next call. This happens only when the
+            // worker finished; after a timeout the next call is refused until the old worker ends.
             execThread = null;
             return execThreadReturn;
         }
@@ -212,7 +213,7 @@ namespace ManageabilityStack
                     // Put_BootSettingData throw. That lands in the catch below and fails the whole
                     // request before any power change is sent.
                     if (ClientSelectedPowerState != PowerDown)
-                        Put_BootSettingData(SpecialCommandParameter, OEMparameters, SpecialCommandParameter, BootOptions);
+                        Put_BootSettingData(SpecialCommand, OEMparameters, SpecialCommandParameter, BootOptions);
 
                     // Need to prepare the ChangeBootOrder command to either set the boot order (persistent) or the OneShot boot order
                     if (SpecialCommandParameter != 0 && SpecialCommandParameter != IntelOemCommand)
@@ -417,8 +418,8 @@ namespace ManageabilityStack
         /// Reads the boot capabilities and the current boot settings, changes only the fields
         /// below, then writes the settings back. A failed read is logged and returns without
         /// writing anything. A requested option the capabilities do not allow throws, so nothing is
-        /// written and the exception reaches the caller. A failed Put is logged only and does not
-        /// reach the caller.
+        /// written and the exception reaches the caller. A failed Put is logged and the exception
+        /// reaches the caller.
         /// </summary>
         private void Put_BootSettingData(int specialCommand, int oemParameter, int specialCommandParameters,
             int bootOptions)
@@ -680,6 +681,7 @@ namespace ManageabilityStack
                     String.Format("{0}\r\n{1}", ex_local.Message, ex_local.StackTrace));
                 Debug.Print("EXCEPTION: {0} (type {1})", ex_local.Message, ex_local.GetType().ToString());
                 Debug.Print("EXCEPTION STACK: {0}", ex_local.StackTrace);
+                throw;
             }
         }
 
