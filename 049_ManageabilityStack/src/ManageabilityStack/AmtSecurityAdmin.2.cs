@@ -93,10 +93,9 @@ namespace ManageabilityStack
         */
 
         public bool ZeroTouchSupport() {
-            // Zero-touch and hash list calls are allowed on revision 2.2 through 2.4 and on every
-            // revision 3 or later; revision 2.5 and later 2.x minors are excluded, as is anything
-            // below 2.2.
-            if (((system.AmtRev == 2) && (system.AmtRevMin >= 2) && (system.AmtRevMin <= 4)) || (system.AmtRev >= 3)) return true;
+            // Zero-touch and hash list calls are allowed on revision 2.2 or later; anything
+            // below 2.2 is excluded.
+            if (((system.AmtRev == 2) && (system.AmtRevMin >= 2)) || (system.AmtRev >= 3)) return true;
             else return false;
         }
 
@@ -125,14 +124,14 @@ namespace ManageabilityStack
 
             uint[] Handles;
             AmtCallStatus status = (AmtCallStatus)service.EnumerateCertificateHashEntries(out Handles);
+            if (status != AmtCallStatus.SUCCESS || Handles == null) return null;
 
             ArrayList entries = new ArrayList();
-            // The status of each entry read is not checked, so an entry is added even when its
-            // read failed; the enumeration status is not checked either, and a null handle array
-            // would throw here.
+            // A failed entry read returns null and caches nothing.
             foreach (uint handle in Handles) {
                 CertHashEntryType ChEntry;
                 status = (AmtCallStatus)service.GetCertificateHashEntry(handle, out ChEntry);
+                if (status != AmtCallStatus.SUCCESS) return null;
                 entries.Add(new CertHashEntry(handle, ChEntry));
             }
 
@@ -536,10 +535,9 @@ namespace ManageabilityStack
 
                     Debug.Print("EXCEPTION: {0} (type {1})", ex.Message, ex.GetType().ToString());
                     Debug.Print("EXCEPTION STACK: {0}", ex.StackTrace);
-                    // An enumeration failure is logged and then treated as an empty store, so the
-                    // method still returns SUCCESS and caches an empty array until something
-                    // clears the cache.
-                    certs = new Collection<AMT_PublicKeyCertificate> { };
+                    // An enumeration failure is logged and reported as FAILED_WEB_CALL; nothing
+                    // is cached.
+                    return AmtCallStatus.FAILED_WEB_CALL;
                 }
 
                 // iterate over certificates, ignore the Roots.
