@@ -108,14 +108,13 @@ namespace ManageabilityStack
                 return AmtCallStatus.NOT_PERMITTED;
             }
             data = null;
-            // Once the cache flag is set, a null cache means either "no realm configured" or "the
-            // legacy call failed". Both are answered with NOT_PERMITTED here, even though the
-            // first fetch that found no realm returned SUCCESS.
+            // Once the cache flag is set, a null cache means "no Kerberos data" and is answered
+            // with SUCCESS and null data, the same as the first fetch that found no realm.
             if (KerberosOptionsCacheSet)
             {
                 if (KerberosOptionsCache == null)
                 {
-                    return AmtCallStatus.NOT_PERMITTED;
+                    return AmtCallStatus.SUCCESS;
                 }
                 data = KerberosOptionsCache;
                 return AmtCallStatus.SUCCESS;
@@ -196,11 +195,10 @@ namespace ManageabilityStack
             }
             catch (Exception)
             {
-                // A failure of the legacy SOAP call is cached as "no Kerberos data", so later
-                // calls return NOT_PERMITTED from the cache without retrying until
-                // SetKerberosOptions clears it. The status returned here is still NOT_PERMITTED,
+                // A failure of the legacy SOAP call is not cached, so a later call retries it.
+                // The status returned here is still NOT_PERMITTED,
                 // because the assignment inside the try never finished.
-                KerberosOptionsCacheSet = true;
+                KerberosOptionsCacheSet = false;
                 KerberosOptionsCache = null;
                 return status;
             }
@@ -403,8 +401,8 @@ namespace ManageabilityStack
 
             System.Collections.ArrayList userAcl = new System.Collections.ArrayList();
             // The outer catch sits around each record fetch, so an exception thrown for one handle
-            // stops the loop and the records gathered so far are still cached and returned as
-            // SUCCESS. A non-success status from a single record, by contrast, returns at once and
+            // stops the loop, caches nothing and returns FAILED_WEB_CALL. A non-success status
+            // from a single record likewise returns at once and
             // caches nothing.
             foreach (uint aclHandle in accountHandles)
             {
@@ -468,7 +466,7 @@ namespace ManageabilityStack
                 }
                 catch (Exception)
                 {
-                    break;
+                    return AmtCallStatus.FAILED_WEB_CALL;
                 }
             }
 
