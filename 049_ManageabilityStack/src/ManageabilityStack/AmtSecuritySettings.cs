@@ -121,6 +121,7 @@ namespace ManageabilityStack
             AmtCallStatus RetVal;
             AmtSecurityAdmin.AmtUserAcl[] userAcls;
             RetVal = secAdmin.GetUserAclEntries(out userAcls);
+            UserAclEntries = userAcls;
             secAdmin.GetPowerSavingOptions(out ActiveStateAC, out WakeOnNetAccessThresholdAC, out WakeOnNetAccessSleepTimer);
             
             RedirectionPort = redirect.GetRedirectionListenerState();
