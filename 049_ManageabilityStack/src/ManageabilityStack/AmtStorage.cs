@@ -793,6 +793,7 @@ namespace ManageabilityStack
 					AmtStorageWrapper.AmtStorageStatus status = GetStorageWrapper("Intel", "Intel", "Agent Foundations", new Guid("31313131-3131-3131-3131-313131313131"), out singleWrapper);
 
 					if (status != AmtStorageWrapper.AmtStorageStatus.SUCCESS) {
+						singleWrapper = null;
 						return null;
 					}
 				}
@@ -911,9 +912,8 @@ namespace ManageabilityStack
 							Boolean		ActiveSession;
 							Boolean		Partner;
 
-							// The attributes status is not checked. On failure the out values keep
-							// their reset defaults (null strings, zero sizes) and are still cached
-							// as an application.
+							// If the attributes call fails, the listing is abandoned, nothing is
+							// cached and null is returned.
 							status = WSMAN_AdminGetApplicationAttributes
 								(
 								handles[i],
@@ -944,6 +944,9 @@ namespace ManageabilityStack
 							// WCF VIA INTERNAL WSMAN
 							status = (AmtCallStatus)storageAdministrationService.AdminGetApplicationAttributes(handles[i], out attributes);
 						}
+
+						if (status != AmtCallStatus.SUCCESS)
+							return null;
 
 						apps[i] = new AmtApplication(handles[i], attributes);
 
@@ -1103,8 +1106,7 @@ namespace ManageabilityStack
 					UInt16 MaxMembersPerGroup = 0;
 					UInt32 MaxNonPartnerTotalAllocationSize = 0;
 					
-					// The status is ignored. On failure the zeros from the wrapper are cached as
-					// real attributes until ClearCache or ClearAttributesCache runs.
+					// On failure nothing is cached and null is returned.
 					status = WSMAN_GetGlobalStorageAttributes
 						(
 						out TotalStorage,
@@ -1138,6 +1140,9 @@ namespace ManageabilityStack
 					// WCF VIA INTERNAL WSMAN
 					status = (AmtCallStatus)storageAdministrationService.GetGlobalStorageAttributes(out attrs);
 				}
+
+				if (status != AmtCallStatus.SUCCESS)
+					return null;
 
 
 				// Set it in the global variables
@@ -1182,6 +1187,9 @@ namespace ManageabilityStack
 				// WCF VIA INTERNAL WSMAN
 				status = (AmtCallStatus)storageAdministrationService.AddStorageEaclEntry(eacl, out newHandle);
 			}
+
+			if (status != AmtCallStatus.SUCCESS)
+				return null;
 
 			// Prepare the return structure
 			AmtEnterprise newEnterprise = new AmtEnterprise();
@@ -1307,8 +1315,7 @@ namespace ManageabilityStack
 					{
 						// WSMAN VIA HANDCRAFTED SOAP
 						String EnterpriseName;
-						// The status is not checked. A failure gives a null EnterpriseName that is
-						// still cached under this handle.
+						// A failure abandons the listing, caches nothing and returns null.
 						status = WSMAN_GetStorageEaclEntry(handle, out EnterpriseName);
 
 						eacl = new StorageEaclEntryType();
@@ -1319,6 +1326,9 @@ namespace ManageabilityStack
 						// WCF VIA INTERNAL WSMAN
 						status = (AmtCallStatus)storageAdministrationService.GetStorageEaclEntry(handle, out eacl);
 					}
+
+					if (status != AmtCallStatus.SUCCESS)
+						return null;
 
 					ents[j] = new AmtEnterprise();
 					ents[j].Name = eacl.EnterpriseName;
@@ -1427,8 +1437,7 @@ namespace ManageabilityStack
 						Boolean		IsPartner;
 						UInt32		TotalAllocationSize;
 
-						// The status is ignored. A failure caches an entry with null names and a
-						// zero size.
+						// A failure abandons the listing, caches nothing and returns null.
 						status = WSMAN_GetStorageAllocEntry(handle, out AttrType, out ApplicationName, out VendorName, out IsPartner, out TotalAllocationSize);
 
 						// Convert individual values to the correct structure
@@ -1445,6 +1454,9 @@ namespace ManageabilityStack
 						// WCF VIA INTERNAL WSMAN
 						status = (AmtCallStatus)storageAdministrationService.GetStorageAllocEntry(handle, out entry);
 					}
+
+					if (status != AmtCallStatus.SUCCESS)
+						return null;
 
 					ents[j] = new AmtStorageAlloc(handle, entry);
 
@@ -1503,8 +1515,10 @@ namespace ManageabilityStack
 				status = (AmtCallStatus)storageAdministrationService.AddStorageFpaclEntry(sa.storageEntryType, out newHandle);
 			}
 
-			// The status is ignored. A failed add returns an allocation with the handle left by
-			// the call (0 on the WSMAN path), never null.
+			// A failed add returns null.
+			if (status != AmtCallStatus.SUCCESS)
+				return null;
+
 			sa.Handle = newHandle;
 
 			return sa;
@@ -1540,7 +1554,10 @@ namespace ManageabilityStack
 				status = (AmtCallStatus)storageAdministrationService.UpdateStorageFpaclEntry(entry.Handle, newSize);
 			}
 
-			// The local size is updated whatever the status, and the per-handle cache is rewritten
+			if (status != AmtCallStatus.SUCCESS)
+				return null;
+
+			// On success the local size is updated, and the per-handle cache is rewritten
 			// with it. The next listing then reuses this entry without asking the device.
 			entry.TotalAllocationSize = newSize;
 
