@@ -584,12 +584,12 @@ namespace ManageabilityStack
         public static uint AssetType = 7;
 
         /// <summary>
-        /// DeviceID is never set from the device, so it stays 0 and the lookup runs with device ID
-        /// 0.
+        /// DeviceID is taken from the device's PCI device ID and used for the name lookup.
         /// </summary>
         public AmtHardwareModule(AMT_PCIDevice device)
         {
             VendorID = device.VendorID;
+            DeviceID = device.PCIDeviceID;
             RevisionID = device.RevisionID;
             ProgIf = device.ProgIf;
             Subclass = device.Subclass;
