@@ -51,6 +51,7 @@ namespace ManageabilityStack
                 {
                     // A failed IPv4 bind resets the count, so the next Start tries the whole setup
                     // again.
+                    socket.Close();
                     refcount = 0;
                     udpClient = null;
                     return false;
@@ -75,6 +76,7 @@ namespace ManageabilityStack
                         // An IPv6 bind failure is only logged. The listener keeps running on IPv4
                         // alone and Start still reports success.
                         AmtDebugForm.LogEvent(this, AmtDebugForm.EventType.Warning, "Exception while listening for IPv6 alerts", "EXCEPTION: " + Error.Message + " (type " + Error.GetType() + ")." + "\n\nEXCEPTION STACK: " + Error.StackTrace);
+                        socket.Close();
                         udpIpv6Client = null;
                         return true;
                     }
@@ -164,15 +166,22 @@ namespace ManageabilityStack
                     dataString += "Event Type: " + alert.amtEvent.EventTypesStr + "\r\n";
                     dataString += "Event Data: " + alert.amtEvent.EventDataStr.ToString() + "\r\n";
                 }
-                dataString += "\r\n-- BER DECODER --\r\n\r\n" + berdecode.GetDebugString();
+                try
+                {
+                    dataString += "\r\n-- BER DECODER --\r\n\r\n" + berdecode.GetDebugString();
 
-                // The debug event gets the BER summary and the full text dump. The main event gets
-                // only the sender and the decoded alert.
-                if (AmtNetworkDebugEvent != null) AmtNetworkDebugEvent(alert, berdecode.ToString(), dataString);
+                    // The debug event gets the BER summary and the full text dump. The main event gets
+                    // only the sender and the decoded alert.
+                    if (AmtNetworkDebugEvent != null) AmtNetworkDebugEvent(alert, berdecode.ToString(), dataString);
 
-                AmtDebugForm.LogEvent(this, AmtDebugForm.EventType.ThreadMonitor, "Received Event Trap from " + endpoint.ToString() + ". Trap is " + callback.Length + " bytes long: " + berdecode.ToString());
+                    AmtDebugForm.LogEvent(this, AmtDebugForm.EventType.ThreadMonitor, "Received Event Trap from " + endpoint.ToString() + ". Trap is " + callback.Length + " bytes long: " + berdecode.ToString());
 
-                if ((alert != null) && (AmtNetworkEvent != null)) AmtNetworkEvent(endpoint, alert);
+                    if ((alert != null) && (AmtNetworkEvent != null)) AmtNetworkEvent(endpoint, alert);
+                }
+                catch (Exception ex)
+                {
+                    AmtDebugForm.LogException(this, ex);
+                }
             }
             else
             {
