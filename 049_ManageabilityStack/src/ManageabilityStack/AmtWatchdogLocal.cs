@@ -359,10 +359,13 @@ namespace ManageabilityStack
         {
             if (timerThread != null)
             {
-                // Interrupt wakes the thread from its Sleep; the thread exits when it sees a null
-                // timerThread or catches ThreadInterruptedException.
-                timerThread.Interrupt();
+                // Interrupt wakes the thread from its Sleep; the thread exits when timerThread no
+                // longer refers to it or it catches ThreadInterruptedException.
+                Thread oldThread = timerThread;
                 timerThread = null;
+                oldThread.Interrupt();
+                if (oldThread != Thread.CurrentThread)
+                    oldThread.Join();
             }
         }
 
@@ -376,8 +379,8 @@ namespace ManageabilityStack
             ushort heartbeatTime;
             try
             {
-                // The loop keeps running only while timerThread is set; Stop clears it.
-                while (timerThread != null)
+                // The loop keeps running only while timerThread refers to this thread; Stop clears it.
+                while (timerThread == Thread.CurrentThread)
                 {
                     // The process list is taken once per pass and shared by every watchdog in that
                     // pass.
@@ -433,7 +436,13 @@ namespace ManageabilityStack
                                     }
                                     else
                                     {
-                                        AmtCallStatus ret = AgentWatchdogRegister(w.agentID, out w.sessionSequenceNumber, out heartbeatTime);
+                                        AmtCallStatus ret;
+                                        lock (this.watchdogs)
+                                        {
+                                            if (this.watchdogs[w.agentID] != w)
+                                                continue;
+                                            ret = AgentWatchdogRegister(w.agentID, out w.sessionSequenceNumber, out heartbeatTime);
+                                        }
                                         if (ret == AmtCallStatus.SUCCESS)
                                             w.agentHeartbeatTime = heartbeatTime;
                                         // The notification agent raises Notification only when it
@@ -490,7 +499,7 @@ namespace ManageabilityStack
             {
             }
 
-            timerThread = null;
+            Interlocked.CompareExchange(ref timerThread, null, Thread.CurrentThread);
         }
     }
 }
