@@ -289,7 +289,8 @@ namespace ManageabilityStack
 							// Content longer than four bytes is cut to its first four. Empty
 							// content adds 0.
 							Array.Copy(buffer, i + 2, uintbuf, 0, Math.Min(bytelen, 4));
-							uint uinteger = (uint)BitConverter.ToInt32(uintbuf, 0);
+							uint uinteger = 0;
+							for (int k = 0; k < Math.Min(bytelen, 4); k++) uinteger = (uinteger << 8) | uintbuf[k];
 							sequence.Add(uinteger);
 						}
 						else { sequence.Add((uint)0); }
