@@ -69,6 +69,7 @@ namespace ManageabilityStack {
                 success = true;
             } catch (System.Net.WebException) {
                 AmtDebugForm.LogEvent(this, AmtDebugForm.EventType.CallWarning, methodName);
+                if (methodName == "AddEventFilter" || methodName == "SubscribeForAlert" || methodName == "SubscribeForGeneralAlert" || methodName == "RemoveEventFilter" || methodName == "CancelAlertSubscription") throw;
             } 
             if (!success) {
                 try {
