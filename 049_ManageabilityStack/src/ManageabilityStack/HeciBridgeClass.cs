@@ -23,7 +23,7 @@ namespace ManageabilityStack
         public bool Start()
         {
             if (this.tcpListener != null) return true;
-            this.tcpListener = new TcpListener(IPAddress.Any, port);
+            this.tcpListener = new TcpListener(IPAddress.Loopback, port);
             try
             {
                 tcpListener.Start();
@@ -70,6 +70,7 @@ namespace ManageabilityStack
             {
                 return;
             }
+            tcpClients.Add(client);
             byte[] buf = new byte[30000];
             client.GetStream().BeginRead(buf, 0, 30000, new AsyncCallback(this.ReadEvent), new TcpClientState(client, buf));
             tcpListener.BeginAcceptTcpClient(new AsyncCallback(this.ListenerEvent), this);
@@ -105,11 +106,14 @@ namespace ManageabilityStack
             {
                 byte[] buf = new byte[expectedLen];
                 Array.Copy(ss.buf, buf, expectedLen);
+                Array.Copy(ss.buf, expectedLen, ss.buf, 0, ss.read - expectedLen);
+                ss.read -= expectedLen;
                 byte[] resp = null;
                 resp = Heci.ExecuteCommand(buf, 10000);
                 if (resp == null)
                 {
                     c.Close();
+                    return;
                 }
                 try
                 {
