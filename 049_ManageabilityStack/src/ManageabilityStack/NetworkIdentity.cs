@@ -185,8 +185,13 @@ namespace ManageabilityStack
                 foreach (IPAddress IP in HostDetails.AddressList)
                 {
                     // Only the first entry of the forced family is taken. Under any other option
-                    // no entry is taken, and _IPAddress keeps its previous value.
-                    if ((IP.AddressFamily == AddressFamily.InterNetwork) && (this.ForceIPOption == ForceIPOption.UseIPv4))
+                    // the first entry of any family is taken.
+                    if ((this.ForceIPOption != ForceIPOption.UseIPv4) && (this.ForceIPOption != ForceIPOption.UseIPv6))
+                    {
+                        _IPAddress = IP;
+                        break;
+                    }
+                    else if ((IP.AddressFamily == AddressFamily.InterNetwork) && (this.ForceIPOption == ForceIPOption.UseIPv4))
                     {
                         _IPAddress = IP;
                         _IPAddressInvalidated = false;
