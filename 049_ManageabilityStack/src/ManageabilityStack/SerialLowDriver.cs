@@ -343,32 +343,32 @@ namespace ManageabilityStack
 
 		public void WriteEsc(byte code)
 		{
-			lock (serial) { serial.Write(new byte[] { 27, (byte)'[', (byte)code }); }
+			Write(new byte[] { 27, (byte)'[', (byte)code });
 		}
 
 		public void WriteEsc(byte code, string args)
 		{
-			lock (serial) { serial.Write(((char)27 + "[" + args + (char)code)); }
+			Write(((char)27 + "[" + args + (char)code));
 		}
 
 		public void WriteEsc(byte code, int arg)
 		{
-			lock (serial) { serial.Write(((char)27 + "[" + arg.ToString() + (char)code)); }
+			Write(((char)27 + "[" + arg.ToString() + (char)code));
 		}
 
 		public void WriteEsc(byte code, int arg1, int arg2)
 		{
-			lock (serial) { serial.Write(((char)27 + "[" + arg1.ToString() + ";" + arg2.ToString() + (char)code)); }
+			Write(((char)27 + "[" + arg1.ToString() + ";" + arg2.ToString() + (char)code));
 		}
 
 		public void WriteEsc(byte code, int arg1, int arg2, int arg3)
 		{
-			lock (serial) { serial.Write(((char)27 + "[" + arg1.ToString() + ";" + arg2.ToString() + ";" + arg3.ToString() + (char)code)); }
+			Write(((char)27 + "[" + arg1.ToString() + ";" + arg2.ToString() + ";" + arg3.ToString() + (char)code));
 		}
 
 		public void WritePacket(int command, byte[] data)
 		{
-			WriteEsc((byte)0x40,data.Length);
+			WriteEsc((byte)0x40, command, data.Length);
 			Write(data);
 		}
 
