@@ -237,7 +237,7 @@ namespace ManageabilityStack
 			char c;
 			int bits = 0;
 			int index = 0;
-			byte[] result = new byte[(int)Math.Ceiling((decimal)Value.Length * 5 / 8)];
+			byte[] result = new byte[Value.Length * 5 / 8];
 			int buffer = 0;
 			int offset = 0;
 			int[] shifts = new int[] { 11, 10, 9, 8, 7, 6, 5, 4, 3, 2 };
@@ -703,7 +703,8 @@ namespace ManageabilityStack
 			byte[] buffer = new byte[msgLength];
 			ms.Position = 0;
 			GZipStream zs = new GZipStream(ms, CompressionMode.Decompress);
-			zs.Read(buffer, 0, buffer.Length);
+			int total = 0, n;
+			while ((total < buffer.Length) && ((n = zs.Read(buffer, total, buffer.Length - total)) > 0)) total += n;
 			return buffer;
 		}
 
@@ -740,20 +741,32 @@ namespace ManageabilityStack
 		// Replace all instances of the target in a byte array
 		public static byte[] ReplaceAllInByteArray(byte[] original, byte[] target, byte[] replacement)
 		{
-			for (int ptr = FindInByteArray(original, target); ptr >= 0; ptr = FindInByteArray(original, target)) {
+			int start = 0;
+			for (int ptr = FindInByteArray(original, target); ptr >= 0; ptr = FindInByteArrayFrom(original, target, start)) {
 				original = ReplaceInByteArray(original, ptr, target.Length, replacement);
+				start = ptr + ((replacement == null) ? 0 : replacement.Length);
 			}
 			return original;
 		}
 
+		// Find a byte array within another byte array, starting at a given offset
+		private static int FindInByteArrayFrom(byte[] Haystack, byte[] Needle, int start)
+		{
+			if (start > Haystack.Length) return -1;
+			byte[] tail = new byte[Haystack.Length - start];
+			System.Buffer.BlockCopy(Haystack, start, tail, 0, tail.Length);
+			int r = FindInByteArray(tail, Needle);
+			return (r < 0) ? -1 : r + start;
+		}
+
 		// Convert a uint from AMT into a DateTime
 		public static DateTime ClockToDate(uint time) {
-			DateTime epoch = new DateTime(time * 10000000L);
-			return epoch.AddYears(1969);
+			DateTime epoch = new DateTime(1970, 1, 1);
+			return epoch.AddSeconds(time);
 		}
 
 		// Converts a DateTimes into a uint for AMT
-		public static uint DateToClock(DateTime time) { return (uint)(time.AddYears(-1969).Ticks / 10000000); }
+		public static uint DateToClock(DateTime time) { return (uint)((time - new DateTime(1970, 1, 1)).Ticks / 10000000); }
 
 		// Power states for an AMT device
 		public static string[] PowerStatesLong =
