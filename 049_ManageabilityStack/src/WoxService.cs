@@ -80,8 +80,12 @@ protected new object[] Invoke(string methodName, object[] parameters)
 		log_results = base.Invoke(methodName, parameters);
 		success = true;
 	}
-	catch(System.Net.WebException)
+	catch(System.Net.WebException ex)
 	{
+		if(ex.Status != System.Net.WebExceptionStatus.ConnectFailure && ex.Status != System.Net.WebExceptionStatus.NameResolutionFailure)
+		{
+			throw;
+		}
 		// Try it one more time.
 		AmtDebugForm.LogEvent(this, AmtDebugForm.EventType.CallWarning, methodName); // LOG WARNING!
 	}
@@ -97,6 +101,10 @@ protected new object[] Invoke(string methodName, object[] parameters)
 		{
 			AmtDebugForm.LogEvent(this, AmtDebugForm.EventType.CallFailed, methodName); // LOG FAILURE!
 			AmtDebugForm.LogException(this, ex); // LOG EXCEPTION!
+			if(ex.Status != System.Net.WebExceptionStatus.ConnectFailure && ex.Status != System.Net.WebExceptionStatus.NameResolutionFailure)
+			{
+				throw;
+			}
 		}
 	}
 	
