@@ -325,7 +325,7 @@ namespace MDPrep.Component
 
             Process winrm_Process = new Process();
             winrm.Install(winrm_Process);
-            requireReboot = winrm.RequireReboot();
+            requireReboot = winrm.RequireReboot() || requireReboot;
         }
 
         private void InstallWSMan2()
@@ -341,7 +341,7 @@ namespace MDPrep.Component
 
             Process winrm_Process = new Process();
             winrm.Install(winrm_Process);
-            requireReboot = winrm.RequireReboot();
+            requireReboot = winrm.RequireReboot() || requireReboot;
         }
 
         private void InstallDotNet4()
