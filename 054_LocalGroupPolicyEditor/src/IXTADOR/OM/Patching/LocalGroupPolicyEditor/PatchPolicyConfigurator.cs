@@ -141,7 +141,7 @@ namespace IXTADOR.OM.Patching.LocalGroupPolicyEditor
             using (var wuPolicyLKM = localPolicyObject
                 .GetRootRegistryKey(GroupPolicySection.Machine))
             {
-                wuPolicyLKM.DeleteSubKey(WU_AU_PATH);
+                wuPolicyLKM.DeleteSubKey(WU_AU_PATH, false);
             }
 
             localPolicyObject.Save();
@@ -149,7 +149,7 @@ namespace IXTADOR.OM.Patching.LocalGroupPolicyEditor
             using (var wuPolicyLKM = localPolicyObject
                 .GetRootRegistryKey(GroupPolicySection.Machine))
             {
-                wuPolicyLKM.DeleteSubKey(WU_PATH);
+                wuPolicyLKM.DeleteSubKey(WU_PATH, false);
             }
 
             // call save to make update to gpt
