@@ -37,7 +37,7 @@ namespace MWAutomationRunner
                 }
                 if (!isPythonFound)
                 {
-                    for (uint Ver = 9; Ver >= 1; Ver--)
+                    for (uint Ver = 99; Ver >= 1; Ver--)
                     {
                         // Per User and Per Machine installations
                         if (!isPythonFound)
