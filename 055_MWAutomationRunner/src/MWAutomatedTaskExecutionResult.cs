@@ -102,7 +102,7 @@ namespace MWAutomationRunner
                                 "<ReturnCode>{4}</ReturnCode>" +
                                 "<StdOut><![CDATA[{5}]]></StdOut>" +
                                 "<StdErr><![CDATA[{6}]]></StdErr>" +
-                                notifications.ToString() +
+                                "{9}" +
                                 "<SystemErrorCode><![CDATA[{7}]]></SystemErrorCode>" +
                                 "<SystemErrorMessage><![CDATA[{8}]]></SystemErrorMessage>" +
                                 "</AutomatedTaskExecutionResult>",
@@ -114,7 +114,8 @@ namespace MWAutomationRunner
                                 Helper.Base64Encrypt(StdOut),
                                 Helper.Base64Encrypt(StdErr),
                                 systemErrorCode.HasValue ? systemErrorCode.Value.ToString() : string.Empty, 
-                                systemErrorMessage);
+                                systemErrorMessage,
+                                notifications.ToString());
         }
     }
 }
