@@ -147,7 +147,7 @@ namespace MWAutomationRunner
                         MWAutoamtedTaskPackageNode nextNode = this.package.GetNodeByGuid(nextNodeGuid.Value);
                         if (nextNode != null)
                         {
-                            this.ExecuteNode(nextNode, originalTimeout, ref results, ref action);
+                            this.ExecuteNode(nextNode, timeoutInMilliseconds, ref results, ref action);
                             if (action == MWAutomatedTaskPackageActionType.ExitFromPackage)
                                 return;
                         }
