@@ -99,6 +99,7 @@ namespace MWAutomationRunner
                 bool bSucceeded = clipProcess.WaitForExit(this.timeoutInMilliseconds);
                 if (bSucceeded)
                 {
+                    clipProcess.WaitForExit();
                     Thread.Sleep(1000);
                     result.AcutalEndTime = DateTime.UtcNow;
                     result.ReturnCode = clipProcess.ExitCode;
