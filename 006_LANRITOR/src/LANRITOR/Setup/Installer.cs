@@ -32,15 +32,15 @@ namespace LANRITOR.Setup
                 strAssemblyName = "UnknowLanritorSetupAssembly";
             }
 
-            // Checking for and creating an event source needs administrative rights; an exception
-            // here is not caught and escapes to the caller.
-            if (!EventLog.SourceExists("LanritorSetup"))
-            {
-                EventLog.CreateEventSource("LanritorSetup", "Application");
-            }
-
             try
             {
+                // Checking for and creating an event source needs administrative rights; an
+                // exception here is swallowed like a failed write.
+                if (!EventLog.SourceExists("LanritorSetup"))
+                {
+                    EventLog.CreateEventSource("LanritorSetup", "Application");
+                }
+
                 LanritorSetupEventLog = new EventLog();
                 LanritorSetupEventLog.Source = "LanritorSetup";
                 LanritorSetupEventLog.Log = "Application";

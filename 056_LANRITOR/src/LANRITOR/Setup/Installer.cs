@@ -33,14 +33,14 @@ namespace LANRITOR.Setup
                 strAssemblyName = "UnknowLanritorSetupAssembly";
             }
 
-            // Create an event log source to log event messages to the Application Log
-            if (!EventLog.SourceExists("LanritorSetup"))
-            {
-                EventLog.CreateEventSource("LanritorSetup", "Application");
-            }
-
             try
             {
+                // Create an event log source to log event messages to the Application Log
+                if (!EventLog.SourceExists("LanritorSetup"))
+                {
+                    EventLog.CreateEventSource("LanritorSetup", "Application");
+                }
+
                 // Now write to the event log
                 LanritorSetupEventLog = new EventLog();
                 LanritorSetupEventLog.Source = "LanritorSetup";
