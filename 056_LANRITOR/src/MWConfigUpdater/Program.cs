@@ -556,6 +556,12 @@ namespace MWConfigUpdater
                     // Clear out any old attributes, if any
                     nodeToPasteIntoNewFile.Attributes.RemoveAll();
 
+                    // Carry over every attribute of the old element, custom ones included
+                    foreach (XmlAttribute attrToCopy in nodeToCopyFromOldFile.Attributes)
+                    {
+                        nodeToPasteIntoNewFile.Attributes.Append((XmlAttribute)newDoc.ImportNode(attrToCopy, true));
+                    }
+
                     // Copy over the particular attributes associated with Out-of-Proc state
                     if (nodeToCopyFromOldFile.Attributes["mode"] != null)
                     {
