@@ -58,7 +58,8 @@ namespace MWSilentUpgrade
                 string strLaunchExePath = Path.Combine(strExeDir, strExeFileName);
 
                 //Launch the .exe
-                Process p = new Process();
+                using (Process p = new Process())
+                {
                 // The working directory is the program's own folder, so relative paths in the
                 // launched program resolve there.
                 p.StartInfo = new ProcessStartInfo()
@@ -69,6 +70,7 @@ namespace MWSilentUpgrade
                 };
                 p.Start();
                 SetupLog.Info("Launched " + strLaunchExePath + " " + strExeArgument);
+                }
 
             }
             catch (Exception ex)
@@ -100,9 +102,11 @@ namespace MWSilentUpgrade
             try
             {
                 //Delete automatic start key after the .exe has been launched
-                RegistryKey RootKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(RegistryRedirectionFor64bitMode(OMInstallKey), true);
+                using (RegistryKey RootKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(RegistryRedirectionFor64bitMode(OMInstallKey), true))
+                {
                 RootKey.DeleteValue("MWInstallLauncher_RebootPending");
                 RootKey.Close();
+                }
                 SetupLog.Info("Deleted registry entry MWInstallLauncher_RebootPending");
             }
             catch (Exception ex)
