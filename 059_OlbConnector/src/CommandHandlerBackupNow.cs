@@ -153,9 +153,9 @@ namespace OlbConnector
             {
                 jobState += String.Format(",\"errorMessage\":\"{0}\"", HttpUtility.JavaScriptStringEncode(progress.ErrorMessage));
             }
-            // The trailing comma is there for jobProgress. When Progress is null, the object ends
-            // in "}," followed by nothing, which leaves a dangling comma in the JSON.
-            jobState += "},";
+            // The trailing comma is there for jobProgress. When Progress is null, the data object
+            // is closed here instead and no comma is written.
+            jobState += progress.Progress != null ? "}," : "}}";
 
             string jobProgress = "";
             if (progress.Progress != null)
