@@ -51,8 +51,8 @@ namespace OlbConnector
         }
 
         /// <summary>
-        /// The mutex is not released here, and the fields are not cleared, so Init will not
-        /// recreate a disposed stream.
+        /// The mutex handle is disposed but not released here, and the fields are cleared so
+        /// Init can recreate them.
         /// </summary>
         public void Uninitialize()
         {
@@ -60,15 +60,23 @@ namespace OlbConnector
             {
                 _dataViewStream.Flush();
                _dataViewStream.Dispose();
+                _dataViewStream = null;
             }
             if (_eventHandle != null)
             {
                 _eventHandle.Close();
                 _eventHandle.Dispose();
+                _eventHandle = null;
+            }
+            if (_mutex != null)
+            {
+                _mutex.Dispose();
+                _mutex = null;
             }
             if (_dataSharedMemory != null)
             {
                 _dataSharedMemory.Dispose();
+                _dataSharedMemory = null;
             }
         }
 
@@ -90,9 +98,11 @@ namespace OlbConnector
                 {
                     _mutex.WaitOne();
                 }
+                    try
+                    {
                     writer.BaseStream.Position = position;
                 // Layout at position: int 1, int 0, then a length-prefixed string. The reader
-                // starts reading a string at offset 0, so both sides must use offset 0 to match.
+                // skips both ints at offset 0, so both sides must use offset 0 to match.
                 writer.Write(1);
                 writer.Write(0);
                 writer.Write(data);
@@ -102,16 +112,20 @@ namespace OlbConnector
                 // this write is complete.
                 _eventHandle.Set();
             }
+                    }
+                    finally
+                    {
                     if (_mutex != null)
                     {
                 _mutex.ReleaseMutex();
             }
+                    }
         }
             }
             catch
             {
-                // Any failure tears down the stream and event; later writes then fail again and
-                // are ignored.
+                // Any failure tears down the stream, event and mutex; later writes are then
+                // ignored until Init is called again.
                 Uninitialize();
             }
         }
@@ -122,7 +136,7 @@ namespace OlbConnector
             if (_dataViewStream != null)
             {
                 BinaryReader reader = new BinaryReader(_dataViewStream);
-                // This loop never exits; each signal overwrites data with the newest payload.
+                // Waits for one signal and returns the newest payload.
                 while (true)
                 {
                     if (_eventHandle != null)
@@ -134,11 +148,14 @@ namespace OlbConnector
                         _mutex.WaitOne();
                     }
                     reader.BaseStream.Position = 0;
+                    reader.ReadInt32();
+                    reader.ReadInt32();
                     data = reader.ReadString();
                     if (_mutex != null)
                     {
                         _mutex.ReleaseMutex();
                     }
+                    return;
                 }
             }
         }
