@@ -58,7 +58,8 @@ namespace OlbConnector
         private void uninitialize()
         {
             // Cleanup
-            _dataManager.Uninitialize();
+            if (_dataManager != null)
+                _dataManager.Uninitialize();
         }
 
         public DataManager GetDataManager() { return _dataManager; }
@@ -82,7 +83,7 @@ namespace OlbConnector
                 // Piped input begins with a count line followed by one parameter per line. If the
                 // first line is not a number, or is 0, the command-line arguments are used
                 // instead.
-                if (Int32.TryParse(ReadConsoleLine(), out argCount))
+                if (Console.IsInputRedirected && Int32.TryParse(ReadConsoleLine(), out argCount))
                 {
                     // Called by Python
                     for (int i = 0; i != argCount; ++i)
