@@ -338,6 +338,9 @@ namespace EldaLio.VNCViewerControl
             // we get called with this method for those characters - and not with the OnKeyPress method.
             // see http://bugzilla.xamarin.com/show_bug.cgi?id=6162
 
+            if (!VNCViewerControl.runningUnderMono)
+                return base.ProcessMnemonic(c);
+
             if (VNCViewerControl.runningUnderMono &&
                 !((!keyboard.IsPressed(Keys.NumPad0) || c != '0') &&
                 (!keyboard.IsPressed(Keys.NumPad1) || c != '1') &&
