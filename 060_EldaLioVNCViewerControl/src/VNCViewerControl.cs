@@ -652,6 +652,8 @@ namespace EldaLio.VNCViewerControl
 					new VNCViewerSDK.VNCViewerCopyRectangleCallbackHandler(CopyRectangleCallback);
 				viewer.OnFillRectangleCallback -=
 					new VNCViewerSDK.VNCViewerFillRectangleCallbackHandler(FillRectangleCallback);
+				viewer.OnServerCutTextCallback -=
+					new VNCViewerSDK.VNCViewerServerCutTextCallbackHandler(ServerCutTextCallback);
 
 				// Callbacks are unhooked before the viewer is stopped and disposed, so no queued
 				// BeginInvoke targets a control that is going away.
@@ -685,7 +687,7 @@ namespace EldaLio.VNCViewerControl
 		{
 			if (pixelBufferPictureBox != null)
 			{
-				if (invalidationTimeout == 0)
+				if (invalidationTimeout <= 0)
 				{
 					// No timeout - process updates immediately
 					InvalidateServerDesktopNow(r);
