@@ -102,7 +102,7 @@ namespace LANRITOR.ManagementTools.Server.Agent
 
         /// <summary>
         /// Matches by process name only, so any process named RmtAgent other than this one is
-        /// killed; one failure ends the loop for the rest.
+        /// killed; a failure to kill one does not stop the rest.
         /// </summary>
         private static void KillAllRmtAgentsButMe()
         {
@@ -115,7 +115,14 @@ namespace LANRITOR.ManagementTools.Server.Agent
                     if (p.Id != currentId)
                     {
                         Console.WriteLine("Killing process ID: {0}", p.Id);
-                        p.Kill();
+                        try
+                        {
+                            p.Kill();
+                        }
+                        catch (Exception killEx)
+                        {
+                            Console.WriteLine("Cannot kill RmtAgent from previous session. {0}", killEx);
+                        }
                     }
                 }
             }
