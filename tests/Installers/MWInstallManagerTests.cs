@@ -90,6 +90,23 @@ namespace LANRITOR.Tests.Installers
         }
 
         [Fact]
+        public void HotfixWhoseFolderCannotBeDeployedKeepsTheInstalledVersion()
+        {
+            using (var site = new InstalledSite(true, InstalledSite.Older))
+            {
+                Directory.CreateDirectory(Path.Combine(site.Dir, "site", "web"));
+                File.WriteAllText(Path.Combine(site.Dir, "site", "web", "page.txt"), "old");
+                // the list names the folder web, which the package lacks
+                Directory.CreateDirectory(Path.Combine(site.Setup, "PatchedOtherFile"));
+                File.WriteAllText(Path.Combine(site.Setup, "PatchedOtherFile", "PatchedOtherFile.xml"),
+                    "<root><folders><folder foldername='web' targetpath='web' newfolder='false'/></folders></root>");
+                Assert.Equal(1, site.Run("HandleDMHotfix"));
+                Assert.Contains("FailedToPatchDll", site.Log);
+                Assert.Equal(InstalledSite.Older.ToString(), site.Reg("MWProductVersion"));
+            }
+        }
+
+        [Fact]
         public void DeviceManagerSilentNewInstallKeepsTheDesktopsUninstallPasswordAndTheContacts()
         {
             using (var site = new InstalledSite(true, null, "DmSilentMode=true"))
