@@ -158,5 +158,30 @@ namespace LANRITOR.Tests.DataAccess
             provider.ResynManagedElements(deviceGuid, typeGuid, new List<ManagedElementSpecification> { d });
             Assert.Equal("D:", Assert.Single(provider.GetManagedElementsByTypeAndObject(typeGuid, deviceGuid)).GetAttribute("Label").Value);
         }
+
+        [Fact]
+        public void SiteElementKeyedByCustomerGuidIsStoredAndUpdatedThroughTheProvider()
+        {
+            ConcreteOMManagedElementProvider provider = new ConcreteOMManagedElementProvider();
+            Guid typeGuid = Guid.NewGuid();
+            ManagedElementType type = new ManagedElementType(typeGuid, "SiteDisk", true, true) { SchemaName = "Plugin", TableName = "SiteDisk", ManagedElementGuidColumnName = "CustomerGuid" };
+            type.AddManagedElementAttributeType(new ManagedElementAttributeType(Guid.NewGuid(), typeGuid, "Label", false, true, false, "System.String", "nvarchar"));
+            type.AddManagedElementAttributeType(new ManagedElementAttributeType(Guid.NewGuid(), typeGuid, "Size", false, true, false, "System.Int64", "bigint"));
+            provider.InsertManagedElementType(type);
+            SqlHelperGeneric.ExecuteNonQuery(new ParameterizedQuery(@"CREATE TABLE [Plugin-SiteDisk] ([CustomerGuid] UNIQUEIDENTIFIER PRIMARY KEY,
+                [DateCreated] DATETIME NOT NULL, [DateModified] DATETIME NOT NULL, [OMRowVersion] BLOB NOT NULL DEFAULT (randomblob(8)), [Label] NVARCHAR(50), [Size] BIGINT)"));
+            type = provider.GetManagedElementType("Plugin", "SiteDisk");
+
+            // The site's row is keyed by the site guid, not by the element's own guid.
+            Guid siteGuid = Guid.NewGuid();
+            ManagedElementSpecification site = Disk(type, siteGuid, "main", 100);
+            provider.ResynManagedElements(siteGuid, typeGuid, new List<ManagedElementSpecification> { site });
+            Assert.NotNull(site.RowVersion);
+
+            site.ChangeType = ChangeType.Modified;
+            site.GetAttribute("Size").Value = 150L;
+            provider.UpdateManagedElementAndAttributes(site);
+            Assert.Equal(150L, Assert.Single(provider.GetManagedElementsByTypeAndObject(typeGuid, siteGuid)).GetAttribute("Size").Value);
+        }
     }
 }
