@@ -3,6 +3,8 @@ using System.Diagnostics;
 using System.ComponentModel.Composition.Hosting;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.ServiceModel;
 using LANRITOR.ManagementTools.Entities;
 using LANRITOR.ManagementTools.Server;
@@ -154,6 +156,35 @@ namespace LANRITOR.Tests.RemoteControl
             finally
             {
                 Environment.SetEnvironmentVariable("PATH", path);
+            }
+        }
+
+        /// <summary>
+        /// A metadata behavior that the agent's config gives every service (an unnamed behavior with serviceMetadata) is
+        /// the one each host finds and sets up: the hosts open beside it.
+        /// </summary>
+        [Fact]
+        public void HostsOpenWithTheConfigsMetadataBehavior()
+        {
+            string config = Path.Combine(ProgramRunner.NewDir(), "agent.config");
+            File.WriteAllText(config, File.ReadAllText(AppDomain.CurrentDomain.SetupInformation.ConfigurationFile).Replace("</configuration>",
+                "<system.serviceModel><behaviors><serviceBehaviors><behavior name=\"\"><serviceMetadata/></behavior></serviceBehaviors></behaviors></system.serviceModel></configuration>"));
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int otherPort = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            AppDomain domain = AppDomain.CreateDomain("RmtAgentConfigured", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory, ConfigurationFile = config });
+            var agent = (AgentDomainHost)domain.CreateInstanceAndUnwrap(typeof(AgentDomainHost).Assembly.FullName, typeof(AgentDomainHost).FullName);
+
+            agent.Start(otherPort);
+            try
+            {
+                var factory = new ChannelFactory<IStartupManager>(new BasicHttpBinding(), new ServiceAddressResolver().GetEndpointAddress(typeof(IStartupManager), otherPort));
+                Assert.True(factory.CreateChannel().GetTargetContext().Succeeded);
+            }
+            finally
+            {
+                agent.Stop();
             }
         }
 
