@@ -60,6 +60,16 @@ namespace LANRITOR.Tests.Patching
         }
 
         [Fact]
+        public void PatchRemove_WithNoPolicySet_Exits0()
+        {
+            Registry.LocalMachine.DeleteSubKeyTree(WU, false);
+            string output;
+
+            Assert.Equal(0, Run(Policy, out output, "Patch", "Remove"));
+            Assert.Null(Value(WU, "WUServer"));
+        }
+
+        [Fact]
         public void PatchSet_IncompletePolicy_Exits1_WritingNothing()
         {
             string output;
