@@ -102,5 +102,18 @@ namespace LANRITOR.Tests.Foundations
             Assert.Equal("http://old", Value(messaging, "//appSettings/add[@key='RegistrationURL']/@value"));
             Assert.Equal("InProc", Value(messaging, "//sessionState/@mode"));
         }
+
+        [Fact]
+        public void VarAdminWebConfig_KeepsEveryAttributeOfTheStateServerSession()
+        {
+            string oldXml = "<configuration><system.web><sessionState mode='StateServer' stateConnectionString='tcpip=127.0.0.1:42424'" +
+                " timeout='30' stateNetworkTimeout='60' cookieName='VarAdminSession'/></system.web></configuration>";
+
+            string varAdmin = Merge("varadmin/web.config", oldXml, "<configuration>" + NewSession + "</configuration>");
+            Assert.Equal("StateServer", Value(varAdmin, "//sessionState/@mode"));
+            Assert.Equal("30", Value(varAdmin, "//sessionState/@timeout"));
+            Assert.Equal("60", Value(varAdmin, "//sessionState/@stateNetworkTimeout"));
+            Assert.Equal("VarAdminSession", Value(varAdmin, "//sessionState/@cookieName"));
+        }
     }
 }
