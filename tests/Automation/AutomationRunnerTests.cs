@@ -129,5 +129,22 @@ namespace LANRITOR.Tests.Automation
             Assert.Equal(new[] { "a", "c", "b" }, results.Select(r => Text(r, "PackageNodeGuid").Substring(35)));
             Assert.Equal("4", Text(results[1], "ReturnCode"));
         }
+
+        [Fact]
+        public void Package_NotificationMessageWithBraces_IsReportedInTheResult()
+        {
+            // a's return code 2 meets its notification, whose message holds braces.
+            string notification = "<Notifications><Notification><NotificationGuid>11111111-1111-1111-1111-111111111111</NotificationGuid>" +
+                "<Condition>1</Condition><ConditionValue>2</ConditionValue><Message>Disk {C:} is full</Message></Notification></Notifications>";
+            string config = "<ExecutionType>2</ExecutionType><TimeoutInMilliseconds>60000</TimeoutInMilliseconds><Package>" +
+                Node('a', 1, "exit 2").Replace("</PackageNode>", notification + "</PackageNode>") + "</Package>";
+            int code; string output;
+            var results = Run(config, out code, out output).Cast<XmlNode>().ToList();
+
+            Assert.Equal(0, code);
+            var r = Assert.Single(results);
+            Assert.Equal("2", Text(r, "ReturnCode"));
+            Assert.Equal("Disk {C:} is full", r.SelectSingleNode("Notifications/Notification/Message").InnerText);
+        }
     }
 }
