@@ -146,5 +146,23 @@ namespace LANRITOR.Tests.Automation
             Assert.Equal("2", Text(r, "ReturnCode"));
             Assert.Equal("Disk {C:} is full", r.SelectSingleNode("Notifications/Notification/Message").InnerText);
         }
+
+        [Fact]
+        public void Package_ChainedNode_GetsOnlyWhatIsLeftOfThePackageTimeout()
+        {
+            // The package has 6 s; a takes about 3 s (its 2 s and the runner's second after it), so b, chained
+            // on return code 0, has about 3 s left, too few for its 4 s.
+            string config = "<ExecutionType>2</ExecutionType><TimeoutInMilliseconds>6000</TimeoutInMilliseconds><Package>" +
+                Node('a', 1, "sleep 2") + Node('b', null, "sleep 4; echo late") +
+                "</Package><PackageChainItems>" + Chain('a', 1, "0", 1, 'b', 1) + "</PackageChainItems>";
+            int code; string output;
+            var results = Run(config, out code, out output).Cast<XmlNode>().ToList();
+
+            Assert.Equal(0, code);
+            Assert.Equal(new[] { "a", "b" }, results.Select(r => Text(r, "PackageNodeGuid").Substring(35)));
+            Assert.Equal("1", Text(results[0], "Status"));
+            Assert.Equal("2", Text(results[1], "Status"));
+            Assert.Equal("", Text(results[1], "StdOut"));
+        }
     }
 }
