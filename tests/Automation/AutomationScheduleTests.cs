@@ -45,6 +45,19 @@ namespace LANRITOR.Tests.Automation
         }
 
         [Fact]
+        public void Weekly_RunsOnItsEndDate_WhenTheLocalEveningIsTheNextUtcDay()
+        {
+            var days = new WeekSchedule.DaysOfWeekConfig();
+            days.SetScheduleByDayOfWeek(DayOfWeek.Friday);
+            var s = new AutomationWeekSchedule();
+            s.SetWeekSchedule(new DateTime(2024, 1, 5, 20, 0, 0), days, new DateTime(2024, 1, 12), "Pacific Standard Time");
+
+            // Friday 12 January, the end date, 20:00 in Los Angeles is Saturday 04:00 UTC.
+            Assert.Equal(Utc(2024, 1, 13, 4, 0), s.GetNextRunTimeAfter(Utc(2024, 1, 6, 5, 0), true));
+            Assert.Null(s.GetNextRunTimeAfter(Utc(2024, 1, 13, 4, 0), true));
+        }
+
+        [Fact]
         public void Monthly_DayOfMonthAndWeekOfMonth_InSummerTime()
         {
             var byDay = new AutomationMonthSchedule();
