@@ -69,6 +69,15 @@ namespace LANRITOR.Tests.Automation
             Assert.Equal(Utc(2024, 7, 9, 6, 0), byWeek.GetNextRunTimeAfter(Utc(2024, 6, 16, 0, 0), true));
         }
 
+        [Fact]
+        public void Monthly_ItsDayPassed_RunsOnThatDayNextMonth()
+        {
+            var s = new MonthSchedule();
+            s.SetMonthSchedule(new DateTime(2024, 1, 15, 8, 0, 0), 15, null, "UTC");
+
+            Assert.Equal(Utc(2024, 3, 15, 8, 0), s.GetNextRunTimeAfter(Utc(2024, 2, 15, 10, 0), true));
+        }
+
         /// <summary>
         /// 010's Scheduler, as the automation module runs it: a wake of its thread by a schedule change
         /// (here removing the schedules of another tag) does not run the task it waits for before its time.
