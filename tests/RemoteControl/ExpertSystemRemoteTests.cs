@@ -70,27 +70,26 @@ namespace LANRITOR.Tests.RemoteControl
         [Fact]
         public void RemoteErrorAndAuditRecordReachTheService()
         {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            File.WriteAllText(config, "<configuration><MW><General><add key=\"RemotingPort\" value=\"" + port + "\" /></General></MW></configuration>");
-
-            var host = (Host)domain.CreateInstanceAndUnwrap(typeof(Host).Assembly.FullName, typeof(Host).FullName);
+            var host = HostOnAFreePort();
             Assert.Equal("E10006|agent failed|disk|True", host.Run(config));
         }
 
         [Fact]
         public void AnAuditRecordReachesTheServiceStartedAfterAFailedWrite()
         {
+            var host = HostOnAFreePort();
+            Assert.Equal("False|True", host.AuditBeforeAndAfterStart(config));
+        }
+
+        /// <summary>The remoting host in its own domain, with a config that puts the service on a free port.</summary>
+        private Host HostOnAFreePort()
+        {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
             int port = ((IPEndPoint)listener.LocalEndpoint).Port;
             listener.Stop();
             File.WriteAllText(config, "<configuration><MW><General><add key=\"RemotingPort\" value=\"" + port + "\" /></General></MW></configuration>");
-
-            var host = (Host)domain.CreateInstanceAndUnwrap(typeof(Host).Assembly.FullName, typeof(Host).FullName);
-            Assert.Equal("False|True", host.AuditBeforeAndAfterStart(config));
+            return (Host)domain.CreateInstanceAndUnwrap(typeof(Host).Assembly.FullName, typeof(Host).FullName);
         }
 
         public void Dispose()
