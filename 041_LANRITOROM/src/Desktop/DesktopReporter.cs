@@ -805,24 +805,7 @@ namespace LANRITOR.OM.Desktop
                     worker.Cancel();
                 }
             }
-            GetDesktopServers(); // some desktops may have opened/closed a session
-
-            foreach (var item in m_omdesktopServers)
-            {
-                try
-                {
-                    item.Value.CancelPatchNotifications();
-                }
-                catch (System.TimeoutException tex)
-                {
-                    logger.WarnFormat("RequestPermission : TimeoutException({0})", tex.Message);
-                }
-                catch (System.ServiceModel.CommunicationException cex)
-                {
-                    Interlocked.Exchange(ref m_sessionChangeEvent, 1); // Recall, something went wrong, re-try on next SendStatus
-                    logger.ErrorFormat("RequestPermission : CommunicationException({0})", cex.Message);
-                }
-            }
+            CancelPatchNotifications(); // some desktops may have opened/closed a session
 
 			return ucResult;
 		}       
@@ -924,24 +907,7 @@ namespace LANRITOR.OM.Desktop
                     worker.Cancel();
                 }
             }
-            GetDesktopServers(); // some desktops may have opened/closed a session
-
-            foreach (var item in m_omdesktopServers)
-            {
-                try
-                {
-                    item.Value.CancelPatchNotifications();
-                }
-                catch (System.TimeoutException tex)
-                {
-                    logger.WarnFormat("NotifyRebootRequired : TimeoutException({0})", tex.Message);
-                }
-                catch (System.ServiceModel.CommunicationException cex)
-                {
-                    Interlocked.Exchange(ref m_sessionChangeEvent, 1); // Recall, something went wrong, re-try on next SendStatus
-                    logger.ErrorFormat("NotifyRebootRequired : CommunicationException({0})", cex.Message);
-                }
-            }
+            CancelPatchNotifications(); // some desktops may have opened/closed a session
 
 			return ucResult;
 		}
