@@ -559,7 +559,7 @@ namespace LANRITOR.Common
 
             if (patchSchedule.DateOfMonth == 29)
             {
-                //special case for c ref defect# 14700
+                //special case: 29 stands for the last day of the month
                 dateOfMonth = (byte)DateTime.DaysInMonth(nextMonthDate.Year, nextMonthDate.Month);
             }
             // The result is midnight; callers add the scheduled hour themselves.
