@@ -9,8 +9,7 @@ namespace LANRITOR.Common
         {
             get
             {
-                var x = (ThreadPoolConfigurationCollection)this["ThreadPoolConfiguration"];
-                return x;
+                return (ThreadPoolConfigurationCollection)this["ThreadPoolConfiguration"];
             }
         }
     }
