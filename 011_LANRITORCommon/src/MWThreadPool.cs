@@ -502,7 +502,7 @@ namespace LANRITOR.Common
                             Queue<WorkItem> aQueue = new Queue<WorkItem>();
 
                             IEnumerator<WorkItem> jobs =
-                                (IEnumerator<WorkItem>)jobQueue.GetEnumerator();
+                                jobQueue.GetEnumerator();
 
                             while (jobs.MoveNext())
                             {

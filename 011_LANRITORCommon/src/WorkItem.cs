@@ -96,7 +96,7 @@ namespace LANRITOR.Common
                 MethodInfo internalPreserveStackTrace = typeof(Exception).GetMethod(
                    "InternalPreserveStackTrace",
                    BindingFlags.Instance | BindingFlags.NonPublic);
-                internalPreserveStackTrace.Invoke((object)this.workItemException, null);
+                internalPreserveStackTrace.Invoke(this.workItemException, null);
                 throw this.workItemException;
             }
         }
