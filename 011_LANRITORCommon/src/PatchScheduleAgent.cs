@@ -63,7 +63,7 @@ namespace LANRITOR.Common
                     return new WSUSCompatibleSchedule()
                     {
                         ScheduledDay = GetNextScheduledDayForWeeklyScheduleWithSixHoursBuffer(),
-                        ScheduleTime = (int)patchSchedule.ScheduleTime,
+                        ScheduleTime = patchSchedule.ScheduleTime,
                         NextRunTime = GetNextScheduleInstallTime()
                     };
                 } else if (patchSchedule.ScheduleType == PatchScheduleType.MonthlyByDate  )
@@ -77,7 +77,7 @@ namespace LANRITOR.Common
                         return new WSUSCompatibleSchedule()
                         {
                             ScheduledDay = ScheduledDate.DayOfWeek.ToScheduledInstallDay(),
-                            ScheduleTime = (int)patchSchedule.ScheduleTime,
+                            ScheduleTime = patchSchedule.ScheduleTime,
                             NextRunTime = GetNextScheduleInstallTime()
                         };
                     } else
@@ -87,7 +87,7 @@ namespace LANRITOR.Common
                         return  new WSUSCompatibleSchedule()
                         {
                             ScheduledDay = currentDateTime.CurrentDateTime.AddDays(DAYS_THRESHOLD_FOR_MONTHLY_SCHEDULES).DayOfWeek.ToScheduledInstallDay(),
-                            ScheduleTime = (int)patchSchedule.ScheduleTime,
+                            ScheduleTime = patchSchedule.ScheduleTime,
                             NextRunTime = GetNextScheduleInstallTime()
                         };
 
@@ -103,7 +103,7 @@ namespace LANRITOR.Common
                         return new WSUSCompatibleSchedule()
                         {
                             ScheduledDay = ScheduledDate.DayOfWeek.ToScheduledInstallDay(),
-                            ScheduleTime = (int)patchSchedule.ScheduleTime,
+                            ScheduleTime = patchSchedule.ScheduleTime,
                             NextRunTime = GetNextScheduleInstallTime()
                         };
                     }
@@ -112,7 +112,7 @@ namespace LANRITOR.Common
                         return new WSUSCompatibleSchedule()
                         {
                             ScheduledDay = currentDateTime.CurrentDateTime.AddDays(DAYS_THRESHOLD_FOR_MONTHLY_SCHEDULES).DayOfWeek.ToScheduledInstallDay(),
-                            ScheduleTime = (int)patchSchedule.ScheduleTime,
+                            ScheduleTime = patchSchedule.ScheduleTime,
                             NextRunTime = GetNextScheduleInstallTime()
                         };
 
@@ -130,7 +130,7 @@ namespace LANRITOR.Common
                     return new WSUSCompatibleSchedule()
                            {
                                ScheduledDay = ScheduledInstallDay.Everyday,
-                               ScheduleTime = (int)patchSchedule.ScheduleTime,
+                               ScheduleTime = patchSchedule.ScheduleTime,
                                NextRunTime = GetNextScheduleInstallTime()
                            };                    
                 }
@@ -139,7 +139,7 @@ namespace LANRITOR.Common
                     return new WSUSCompatibleSchedule()
                         {
                            ScheduledDay = patchSchedule.GetScheduledDayForOnceAWeekSchedule(),
-                            ScheduleTime = (int)patchSchedule.ScheduleTime,
+                            ScheduleTime = patchSchedule.ScheduleTime,
                             NextRunTime = GetNextScheduleInstallTime()
                         };                        
                 }
@@ -307,7 +307,7 @@ namespace LANRITOR.Common
             if (ScheduledDay == DayNow)
             {
                 TimeSpan currentTime = new TimeSpan(currentDateTime.CurrentDateTime.Hour, 0, 0);
-                TimeSpan patchScheduleTime = new TimeSpan((int)patchSchedule.ScheduleTime, 0, 0);
+                TimeSpan patchScheduleTime = new TimeSpan(patchSchedule.ScheduleTime, 0, 0);
 
 
                 // Hours are compared with the minutes dropped, so for the whole scheduled hour
@@ -375,7 +375,7 @@ namespace LANRITOR.Common
             // minutes past the hour have already elapsed.
             if ( ScheduledDay == DayNow && currentDateTime.CurrentDateTime.Hour  <= patchSchedule.ScheduleTime)
             {
-                return currentDateTime.CurrentDateTime.Date.AddHours((int)patchSchedule.ScheduleTime);  
+                return currentDateTime.CurrentDateTime.Date.AddHours(patchSchedule.ScheduleTime);  
             }
               
             int daysFromNow; 
@@ -646,7 +646,7 @@ namespace LANRITOR.Common
                 // At or after the scheduled hour today, today's run is the previous one.
                 if (currentDateTime.CurrentDateTime.Hour >= patchSchedule.ScheduleTime)
                 {
-                    return currentDateTime.CurrentDateTime.Date.AddHours((int)patchSchedule.ScheduleTime);
+                    return currentDateTime.CurrentDateTime.Date.AddHours(patchSchedule.ScheduleTime);
                 }
                 else
                 {
