@@ -326,7 +326,7 @@ namespace LANRITOR.Common.Configuration
 			}
 			else
 			{
-				result = 0; //nothing to do and no errors were encountered.
+				result = (int)XmlDocumentStatus.OK; //nothing to do and no errors were encountered.
 			}
 
 			return result;
