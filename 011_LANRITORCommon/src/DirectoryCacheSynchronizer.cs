@@ -105,8 +105,7 @@ namespace LANRITOR.Common
         {
             // An existing directory is reused but emptied of its top-level files.
             CreateDirectory(objectName);
-            SynchObjectInfo dirInfo = CreateSynchObjectInfo(objectName);
-            return dirInfo;
+            return CreateSynchObjectInfo(objectName);
         }
 
        

@@ -94,8 +94,7 @@ namespace LANRITOR.Common
 
         protected override SynchObjectInfo CreateSynchObjInfoAndObjectIfNeeded(string objectName)
         {            
-            SynchObjectInfo dirInfo = CreateSynchObjectInfo(objectName);
-            return dirInfo;
+            return CreateSynchObjectInfo(objectName);
         }
 
 

@@ -60,8 +60,7 @@ namespace LANRITOR.Common
             var serializer = new XmlSerializer(typeof(SearchOptions));
             using (var reader = new StringReader(xml))
             {
-                var searchOptions = (SearchOptions)serializer.Deserialize(reader);
-                return searchOptions;
+                return (SearchOptions)serializer.Deserialize(reader);
             }
         }
 

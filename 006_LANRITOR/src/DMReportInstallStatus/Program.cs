@@ -268,8 +268,7 @@ namespace DMReportInstallStatus
             AddElementEntry(xmlDoc, "LastError", LastError.ToString());
             AddElementEntry(xmlDoc, "InstallStatus", InstallStatus.ToString());
 
-            string strPostData = xmlDoc.InnerXml;
-            return strPostData;
+            return xmlDoc.InnerXml;
         }
 
         private static void AddElementEntry(XmlDocument xmlDoc, string name, string value)

@@ -162,8 +162,7 @@ namespace LANRITOR.Common.AttributeBasedAlert
                 string alertType = tokens[1];
 
                 // Matching ignores case, so "av" and "AV" give the same enum value.
-                AlertType decoddedAlertType = (AlertType)Enum.Parse(typeof(AlertType),alertType, true);
-                return decoddedAlertType;
+                return (AlertType)Enum.Parse(typeof(AlertType),alertType, true);
             }
         }
 

@@ -32,9 +32,7 @@ namespace LANRITOR.Common.OMInstall
             }
 
             // When no resource name matches, a null name is passed here.
-            Stream resourceStream = executingAssembly.GetManifestResourceStream(argMatchingResource);
-
-            return resourceStream;
+            return executingAssembly.GetManifestResourceStream(argMatchingResource);
         }
 
         public static Stream GetOmlDesktopXml()
@@ -53,9 +51,7 @@ namespace LANRITOR.Common.OMInstall
                 }
             }
 
-            Stream resourceStream = executingAssembly.GetManifestResourceStream(argMatchingResource);
-
-            return resourceStream;
+            return executingAssembly.GetManifestResourceStream(argMatchingResource);
         }
 
         /// <summary>

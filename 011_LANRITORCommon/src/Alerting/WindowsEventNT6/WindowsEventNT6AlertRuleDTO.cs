@@ -369,8 +369,7 @@ namespace LANRITOR.Common.Alerting.WindowsEventNT6
 
             // Whatever SearchOptions.FromXmlString returns for this string is used as is.
             SearchOptions searchOptions = SearchOptions.FromXmlString(alertRuleSearchOptionsXML);
-            WindowsEventNT6AlertRuleDTO dto = new WindowsEventNT6AlertRuleDTO(eventLog, eventSource, eventSourceOperatorValue, eventID, eventIDOperatorValue, eventLevel, eventLevelOperatorValue, searchOptions, alertRuleOccurrenceThreshold);
-            return dto;
+            return new WindowsEventNT6AlertRuleDTO(eventLog, eventSource, eventSourceOperatorValue, eventID, eventIDOperatorValue, eventLevel, eventLevelOperatorValue, searchOptions, alertRuleOccurrenceThreshold);
         }
 
         private static void ExtractDataFromXmlElement(XElement xElement, out WindowsEventOperatorOption eventOperatorOption, out bool isValueNull, out string elementValue)
