@@ -157,7 +157,7 @@ namespace LANRITOR.Common.WindowsEvent
                 datatable.Columns.Add(column);
 
                 // The occurrence column names are inline literals and must stay in step with the
-                // same strings in AddOMWindowsEventNT6RaiseAlertSchema and
+                // same strings in AddOMWindowsEventNT6RaiseAlertRow and
                 // DoesDataTableContainOccurrenceInfo.
                 column = new DataColumn("EventOccurrencesCount", typeof(int));
                 column.AllowDBNull = true;
@@ -188,10 +188,10 @@ namespace LANRITOR.Common.WindowsEvent
                 return datatable;
             }
             /// <summary>
-            /// Adds a row despite the name. The ref is not reassigned here. Optional columns are
+            /// Adds a row. The ref is not reassigned here. Optional columns are
             /// written only if present, so tables missing them still accept rows.
             /// </summary>
-            public static void AddOMWindowsEventNT6RaiseAlertSchema(ref DataTable omWindowsEventNT6RaiseAlert,
+            public static void AddOMWindowsEventNT6RaiseAlertRow(ref DataTable omWindowsEventNT6RaiseAlert,
                 int alertRuleID, int deviceID, DateTime timeOfAlert, DateTime timeOfEvent,
                 string eventLog, string eventSource, int? eventID, Int16? eventLevel,
                 MWWindowsEventCollectionMethod? collectionMethod, string eventDetails, Int32? eventOccurrenceCount,

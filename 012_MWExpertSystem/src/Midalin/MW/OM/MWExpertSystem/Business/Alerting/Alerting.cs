@@ -128,7 +128,7 @@ namespace Midalin.MW.OM.MWExpertSystem.Business.Alerting
                     windowsEventNT6DataProvider.AddWindowsEventNT6Alert(Guid.NewGuid(), rule.Key, dataPoint.DeviceID, ev.MWCollectionMethod, ev.TimeWritten, ev.Log, ev.Source, ev.EventID, ev.Level, ev.Message, trackerType);
                     DataTable raise = WindowsEventSchema.WindowsEventNT6RaiseAlert.GetOMWindowsEventNT6RaiseAlertSchema((int)AlertType.WindowsEventNT6, rule.Key, dataPoint.DeviceID);
                     AlertRuleOccurrenceThresholdDefinition threshold = rule.Value.AlertRuleOccurrenceThreshold;
-                    WindowsEventSchema.WindowsEventNT6RaiseAlert.AddOMWindowsEventNT6RaiseAlertSchema(ref raise, rule.Key, dataPoint.DeviceID, DateTime.UtcNow, ev.TimeWritten.ToUniversalTime(),
+                    WindowsEventSchema.WindowsEventNT6RaiseAlert.AddOMWindowsEventNT6RaiseAlertRow(ref raise, rule.Key, dataPoint.DeviceID, DateTime.UtcNow, ev.TimeWritten.ToUniversalTime(),
                         ev.Log, ev.Source, ev.EventID, ev.Level, ev.MWCollectionMethod, ev.Message,
                         threshold != null ? threshold.OccurrencesThreshold : (int?)null, threshold != null ? threshold.OccurrencesThresholdIntervalInMins : (int?)null,
                         result != null ? result.FirstOccurrence : (DateTime?)null, result != null ? result.LastOccurrence : (DateTime?)null,
