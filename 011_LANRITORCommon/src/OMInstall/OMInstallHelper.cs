@@ -31,7 +31,7 @@ namespace LANRITOR.Common.OMInstall
                 if (IsIE8())
                 {
                     SetAllowCookiesForIE8ForCurrentUser();
-                    DisableIE8WelcomeWizardForCurrentUser();
+                    DisableIE8WelcomeWizardForAllUsers();
                 }
                 SetAllowOthersForCurrentUser();
                 RemoveWarnOnHTTPSToHTTPRedirectForCurrentUser();
@@ -197,10 +197,10 @@ namespace LANRITOR.Common.OMInstall
         }
 
         /// <summary>
-        /// Despite the name, this writes to the machine-wide policy hive, so it needs write access
+        /// This writes to the machine-wide policy hive, so it needs write access
         /// to HKLM.
         /// </summary>
-        private static void DisableIE8WelcomeWizardForCurrentUser()
+        private static void DisableIE8WelcomeWizardForAllUsers()
         {
             string key1 = @"Software\Policies\Microsoft";
             string key2 = key1 + @"\Internet Explorer";
