@@ -522,10 +522,7 @@ namespace LANRITOR.DataAccess.Sql
             parms.Add(CreateParameter("@ChecksumInput", xmlChecksumInput));
 
             SqlDataProvider dp = new SqlDataProvider();
-            DataSet dataSet = dp.ExecuteDataset(CommandType.StoredProcedure, "[dbo].[ManagedElement_LoadFromXML]", parms.ToArray());
-
-
-            return dataSet;
+            return dp.ExecuteDataset(CommandType.StoredProcedure, "[dbo].[ManagedElement_LoadFromXML]", parms.ToArray());
         }
 
         public List<ManagedElementSpecification> GetManagedElementsByType(string schemaName, string tableName)

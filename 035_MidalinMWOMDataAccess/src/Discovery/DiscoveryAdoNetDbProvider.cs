@@ -123,8 +123,7 @@ namespace Midalin.MW.OM.DataAccess.Discovery
                 parms.Add(SqlHelperGeneric.CreateDbParameter("@IsLocal", SqlDbType.Bit, discoveryDevice.IsLocal));
 
             ParameterizedQuery query = new ParameterizedQuery(sql, parms.ToArray());
-            int retval = SqlHelperGeneric.ExecuteNonQuery(query);
-            return retval;
+            return SqlHelperGeneric.ExecuteNonQuery(query);
         }
 
         /// <summary>
@@ -274,8 +273,7 @@ namespace Midalin.MW.OM.DataAccess.Discovery
             parms.Add(SqlHelperGeneric.CreateDbParameterNVarchar("@EndpointCreator", 50, discoveryIpAddress.EndpointCreator));
 
             ParameterizedQuery query = new ParameterizedQuery(sql, parms.ToArray());
-            int retval = SqlHelperGeneric.ExecuteNonQuery(query);
-            return retval;
+            return SqlHelperGeneric.ExecuteNonQuery(query);
         }
 
         /// <summary>

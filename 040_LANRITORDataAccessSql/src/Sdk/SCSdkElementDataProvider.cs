@@ -23,8 +23,7 @@ namespace LANRITOR.DataAccess.Sql.Sdk
             }
             else
             {
-                SqlParameter parameter = new SqlParameter(name, value);
-                return parameter;
+                return new SqlParameter(name, value);
             }
         }
 
