@@ -54,7 +54,7 @@ namespace System.Data.SqlServerCe
         public override int ExecuteNonQuery() { using (var c = CreateInner()) return c.ExecuteNonQuery(); }
         // SQLite computes integer expressions (MaxPackageID + 1, COUNT(*)) as 64-bit, where SQL
         // Server Compact gives int; a value that fits is handed back as int.
-        public override object ExecuteScalar() { using (var c = CreateInner()) { object v = c.ExecuteScalar(); return v is long l && l >= int.MinValue && l <= int.MaxValue ? (object)(int)l : v; } }
+        public override object ExecuteScalar() { using (var c = CreateInner()) { object v = c.ExecuteScalar(); return v is long l && l >= int.MinValue && l <= int.MaxValue ? (int)l : v; } }
         protected override DbDataReader ExecuteDbDataReader(CommandBehavior behavior) { return CreateInner().ExecuteReader(behavior); }
         public SqlCeResultSet ExecuteResultSet(ResultSetOptions options) { return new SqlCeResultSet(CreateInner().ExecuteReader()); }
     }

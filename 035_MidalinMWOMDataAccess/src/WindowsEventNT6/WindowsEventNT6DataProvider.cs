@@ -48,7 +48,7 @@ namespace Midalin.MW.OM.DataAccess.WindowsEventNT6
                     eventBookmarkDTO.LastCollectTime = winEventMonitoringBookmark.LastWindowsEventTimeRecordedInTicks != null
                         ? new DateTime((long)winEventMonitoringBookmark.LastWindowsEventTimeRecordedInTicks)
                         : winEventMonitoringBookmark.LastWindowsEventTimeRecorded != null
-                        ? winEventMonitoringBookmark.LastWindowsEventTimeRecorded : (DateTime?)null;
+                        ? winEventMonitoringBookmark.LastWindowsEventTimeRecorded : null;
 
                     eventBookmarkDTO.LastRecordID = winEventMonitoringBookmark.LastWindowsEventRecordID != null
                         ? (long)winEventMonitoringBookmark.LastWindowsEventRecordID : (long?)null;
