@@ -31,8 +31,8 @@ namespace Midalin.MW.OM.DataAccess.Discovery
         private DiscoveryDevice FillDiscoveryDevice(DataRow row)
         {
             DiscoveryDevice x = new DiscoveryDevice();
-            object x2 = x;
-            DbMetadataHelper.AssignAtrributeValues(ref x2, x.GetType(), row);
+            object dto = x;
+            DbMetadataHelper.AssignAtrributeValues(ref dto, x.GetType(), row);
             return x;
         }
         /// <summary>
@@ -176,8 +176,8 @@ namespace Midalin.MW.OM.DataAccess.Discovery
         private DiscoveryIpAddress FillDiscoveryIpAddress(DataRow row)
         {
             DiscoveryIpAddress x = new DiscoveryIpAddress();
-            object x2 = x;
-            DbMetadataHelper.AssignAtrributeValues(ref x2, x.GetType(), row);
+            object dto = x;
+            DbMetadataHelper.AssignAtrributeValues(ref dto, x.GetType(), row);
             return x;
         }
         /// <summary>
@@ -352,8 +352,8 @@ namespace Midalin.MW.OM.DataAccess.Discovery
                     // A fresh DTO is filled, so no field of the probe object is carried into the
                     // result.
                     DiscoveryScanResult res = new DiscoveryScanResult();
-                    object res2 = res;
-                    DbMetadataHelper.AssignAtrributeValues(ref res2, res.GetType(), row);
+                    object dto = res;
+                    DbMetadataHelper.AssignAtrributeValues(ref dto, res.GetType(), row);
                     retval = res;
                     break;
                 }
@@ -397,8 +397,8 @@ namespace Midalin.MW.OM.DataAccess.Discovery
                 foreach (DataRow row in table.Rows)
                 {
                     DiscoveryIpAddressProtocolTiming res = new DiscoveryIpAddressProtocolTiming();
-                    object res2 = res;
-                    DbMetadataHelper.AssignAtrributeValues(ref res2, res.GetType(), row);
+                    object dto = res;
+                    DbMetadataHelper.AssignAtrributeValues(ref dto, res.GetType(), row);
                     retval = res;
                     break;
                 }
@@ -411,8 +411,8 @@ namespace Midalin.MW.OM.DataAccess.Discovery
         private DiscoveryDiscoveredIpAddress FillDiscoveryDiscoveredIpAddress(DataRow row)
         {
             DiscoveryDiscoveredIpAddress x = new DiscoveryDiscoveredIpAddress();
-            object x2 = x;
-            DbMetadataHelper.AssignAtrributeValues(ref x2, x.GetType(), row);
+            object dto = x;
+            DbMetadataHelper.AssignAtrributeValues(ref dto, x.GetType(), row);
             return x;
         }
         /// <summary>
@@ -575,8 +575,8 @@ namespace Midalin.MW.OM.DataAccess.Discovery
                 foreach (DataRow row in table.Rows)
                 {
                     DiscoveryDeviceSshData res = new DiscoveryDeviceSshData();
-                    object res2 = res;
-                    DbMetadataHelper.AssignAtrributeValues(ref res2, res.GetType(), row);
+                    object dto = res;
+                    DbMetadataHelper.AssignAtrributeValues(ref dto, res.GetType(), row);
                     retval = res;
                     break;
                 }
@@ -622,8 +622,8 @@ namespace Midalin.MW.OM.DataAccess.Discovery
         private DiscoveryDeviceSshNetworkAdapter FillDiscoveryDeviceSshNetworkAdapter(DataRow row)
         {
             DiscoveryDeviceSshNetworkAdapter x = new DiscoveryDeviceSshNetworkAdapter();
-            object x2 = x;
-            DbMetadataHelper.AssignAtrributeValues(ref x2, x.GetType(), row);
+            object dto = x;
+            DbMetadataHelper.AssignAtrributeValues(ref dto, x.GetType(), row);
             return x;
         }
 
@@ -690,8 +690,8 @@ namespace Midalin.MW.OM.DataAccess.Discovery
         private DiscoveryDeviceDnsData FillDiscoveryDeviceDnsData(DataRow row)
         {
             DiscoveryDeviceDnsData x = new DiscoveryDeviceDnsData();
-            object x2 = x;
-            DbMetadataHelper.AssignAtrributeValues(ref x2, x.GetType(), row);
+            object dto = x;
+            DbMetadataHelper.AssignAtrributeValues(ref dto, x.GetType(), row);
             return x;
         }
 
@@ -748,8 +748,8 @@ namespace Midalin.MW.OM.DataAccess.Discovery
         private DiscoveryIpAddressDnsValidatedName FillDiscoveryIpAddressDnsValidatedName(DataRow row)
         {
             DiscoveryIpAddressDnsValidatedName x = new DiscoveryIpAddressDnsValidatedName();
-            object x2 = x;
-            DbMetadataHelper.AssignAtrributeValues(ref x2, x.GetType(), row);
+            object dto = x;
+            DbMetadataHelper.AssignAtrributeValues(ref dto, x.GetType(), row);
             return x;
         }
 
@@ -805,8 +805,8 @@ namespace Midalin.MW.OM.DataAccess.Discovery
         private DiscoveryIpAddressDnsReverseLookupName FillDiscoveryIpAddressDnsReverseLookupName(DataRow row)
         {
             DiscoveryIpAddressDnsReverseLookupName x = new DiscoveryIpAddressDnsReverseLookupName();
-            object x2 = x;
-            DbMetadataHelper.AssignAtrributeValues(ref x2, x.GetType(), row);
+            object dto = x;
+            DbMetadataHelper.AssignAtrributeValues(ref dto, x.GetType(), row);
             return x;
         }
 
@@ -847,8 +847,8 @@ namespace Midalin.MW.OM.DataAccess.Discovery
                 foreach (DataRow row in table.Rows)
                 {
                     DiscoveryIpAddressSshResponse res = new DiscoveryIpAddressSshResponse();
-                    object res2 = res;
-                    DbMetadataHelper.AssignAtrributeValues(ref res2, res.GetType(), row);
+                    object dto = res;
+                    DbMetadataHelper.AssignAtrributeValues(ref dto, res.GetType(), row);
                     retval = res;
                     break;
                 }
@@ -916,9 +916,9 @@ namespace Midalin.MW.OM.DataAccess.Discovery
                     queryList.Add(SqlHelperGeneric.GenerateInsertQueryFromDtoObject(ip));
                 }
 
-                foreach (DiscoveryIpAddressZeroConfProperty addy in zeroconfResponse.Properties)
+                foreach (DiscoveryIpAddressZeroConfProperty property in zeroconfResponse.Properties)
                 {
-                    queryList.Add(SqlHelperGeneric.GenerateInsertQueryFromDtoObject(addy));
+                    queryList.Add(SqlHelperGeneric.GenerateInsertQueryFromDtoObject(property));
                 }
 
             }
@@ -945,8 +945,8 @@ namespace Midalin.MW.OM.DataAccess.Discovery
                 foreach (DataRow row in table.Rows)
                 {
                     DiscoveryIpAddressZeroConfResponse res = new DiscoveryIpAddressZeroConfResponse();
-                    object res2 = res;
-                    DbMetadataHelper.AssignAtrributeValues(ref res2, res.GetType(), row);
+                    object dto = res;
+                    DbMetadataHelper.AssignAtrributeValues(ref dto, res.GetType(), row);
 
                     // fill properties
                     res.Properties = GetDiscoveryIpAddressZeroConfProperties(res.Address, res.ServiceName, res.HostName);
@@ -986,8 +986,8 @@ namespace Midalin.MW.OM.DataAccess.Discovery
         private DiscoveryIpAddressZeroConfIp FillDiscoveryIpAddressZeroConfIp(DataRow row)
         {
             DiscoveryIpAddressZeroConfIp x = new DiscoveryIpAddressZeroConfIp();
-            object x2 = x;
-            DbMetadataHelper.AssignAtrributeValues(ref x2, x.GetType(), row);
+            object dto = x;
+            DbMetadataHelper.AssignAtrributeValues(ref dto, x.GetType(), row);
             return x;
         }
 
@@ -1019,8 +1019,8 @@ namespace Midalin.MW.OM.DataAccess.Discovery
         private DiscoveryIpAddressZeroConfProperty FillDiscoveryIpAddressZeroConfProperty(DataRow row)
         {
             DiscoveryIpAddressZeroConfProperty x = new DiscoveryIpAddressZeroConfProperty();
-            object x2 = x;
-            DbMetadataHelper.AssignAtrributeValues(ref x2, x.GetType(), row);
+            object dto = x;
+            DbMetadataHelper.AssignAtrributeValues(ref dto, x.GetType(), row);
             return x;
         }
 
@@ -1061,8 +1061,8 @@ namespace Midalin.MW.OM.DataAccess.Discovery
                 foreach (DataRow row in table.Rows)
                 {
                     DiscoveryDeviceADComputerEntry res = new DiscoveryDeviceADComputerEntry();
-                    object res2 = res;
-                    DbMetadataHelper.AssignAtrributeValues(ref res2, res.GetType(), row);
+                    object dto = res;
+                    DbMetadataHelper.AssignAtrributeValues(ref dto, res.GetType(), row);
                     retval = res;
                     break;
                 }
@@ -1105,8 +1105,8 @@ namespace Midalin.MW.OM.DataAccess.Discovery
                 foreach (DataRow row in table.Rows)
                 {
                     DiscoveryDeviceAfpResponse res = new DiscoveryDeviceAfpResponse();
-                    object res2 = res;
-                    DbMetadataHelper.AssignAtrributeValues(ref res2, res.GetType(), row);
+                    object dto = res;
+                    DbMetadataHelper.AssignAtrributeValues(ref dto, res.GetType(), row);
                     retval = res;
                     break;
                 }
@@ -1149,8 +1149,8 @@ namespace Midalin.MW.OM.DataAccess.Discovery
                 foreach (DataRow row in table.Rows)
                 {
                     DiscoveryDeviceNetbiosData res = new DiscoveryDeviceNetbiosData();
-                    object res2 = res;
-                    DbMetadataHelper.AssignAtrributeValues(ref res2, res.GetType(), row);
+                    object dto = res;
+                    DbMetadataHelper.AssignAtrributeValues(ref dto, res.GetType(), row);
                     retval = res;
                     break;
                 }
@@ -1172,9 +1172,9 @@ namespace Midalin.MW.OM.DataAccess.Discovery
             ParameterizedQueryList queryList = new ParameterizedQueryList();
 
             // delete any existing records first
-            DiscoveryDevicePortInfo sdhr = new DiscoveryDevicePortInfo();
-            sdhr.DeviceGuid = deviceGuid;
-            queryList.Add(SqlHelperGeneric.GenerateDeleteQueryByParentTablePk(sdhr));
+            DiscoveryDevicePortInfo ddpi = new DiscoveryDevicePortInfo();
+            ddpi.DeviceGuid = deviceGuid;
+            queryList.Add(SqlHelperGeneric.GenerateDeleteQueryByParentTablePk(ddpi));
 
             foreach (DiscoveryDevicePortInfo portInfo in portInfoList)
             {
@@ -1211,8 +1211,8 @@ namespace Midalin.MW.OM.DataAccess.Discovery
         private DiscoveryDevicePortInfo FillDiscoveryDevicePortInfo(DataRow row)
         {
             DiscoveryDevicePortInfo x = new DiscoveryDevicePortInfo();
-            object x2 = x;
-            DbMetadataHelper.AssignAtrributeValues(ref x2, x.GetType(), row);
+            object dto = x;
+            DbMetadataHelper.AssignAtrributeValues(ref dto, x.GetType(), row);
             return x;
         }
 
@@ -1251,8 +1251,8 @@ namespace Midalin.MW.OM.DataAccess.Discovery
                 foreach (DataRow row in table.Rows)
                 {
                     DiscoveryDeviceSmbData res = new DiscoveryDeviceSmbData();
-                    object res2 = res;
-                    DbMetadataHelper.AssignAtrributeValues(ref res2, res.GetType(), row);
+                    object dto = res;
+                    DbMetadataHelper.AssignAtrributeValues(ref dto, res.GetType(), row);
                     retval = res;
                     break;
                 }
@@ -1332,8 +1332,8 @@ namespace Midalin.MW.OM.DataAccess.Discovery
                 foreach (DataRow row in table.Rows)
                 {
                     DiscoveryDeviceSnmpData res = new DiscoveryDeviceSnmpData();
-                    object res2 = res;
-                    DbMetadataHelper.AssignAtrributeValues(ref res2, res.GetType(), row);
+                    object dto = res;
+                    DbMetadataHelper.AssignAtrributeValues(ref dto, res.GetType(), row);
                     retval = res;
                     break;
                 }
@@ -1369,8 +1369,8 @@ namespace Midalin.MW.OM.DataAccess.Discovery
         private DiscoveryDeviceSnmpNetworkAdapter FillDiscoveryDeviceSnmpNetworkAdapter(DataRow row)
         {
             DiscoveryDeviceSnmpNetworkAdapter x = new DiscoveryDeviceSnmpNetworkAdapter();
-            object x2 = x;
-            DbMetadataHelper.AssignAtrributeValues(ref x2, x.GetType(), row);
+            object dto = x;
+            DbMetadataHelper.AssignAtrributeValues(ref dto, x.GetType(), row);
             return x;
         }
 
@@ -1400,8 +1400,8 @@ namespace Midalin.MW.OM.DataAccess.Discovery
         private DiscoveryDeviceSnmpOid FillDiscoveryDeviceSnmpOid(DataRow row)
         {
             DiscoveryDeviceSnmpOid x = new DiscoveryDeviceSnmpOid();
-            object x2 = x;
-            DbMetadataHelper.AssignAtrributeValues(ref x2, x.GetType(), row);
+            object dto = x;
+            DbMetadataHelper.AssignAtrributeValues(ref dto, x.GetType(), row);
             return x;
         }
 
@@ -1445,9 +1445,9 @@ namespace Midalin.MW.OM.DataAccess.Discovery
                 parms.Add(SqlHelperGeneric.CreateDbParameterNVarchar("@ServiceName", 50, zeroconfResponse.ServiceName));
                 queryList.Add(new ParameterizedQuery(sql, parms.ToArray()));
 
-                foreach (DiscoveryDeviceZeroConfProperty addy in zeroconfResponse.Properties)
+                foreach (DiscoveryDeviceZeroConfProperty property in zeroconfResponse.Properties)
                 {
-                    queryList.Add(SqlHelperGeneric.GenerateInsertQueryFromDtoObject(addy));
+                    queryList.Add(SqlHelperGeneric.GenerateInsertQueryFromDtoObject(property));
                 }
             }
 
@@ -1474,8 +1474,8 @@ namespace Midalin.MW.OM.DataAccess.Discovery
                 foreach (DataRow row in table.Rows)
                 {
                     DiscoveryDeviceZeroConfResponse res = new DiscoveryDeviceZeroConfResponse();
-                    object res2 = res;
-                    DbMetadataHelper.AssignAtrributeValues(ref res2, res.GetType(), row);
+                    object dto = res;
+                    DbMetadataHelper.AssignAtrributeValues(ref dto, res.GetType(), row);
 
                     // fill properties
                     res.Properties = GetDiscoveryDeviceZeroConfPropertyByDeviceGuidAndServiceName(deviceGuid, res.ServiceName);
@@ -1513,8 +1513,8 @@ namespace Midalin.MW.OM.DataAccess.Discovery
         private DiscoveryDeviceZeroConfProperty FillDiscoveryDeviceZeroConfProperty(DataRow row)
         {
             DiscoveryDeviceZeroConfProperty x = new DiscoveryDeviceZeroConfProperty();
-            object x2 = x;
-            DbMetadataHelper.AssignAtrributeValues(ref x2, x.GetType(), row);
+            object dto = x;
+            DbMetadataHelper.AssignAtrributeValues(ref dto, x.GetType(), row);
             return x;
         }
 
@@ -1675,8 +1675,8 @@ namespace Midalin.MW.OM.DataAccess.Discovery
                 foreach (DataRow row in table.Rows)
                 {
                     DiscoveryDeviceWmiData res = new DiscoveryDeviceWmiData();
-                    object res2 = res;
-                    DbMetadataHelper.AssignAtrributeValues(ref res2, res.GetType(), row);
+                    object dto = res;
+                    DbMetadataHelper.AssignAtrributeValues(ref dto, res.GetType(), row);
                     retval = res;
                     break;
                 }
@@ -1723,8 +1723,8 @@ namespace Midalin.MW.OM.DataAccess.Discovery
         private DiscoveryDeviceWmiNetworkAdapter FillDiscoveryDeviceWmiNetworkAdapter(DataRow row)
         {
             DiscoveryDeviceWmiNetworkAdapter x = new DiscoveryDeviceWmiNetworkAdapter();
-            object x2 = x;
-            DbMetadataHelper.AssignAtrributeValues(ref x2, x.GetType(), row);
+            object dto = x;
+            DbMetadataHelper.AssignAtrributeValues(ref dto, x.GetType(), row);
             return x;
         }
 
