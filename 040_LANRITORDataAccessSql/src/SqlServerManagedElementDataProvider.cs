@@ -792,24 +792,24 @@ namespace LANRITOR.DataAccess.Sql
             foreach (DataRow row in managedElementTypeData.Tables[0].Rows)
             {
                 Guid met_guid = (Guid)(row["ManagedElementTypeGuid"]);
-                ManagedElementType dtt = new ManagedElementType(met_guid, (string)row["TypeName"], (bool)row["IsSingleInstance"], (bool)row["IsForSite"]);
+                ManagedElementType met = new ManagedElementType(met_guid, (string)row["TypeName"], (bool)row["IsSingleInstance"], (bool)row["IsForSite"]);
                 if (managedElementTypeData.Tables[0].Columns.Contains("TableName"))
                 {
-                    dtt.TableName = Utils.NormalizeDBValue<string>(row["TableName"]);
+                    met.TableName = Utils.NormalizeDBValue<string>(row["TableName"]);
                 }
                 if(managedElementTypeData.Tables[0].Columns.Contains("SchemaName"))
                 {
-                    dtt.SchemaName = Utils.NormalizeDBValue<string>(row["SchemaName"]);
+                    met.SchemaName = Utils.NormalizeDBValue<string>(row["SchemaName"]);
                 }
                 if(managedElementTypeData.Tables[0].Columns.Contains("ManagedElementGuidColumnName"))
                 {
-                    dtt.ManagedElementGuidColumnName = Utils.NormalizeDBValue<string>(row["ManagedElementGuidColumnName"]);
+                    met.ManagedElementGuidColumnName = Utils.NormalizeDBValue<string>(row["ManagedElementGuidColumnName"]);
                 }
 
                 // find any data that matches the guid
                 foreach (DataRow row_data in managedElementTypeData.Tables[1].Select(string.Format("ManagedElementTypeGuid = '{0}'", met_guid)))
                 {
-                    dtt.AddManagedElementAttributeType(new ManagedElementAttributeType((Guid)row_data["ManagedElementAttributeTypeGuid"],      
+                    met.AddManagedElementAttributeType(new ManagedElementAttributeType((Guid)row_data["ManagedElementAttributeTypeGuid"],      
 													                                   (Guid)row_data["ManagedElementTypeGuid"], 
                                                                                        (string)row_data["AttributeName"], 
                                                                                        (bool)row_data["IsKey"],
@@ -819,7 +819,7 @@ namespace LANRITOR.DataAccess.Sql
                                                                                        (string)row_data["SqlDataType"]));
                 }
 
-                results.Add(dtt);
+                results.Add(met);
             }
 
             return results;
