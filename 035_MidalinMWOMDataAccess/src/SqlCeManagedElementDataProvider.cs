@@ -17,7 +17,7 @@ namespace Midalin.MW.OM.DataAccess
         private const string SelectTypes = "SELECT * FROM [ManagedElementType]";
         private const string SelectAttributeTypes = "SELECT * FROM [ManagedElementAttributeType] WHERE [ManagedElementTypeGuid] IN (SELECT [ManagedElementTypeGuid] FROM [ManagedElementType]";
 
-        private static DbParameter P(string name, object value)
+        private static DbParameter Parameter(string name, object value)
         {
             return SqlHelperGeneric.CreateDbParameter(name, value);
         }
@@ -59,7 +59,7 @@ namespace Midalin.MW.OM.DataAccess
         public ManagedElementType GetManagedElementType(Guid managedElementTypeGuid)
         {
             List<ManagedElementType> metList = ReadTypes(" WHERE [ManagedElementTypeGuid] = @ManagedElementTypeGuid",
-                () => new[] { P("@ManagedElementTypeGuid", managedElementTypeGuid) });
+                () => new[] { Parameter("@ManagedElementTypeGuid", managedElementTypeGuid) });
             if (metList.Count == 0)
                 throw new ManagedElementTypeMissingException("Guid not found in ManagedElementType table: " + managedElementTypeGuid.ToString());
             return metList[0];
@@ -67,13 +67,13 @@ namespace Midalin.MW.OM.DataAccess
 
         public List<ManagedElementType> GetManagedElementTypes(string schemaName)
         {
-            return ReadTypes(" WHERE [SchemaName] = @SchemaName", () => new[] { P("@SchemaName", schemaName) });
+            return ReadTypes(" WHERE [SchemaName] = @SchemaName", () => new[] { Parameter("@SchemaName", schemaName) });
         }
 
         public ManagedElementType GetManagedElementType(string schemaName, string tableName)
         {
             List<ManagedElementType> metList = ReadTypes(" WHERE [SchemaName] = @SchemaName AND [TableName] = @TableName",
-                () => new[] { P("@SchemaName", schemaName), P("@TableName", tableName) });
+                () => new[] { Parameter("@SchemaName", schemaName), Parameter("@TableName", tableName) });
             if (metList.Count == 0)
                 throw new ManagedElementTypeMissingException("Managed Element Type not found schemaName: " + schemaName + " tableName: " + tableName);
             return metList[0];
@@ -89,14 +89,14 @@ namespace Midalin.MW.OM.DataAccess
                     ([ManagedElementTypeGuid], [TypeName], [IsSingleInstance], [IsForSite], [TableName], [ManagedElementGuidColumnName], [ME2CategoryID], [SchemaName])
                 VALUES
                     (@ManagedElementTypeGuid, @TypeName, @IsSingleInstance, @IsForSite, @TableName, @ManagedElementGuidColumnName, @ME2CategoryID, @SchemaName)",
-                P("@ManagedElementTypeGuid", managedElementType.ManagedElementTypeGuid),
-                P("@TypeName", managedElementType.TypeName),
-                P("@IsSingleInstance", managedElementType.IsSingleInstance),
-                P("@IsForSite", managedElementType.IsForSite),
-                P("@TableName", managedElementType.TableName),
-                P("@ManagedElementGuidColumnName", managedElementType.ManagedElementGuidColumnName),
-                P("@ME2CategoryID", managedElementType.Category),
-                P("@SchemaName", managedElementType.SchemaName)));
+                Parameter("@ManagedElementTypeGuid", managedElementType.ManagedElementTypeGuid),
+                Parameter("@TypeName", managedElementType.TypeName),
+                Parameter("@IsSingleInstance", managedElementType.IsSingleInstance),
+                Parameter("@IsForSite", managedElementType.IsForSite),
+                Parameter("@TableName", managedElementType.TableName),
+                Parameter("@ManagedElementGuidColumnName", managedElementType.ManagedElementGuidColumnName),
+                Parameter("@ME2CategoryID", managedElementType.Category),
+                Parameter("@SchemaName", managedElementType.SchemaName)));
 
             foreach (var attribute in managedElementType.GetManagedElementAttributeTypes())
             {
@@ -114,12 +114,12 @@ namespace Midalin.MW.OM.DataAccess
                 @"UPDATE [ManagedElementType] SET [TypeName] = @TypeName, [IsSingleInstance] = @IsSingleInstance, [TableName] = @TableName,
                     [ManagedElementGuidColumnName] = @ManagedElementGuidColumnName, [SchemaName] = @SchemaName
                 WHERE [ManagedElementTypeGuid] = @ManagedElementTypeGuid",
-                P("@ManagedElementTypeGuid", managedElementType.ManagedElementTypeGuid),
-                P("@TypeName", managedElementType.TypeName),
-                P("@IsSingleInstance", managedElementType.IsSingleInstance),
-                P("@TableName", managedElementType.TableName),
-                P("@ManagedElementGuidColumnName", managedElementType.ManagedElementGuidColumnName),
-                P("@SchemaName", managedElementType.SchemaName)));
+                Parameter("@ManagedElementTypeGuid", managedElementType.ManagedElementTypeGuid),
+                Parameter("@TypeName", managedElementType.TypeName),
+                Parameter("@IsSingleInstance", managedElementType.IsSingleInstance),
+                Parameter("@TableName", managedElementType.TableName),
+                Parameter("@ManagedElementGuidColumnName", managedElementType.ManagedElementGuidColumnName),
+                Parameter("@SchemaName", managedElementType.SchemaName)));
 
             foreach (var attribute in managedElementType.GetManagedElementAttributeTypes())
                 UpdateManagedElementAttributeType(attribute);
@@ -133,9 +133,9 @@ namespace Midalin.MW.OM.DataAccess
             ParameterizedQueryList queryList = new ParameterizedQueryList();
             queryList.Add(@"DELETE FROM [ManagedElementAttributeType] WHERE [ManagedElementTypeGuid] IN
                 (SELECT [ManagedElementTypeGuid] FROM [ManagedElementType] WHERE [SchemaName] = @SchemaName AND [TableName] = @TableName)",
-                new[] { P("@SchemaName", schemaName), P("@TableName", tableName) });
+                new[] { Parameter("@SchemaName", schemaName), Parameter("@TableName", tableName) });
             queryList.Add("DELETE FROM [ManagedElementType] WHERE [SchemaName] = @SchemaName AND [TableName] = @TableName",
-                new[] { P("@SchemaName", schemaName), P("@TableName", tableName) });
+                new[] { Parameter("@SchemaName", schemaName), Parameter("@TableName", tableName) });
             SqlHelperGeneric.ExecuteQueryListInTransaction(queryList);
         }
 
@@ -144,8 +144,8 @@ namespace Midalin.MW.OM.DataAccess
             ParameterizedQueryList queryList = new ParameterizedQueryList();
             queryList.Add(@"DELETE FROM [ManagedElementAttributeType] WHERE [ManagedElementTypeGuid] IN
                 (SELECT [ManagedElementTypeGuid] FROM [ManagedElementType] WHERE [SchemaName] = @SchemaName)",
-                P("@SchemaName", schemaName));
-            queryList.Add("DELETE FROM [ManagedElementType] WHERE [SchemaName] = @SchemaName", P("@SchemaName", schemaName));
+                Parameter("@SchemaName", schemaName));
+            queryList.Add("DELETE FROM [ManagedElementType] WHERE [SchemaName] = @SchemaName", Parameter("@SchemaName", schemaName));
             SqlHelperGeneric.ExecuteQueryListInTransaction(queryList);
         }
 
@@ -178,22 +178,22 @@ namespace Midalin.MW.OM.DataAccess
         {
             SqlHelperGeneric.ExecuteNonQuery(new ParameterizedQuery(
                 "DELETE FROM [ManagedElementAttributeType] WHERE [ManagedElementAttributeTypeGuid] = @ManagedElementAttributeTypeGuid",
-                P("@ManagedElementAttributeTypeGuid", managedElementAttributeTypeGuid)));
+                Parameter("@ManagedElementAttributeTypeGuid", managedElementAttributeTypeGuid)));
         }
 
         private static DbParameter[] AttributeTypeParameters(ManagedElementAttributeType attributeType)
         {
             return new[]
             {
-                P("@ManagedElementAttributeTypeGuid", attributeType.ManagedElementAttributeTypeGuid),
-                P("@ManagedElementTypeGuid", attributeType.ManagedElementTypeGuid),
-                P("@AttributeName", attributeType.AttributeName),
-                P("@IsKey", attributeType.IsKey),
-                P("@IsMonitored", attributeType.IsMonitored),
-                P("@DataType", attributeType.DataType),
-                P("@IsArray", attributeType.IsArray),
-                P("@SqlDataType", attributeType.SqlDataType),
-                P("@DataLength", attributeType.DataLength)
+                Parameter("@ManagedElementAttributeTypeGuid", attributeType.ManagedElementAttributeTypeGuid),
+                Parameter("@ManagedElementTypeGuid", attributeType.ManagedElementTypeGuid),
+                Parameter("@AttributeName", attributeType.AttributeName),
+                Parameter("@IsKey", attributeType.IsKey),
+                Parameter("@IsMonitored", attributeType.IsMonitored),
+                Parameter("@DataType", attributeType.DataType),
+                Parameter("@IsArray", attributeType.IsArray),
+                Parameter("@SqlDataType", attributeType.SqlDataType),
+                Parameter("@DataLength", attributeType.DataLength)
             };
         }
     }
