@@ -59,8 +59,7 @@ namespace Midalin.MW.OM.DataAccess
                     and isnull(PwdHash,'')   = isnull(@PwdHash,'')
                     and isnull(Port,0)       = isnull(@Port,0) ";
 
-            DbParameter[] parms = new DbParameter[6];
-            parms = SixAuthParameters(auth);
+            DbParameter[] parms = SixAuthParameters(auth);
 
 
             return new ParameterizedQuery(query ,parms);
