@@ -316,12 +316,9 @@ namespace LANRITOR.DataAccess.Sql
 
 			// Example: schema "dbo" and table "Widget" give "[dbo].[Widget]". The names are
 			// bracketed without escaping, so they must not contain a closing bracket.
-			string returnTable =
-				String.Format("[{0}].[{1}]",
+			return String.Format("[{0}].[{1}]",
 				managedElementType.SchemaName,
 				managedElementType.TableName);
-
-			return returnTable;
 		}
 		#endregion
 

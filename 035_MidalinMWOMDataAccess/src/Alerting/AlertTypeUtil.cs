@@ -122,7 +122,7 @@ namespace Midalin.MW.OM.DataAccess.Alerting
         /// </summary>
         private static AlertTypeDTO BuildAlertTypeFromDataReader(IDataReader dataReader)
         {
-            AlertTypeDTO alertTypeDTO = new AlertTypeDTO()
+            return new AlertTypeDTO()
             {
                 AlertingEngine = (AlertingEngine?)Utils.NormalizeDBValue<byte?>(dataReader["AlertingEngine"]),
                 AlertSourceType = (AlertSourceType?)Utils.NormalizeDBValue<byte?>(dataReader["AlertSourceType"]),
@@ -134,8 +134,6 @@ namespace Midalin.MW.OM.DataAccess.Alerting
                 IsSelfHealable = Utils.NormalizeDBValue<bool?>(dataReader["IsSelfHealable"]),
                 PluginGuid = Utils.NormalizeDBValue<Guid?>(dataReader["PluginGuid"])
             };
-            
-            return alertTypeDTO;
         }
 
         /// <summary>

@@ -74,7 +74,7 @@ namespace Midalin.MW.OM.DataAccess.BitLocker
             if (!String.IsNullOrEmpty(key))
                 key = this.cryptoService.SymmetricEncrypt(key, out iVector);
 
-            SqlParameter[] paramsList = new SqlParameter[] {
+            return new SqlParameter[] {
                 new SqlParameter("DeviceGuid", bitLockerSettings.DeviceGuid),
                 new SqlParameter("RecoveryKey", key),
                 new SqlParameter("IsEnabled", bitLockerSettings.IsEnabled),
@@ -87,8 +87,6 @@ namespace Midalin.MW.OM.DataAccess.BitLocker
                 new SqlParameter("IVector", iVector),
                 new SqlParameter("NeedsUpdate", bitLockerSettings.NeedsUpdate)
             };
-
-            return paramsList;
         }
 
         const string insertSql = @"INSERT INTO [BitLockerSettings]
