@@ -64,7 +64,7 @@ namespace MWInstallManager
         {
             strOutFriendlyError = "";
             bool bOK = false;
-            // step 1) uninstall MWInstallLauncher 
+            // uninstall MWInstallLauncher
             try
             {
                 SetupLog.Info("Uninstalling MWInstallLauncher...");

@@ -554,7 +554,7 @@ namespace ManageabilityStack
                 }
                 certificates = (AmtStoredCert[])arrayList.ToArray(typeof(AmtStoredCert));
 
-                // Issue 826: make sure the following line is after the for loop!
+                // make sure the following line is after the for loop!
                 CertStoreGetCertificatesCache = certificates;
                 return AmtCallStatus.SUCCESS;
             } else {
@@ -570,7 +570,7 @@ namespace ManageabilityStack
                 }
                 certificates = (AmtStoredCert[])certList.ToArray(typeof(AmtStoredCert));
 
-                // Issue 826: make sure the following line is after the for loop!
+                // make sure the following line is after the for loop!
                 CertStoreGetCertificatesCache = certificates;
                 return AmtCallStatus.SUCCESS;
             }
