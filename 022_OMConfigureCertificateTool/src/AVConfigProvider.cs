@@ -41,7 +41,7 @@ namespace OMConfigureCertificateTool
             {
                 avConfig.Port = Convert.ToInt32(value);
             }
-            avConfig.Schema = (string)configurator.GetKey("MW/Antivirus", "AvPolicyServiceSchema");
+            avConfig.Schema = configurator.GetKey("MW/Antivirus", "AvPolicyServiceSchema");
             // A blank or whitespace-only schema counts as unset and becomes https.
             if (avConfig.Schema == null || string.IsNullOrEmpty(avConfig.Schema.Trim()))
             {
@@ -69,7 +69,7 @@ namespace OMConfigureCertificateTool
             {
                 avConfig.Port = Convert.ToInt32(value);
             }
-            avConfig.Schema = (string)configurator.GetKey("MW/Antivirus", "AvReportServiceSchema");
+            avConfig.Schema = configurator.GetKey("MW/Antivirus", "AvReportServiceSchema");
             if (avConfig.Schema == null || string.IsNullOrEmpty(avConfig.Schema.Trim()))
             {
                 avConfig.Schema = DefalutSchema;

@@ -183,7 +183,7 @@ namespace OMConfigureCertificateTool
         {
             string providerName = null;
             string connectionString = new Configurator().GetKey("MW/Primary",
-                    "DataConnectionString") as string;
+                    "DataConnectionString");
             
             if (CertificateDataProvider.IsOML())
             {

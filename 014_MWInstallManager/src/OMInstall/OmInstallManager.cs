@@ -2797,7 +2797,7 @@ namespace MWInstallManager.OMInstall
             bool ret = true;
             // 1,610,612,736 bytes is 1.5 GB, the least physical memory accepted. Only the first
             // WMI result is read.
-            const long minReqMemRAM = (long)1610612736L;
+            const long minReqMemRAM = 1610612736L;
             ManagementObjectSearcher Search = new ManagementObjectSearcher("root\\CIMV2",
             "SELECT TotalPhysicalMemory FROM Win32_ComputerSystem");
             foreach (ManagementObject ReturnInfo in Search.Get())

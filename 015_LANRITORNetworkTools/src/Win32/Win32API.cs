@@ -199,7 +199,7 @@ namespace LANRITOR.NetworkTools.Win32
         {
             bool ret = false;
             IntPtr hToken = IntPtr.Zero;
-            if (OpenProcessToken(GetCurrentProcessHandle(), (int)Win32API.TOKEN_ADJUST_PRIVILEGES | (int)Win32API.TOKEN_QUERY, out hToken))
+            if (OpenProcessToken(GetCurrentProcessHandle(), Win32API.TOKEN_ADJUST_PRIVILEGES | Win32API.TOKEN_QUERY, out hToken))
             {
                 LUID luidBackup = new LUID();
                 LUID luidRestore = new LUID();

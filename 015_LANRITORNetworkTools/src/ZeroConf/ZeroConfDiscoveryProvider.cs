@@ -1260,7 +1260,7 @@ namespace LANRITOR.NetworkTools.ZeroConf
 				serverIp = (IPEndPoint)srcEndPoint;
 				// The whole 512-byte buffer is parsed without being trimmed to rc. The same buffer
 				// is also reused for the next receive, which starts below.
-				Response response = new Response((IPEndPoint)serverIp, state.data);
+				Response response = new Response(serverIp, state.data);
 
 				Interlocked.Increment(ref m_broadCastPacketsReceived);
 
