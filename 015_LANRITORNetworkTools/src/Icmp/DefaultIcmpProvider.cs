@@ -268,9 +268,7 @@ namespace LANRITOR.NetworkTools.Icmp
                 receiveThread.Start();
 
                 // SendPackets
-                var results = SendIcmpPackets(host, ips, checkArp);
-
-                return results;
+                return SendIcmpPackets(host, ips, checkArp);
             }
             finally
             {
