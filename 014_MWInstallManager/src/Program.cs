@@ -162,7 +162,7 @@ namespace MWInstallManager
                             break;
                         default:
                             // An unknown verb records failure in the registry and exits with 1.
-                            OMHelper.SaveExitInfoToRegstry("1", "Invalid command line parameter.", 530);
+                            OMHelper.SaveExitInfoToRegstry("1", "Invalid command line parameter.", (int)InstallPackageErrorCode.Manager_InvalidCommandLineParameter);
                             SetupLog.Fatal("Invalid command line parameter.");
                             nExitInstall = 1;
                             break;
@@ -177,7 +177,7 @@ namespace MWInstallManager
             }
             catch (Exception ex)
             {
-                OMHelper.SaveExitInfoToRegstry("1", ex.ToString(), 528);
+                OMHelper.SaveExitInfoToRegstry("1", ex.ToString(), (int)InstallPackageErrorCode.Manager_UnexpectedInstallationError);
                 SetupLog.Fatal("Failed to launch Managed Workplace Install Manager. " + ex.ToString());
                 nExitInstall = 1;
             }
@@ -375,7 +375,7 @@ namespace MWInstallManager
                 else
                 {
                     // 500 is the exit code recorded for success in this path.
-                    OMHelper.SaveExitInfoToRegstry("0", "Installation finished successfully.", 500);
+                    OMHelper.SaveExitInfoToRegstry("0", "Installation finished successfully.", (int)InstallPackageErrorCode.Manager_InstallationFinishedSuccessfully);
                     strInfo = DmInstall.MWProductName + " " + resourceManager.GetString("IDS_InstallSuccessfully");
                     SetupLog.Info(strInfo);
                 }
