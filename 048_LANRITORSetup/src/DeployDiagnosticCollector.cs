@@ -166,13 +166,13 @@ namespace LANRITOR.Setup
                 // disk.
                 System.IO.FileInfo mwdcExeFileInfo = new System.IO.FileInfo("MWDiagnosticCollector.exe");
                 string exeFileName = mwdcExeFileInfo.Name;
-                string a1String = exeFileName;
+                string processName = exeFileName;
                 // GetProcessesByName needs the name without ".exe", while taskkill /IM needs it
                 // with, so both forms are kept.
                 if (!string.IsNullOrEmpty(mwdcExeFileInfo.Extension))
                 {
                     //We have the file extension
-                    a1String = exeFileName.Replace(mwdcExeFileInfo.Extension, "");
+                    processName = exeFileName.Replace(mwdcExeFileInfo.Extension, "");
                 }
                 else
                 {
@@ -181,7 +181,7 @@ namespace LANRITOR.Setup
                 }
 
                 //Get all running processes with the passed name
-                System.Diagnostics.Process[] prs = System.Diagnostics.Process.GetProcessesByName(a1String);
+                System.Diagnostics.Process[] prs = System.Diagnostics.Process.GetProcessesByName(processName);
 
                 //If there is at least one process ..
                 if (prs.Length > 0)
@@ -216,12 +216,12 @@ namespace LANRITOR.Setup
                         Thread.Sleep(2 * 1000);
                         // Polls every 2 seconds for up to 20 more rounds, about 42 seconds in all
                         // including the first wait, before falling back to Process.Kill.
-                        prs = System.Diagnostics.Process.GetProcessesByName(a1String);
+                        prs = System.Diagnostics.Process.GetProcessesByName(processName);
                         for (int i = 0; prs.Length > 0 && i < 20; i++)
                         {
                             SetupLog.Info(string.Format("Waited 2 seconds for killing {0}", exeFileName));
                             System.Threading.Thread.Sleep(2 * 1000);
-                            prs = System.Diagnostics.Process.GetProcessesByName(a1String);
+                            prs = System.Diagnostics.Process.GetProcessesByName(processName);
                         }
                     }
                     else
@@ -230,11 +230,11 @@ namespace LANRITOR.Setup
                     }
 
                     //Need to check if there is a process we need to kill.
-                    System.Diagnostics.Process[] prs2 = System.Diagnostics.Process.GetProcessesByName(a1String);
+                    System.Diagnostics.Process[] prs2 = System.Diagnostics.Process.GetProcessesByName(processName);
                     if (prs2.Length >= 1)
                     {
                         //Found a process to kill.
-                        SetupLog.Info(string.Format("Found process {0}", a1String));
+                        SetupLog.Info(string.Format("Found process {0}", processName));
                         foreach (System.Diagnostics.Process pr in prs2)
                         {
                             // Kill throws if the process has already exited; that lands in the
@@ -242,21 +242,21 @@ namespace LANRITOR.Setup
                             pr.Kill();
                             // Waits 3 seconds per process so the final check below sees the exits.
                             System.Threading.Thread.Sleep(3000);
-                            SetupLog.Info(string.Format("Process.Kill() killed process {0}", a1String));
+                            SetupLog.Info(string.Format("Process.Kill() killed process {0}", processName));
                         }
                     }
                     //Check again if the process to kill exist. 
-                    System.Diagnostics.Process[] prs3 = System.Diagnostics.Process.GetProcessesByName(a1String);
+                    System.Diagnostics.Process[] prs3 = System.Diagnostics.Process.GetProcessesByName(processName);
 
                     //If there are no matches then it indicates that the process was killed ..
                     if ((prs3 == null) || ((prs3 != null) && (prs3.Length == 0)))
                     {
-                        SetupLog.Info(string.Format("Killed {0}", a1String));
+                        SetupLog.Info(string.Format("Killed {0}", processName));
                         result = true;
                     }
                     else
                     {
-                        SetupLog.Fatal(string.Format("Failed to kill process {0} ", a1String));
+                        SetupLog.Fatal(string.Format("Failed to kill process {0} ", processName));
                         result = false;
                     }
                 }
