@@ -313,294 +313,294 @@ namespace ManageabilityStack {
         public event ResetFlashWearOutProtectionCompletedEventHandler ResetFlashWearOutProtectionCompleted {
             add {
                 ResetFlashWearOutProtectionCompletedEventHandler handler = resetFlashWearOutProtectionCompleted;
-                ResetFlashWearOutProtectionCompletedEventHandler handler2;
+                ResetFlashWearOutProtectionCompletedEventHandler previous;
                 do {
-                    handler2 = handler;
-                    ResetFlashWearOutProtectionCompletedEventHandler value2 = (ResetFlashWearOutProtectionCompletedEventHandler)System.Delegate.Combine(handler2, value);
-                    handler = System.Threading.Interlocked.CompareExchange(ref resetFlashWearOutProtectionCompleted, value2, handler2);
-                } while ((object)handler != handler2);
+                    previous = handler;
+                    ResetFlashWearOutProtectionCompletedEventHandler updated = (ResetFlashWearOutProtectionCompletedEventHandler)System.Delegate.Combine(previous, value);
+                    handler = System.Threading.Interlocked.CompareExchange(ref resetFlashWearOutProtectionCompleted, updated, previous);
+                } while ((object)handler != previous);
             }
             remove {
                 ResetFlashWearOutProtectionCompletedEventHandler handler = resetFlashWearOutProtectionCompleted;
-                ResetFlashWearOutProtectionCompletedEventHandler handler2;
+                ResetFlashWearOutProtectionCompletedEventHandler previous;
                 do {
-                    handler2 = handler;
-                    ResetFlashWearOutProtectionCompletedEventHandler value2 = (ResetFlashWearOutProtectionCompletedEventHandler)System.Delegate.Remove(handler2, value);
-                    handler = System.Threading.Interlocked.CompareExchange(ref resetFlashWearOutProtectionCompleted, value2, handler2);
-                } while ((object)handler != handler2);
+                    previous = handler;
+                    ResetFlashWearOutProtectionCompletedEventHandler updated = (ResetFlashWearOutProtectionCompletedEventHandler)System.Delegate.Remove(previous, value);
+                    handler = System.Threading.Interlocked.CompareExchange(ref resetFlashWearOutProtectionCompleted, updated, previous);
+                } while ((object)handler != previous);
             }
         }
 
         public event GetAdminAclEntryCompletedEventHandler GetAdminAclEntryCompleted {
             add {
                 GetAdminAclEntryCompletedEventHandler handler = getAdminAclEntryCompleted;
-                GetAdminAclEntryCompletedEventHandler handler2;
+                GetAdminAclEntryCompletedEventHandler previous;
                 do {
-                    handler2 = handler;
-                    GetAdminAclEntryCompletedEventHandler value2 = (GetAdminAclEntryCompletedEventHandler)System.Delegate.Combine(handler2, value);
-                    handler = System.Threading.Interlocked.CompareExchange(ref getAdminAclEntryCompleted, value2, handler2);
-                } while ((object)handler != handler2);
+                    previous = handler;
+                    GetAdminAclEntryCompletedEventHandler updated = (GetAdminAclEntryCompletedEventHandler)System.Delegate.Combine(previous, value);
+                    handler = System.Threading.Interlocked.CompareExchange(ref getAdminAclEntryCompleted, updated, previous);
+                } while ((object)handler != previous);
             }
             remove {
                 GetAdminAclEntryCompletedEventHandler handler = getAdminAclEntryCompleted;
-                GetAdminAclEntryCompletedEventHandler handler2;
+                GetAdminAclEntryCompletedEventHandler previous;
                 do {
-                    handler2 = handler;
-                    GetAdminAclEntryCompletedEventHandler value2 = (GetAdminAclEntryCompletedEventHandler)System.Delegate.Remove(handler2, value);
-                    handler = System.Threading.Interlocked.CompareExchange(ref getAdminAclEntryCompleted, value2, handler2);
-                } while ((object)handler != handler2);
+                    previous = handler;
+                    GetAdminAclEntryCompletedEventHandler updated = (GetAdminAclEntryCompletedEventHandler)System.Delegate.Remove(previous, value);
+                    handler = System.Threading.Interlocked.CompareExchange(ref getAdminAclEntryCompleted, updated, previous);
+                } while ((object)handler != previous);
             }
         }
 
         public event AddUserAclEntryCompletedEventHandler AddUserAclEntryCompleted {
             add {
                 AddUserAclEntryCompletedEventHandler handler = addUserAclEntryCompleted;
-                AddUserAclEntryCompletedEventHandler handler2;
+                AddUserAclEntryCompletedEventHandler previous;
                 do {
-                    handler2 = handler;
-                    AddUserAclEntryCompletedEventHandler value2 = (AddUserAclEntryCompletedEventHandler)System.Delegate.Combine(handler2, value);
-                    handler = System.Threading.Interlocked.CompareExchange(ref addUserAclEntryCompleted, value2, handler2);
-                } while ((object)handler != handler2);
+                    previous = handler;
+                    AddUserAclEntryCompletedEventHandler updated = (AddUserAclEntryCompletedEventHandler)System.Delegate.Combine(previous, value);
+                    handler = System.Threading.Interlocked.CompareExchange(ref addUserAclEntryCompleted, updated, previous);
+                } while ((object)handler != previous);
             }
             remove {
                 AddUserAclEntryCompletedEventHandler handler = addUserAclEntryCompleted;
-                AddUserAclEntryCompletedEventHandler handler2;
+                AddUserAclEntryCompletedEventHandler previous;
                 do {
-                    handler2 = handler;
-                    AddUserAclEntryCompletedEventHandler value2 = (AddUserAclEntryCompletedEventHandler)System.Delegate.Remove(handler2, value);
-                    handler = System.Threading.Interlocked.CompareExchange(ref addUserAclEntryCompleted, value2, handler2);
-                } while ((object)handler != handler2);
+                    previous = handler;
+                    AddUserAclEntryCompletedEventHandler updated = (AddUserAclEntryCompletedEventHandler)System.Delegate.Remove(previous, value);
+                    handler = System.Threading.Interlocked.CompareExchange(ref addUserAclEntryCompleted, updated, previous);
+                } while ((object)handler != previous);
             }
         }
 
         public event SetAdminAclEntryCompletedEventHandler SetAdminAclEntryCompleted {
             add {
                 SetAdminAclEntryCompletedEventHandler handler = setAdminAclEntryCompleted;
-                SetAdminAclEntryCompletedEventHandler handler2;
+                SetAdminAclEntryCompletedEventHandler previous;
                 do {
-                    handler2 = handler;
-                    SetAdminAclEntryCompletedEventHandler value2 = (SetAdminAclEntryCompletedEventHandler)System.Delegate.Combine(handler2, value);
-                    handler = System.Threading.Interlocked.CompareExchange(ref setAdminAclEntryCompleted, value2, handler2);
-                } while ((object)handler != handler2);
+                    previous = handler;
+                    SetAdminAclEntryCompletedEventHandler updated = (SetAdminAclEntryCompletedEventHandler)System.Delegate.Combine(previous, value);
+                    handler = System.Threading.Interlocked.CompareExchange(ref setAdminAclEntryCompleted, updated, previous);
+                } while ((object)handler != previous);
             }
             remove {
                 SetAdminAclEntryCompletedEventHandler handler = setAdminAclEntryCompleted;
-                SetAdminAclEntryCompletedEventHandler handler2;
+                SetAdminAclEntryCompletedEventHandler previous;
                 do {
-                    handler2 = handler;
-                    SetAdminAclEntryCompletedEventHandler value2 = (SetAdminAclEntryCompletedEventHandler)System.Delegate.Remove(handler2, value);
-                    handler = System.Threading.Interlocked.CompareExchange(ref setAdminAclEntryCompleted, value2, handler2);
-                } while ((object)handler != handler2);
+                    previous = handler;
+                    SetAdminAclEntryCompletedEventHandler updated = (SetAdminAclEntryCompletedEventHandler)System.Delegate.Remove(previous, value);
+                    handler = System.Threading.Interlocked.CompareExchange(ref setAdminAclEntryCompleted, updated, previous);
+                } while ((object)handler != previous);
             }
         }
 
         public event GetUserAclEntryCompletedEventHandler GetUserAclEntryCompleted {
             add {
                 GetUserAclEntryCompletedEventHandler handler = getUserAclEntryCompleted;
-                GetUserAclEntryCompletedEventHandler handler2;
+                GetUserAclEntryCompletedEventHandler previous;
                 do {
-                    handler2 = handler;
-                    GetUserAclEntryCompletedEventHandler value2 = (GetUserAclEntryCompletedEventHandler)System.Delegate.Combine(handler2, value);
-                    handler = System.Threading.Interlocked.CompareExchange(ref getUserAclEntryCompleted, value2, handler2);
-                } while ((object)handler != handler2);
+                    previous = handler;
+                    GetUserAclEntryCompletedEventHandler updated = (GetUserAclEntryCompletedEventHandler)System.Delegate.Combine(previous, value);
+                    handler = System.Threading.Interlocked.CompareExchange(ref getUserAclEntryCompleted, updated, previous);
+                } while ((object)handler != previous);
             }
             remove {
                 GetUserAclEntryCompletedEventHandler handler = getUserAclEntryCompleted;
-                GetUserAclEntryCompletedEventHandler handler2;
+                GetUserAclEntryCompletedEventHandler previous;
                 do {
-                    handler2 = handler;
-                    GetUserAclEntryCompletedEventHandler value2 = (GetUserAclEntryCompletedEventHandler)System.Delegate.Remove(handler2, value);
-                    handler = System.Threading.Interlocked.CompareExchange(ref getUserAclEntryCompleted, value2, handler2);
-                } while ((object)handler != handler2);
+                    previous = handler;
+                    GetUserAclEntryCompletedEventHandler updated = (GetUserAclEntryCompletedEventHandler)System.Delegate.Remove(previous, value);
+                    handler = System.Threading.Interlocked.CompareExchange(ref getUserAclEntryCompleted, updated, previous);
+                } while ((object)handler != previous);
             }
         }
 
         public event UpdateUserAclEntryCompletedEventHandler UpdateUserAclEntryCompleted {
             add {
                 UpdateUserAclEntryCompletedEventHandler handler = updateUserAclEntryCompleted;
-                UpdateUserAclEntryCompletedEventHandler handler2;
+                UpdateUserAclEntryCompletedEventHandler previous;
                 do {
-                    handler2 = handler;
-                    UpdateUserAclEntryCompletedEventHandler value2 = (UpdateUserAclEntryCompletedEventHandler)System.Delegate.Combine(handler2, value);
-                    handler = System.Threading.Interlocked.CompareExchange(ref updateUserAclEntryCompleted, value2, handler2);
-                } while ((object)handler != handler2);
+                    previous = handler;
+                    UpdateUserAclEntryCompletedEventHandler updated = (UpdateUserAclEntryCompletedEventHandler)System.Delegate.Combine(previous, value);
+                    handler = System.Threading.Interlocked.CompareExchange(ref updateUserAclEntryCompleted, updated, previous);
+                } while ((object)handler != previous);
             }
             remove {
                 UpdateUserAclEntryCompletedEventHandler handler = updateUserAclEntryCompleted;
-                UpdateUserAclEntryCompletedEventHandler handler2;
+                UpdateUserAclEntryCompletedEventHandler previous;
                 do {
-                    handler2 = handler;
-                    UpdateUserAclEntryCompletedEventHandler value2 = (UpdateUserAclEntryCompletedEventHandler)System.Delegate.Remove(handler2, value);
-                    handler = System.Threading.Interlocked.CompareExchange(ref updateUserAclEntryCompleted, value2, handler2);
-                } while ((object)handler != handler2);
+                    previous = handler;
+                    UpdateUserAclEntryCompletedEventHandler updated = (UpdateUserAclEntryCompletedEventHandler)System.Delegate.Remove(previous, value);
+                    handler = System.Threading.Interlocked.CompareExchange(ref updateUserAclEntryCompleted, updated, previous);
+                } while ((object)handler != previous);
             }
         }
 
         public event SetTlsEnabledCompletedEventHandler SetTlsEnabledCompleted {
             add {
                 SetTlsEnabledCompletedEventHandler handler = setTlsEnabledCompleted;
-                SetTlsEnabledCompletedEventHandler handler2;
+                SetTlsEnabledCompletedEventHandler previous;
                 do {
-                    handler2 = handler;
-                    SetTlsEnabledCompletedEventHandler value2 = (SetTlsEnabledCompletedEventHandler)System.Delegate.Combine(handler2, value);
-                    handler = System.Threading.Interlocked.CompareExchange(ref setTlsEnabledCompleted, value2, handler2);
-                } while ((object)handler != handler2);
+                    previous = handler;
+                    SetTlsEnabledCompletedEventHandler updated = (SetTlsEnabledCompletedEventHandler)System.Delegate.Combine(previous, value);
+                    handler = System.Threading.Interlocked.CompareExchange(ref setTlsEnabledCompleted, updated, previous);
+                } while ((object)handler != previous);
             }
             remove {
                 SetTlsEnabledCompletedEventHandler handler = setTlsEnabledCompleted;
-                SetTlsEnabledCompletedEventHandler handler2;
+                SetTlsEnabledCompletedEventHandler previous;
                 do {
-                    handler2 = handler;
-                    SetTlsEnabledCompletedEventHandler value2 = (SetTlsEnabledCompletedEventHandler)System.Delegate.Remove(handler2, value);
-                    handler = System.Threading.Interlocked.CompareExchange(ref setTlsEnabledCompleted, value2, handler2);
-                } while ((object)handler != handler2);
+                    previous = handler;
+                    SetTlsEnabledCompletedEventHandler updated = (SetTlsEnabledCompletedEventHandler)System.Delegate.Remove(previous, value);
+                    handler = System.Threading.Interlocked.CompareExchange(ref setTlsEnabledCompleted, updated, previous);
+                } while ((object)handler != previous);
             }
         }
 
         public event UpdateCoreFromUrlCompletedEventHandler UpdateCoreFromUrlCompleted {
             add {
                 UpdateCoreFromUrlCompletedEventHandler handler = updateCoreFromUrlCompleted;
-                UpdateCoreFromUrlCompletedEventHandler handler2;
+                UpdateCoreFromUrlCompletedEventHandler previous;
                 do {
-                    handler2 = handler;
-                    UpdateCoreFromUrlCompletedEventHandler value2 = (UpdateCoreFromUrlCompletedEventHandler)System.Delegate.Combine(handler2, value);
-                    handler = System.Threading.Interlocked.CompareExchange(ref updateCoreFromUrlCompleted, value2, handler2);
-                } while ((object)handler != handler2);
+                    previous = handler;
+                    UpdateCoreFromUrlCompletedEventHandler updated = (UpdateCoreFromUrlCompletedEventHandler)System.Delegate.Combine(previous, value);
+                    handler = System.Threading.Interlocked.CompareExchange(ref updateCoreFromUrlCompleted, updated, previous);
+                } while ((object)handler != previous);
             }
             remove {
                 UpdateCoreFromUrlCompletedEventHandler handler = updateCoreFromUrlCompleted;
-                UpdateCoreFromUrlCompletedEventHandler handler2;
+                UpdateCoreFromUrlCompletedEventHandler previous;
                 do {
-                    handler2 = handler;
-                    UpdateCoreFromUrlCompletedEventHandler value2 = (UpdateCoreFromUrlCompletedEventHandler)System.Delegate.Remove(handler2, value);
-                    handler = System.Threading.Interlocked.CompareExchange(ref updateCoreFromUrlCompleted, value2, handler2);
-                } while ((object)handler != handler2);
+                    previous = handler;
+                    UpdateCoreFromUrlCompletedEventHandler updated = (UpdateCoreFromUrlCompletedEventHandler)System.Delegate.Remove(previous, value);
+                    handler = System.Threading.Interlocked.CompareExchange(ref updateCoreFromUrlCompleted, updated, previous);
+                } while ((object)handler != previous);
             }
         }
 
         public event EnumerateUserAclEntriesCompletedEventHandler EnumerateUserAclEntriesCompleted {
             add {
                 EnumerateUserAclEntriesCompletedEventHandler handler = enumerateUserAclEntriesCompleted;
-                EnumerateUserAclEntriesCompletedEventHandler handler2;
+                EnumerateUserAclEntriesCompletedEventHandler previous;
                 do {
-                    handler2 = handler;
-                    EnumerateUserAclEntriesCompletedEventHandler value2 = (EnumerateUserAclEntriesCompletedEventHandler)System.Delegate.Combine(handler2, value);
-                    handler = System.Threading.Interlocked.CompareExchange(ref enumerateUserAclEntriesCompleted, value2, handler2);
-                } while ((object)handler != handler2);
+                    previous = handler;
+                    EnumerateUserAclEntriesCompletedEventHandler updated = (EnumerateUserAclEntriesCompletedEventHandler)System.Delegate.Combine(previous, value);
+                    handler = System.Threading.Interlocked.CompareExchange(ref enumerateUserAclEntriesCompleted, updated, previous);
+                } while ((object)handler != previous);
             }
             remove {
                 EnumerateUserAclEntriesCompletedEventHandler handler = enumerateUserAclEntriesCompleted;
-                EnumerateUserAclEntriesCompletedEventHandler handler2;
+                EnumerateUserAclEntriesCompletedEventHandler previous;
                 do {
-                    handler2 = handler;
-                    EnumerateUserAclEntriesCompletedEventHandler value2 = (EnumerateUserAclEntriesCompletedEventHandler)System.Delegate.Remove(handler2, value);
-                    handler = System.Threading.Interlocked.CompareExchange(ref enumerateUserAclEntriesCompleted, value2, handler2);
-                } while ((object)handler != handler2);
+                    previous = handler;
+                    EnumerateUserAclEntriesCompletedEventHandler updated = (EnumerateUserAclEntriesCompletedEventHandler)System.Delegate.Remove(previous, value);
+                    handler = System.Threading.Interlocked.CompareExchange(ref enumerateUserAclEntriesCompleted, updated, previous);
+                } while ((object)handler != previous);
             }
         }
 
         public event RemoveUserAclEntryCompletedEventHandler RemoveUserAclEntryCompleted {
             add {
                 RemoveUserAclEntryCompletedEventHandler handler = removeUserAclEntryCompleted;
-                RemoveUserAclEntryCompletedEventHandler handler2;
+                RemoveUserAclEntryCompletedEventHandler previous;
                 do {
-                    handler2 = handler;
-                    RemoveUserAclEntryCompletedEventHandler value2 = (RemoveUserAclEntryCompletedEventHandler)System.Delegate.Combine(handler2, value);
-                    handler = System.Threading.Interlocked.CompareExchange(ref removeUserAclEntryCompleted, value2, handler2);
-                } while ((object)handler != handler2);
+                    previous = handler;
+                    RemoveUserAclEntryCompletedEventHandler updated = (RemoveUserAclEntryCompletedEventHandler)System.Delegate.Combine(previous, value);
+                    handler = System.Threading.Interlocked.CompareExchange(ref removeUserAclEntryCompleted, updated, previous);
+                } while ((object)handler != previous);
             }
             remove {
                 RemoveUserAclEntryCompletedEventHandler handler = removeUserAclEntryCompleted;
-                RemoveUserAclEntryCompletedEventHandler handler2;
+                RemoveUserAclEntryCompletedEventHandler previous;
                 do {
-                    handler2 = handler;
-                    RemoveUserAclEntryCompletedEventHandler value2 = (RemoveUserAclEntryCompletedEventHandler)System.Delegate.Remove(handler2, value);
-                    handler = System.Threading.Interlocked.CompareExchange(ref removeUserAclEntryCompleted, value2, handler2);
-                } while ((object)handler != handler2);
+                    previous = handler;
+                    RemoveUserAclEntryCompletedEventHandler updated = (RemoveUserAclEntryCompletedEventHandler)System.Delegate.Remove(previous, value);
+                    handler = System.Threading.Interlocked.CompareExchange(ref removeUserAclEntryCompleted, updated, previous);
+                } while ((object)handler != previous);
             }
         }
 
         public event SetRngKeyCompletedEventHandler SetRngKeyCompleted {
             add {
                 SetRngKeyCompletedEventHandler handler = setRngKeyCompleted;
-                SetRngKeyCompletedEventHandler handler2;
+                SetRngKeyCompletedEventHandler previous;
                 do {
-                    handler2 = handler;
-                    SetRngKeyCompletedEventHandler value2 = (SetRngKeyCompletedEventHandler)System.Delegate.Combine(handler2, value);
-                    handler = System.Threading.Interlocked.CompareExchange(ref setRngKeyCompleted, value2, handler2);
-                } while ((object)handler != handler2);
+                    previous = handler;
+                    SetRngKeyCompletedEventHandler updated = (SetRngKeyCompletedEventHandler)System.Delegate.Combine(previous, value);
+                    handler = System.Threading.Interlocked.CompareExchange(ref setRngKeyCompleted, updated, previous);
+                } while ((object)handler != previous);
             }
             remove {
                 SetRngKeyCompletedEventHandler handler = setRngKeyCompleted;
-                SetRngKeyCompletedEventHandler handler2;
+                SetRngKeyCompletedEventHandler previous;
                 do {
-                    handler2 = handler;
-                    SetRngKeyCompletedEventHandler value2 = (SetRngKeyCompletedEventHandler)System.Delegate.Remove(handler2, value);
-                    handler = System.Threading.Interlocked.CompareExchange(ref setRngKeyCompleted, value2, handler2);
-                } while ((object)handler != handler2);
+                    previous = handler;
+                    SetRngKeyCompletedEventHandler updated = (SetRngKeyCompletedEventHandler)System.Delegate.Remove(previous, value);
+                    handler = System.Threading.Interlocked.CompareExchange(ref setRngKeyCompleted, updated, previous);
+                } while ((object)handler != previous);
             }
         }
 
         public event SetTLSKeyAndCertificateCompletedEventHandler SetTLSKeyAndCertificateCompleted {
             add {
                 SetTLSKeyAndCertificateCompletedEventHandler handler = setTLSKeyAndCertificateCompleted;
-                SetTLSKeyAndCertificateCompletedEventHandler handler2;
+                SetTLSKeyAndCertificateCompletedEventHandler previous;
                 do {
-                    handler2 = handler;
-                    SetTLSKeyAndCertificateCompletedEventHandler value2 = (SetTLSKeyAndCertificateCompletedEventHandler)System.Delegate.Combine(handler2, value);
-                    handler = System.Threading.Interlocked.CompareExchange(ref setTLSKeyAndCertificateCompleted, value2, handler2);
-                } while ((object)handler != handler2);
+                    previous = handler;
+                    SetTLSKeyAndCertificateCompletedEventHandler updated = (SetTLSKeyAndCertificateCompletedEventHandler)System.Delegate.Combine(previous, value);
+                    handler = System.Threading.Interlocked.CompareExchange(ref setTLSKeyAndCertificateCompleted, updated, previous);
+                } while ((object)handler != previous);
             }
             remove {
                 SetTLSKeyAndCertificateCompletedEventHandler handler = setTLSKeyAndCertificateCompleted;
-                SetTLSKeyAndCertificateCompletedEventHandler handler2;
+                SetTLSKeyAndCertificateCompletedEventHandler previous;
                 do {
-                    handler2 = handler;
-                    SetTLSKeyAndCertificateCompletedEventHandler value2 = (SetTLSKeyAndCertificateCompletedEventHandler)System.Delegate.Remove(handler2, value);
-                    handler = System.Threading.Interlocked.CompareExchange(ref setTLSKeyAndCertificateCompleted, value2, handler2);
-                } while ((object)handler != handler2);
+                    previous = handler;
+                    SetTLSKeyAndCertificateCompletedEventHandler updated = (SetTLSKeyAndCertificateCompletedEventHandler)System.Delegate.Remove(previous, value);
+                    handler = System.Threading.Interlocked.CompareExchange(ref setTLSKeyAndCertificateCompleted, updated, previous);
+                } while ((object)handler != previous);
             }
         }
 
         public event SetTLSCertificateCompletedEventHandler SetTLSCertificateCompleted {
             add {
                 SetTLSCertificateCompletedEventHandler handler = setTLSCertificateCompleted;
-                SetTLSCertificateCompletedEventHandler handler2;
+                SetTLSCertificateCompletedEventHandler previous;
                 do {
-                    handler2 = handler;
-                    SetTLSCertificateCompletedEventHandler value2 = (SetTLSCertificateCompletedEventHandler)System.Delegate.Combine(handler2, value);
-                    handler = System.Threading.Interlocked.CompareExchange(ref setTLSCertificateCompleted, value2, handler2);
-                } while ((object)handler != handler2);
+                    previous = handler;
+                    SetTLSCertificateCompletedEventHandler updated = (SetTLSCertificateCompletedEventHandler)System.Delegate.Combine(previous, value);
+                    handler = System.Threading.Interlocked.CompareExchange(ref setTLSCertificateCompleted, updated, previous);
+                } while ((object)handler != previous);
             }
             remove {
                 SetTLSCertificateCompletedEventHandler handler = setTLSCertificateCompleted;
-                SetTLSCertificateCompletedEventHandler handler2;
+                SetTLSCertificateCompletedEventHandler previous;
                 do {
-                    handler2 = handler;
-                    SetTLSCertificateCompletedEventHandler value2 = (SetTLSCertificateCompletedEventHandler)System.Delegate.Remove(handler2, value);
-                    handler = System.Threading.Interlocked.CompareExchange(ref setTLSCertificateCompleted, value2, handler2);
-                } while ((object)handler != handler2);
+                    previous = handler;
+                    SetTLSCertificateCompletedEventHandler updated = (SetTLSCertificateCompletedEventHandler)System.Delegate.Remove(previous, value);
+                    handler = System.Threading.Interlocked.CompareExchange(ref setTLSCertificateCompleted, updated, previous);
+                } while ((object)handler != previous);
             }
         }
 
         public event GetTLSCertificateCompletedEventHandler GetTLSCertificateCompleted {
             add {
                 GetTLSCertificateCompletedEventHandler handler = getTLSCertificateCompleted;
-                GetTLSCertificateCompletedEventHandler handler2;
+                GetTLSCertificateCompletedEventHandler previous;
                 do {
-                    handler2 = handler;
-                    GetTLSCertificateCompletedEventHandler value2 = (GetTLSCertificateCompletedEventHandler)System.Delegate.Combine(handler2, value);
-                    handler = System.Threading.Interlocked.CompareExchange(ref getTLSCertificateCompleted, value2, handler2);
-                } while ((object)handler != handler2);
+                    previous = handler;
+                    GetTLSCertificateCompletedEventHandler updated = (GetTLSCertificateCompletedEventHandler)System.Delegate.Combine(previous, value);
+                    handler = System.Threading.Interlocked.CompareExchange(ref getTLSCertificateCompleted, updated, previous);
+                } while ((object)handler != previous);
             }
             remove {
                 GetTLSCertificateCompletedEventHandler handler = getTLSCertificateCompleted;
-                GetTLSCertificateCompletedEventHandler handler2;
+                GetTLSCertificateCompletedEventHandler previous;
                 do {
-                    handler2 = handler;
-                    GetTLSCertificateCompletedEventHandler value2 = (GetTLSCertificateCompletedEventHandler)System.Delegate.Remove(handler2, value);
-                    handler = System.Threading.Interlocked.CompareExchange(ref getTLSCertificateCompleted, value2, handler2);
-                } while ((object)handler != handler2);
+                    previous = handler;
+                    GetTLSCertificateCompletedEventHandler updated = (GetTLSCertificateCompletedEventHandler)System.Delegate.Remove(previous, value);
+                    handler = System.Threading.Interlocked.CompareExchange(ref getTLSCertificateCompleted, updated, previous);
+                } while ((object)handler != previous);
             }
         }
     }
