@@ -775,7 +775,7 @@ namespace ManageabilityStack
                 AmtCallStatus retVal;
                 if (parent.CoreVersion >= 3.0)
                 {
-                    retVal = (AmtCallStatus)service.EnumerateGeneralAlertSubscriptions((int)0, false, out subHandles);
+                    retVal = (AmtCallStatus)service.EnumerateGeneralAlertSubscriptions(0, false, out subHandles);
                     // The general enumeration returns only handles, so both counts are taken from
                     // the array length.
                     if (subHandles != null) totalElementCount = returnedElementCount = (UInt32)subHandles.Length;

@@ -343,7 +343,7 @@ namespace ManageabilityStack
 
 		public void WriteEsc(byte code)
 		{
-			Write(new byte[] { 27, (byte)'[', (byte)code });
+			Write(new byte[] { 27, (byte)'[', code });
 		}
 
 		public void WriteEsc(byte code, string args)

@@ -266,7 +266,7 @@ namespace LANRITOR.NetworkTools.WSMan
             catch (UnauthorizedAccessException e)
             {
                 // if credentials are wrong => UnauthorizedAccessException is thrown
-                WSManErrorCode = (uint)E_ACCESSDENIED;
+                WSManErrorCode = E_ACCESSDENIED;
                 returnCode = E_ACCESSDENIED;
                 WSManErrorMessage = e.Message;
 
@@ -375,7 +375,7 @@ namespace LANRITOR.NetworkTools.WSMan
             catch (UnauthorizedAccessException e)
             {
                 // if credentials are wrong => UnauthorizedAccessException is thrown
-                WSManErrorCode = (uint)E_ACCESSDENIED;
+                WSManErrorCode = E_ACCESSDENIED;
                 returnCode = E_ACCESSDENIED;
                 WSManErrorMessage = e.Message;
 
@@ -474,7 +474,7 @@ namespace LANRITOR.NetworkTools.WSMan
             catch (UnauthorizedAccessException e)
             {
                 // if credentials are wrong => UnauthorizedAccessException is thrown
-                WSManErrorCode = (uint)E_ACCESSDENIED;
+                WSManErrorCode = E_ACCESSDENIED;
                 returnCode = E_ACCESSDENIED;
                 WSManErrorMessage = e.Message;
 
@@ -604,7 +604,7 @@ namespace LANRITOR.NetworkTools.WSMan
             catch (UnauthorizedAccessException e)
             {
                 // if credentials are wrong => UnauthorizedAccessException is thrown
-                WSManErrorCode = (uint)E_ACCESSDENIED;
+                WSManErrorCode = E_ACCESSDENIED;
                 returnCode = E_ACCESSDENIED;
                 WSManErrorMessage = e.Message;
 
@@ -701,7 +701,7 @@ namespace LANRITOR.NetworkTools.WSMan
             catch (UnauthorizedAccessException e)
             {
                 // if credentials are wrong => UnauthorizedAccessException is thrown
-                WSManErrorCode = (uint)E_ACCESSDENIED;
+                WSManErrorCode = E_ACCESSDENIED;
                 returnCode = E_ACCESSDENIED;
                 WSManErrorMessage = e.Message;
 
@@ -774,7 +774,7 @@ namespace LANRITOR.NetworkTools.WSMan
             catch (UnauthorizedAccessException e)
             {
                 // if credentials are wrong => UnauthorizedAccessException is thrown
-                WSManErrorCode = (uint)E_ACCESSDENIED;
+                WSManErrorCode = E_ACCESSDENIED;
                 returnCode = E_ACCESSDENIED;
                 WSManErrorMessage = e.Message;
 
@@ -866,7 +866,7 @@ namespace LANRITOR.NetworkTools.WSMan
             catch (UnauthorizedAccessException e)
             {
                 // if credentials are wrong => UnauthorizedAccessException is thrown
-                WSManErrorCode = (uint)E_ACCESSDENIED;
+                WSManErrorCode = E_ACCESSDENIED;
                 returnCode = E_ACCESSDENIED;
                 WSManErrorMessage = e.Message;
 
@@ -936,7 +936,7 @@ namespace LANRITOR.NetworkTools.WSMan
             }
             catch (UnauthorizedAccessException e)
             {
-                WSManErrorCode = (uint)E_ACCESSDENIED;
+                WSManErrorCode = E_ACCESSDENIED;
                 returnCode = E_ACCESSDENIED;
                 WSManErrorMessage = e.Message;
 
