@@ -31,7 +31,7 @@ namespace MWSilentUpgrade
         {
             // True only when the first delete succeeded. The finally block retries the delete only
             // when it did not.
-            bool bRebootPending = false;
+            bool bRebootPendingDeleted = false;
 
             SetupLog.Info("Starting MWInstallLauncher...");
 
@@ -40,7 +40,7 @@ namespace MWSilentUpgrade
             try
             {
                 //Delete reboot pending key
-                bRebootPending = DeleteRebootPendingKey();
+                bRebootPendingDeleted = DeleteRebootPendingKey();
 
                 //The .exe that will be launched
                 String strExeDir = ReadRegistryValue(OMInstallKey, "MWInstallLauncher_OnStart_Exe_Dir");
@@ -80,7 +80,7 @@ namespace MWSilentUpgrade
             finally
             {
                 // Runs whether the launch succeeded or threw.
-                if (!bRebootPending)
+                if (!bRebootPendingDeleted)
                 {
                     DeleteRebootPendingKey();
                 }
