@@ -31,7 +31,7 @@ namespace Midalin.MW.OMInstall.Business.UpgradeDatabase
             // Stays true when the stored version equals the installer's major.minor.build, which
             // counts as success with nothing to do.
             bool result = true;
-            bool newDatabase = false;
+            bool noUpgradePath = false;
 
             try
             {
@@ -66,9 +66,9 @@ namespace Midalin.MW.OMInstall.Business.UpgradeDatabase
                 // No upgrade path found for this version
                 if (string.IsNullOrEmpty(strDBUpgradeXmlFilePath))
                 {
-                    // Despite the name, this flag only means "do not run the upgrade chain"; the
+                    // This flag only means "do not run the upgrade chain"; the
                     // result set below decides whether that counts as success.
-                    newDatabase = true;
+                    noUpgradePath = true;
                     Version objVersionOfUpgrade = new Version(LANRITOR.Setup.VersioningControl.GetCurrentFileVersion());
                     if (version.Major == objVersionOfUpgrade.Major && version.Minor == objVersionOfUpgrade.Minor && version.Build == objVersionOfUpgrade.Build)
                     {
@@ -82,7 +82,7 @@ namespace Midalin.MW.OMInstall.Business.UpgradeDatabase
                     }
                 }
 
-                if (!newDatabase)
+                if (!noUpgradePath)
                 {
                     // Prepare for testing
                     string developmentIssue;

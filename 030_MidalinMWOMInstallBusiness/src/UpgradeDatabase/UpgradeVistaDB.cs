@@ -30,7 +30,7 @@ namespace Midalin.MW.OMInstall.Business.UpgradeDatabase
         public static bool ExeDMUpgradeGeneric(string mwDatabaseFile)
         {
             bool result = true;
-            bool newDatabase = false;
+            bool noUpgradePath = false;
             string currentDir = SetupHelper.GetCurrentDir();
             currentDir = System.IO.Path.Combine(currentDir, "DBUpgrade");
 
@@ -58,7 +58,7 @@ namespace Midalin.MW.OMInstall.Business.UpgradeDatabase
             // No upgrade path found for this version
             if (string.IsNullOrEmpty(strDBUpgradeXmlFilePath))
             {
-                newDatabase = true;
+                noUpgradePath = true;
                 Version objVersionOfUpgrade = new Version(LANRITOR.Setup.VersioningControl.GetCurrentFileVersion());
                 // A match on major.minor.build alone counts as already current, and the revision
                 // is ignored.
@@ -74,7 +74,7 @@ namespace Midalin.MW.OMInstall.Business.UpgradeDatabase
                 }
             }
 
-            if (!newDatabase)
+            if (!noUpgradePath)
             {
                 // MW_Data DB Upgrade Chain (for product and MW_Backup project)
 
