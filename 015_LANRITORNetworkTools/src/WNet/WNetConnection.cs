@@ -226,7 +226,7 @@ namespace LANRITOR.NetworkTools.WNet
         {
             if (m_isConnected)
             {
-                int retVal = WNetCancelConnection2(m_fullPathResource, 0x00000001, 1);
+                int retVal = WNetCancelConnection2(m_fullPathResource, CONNECT_UPDATE_PROFILE, 1);
                 m_isConnected = retVal != 0 && retVal != ERROR_NOT_CONNECTED;
                 if (retVal == 0)
                 {
