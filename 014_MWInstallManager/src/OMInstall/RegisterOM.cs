@@ -920,25 +920,25 @@ namespace MWInstallManager.OMInstall
 
             try
             {
-                object oKey2 = regKey.GetValue(OMInstallHelper.KeyLastBootUpTime);
+                object oKeyLastBootUpTime = regKey.GetValue(OMInstallHelper.KeyLastBootUpTime);
                 object oKeyOMNewInstallAfterReboot = regKeyRunOnce.GetValue(RunOnceValueOMNewInstallAfterReboot);
 
                 // Neither the RunOnce entry nor a saved boot time exists, so this is the first
                 // pass: the re-launch after reboot is scheduled, the current boot time is
                 // recorded, and false is returned so the reboot-required status stands.
-                if (oKeyOMNewInstallAfterReboot == null && oKey2 == null)
+                if (oKeyOMNewInstallAfterReboot == null && oKeyLastBootUpTime == null)
                 {
                     RegisterOM.SetRunOnceKey_OMNewInstallAfterReboot();
                     OMInstallHelper.SaveLastBootUpTime();
                 }
                 else
                 {
-                    if (oKey2 != null)
+                    if (oKeyLastBootUpTime != null)
                     {
                         // The saved value is compared directly against DateTime.Ticks, so it has
                         // to be stored in ticks; a value saved in any other unit makes the
                         // comparison meaningless.
-                        Int64 iLastBootUpTime = Convert.ToInt64(oKey2.ToString());
+                        Int64 iLastBootUpTime = Convert.ToInt64(oKeyLastBootUpTime.ToString());
                         using (System.Management.ManagementObjectSearcher query =
                             new System.Management.ManagementObjectSearcher("root\\CIMV2", "SELECT LastBootUpTime FROM Win32_OperatingSystem WHERE Primary='true'"))
                         using (System.Management.ManagementObjectCollection results = query.Get())
@@ -978,7 +978,7 @@ namespace MWInstallManager.OMInstall
                         regKey.DeleteValue(CommonConst.OMNewInstallUI_RebootPending);
                         SetupLog.Info("HandleRebootPendingKey() - removed OMNewInstallUI_RebootPending key");
                     }
-                    if (oKey2 != null)
+                    if (oKeyLastBootUpTime != null)
                     {
                         regKey.DeleteValue(OMInstallHelper.KeyLastBootUpTime);
                         SetupLog.Info("HandleRebootPendingKey() - removed KeyLastBootUpTime key");
