@@ -190,7 +190,7 @@ namespace Midalin.MW.OMInstall.Business.PreUpgrade
                 }
                 if (!ret1)
                 {
-                    //20xx: Kill processes launched by OM to free up locks on files within the bin directory. Then try to delete again.
+                    //Kill processes launched by OM to free up locks on files within the bin directory. Then try to delete again.
                     Midalin.MW.Install.Business.OMInstall.CleanUpChildProcessesLaunchedByOM();
                     // The five-second pause gives the killed processes time to exit and release
                     // their file handles. Without it the retry can hit the same locks.
@@ -199,7 +199,7 @@ namespace Midalin.MW.OMInstall.Business.PreUpgrade
                 }
                 if (!ret1)
                 {
-                    //20xx Fail the update
+                    //Fail the update
                     RollBackGoodBackup(Path.Combine(BackupDir, "Lighttpd"), Path.Combine(InstallRootDir, "Lighttpd"), out strErr);
                     RollBackGoodBackup(Path.Combine(BackupDir, "bin"), Path.Combine(InstallRootDir, "bin"), out strErr);
 
@@ -277,14 +277,14 @@ namespace Midalin.MW.OMInstall.Business.PreUpgrade
                 }
                 if (!ret1)
                 {
-                    //20xx: Kill processes launched by OM to free up locks on files within the bin directory. Then try to delete again.
+                    //Kill processes launched by OM to free up locks on files within the bin directory. Then try to delete again.
                     Midalin.MW.Install.Business.OMInstall.CleanUpChildProcessesLaunchedByOM();
                     System.Threading.Thread.Sleep(5000);  //wait for shutdown
                     ret1 = DeleteApplicationFolder(Path.Combine(InstallRootDir, "Lighttpd"), out outError);
                 }
                 if (!ret1)
                 {
-                    //20xx Fail the update
+                    //Fail the update
                     RollBackGoodBackup(Path.Combine(BackupDir, "Lighttpd"), Path.Combine(InstallRootDir, "Lighttpd"), out outError);
 
                     RollBackService("OMNetworkService");
