@@ -82,11 +82,10 @@ namespace Midalin.MW.OMInstall.Business.PreUpgrade
         {
             bool bRtn = true;
             string strException = "";
-            // Task 6118: 9.1 DM upgrade fails
+            // 9.1 DM upgrade fails
             //Delete the run OM Desktop registry value HKLM\SOFTWARE\Microsoft\Windows\CurrentVersion\Run\OMDesktop
             RemoveOMDesktopRunKey();
 
-            // Task 6118
             DeleteWUASettings();
 
             const string serviceName = "mwexpertsystem";
@@ -145,7 +144,7 @@ namespace Midalin.MW.OMInstall.Business.PreUpgrade
 
             // Before 10.3 the DMPatchToggler helper may be running and lock files, so it is
             // stopped too.
-            if (ProductVersionBeforeUpgrade < (new Version("10.3.0.0"))) //Task 32571: In 10.3 this additional application is no longer used.
+            if (ProductVersionBeforeUpgrade < (new Version("10.3.0.0"))) //In 10.3 this additional application is no longer used.
             {
                 const string DMPatchToggler = "DMPatchToggler.exe";
                 bRtn = DMInstall.LaunchTaskKill(DMPatchToggler, null);
