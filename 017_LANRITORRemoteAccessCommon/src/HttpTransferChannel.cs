@@ -90,13 +90,12 @@ namespace LANRITOR.RemoteAccess.Common
             lock (this.responseBuffer) pending = this.responseBuffer[txGuid];
             if (pending.ItemArrivedEvent.WaitOne((int)TimeSpan.FromMinutes(2).TotalMilliseconds))
             {
-                SoapTransferMessage msg = pending;
-                msg.ChannelClosed = ChannelClosed;
+                pending.ChannelClosed = ChannelClosed;
                 lock (this.responseBuffer)
                 {
                     this.responseBuffer.Remove(txGuid);
                 }
-                return msg;
+                return pending;
             }
             else
             {

@@ -491,8 +491,7 @@ namespace EldaLio.VNCViewerSDK
             if (nativeViewer == IntPtr.Zero)
                 return 0;
 
-            int returnValue = sdk.nativeViewerGetProperty(nativeViewer, id);
-            return returnValue;
+            return sdk.nativeViewerGetProperty(nativeViewer, id);
         }
 
         public void SetPixelFormat(VNCPixelFormat pixelFormat)
