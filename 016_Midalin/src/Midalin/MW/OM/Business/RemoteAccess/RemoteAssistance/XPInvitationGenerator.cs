@@ -42,7 +42,7 @@ namespace Midalin.MW.OM.Business.RemoteAccess.RemoteAssistance
             // A false result or a nonzero exit code below is treated as failure.
             bool scriptStatus = ScriptRunnerManager.Instance.ScriptRunner.RunScript(deviceGuid, preferredIP, 
                 msraPath, new List<string>(), arguments,
-               false, 30000, out exitCode, out stdError, out stdOut, out executedScript, out scriptingError);       
+               false, INVITATION_SCRIPT_TIMEOUT_IN_MS, out exitCode, out stdError, out stdOut, out executedScript, out scriptingError);       
             
             // The path is set whether or not the script succeeded, so it is already available to
             // callers before the exit code check throws.
@@ -111,7 +111,7 @@ namespace Midalin.MW.OM.Business.RemoteAccess.RemoteAssistance
                 // compared against 1.
                 string scriptParameters = "1";
                 bool scriptStatus = ScriptRunnerManager.Instance.ScriptRunner.RunScript(deviceGuid, preferredIP, scriptPath, new List<string>(), 
-                    scriptParameters, false, 30000, out exitCode, out stdError, out stdOut, out executedScript, out scriptingError);
+                    scriptParameters, false, FIREWALL_SCRIPT_TIMEOUT_IN_MS, out exitCode, out stdError, out stdOut, out executedScript, out scriptingError);
 
                 // Any exit code other than 1 is recorded as a firewall change, so the device state
                 // remembers the tool name; a null exit code records nothing.
