@@ -54,16 +54,16 @@ namespace LANRITOR.RemoteAccess.Common
         /// </summary>
         public void StartExchange()
         {
-            Thread task1 = new Thread(SendDataToSocket);
-            task1.IsBackground = true;
-            task1.Name = "SendDataToSocket";
+            Thread sendDataToSocketThread = new Thread(SendDataToSocket);
+            sendDataToSocketThread.IsBackground = true;
+            sendDataToSocketThread.Name = "SendDataToSocket";
 
-            Thread task2 = new Thread(SendDataToWcf);
-            task2.IsBackground = true;
-            task2.Name = "SendDataToWcf";
+            Thread sendDataToWcfThread = new Thread(SendDataToWcf);
+            sendDataToWcfThread.IsBackground = true;
+            sendDataToWcfThread.Name = "SendDataToWcf";
 
-            task1.Start();
-            task2.Start();
+            sendDataToSocketThread.Start();
+            sendDataToWcfThread.Start();
 
             FireSessionStarted(new SessionEventArgs(SessionGuid, ConnectionStatus.Connected, TerminationReason.UnknownOrNoError));
         }
