@@ -4,8 +4,8 @@ namespace Midalin.MW.OM.MWExpertSystem.Business
 {
     /// <summary>
     /// Base of the service's module managers: one instance each, started by its module's
-    /// Entry.Main. The module's own work is joined by the module's issue; until then a manager
-    /// logs what it is asked to do.
+    /// Entry.Main. Where the module's own work is not joined to the service, a manager logs
+    /// what it is asked to do.
     /// </summary>
     public abstract class ModuleManager<T> where T : ModuleManager<T>, new()
     {
