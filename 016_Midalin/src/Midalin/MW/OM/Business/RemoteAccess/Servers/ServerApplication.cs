@@ -197,7 +197,7 @@ namespace Midalin.MW.OM.Business.RemoteAccess.Servers
                 {
                     if (channel.State != System.ServiceModel.CommunicationState.Faulted)
                     {
-                        ((IChannel)channel).Close();
+                        channel.Close();
                     }
                     else
                     {
