@@ -74,7 +74,7 @@ namespace Midalin.MW.OM.Business.RemoteAccess
                 // if consent required, if deny, return
                 if (request.RequiresConsent && userConsentResult != AllowDenyResult.Yes)
                 {
-                    // Any answer other than AllowOrYes, including a timeout, stops the session
+                    // Any answer other than Yes, including a timeout, stops the session
                     // before a server app starts.
                     return;
                 }

@@ -83,7 +83,7 @@ namespace Midalin.MW.OM.Business.RemoteAccess.Servers
             try
             {
                 // IPAddress.Parse throws inside the try for a host name or malformed address, and
-                // that becomes ConnectionFailed.
+                // that becomes CouldNotCreateSocketWithRemoteDevice.
                 IPEndPoint serverIPEndPoint = new IPEndPoint(IPAddress.Parse(request.HostIP), request.HostPort);
                 socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
                 socket.Blocking = true;
