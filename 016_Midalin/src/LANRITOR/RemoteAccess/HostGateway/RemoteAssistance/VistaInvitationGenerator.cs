@@ -91,7 +91,7 @@ namespace LANRITOR.RemoteAccess.HostGateway.RemoteAssistance
             string standardOut = null;
             string standardError = null;
             string executedPath = null;
-            AutomationTaskError taskError = (AutomationTaskError)(-1);
+            AutomationTaskError taskError = AutomationTaskError.AUTOMATIONTASK_ERROR_UNKNOWN;
             
             // VBScript that can bypass UAC pop-up for Vista.
             string scriptFullPath = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location) + "\\" + "SetupMsra.vbs";
@@ -192,7 +192,7 @@ namespace LANRITOR.RemoteAccess.HostGateway.RemoteAssistance
                 string standardOut = null;
                 string standardError = null;
                 string executedPath = null;
-                AutomationTaskError taskError = (AutomationTaskError)(-1);
+                AutomationTaskError taskError = AutomationTaskError.AUTOMATIONTASK_ERROR_UNKNOWN;
                 string fileName = "MsraFirewallVista.exe";
                 string firewallScriptFullPath = Path.Combine(Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location), fileName);
 

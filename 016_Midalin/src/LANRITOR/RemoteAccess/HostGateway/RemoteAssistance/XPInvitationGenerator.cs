@@ -57,7 +57,7 @@ namespace LANRITOR.RemoteAccess.HostGateway.RemoteAssistance
                 string standardOut = null;
                 string standardError = null;
                 string executedPath = null;
-                AutomationTaskError taskError = (AutomationTaskError)(-1);
+                AutomationTaskError taskError = AutomationTaskError.AUTOMATIONTASK_ERROR_UNKNOWN;
                 string fileName = "MsraFirewallWinxp.exe";
                 string firewallScriptFullPath = Path.Combine(Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location), fileName);
 
@@ -147,7 +147,7 @@ namespace LANRITOR.RemoteAccess.HostGateway.RemoteAssistance
             string standardOut = null;
             string standardError = null;
             string executedPath = null;
-            AutomationTaskError taskError = (AutomationTaskError)(-1);
+            AutomationTaskError taskError = AutomationTaskError.AUTOMATIONTASK_ERROR_UNKNOWN;
             
             string msraArgs;
 

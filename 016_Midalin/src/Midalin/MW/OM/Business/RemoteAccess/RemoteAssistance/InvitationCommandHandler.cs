@@ -181,7 +181,7 @@ namespace Midalin.MW.OM.Business.RemoteAccess.RemoteAssistance
                         string standardOut = null;
                         string standardError = null;
                         string executedPath = null;
-                        Midalin.MW.SCInterface.RmmAgent.Automation.AutomationTaskError taskError = (Midalin.MW.SCInterface.RmmAgent.Automation.AutomationTaskError)(-1);
+                        Midalin.MW.SCInterface.RmmAgent.Automation.AutomationTaskError taskError = Midalin.MW.SCInterface.RmmAgent.Automation.AutomationTaskError.AUTOMATIONTASK_ERROR_UNKNOWN;
                         string scriptFullPath = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location)
                                         + "\\" + DeviceStateManager.DeviceStates[ipAddress].FirewallScriptName;
 
