@@ -102,8 +102,8 @@ namespace LANRITOR.RemoteAccess.HostGateway.RemoteAssistance
             {
                 msraArgs = String.Format(@"""msra.exe /saveasfile %PUBLIC%\{0} {1}""", invitationFileName, password);
                 
-                string userProfilePath = Environment.GetEnvironmentVariable("PUBLIC");
-                invitationFilePath = String.Format(@"{0}\{1}.msrcincident", userProfilePath, invitationFileName);
+                string publicPath = Environment.GetEnvironmentVariable("PUBLIC");
+                invitationFilePath = String.Format(@"{0}\{1}.msrcincident", publicPath, invitationFileName);
             }
             else
             {
