@@ -429,12 +429,12 @@ namespace Midalin.MW.OM.Business.RemoteFileIO
                         using (AppDomainIsolated<RemoteFileServiceViaAppDomain.RemoteFileServiceViaAppDomain> rfsViaAD
                                     = new AppDomainIsolated<RemoteFileServiceViaAppDomain.RemoteFileServiceViaAppDomain>())
                         {
-                            RemoteFileServiceResult res1 = rfsViaAD.Value.GetFile(ipaddress, credential, pathToFile);
+                            RemoteFileServiceResult appDomainResult = rfsViaAD.Value.GetFile(ipaddress, credential, pathToFile);
                             if (logger.IsDebugEnabled)
                             {
-                                logger.DebugFormat("GetFile: {0}", res1.DebugMessage);
+                                logger.DebugFormat("GetFile: {0}", appDomainResult.DebugMessage);
                             }
-                            return res1;
+                            return appDomainResult;
                         }
                     }
                     else
@@ -487,12 +487,12 @@ namespace Midalin.MW.OM.Business.RemoteFileIO
                         using (AppDomainIsolated<RemoteFileServiceViaAppDomain.RemoteFileServiceViaAppDomain> rfsViaAD
                                     = new AppDomainIsolated<RemoteFileServiceViaAppDomain.RemoteFileServiceViaAppDomain>())
                         {
-                            RemoteFileServiceResult res1 = rfsViaAD.Value.SearchFilesInDirectory(ipaddress, credential, pathToFile, lastAccessTimeOlderThan);
+                            RemoteFileServiceResult appDomainResult = rfsViaAD.Value.SearchFilesInDirectory(ipaddress, credential, pathToFile, lastAccessTimeOlderThan);
                             if (logger.IsDebugEnabled)
                             {
-                                logger.DebugFormat("SearchFilesInDirectory: {0}", res1.DebugMessage);
+                                logger.DebugFormat("SearchFilesInDirectory: {0}", appDomainResult.DebugMessage);
                             }
-                            return res1;
+                            return appDomainResult;
                         }
                     }
                     else
