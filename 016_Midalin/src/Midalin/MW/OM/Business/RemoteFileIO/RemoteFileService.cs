@@ -135,7 +135,7 @@ namespace Midalin.MW.OM.Business.RemoteFileIO
                 else
                 {
 
-                    if(netconn.ErrorCode == 2202 || netconn.ErrorCode == 86)
+                    if(netconn.ErrorCode == WNetConnection.ERROR_BAD_USERNAME || netconn.ErrorCode == WNetConnection.ERROR_INVALID_PASSWORD)
                     {
                         return new RemoteFileServiceResult()
                         {
@@ -144,7 +144,7 @@ namespace Midalin.MW.OM.Business.RemoteFileIO
                             Message = String.Empty
                         };
                     }
-                    else if (netconn.ErrorCode == 1219)
+                    else if (netconn.ErrorCode == WNetConnection.ERROR_SESSION_CREDENTIAL_CONFLICT)
                     {
                         logger.InfoFormat("CopyFiles: Admin Share connection returns error 1219. A new AppDomain will be launched as user:" + credential.GetFullyQualifiedUserName());
                      
@@ -202,7 +202,7 @@ namespace Midalin.MW.OM.Business.RemoteFileIO
                 else
                 {
 
-                    if (netconn.ErrorCode == 2202 || netconn.ErrorCode == 86)
+                    if (netconn.ErrorCode == WNetConnection.ERROR_BAD_USERNAME || netconn.ErrorCode == WNetConnection.ERROR_INVALID_PASSWORD)
                     {
                         return new RemoteFileServiceResult()
                         {
@@ -211,7 +211,7 @@ namespace Midalin.MW.OM.Business.RemoteFileIO
                             Message = String.Empty
                         };
                     }
-                    else if (netconn.ErrorCode == 1219)
+                    else if (netconn.ErrorCode == WNetConnection.ERROR_SESSION_CREDENTIAL_CONFLICT)
                     {
                         logger.InfoFormat("DeleteDir: Admin Share connection returns error 1219. A new AppDomain will be launched as user:" + credential.GetFullyQualifiedUserName());
 
@@ -264,7 +264,7 @@ namespace Midalin.MW.OM.Business.RemoteFileIO
                 else
                 {
 
-                    if (netconn.ErrorCode == 2202 || netconn.ErrorCode == 86)
+                    if (netconn.ErrorCode == WNetConnection.ERROR_BAD_USERNAME || netconn.ErrorCode == WNetConnection.ERROR_INVALID_PASSWORD)
                     {
                         return new RemoteFileServiceResult()
                         {
@@ -273,7 +273,7 @@ namespace Midalin.MW.OM.Business.RemoteFileIO
                             Message = String.Empty
                         };
                     }
-                    else if (netconn.ErrorCode == 1219)
+                    else if (netconn.ErrorCode == WNetConnection.ERROR_SESSION_CREDENTIAL_CONFLICT)
                     {
                         logger.InfoFormat("DeleteFile: Admin Share connection returns error 1219. A new AppDomain will be launched as user:" + credential.GetFullyQualifiedUserName());
 
@@ -334,7 +334,7 @@ namespace Midalin.MW.OM.Business.RemoteFileIO
                 else
                 {
 
-                    if (netconn.ErrorCode == 2202 || netconn.ErrorCode == 86)
+                    if (netconn.ErrorCode == WNetConnection.ERROR_BAD_USERNAME || netconn.ErrorCode == WNetConnection.ERROR_INVALID_PASSWORD)
                     {
                         return new RemoteFileServiceResult()
                         {
@@ -343,7 +343,7 @@ namespace Midalin.MW.OM.Business.RemoteFileIO
                             Message = String.Empty
                         };
                     }
-                    else if (netconn.ErrorCode == 1219)
+                    else if (netconn.ErrorCode == WNetConnection.ERROR_SESSION_CREDENTIAL_CONFLICT)
                     {
                         logger.InfoFormat("FileExists: Admin Share connection returns error 1219. A new AppDomain will be launched as user:" + credential.GetFullyQualifiedUserName());
 
@@ -413,7 +413,7 @@ namespace Midalin.MW.OM.Business.RemoteFileIO
                 else
                 {
 
-                    if (netconn.ErrorCode == 2202 || netconn.ErrorCode == 86)
+                    if (netconn.ErrorCode == WNetConnection.ERROR_BAD_USERNAME || netconn.ErrorCode == WNetConnection.ERROR_INVALID_PASSWORD)
                     {
                         return new RemoteFileServiceResult()
                         {
@@ -422,7 +422,7 @@ namespace Midalin.MW.OM.Business.RemoteFileIO
                             Message = String.Empty
                         };
                     }
-                    else if (netconn.ErrorCode == 1219)
+                    else if (netconn.ErrorCode == WNetConnection.ERROR_SESSION_CREDENTIAL_CONFLICT)
                     {
                         logger.InfoFormat("GetFile: Admin Share connection returns error 1219. A new AppDomain will be launched as user:" + credential.GetFullyQualifiedUserName());
 
@@ -471,7 +471,7 @@ namespace Midalin.MW.OM.Business.RemoteFileIO
                 else
                 {
 
-                    if (netconn.ErrorCode == 2202 || netconn.ErrorCode == 86)
+                    if (netconn.ErrorCode == WNetConnection.ERROR_BAD_USERNAME || netconn.ErrorCode == WNetConnection.ERROR_INVALID_PASSWORD)
                     {
                         return new RemoteFileServiceResult()
                         {
@@ -480,7 +480,7 @@ namespace Midalin.MW.OM.Business.RemoteFileIO
                             Message = String.Empty
                         };
                     }
-                    else if (netconn.ErrorCode == 1219)
+                    else if (netconn.ErrorCode == WNetConnection.ERROR_SESSION_CREDENTIAL_CONFLICT)
                     {
                         logger.InfoFormat("SearchFilesInDirectory: Admin Share connection returns error 1219. A new AppDomain will be launched as user:" + credential.GetFullyQualifiedUserName());
 
