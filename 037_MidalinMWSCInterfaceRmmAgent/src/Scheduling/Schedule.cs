@@ -882,7 +882,7 @@ namespace Midalin.MW.SCInterface.RmmAgent.Scheduling
         {
             DateTime? dtEarliestRunTime = null;
 
-            /***** STEP 1.) - Match base Date to day of week. Check run times of this day against supplied date/time *****/
+            /***** Match base Date to day of week. Check run times of this day against supplied date/time *****/
 
             DateTime dtMatchingDay = dateTime.Date;
             if (dtMatchingDay.DayOfWeek == dayOfWeekOfInterest)
@@ -901,7 +901,7 @@ namespace Midalin.MW.SCInterface.RmmAgent.Scheduling
                 }
             }
 
-            /***** STEP 2.) - If not a match (or nothing found in step 1), get next week scheduled day and loop through all times. *****/
+            /***** If not a match (or nothing found on that day), get next week scheduled day and loop through all times. *****/
 
             if (dtMatchingDay.DayOfWeek != dayOfWeekOfInterest || dtEarliestRunTime == null)
             {
