@@ -113,7 +113,7 @@ namespace LANRITOR.Communication.Commands
         public const string UpdatePremiumRcConfig = "UpdatePremiumRcConfig";
         public const string RetryFailedPremiumRcInstalls = "RetryFailedPremiumRcInstalls";
 
-        public const string UpdateExcludedDevices = "UpdateExcludedDevices"; //SCCTRL-14848
+        public const string UpdateExcludedDevices = "UpdateExcludedDevices";
 
         public const string UpdateVelrarenAgentServices = "UpdateVelrarenAgentServices";
 

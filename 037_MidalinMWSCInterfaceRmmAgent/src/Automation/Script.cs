@@ -70,7 +70,7 @@ namespace Midalin.MW.SCInterface.RmmAgent.Automation
             set
             {
                 _fileHash = value;
-                MD5Hash = value; // Needed due to bug in TaskAgent. Bug ID: 6210
+                MD5Hash = value; // Needed due to bug in TaskAgent.
             }
         }
         /// <summary>
@@ -171,7 +171,7 @@ namespace Midalin.MW.SCInterface.RmmAgent.Automation
                 _automatedTaskParameterFileHash = value;
                 // Mirrors the hash into AutomatedTaskParameterFileMD5, the same way Script copies
                 // FileHash into MD5Hash.
-                AutomatedTaskParameterFileMD5 = value; // Needed due to bug in TaskAgent. Bug ID: 6210
+                AutomatedTaskParameterFileMD5 = value; // Needed due to bug in TaskAgent.
             }
         }
         public string AutomatedTaskParameterFileMD5 { get; private set; }

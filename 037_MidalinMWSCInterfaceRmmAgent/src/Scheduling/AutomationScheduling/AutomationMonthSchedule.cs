@@ -13,9 +13,7 @@ namespace Midalin.MW.SCInterface.RmmAgent.Scheduling.AutomationScheduling
     [Serializable()]
     public class AutomationMonthSchedule : MonthSchedule, IAutomationSchedule
     {
-        // 2657 Update AV Install
         private DateTime StartRunDateTimeUtc { get; set; }
-        // 2657 Update AV Install
         private DateTime? EndDateTimeUtc { get; set; }
 
         public AutomationMonthSchedule() : base() {} // Required for base to run
@@ -29,7 +27,7 @@ namespace Midalin.MW.SCInterface.RmmAgent.Scheduling.AutomationScheduling
             {
                 if (m_daySchedule == null)
                 {
-                    // 2657 Update AV Install - Override DaySchedule
+                    // Override DaySchedule
                     m_daySchedule = new AutomationDaySchedule();
                 }
                 return m_daySchedule;
@@ -54,7 +52,7 @@ namespace Midalin.MW.SCInterface.RmmAgent.Scheduling.AutomationScheduling
             }
             DateTime? bestRunTimeUtc = null;
 
-            DateTime baseDateTime = TimeZoneInformation.FromUniversalTime(TimeZoneID, dateTime); // 2935 Windows Update MW: Time Zone
+            DateTime baseDateTime = TimeZoneInformation.FromUniversalTime(TimeZoneID, dateTime);
             if (IsConfigured)
             {
                 if (WeekIntervalMode)
@@ -120,7 +118,7 @@ namespace Midalin.MW.SCInterface.RmmAgent.Scheduling.AutomationScheduling
                     //Last day of month first
                     DateTime? lastDayOfMonthDateTimeUtc = GetLastDayOfMonthRunTime(dateTime);
 
-                    DateTime bestDate = TimeZoneInformation.FromUniversalTime(TimeZoneID, dateTime); // 2935 Windows Update MW: Time Zone
+                    DateTime bestDate = TimeZoneInformation.FromUniversalTime(TimeZoneID, dateTime);
 
                     // For each selected day of the month, the next occurrence is tried first. If
                     // nothing is found, the search is repeated from the following local day.
@@ -232,7 +230,7 @@ namespace Midalin.MW.SCInterface.RmmAgent.Scheduling.AutomationScheduling
         /// </summary>
         protected override DateTime? GetLastDayOfMonthRunTime(DateTime dateTime)
         {
-            DateTime dateTimeCurrentTime = TimeZoneInformation.FromUniversalTime(TimeZoneID, dateTime); // 2935 Windows Update MW: TimeZones
+            DateTime dateTimeCurrentTime = TimeZoneInformation.FromUniversalTime(TimeZoneID, dateTime);
             DateTime? lastDayOfEveryMonthAfter = null;
 
             if (RunOnLastDay)
@@ -246,7 +244,7 @@ namespace Midalin.MW.SCInterface.RmmAgent.Scheduling.AutomationScheduling
                 //set last day of every month after DateTime
                 ReadOnlyCollection<TimeSpan> timeZoneRunTimes = null;
 
-                timeZoneRunTimes = ((AutomationDaySchedule)DaySchedule).TimeZoneRunTimes; // 2935 Windows Update MW: TimeZones
+                timeZoneRunTimes = ((AutomationDaySchedule)DaySchedule).TimeZoneRunTimes;
 
                     //get best time
                     TimeSpan bestTime = TimeSpan.MaxValue;
@@ -287,7 +285,7 @@ namespace Midalin.MW.SCInterface.RmmAgent.Scheduling.AutomationScheduling
                     //set last day and proceed
 
                     DateTime lastDayUtc = lastDayOfEveryMonthAfter.Value + bestTime;
-                    DateTime lastDayTimeZone = TimeZoneInformation.ToUniversalTime(TimeZoneID, lastDayUtc); // 2935 Windows Update MW: TimeZones
+                    DateTime lastDayTimeZone = TimeZoneInformation.ToUniversalTime(TimeZoneID, lastDayUtc);
 
                     lastDayOfEveryMonthAfter = lastDayTimeZone;
                 }

@@ -12,11 +12,11 @@ namespace Midalin.MW.SCInterface.RmmAgent.Scheduling.AutomationScheduling
     public class AutomationOnceSchedule : OnceSchedule, IAutomationSchedule
     {
         public DateTime? RunTimeUtc { get; set; }
-        public DateTime? EndDateUtc { get; set; }// 2804 AV Profiles Configuration
+        public DateTime? EndDateUtc { get; set; }
 
         public AutomationOnceSchedule() : base() {} // Required for base to run
 
-        public AutomationOnceSchedule(DateTime runOnceTime, string timeZoneID) : base (runOnceTime) // 2935 Windows Update MW: Time Zones
+        public AutomationOnceSchedule(DateTime runOnceTime, string timeZoneID) : base (runOnceTime)
         {
             TimeZoneID = timeZoneID;
             RunTimeUtc = TimeZoneInformation.ToUniversalTime(TimeZoneID, runOnceTime);
@@ -27,7 +27,7 @@ namespace Midalin.MW.SCInterface.RmmAgent.Scheduling.AutomationScheduling
         /// Because RunImmediately is set, GetNextRunTimeAfter_Inclusive never returns a time for
         /// it.
         /// </summary>
-        public override void SetOnceScheduleRunNow(DateTime nowTime, string timeZoneID) // 2935 Windows Update MW: Time Zones
+        public override void SetOnceScheduleRunNow(DateTime nowTime, string timeZoneID)
         {
             TimeZoneID = timeZoneID;
             this.RunImmediately = true;
