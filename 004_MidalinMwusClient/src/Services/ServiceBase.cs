@@ -83,8 +83,8 @@ namespace Midalin.Mwus.Client.Services
         private static bool IsHttpSuccess(HttpStatusCode httpStatusCode)
         {
             var http2 = (int)HttpStatusCode.OK / 100; //2XX are Success - Http 200 OK is the standard return for success
-            var io2 = (int)httpStatusCode / 100;
-            return io2 == http2;
+            var statusClass = (int)httpStatusCode / 100;
+            return statusClass == http2;
         }
 
         private static void MapApplicationErrorsToExceptions(IRestResponse response)

@@ -203,9 +203,9 @@ namespace Midalin.MW.Business.Scheduling
             TimeSpan? sec = TimeSpanFromSeconds(dr, field);
             if (sec != null)
             {
-                DateTime d = DateTime.Now;
-                DateTime _EXP = d.Date;
-                DateTime? d1 = _EXP.AddSeconds(sec.Value.TotalSeconds);
+                DateTime now = DateTime.Now;
+                DateTime today = now.Date;
+                DateTime? d1 = today.AddSeconds(sec.Value.TotalSeconds);
                 return d1;
             }
 
