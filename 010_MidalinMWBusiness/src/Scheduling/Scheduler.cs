@@ -205,8 +205,7 @@ namespace Midalin.MW.Business.Scheduling
             {
                 DateTime now = DateTime.Now;
                 DateTime today = now.Date;
-                DateTime? d1 = today.AddSeconds(sec.Value.TotalSeconds);
-                return d1;
+                return today.AddSeconds(sec.Value.TotalSeconds);
             }
 
             return null;

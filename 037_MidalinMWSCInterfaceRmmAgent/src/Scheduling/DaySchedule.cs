@@ -483,8 +483,7 @@ namespace Midalin.MW.SCInterface.RmmAgent.Scheduling
                 endDateChecking = clonedSchedule.EndDate.Value;
             }
 
-            var dayScheduleConfigSummary = new DayScheduleConfigSummary( runFrequency, startDateTimeAdjusted, endTime, endDateChecking );
-            return dayScheduleConfigSummary;
+            return new DayScheduleConfigSummary( runFrequency, startDateTimeAdjusted, endTime, endDateChecking );
         }
 
         /// <summary>

@@ -14,14 +14,12 @@ namespace LANRITOR.Sdk.Configuration
 
         public static ConfigurationState CreateFailedState(string message)
         {
-            var state = new ConfigurationState() { _configValid = false, _message = message };
-            return state;
+            return new ConfigurationState() { _configValid = false, _message = message };
         }
 
         public static ConfigurationState CreateValidState()
         {
-            var state = new ConfigurationState() { _configValid = true, _message = null };
-            return state;
+            return new ConfigurationState() { _configValid = true, _message = null };
         }
     }
 }

@@ -59,8 +59,7 @@ namespace Midalin.MW.Business.RestApiClientBase.Providers
         protected async Task<string> HandleRequestAsync(IHttpRequest request)
         {
             HttpResponseMessage content = await HandleRequestForResponseAsync(request);
-            string value = await content.Content.ReadAsStringAsync();
-            return value;
+            return await content.Content.ReadAsStringAsync();
         }
 
         protected HttpResponseMessage HandleRequestForResponse(IHttpRequest request)
