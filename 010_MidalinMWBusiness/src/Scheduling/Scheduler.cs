@@ -330,7 +330,7 @@ namespace Midalin.MW.Business.Scheduling
                     for (int i = schedule.Value.Count - 1; i > -1; i--)
                     {
                         
-                        if ((string)(object)schedule.Value[i].Tag == tag) schedule.Value.RemoveAt(i);
+                        if ((string)schedule.Value[i].Tag == tag) schedule.Value.RemoveAt(i);
                     }
 
                     if (schedule.Value.Count == 0)
