@@ -184,7 +184,7 @@ namespace Midalin.MW.SCInterface.RmmAgent.Scheduling
         {
             // Dates within 3 milliseconds of each other compare as equal. This absorbs rounding
             // from storage types such as SQL datetime, whose precision is coarser than a tick.
-            return Math.Abs((firstDate - secondDate).TotalMilliseconds) <= (double)3;
+            return Math.Abs((firstDate - secondDate).TotalMilliseconds) <= 3;
         }
 
         /// <summary>
@@ -214,7 +214,7 @@ namespace Midalin.MW.SCInterface.RmmAgent.Scheduling
         /// <returns>True only if the two timespans are equivalent within some precision which is tracked in milliseconds.</returns>
         public static bool Equivalent(TimeSpan firstTime, TimeSpan secondTime)
         {
-            return Math.Abs((firstTime - secondTime).TotalMilliseconds) <= (double)3;
+            return Math.Abs((firstTime - secondTime).TotalMilliseconds) <= 3;
         }
 
         /// <summary>
