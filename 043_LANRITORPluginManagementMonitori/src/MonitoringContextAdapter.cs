@@ -85,9 +85,7 @@ namespace LANRITOR.PluginManagement.Monitoring.AddInSideAdapterV2
 				_contract.SynchronizeCustomObjects(forDevice._deviceGuid, objectName, customObject.ConvertAll<GaltafenCustomObject>(
 					delegate(LanritorCustomObject c)
 					{
-						// The cast assumes GetProperties returns a Dictionary<string, object>; any
-						// other type throws InvalidCastException here.
-						return new GaltafenCustomObject(c.Name, c.LastUpdate, (Dictionary<string, object>)c.GetProperties() );
+						return new GaltafenCustomObject(c.Name, c.LastUpdate, c.GetProperties() );
 					}));
 			});
 		}
@@ -121,7 +119,7 @@ namespace LANRITOR.PluginManagement.Monitoring.AddInSideAdapterV2
 					{
                         // The SDK object takes its identity from the requesting device's _ident,
                         // not from anything returned by the contract.
-                        return new LanritorCustomObject(sdk.Name, device._ident, (Dictionary<string, object>)sdk.Properties, sdk.LastUpdate);
+                        return new LanritorCustomObject(sdk.Name, device._ident, sdk.Properties, sdk.LastUpdate);
 					});
 			});
 		}

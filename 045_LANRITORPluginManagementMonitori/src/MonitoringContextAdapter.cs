@@ -88,15 +88,13 @@ namespace LANRITOR.PluginManagement.Monitoring.HostSideAdapters
         }
 
         /// <summary>
-        /// Host exceptions are mapped to contract types as in the other members. The cast requires
-        /// Properties to be a Dictionary&lt;string, object&gt; at run time, otherwise it throws
-        /// InvalidCastException, which surfaces as MethodInvocationException.
+        /// Host exceptions are mapped to contract types as in the other members.
         /// </summary>
         public List<CustomObject> GetCustomObject(Guid deviceGuid, string objectName)
         {
             try
             {
-                return _view.GetCustomObject(deviceGuid, objectName).ConvertAll(v => new CustomObject(v.Name, v.LastUpdate, (Dictionary<string, object>)v.Properties));
+                return _view.GetCustomObject(deviceGuid, objectName).ConvertAll(v => new CustomObject(v.Name, v.LastUpdate, v.Properties));
             }
             catch (HostView.InternalMonitoringError ex)
             {
@@ -220,12 +218,11 @@ namespace LANRITOR.PluginManagement.Monitoring.HostSideAdapters
         }
 
         /// <summary>
-        /// Used as the converter for SynchronizeCustomObjects; the Properties cast has the same
-        /// run-time requirement as in GetCustomObject.
+        /// Used as the converter for SynchronizeCustomObjects.
         /// </summary>
         private static HostView.CustomObject Convert(CustomObject obj)
         {
-            return new HostView.CustomObject(obj.Name, obj.LastUpdate, (Dictionary<string, object>)obj.Properties);
+            return new HostView.CustomObject(obj.Name, obj.LastUpdate, obj.Properties);
         }
 
         public void CreateEvent(Guid deviceGuid, string eventName, Dictionary<string, object> properties, DateTime utcTimeStamp)
