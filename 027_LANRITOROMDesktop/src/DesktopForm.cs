@@ -73,19 +73,19 @@ namespace LANRITOR.OM.Desktop
         private bool m_refreshStatus = false;
         private bool m_refreshBalloon = false;
 
-        private int m_scAccessIsGood = (int)1;
+        private int m_scAccessIsGood = 1;
         public int ScAccessIsGood
         {
             get { return m_scAccessIsGood; }
             set { System.Threading.Interlocked.Exchange(ref m_scAccessIsGood, value); }
         }
-        private int m_scAccessModulo = (int)1;
+        private int m_scAccessModulo = 1;
         public int ScAccessModulo
         {
             get { return m_scAccessModulo; }
             set { System.Threading.Interlocked.Exchange(ref m_scAccessModulo, value); }
         }
-        private int m_scAccessCounter = (int)0;
+        private int m_scAccessCounter = 0;
         public int ScAccessCounter
         {
             get { return m_scAccessCounter; }
@@ -959,7 +959,7 @@ namespace LANRITOR.OM.Desktop
 
             // This logic will give the user back the tray client for each "Success", but will find a "my profile" for 
             // the site after a number of "Failures".
-            if ((ScAccessIsGood == (int)1) || ((ScAccessCounter % (int)ScAccessModulo) == (int)0))
+            if ((ScAccessIsGood == 1) || ((ScAccessCounter % ScAccessModulo) == 0))
             {
                 {
                     bool sc_call_fail = false;
@@ -1001,9 +1001,9 @@ namespace LANRITOR.OM.Desktop
                                         m_configuration.SetCheckWithSc(0);
                                         CheckWithSC = 0;
                                         sc_call_fail = true;
-                                        ScAccessIsGood = (int)1;
-                                        ScAccessModulo = (int)1;
-                                        ScAccessCounter = (int)1;
+                                        ScAccessIsGood = 1;
+                                        ScAccessModulo = 1;
+                                        ScAccessCounter = 1;
                                     }
                                 }
                             }
@@ -1017,8 +1017,8 @@ namespace LANRITOR.OM.Desktop
                     {
                         if (!sc_call_fail)
                         {
-                            ScAccessIsGood = (int)0;
-                            ScAccessCounter = (int)1;
+                            ScAccessIsGood = 0;
+                            ScAccessCounter = 1;
                             if (ScAccessModulo < 16)
                             {
                                 ScAccessModulo = 2 * ScAccessModulo;
