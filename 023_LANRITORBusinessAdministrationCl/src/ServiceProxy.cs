@@ -158,8 +158,7 @@ namespace LANRITOR.Business.Administration.Client
                             foreach (var operation in serviceFactory.Endpoint.Contract.Operations)
                             {
                                 System.ServiceModel.Description.DataContractSerializerOperationBehavior dataContractBehavior =
-                                  operation.Behaviors.Find<System.ServiceModel.Description.DataContractSerializerOperationBehavior>()
-                                      as System.ServiceModel.Description.DataContractSerializerOperationBehavior;
+                                  operation.Behaviors.Find<System.ServiceModel.Description.DataContractSerializerOperationBehavior>();
                                 if (dataContractBehavior != null)
                                 {
                                     dataContractBehavior.MaxItemsInObjectGraph = Int32.MaxValue; 
