@@ -119,8 +119,7 @@ namespace LANRITOR.Business.Administration.Client.Install
 
         public byte[] GetOMLBrandingData(Guid omlGuid, out string Error)
         {
-            byte[] brandingFileData =  Channel.GetOMLBrandingData(omlGuid, out Error);
-            return brandingFileData;
+            return Channel.GetOMLBrandingData(omlGuid, out Error);
         }
 
         public bool IsDeviceGuidValid(Guid customerGuid, Guid deviceGuid)
