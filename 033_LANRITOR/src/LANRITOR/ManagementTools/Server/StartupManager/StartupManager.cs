@@ -591,7 +591,7 @@ namespace LANRITOR.ManagementTools.Server.StartupManager
                         completeRunKey = HKLMLong + completeRunKey;
                     }
 
-                    Registry.SetValue(completeRunKey, change.CommandExe, (string)change.Command);
+                    Registry.SetValue(completeRunKey, change.CommandExe, change.Command);
                 }
                 else
                 {
