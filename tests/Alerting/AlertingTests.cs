@@ -8,6 +8,7 @@ using LANRITOR.Common.WindowsEvent;
 using LANRITOR.DataAccess.Sql;
 using Midalin.MW.OM.DataAccess;
 using Midalin.MW.OM.MWExpertSystem.Business.Alerting;
+using Midalin.MW.OM.MWExpertSystem.Business.RmmAgentFramework;
 using Midalin.MW.SCInterface.RmmAgent.Monitoring.WindowsEventNT6;
 using Xunit;
 
@@ -128,8 +129,8 @@ public class RunCSharp { public static void Run() { for (int i = 7; i < 9; i++) 
             using (var service = new Service.ServiceProcess(site))
             {
                 Assert.True(service.WaitFor("1 attribute-based rules"), service.Output);
-                service.Send("142");
-                service.Send("153");   // polls counter 7 of device 12 and counter 8 of device 13
+                service.Send(((int)LightAgentConstants.Command.RunCSharpCode).ToString());
+                service.Send(((int)LightAgentConstants.Command.CheckPerfCountersNow).ToString());   // polls counter 7 of device 12 and counter 8 of device 13
                 Assert.True(service.WaitFor("SCAN Performance Counter Monitor End"), service.Output);
                 Assert.Contains("Alert raised: AlertRuleID 501, PerformanceCounters 12", service.Output);
                 Assert.DoesNotContain("PerformanceCounters 13", service.Output);

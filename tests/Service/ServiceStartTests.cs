@@ -237,8 +237,10 @@ public class RunCSharp { public static void Run() {
             using (var service = new ServiceProcess(site))
             {
                 Assert.True(service.WaitFor("Manager: running"), service.Output);
-                foreach (string code in new[] { "142", "152", "153", "162", "163", "128" })   // monitors, plug-in and counter polls, ASM patch and device data, probe
-                    service.Send(code);
+                foreach (LightAgentConstants.Command command in new[] { LightAgentConstants.Command.RunCSharpCode, LightAgentConstants.Command.CheckPluginMonitors,
+                    LightAgentConstants.Command.CheckPerfCountersNow, LightAgentConstants.Command.ASMPatchStatusReportToSC, LightAgentConstants.Command.ASMPatchAgentDataReportToSC,
+                    LightAgentConstants.Command.Probe })   // monitors, plug-in and counter polls, ASM patch and device data, probe
+                    service.Send(((int)command).ToString());
                 Assert.True(service.WaitFor("License valid"), service.Output);
                 Assert.Contains("Poll of monitor 2 failed", service.Output);
                 Assert.Contains("Poll of monitor 1 failed", service.Output);
