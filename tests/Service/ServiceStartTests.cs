@@ -5,7 +5,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Data.SqlServerCe;
-using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.ServiceModel;
