@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using agentui;
 using Xunit;
 
 namespace LANRITOR.Tests.Desktop
@@ -66,14 +67,14 @@ namespace LANRITOR.Tests.Desktop
         {
             string output;
             string[] args = { "-dialog", "prc", "-timeout", "30", "-email", "a@b.c", "-message", "printer" };
-            Assert.Equal(97, Click("prcDialog", 314, 406, 0, out output, args));
-            Assert.Equal(100, Click("prcDialog", 508, 406, 0, out output, args));
+            Assert.Equal(PrcDialog.UiResponse.Allow, Click("prcDialog", 314, 406, 0, out output, args));
+            Assert.Equal(PrcDialog.UiResponse.Deny, Click("prcDialog", 508, 406, 0, out output, args));
         }
 
         [Fact]
         public void ConsentDialog_CountdownEnds_WithTimeoutCode()
         {
-            Assert.Equal(116, Run("-dialog", "prc", "-timeout", "2", "-email", "a@b.c"));
+            Assert.Equal(PrcDialog.UiResponse.Timeout, Run("-dialog", "prc", "-timeout", "2", "-email", "a@b.c"));
         }
 
         [Fact]
@@ -89,15 +90,15 @@ namespace LANRITOR.Tests.Desktop
         [Fact]
         public void RestartPrompt_CountdownEnds_WithTimeoutCode()
         {
-            Assert.Equal(116, Run("-dialog", "reboot", "-timeout", "2", "-requestor", "Bob"));
+            Assert.Equal(restartForm.UiResponse.Timeout, Run("-dialog", "reboot", "-timeout", "2", "-requestor", "Bob"));
         }
 
         [Fact]
         public void RestartPrompt_NowAndPostpone_AnswerByExitCode()
         {
             string output;
-            Assert.Equal(97, Click("restartForm", 110, 241, 0, out output, "-dialog", "shutdown", "-postpone", "1"));
-            Assert.Equal(112, Click("restartForm", 260, 241, -85, out output, "-dialog", "reboot", "-postpone", "1"));
+            Assert.Equal(restartForm.UiResponse.Now, Click("restartForm", 110, 241, 0, out output, "-dialog", "shutdown", "-postpone", "1"));
+            Assert.Equal(restartForm.UiResponse.Postpone, Click("restartForm", 260, 241, -85, out output, "-dialog", "reboot", "-postpone", "1"));
             Assert.Equal("15", output.Trim());
         }
 
