@@ -5,6 +5,9 @@ using System.Linq;
 using System.Text;
 using System.Xml;
 using Xunit;
+using ActionType = MWAutomationRunner.MWAutomatedTaskPackageActionType;
+using CheckType = MWAutomationRunner.MWAutomatedTaskPackageCheckType;
+using ScriptType = MWAutomationRunner.MWAutomatedTaskScriptType;
 
 namespace LANRITOR.Tests.Automation
 {
@@ -25,10 +28,10 @@ namespace LANRITOR.Tests.Automation
             return doc.SelectNodes("/AutomatedTaskExecutionResults/AutomatedTaskExecutionResult");
         }
 
-        static string Script(int timeout, int type, string commandLine)
+        static string Script(int timeout, ScriptType type, string commandLine)
         {
             return "<ExecutionType>1</ExecutionType><TimeoutInMilliseconds>" + timeout + "</TimeoutInMilliseconds>" +
-                   "<Script><ScriptCommandLine>" + commandLine + "</ScriptCommandLine><ScriptType>" + type + "</ScriptType></Script>";
+                   "<Script><ScriptCommandLine>" + commandLine + "</ScriptCommandLine><ScriptType>" + (int)type + "</ScriptType></Script>";
         }
 
         static string Text(XmlNode result, string name) { return result[name].InnerText; }
@@ -39,7 +42,7 @@ namespace LANRITOR.Tests.Automation
         public void Script_ResultHoldsItsOutputAndExitCode()
         {
             int code; string output;
-            var results = Run(Script(30000, 0, "echo hello; echo oops 1&gt;&amp;2; exit 3"), out code, out output);
+            var results = Run(Script(30000, ScriptType.Batch, "echo hello; echo oops 1&gt;&amp;2; exit 3"), out code, out output);
 
             Assert.Equal(0, code);
             var r = Assert.Single(results.Cast<XmlNode>());
@@ -53,7 +56,7 @@ namespace LANRITOR.Tests.Automation
         public void Script_OutrunningTheTimeout_IsTimeoutWithoutReturnCode()
         {
             int code; string output;
-            var r = Run(Script(1000, 0, "sleep 3; echo late"), out code, out output)[0];
+            var r = Run(Script(1000, ScriptType.Batch, "sleep 3; echo late"), out code, out output)[0];
 
             Assert.Equal("2", Text(r, "Status"));
             Assert.Equal("", Text(r, "ReturnCode"));
@@ -77,7 +80,7 @@ namespace LANRITOR.Tests.Automation
             string key = Path.Combine(dir, "registry", "LocalMachine", "software", "level platforms", "managed workplace", "onsite manager");
             Directory.CreateDirectory(key);
             File.WriteAllText(Path.Combine(key, "values.xml"), "<values><value name=\"MWAutomationRunnerLogFile\" type=\"string\">" + log + "</value></values>");
-            File.WriteAllText(file, "<AutomatedTaskExecution>" + Script(30000, 0, "exit 0") + "</AutomatedTaskExecution>");
+            File.WriteAllText(file, "<AutomatedTaskExecution>" + Script(30000, ScriptType.Batch, "exit 0") + "</AutomatedTaskExecution>");
             var env = new Dictionary<string, string> { { "MONO_REGISTRY_PATH", Path.Combine(dir, "registry") },
                 { "PATH", AppDomain.CurrentDomain.BaseDirectory + Path.PathSeparator + Environment.GetEnvironmentVariable("PATH") } };
 
@@ -89,7 +92,7 @@ namespace LANRITOR.Tests.Automation
         public void PythonScript_WithoutPythonInTheRegistry_IsSystemError()
         {
             int code; string output;
-            var r = Run(Script(30000, 12, "%ApplicationPath% job.py"), out code, out output)[0];
+            var r = Run(Script(30000, ScriptType.python, "%ApplicationPath% job.py"), out code, out output)[0];
 
             Assert.Equal("3", Text(r, "Status"));
             Assert.Equal("28", Text(r, "SystemErrorCode"));
@@ -103,11 +106,11 @@ namespace LANRITOR.Tests.Automation
                    "<ScriptType>0</ScriptType><ScriptCommandLine>" + commandLine + "</ScriptCommandLine></PackageNode>";
         }
 
-        static string Chain(char source, int check, string value, int action, char dest, int index)
+        static string Chain(char source, CheckType check, string value, ActionType action, char dest, int index)
         {
             return "<PackageChainItem><SourcePackageNode>00000000-0000-0000-0000-00000000000" + source + "</SourcePackageNode>" +
-                   "<CheckType>" + check + "</CheckType><CheckValue>" + value + "</CheckValue><ActionType>" + action + "</ActionType>" +
-                   (action == 1 ? "<DestPackageNode>00000000-0000-0000-0000-00000000000" + dest + "</DestPackageNode>" : "") +
+                   "<CheckType>" + (int)check + "</CheckType><CheckValue>" + value + "</CheckValue><ActionType>" + (int)action + "</ActionType>" +
+                   (action == ActionType.GoToNode ? "<DestPackageNode>00000000-0000-0000-0000-00000000000" + dest + "</DestPackageNode>" : "") +
                    "<Index>" + index + "</Index></PackageChainItem>";
         }
 
@@ -119,8 +122,8 @@ namespace LANRITOR.Tests.Automation
             string config = "<ExecutionType>2</ExecutionType><TimeoutInMilliseconds>60000</TimeoutInMilliseconds><Package>" +
                 Node('a', 1, "echo alpha") + Node('b', null, "echo b") + Node('c', null, "exit 4") + Node('d', 2, "echo d") +
                 "</Package><PackageChainItems>" +
-                Chain('a', 12, "al+pha", 1, 'b', 2) + Chain('a', 1, "0", 1, 'c', 1) + Chain('a', 1, "5", 1, 'd', 3) +
-                Chain('b', 2, "7", 2, ' ', 1) +
+                Chain('a', CheckType.StandardOutputRegex, "al+pha", ActionType.GoToNode, 'b', 2) + Chain('a', CheckType.ReturnCodeEquals, "0", ActionType.GoToNode, 'c', 1) + Chain('a', CheckType.ReturnCodeEquals, "5", ActionType.GoToNode, 'd', 3) +
+                Chain('b', CheckType.ReturnCodeNotEquals, "7", ActionType.ExitFromPackage, ' ', 1) +
                 "</PackageChainItems>";
             int code; string output;
             var results = Run(config, out code, out output).Cast<XmlNode>().ToList();
@@ -154,7 +157,7 @@ namespace LANRITOR.Tests.Automation
             // on return code 0, has about 3 s left, too few for its 4 s.
             string config = "<ExecutionType>2</ExecutionType><TimeoutInMilliseconds>6000</TimeoutInMilliseconds><Package>" +
                 Node('a', 1, "sleep 2") + Node('b', null, "sleep 4; echo late") +
-                "</Package><PackageChainItems>" + Chain('a', 1, "0", 1, 'b', 1) + "</PackageChainItems>";
+                "</Package><PackageChainItems>" + Chain('a', CheckType.ReturnCodeEquals, "0", ActionType.GoToNode, 'b', 1) + "</PackageChainItems>";
             int code; string output;
             var results = Run(config, out code, out output).Cast<XmlNode>().ToList();
 
