@@ -180,7 +180,7 @@ namespace LANRITOR.Tests.Plugins
             }
         }
 
-        // The engine's asset and SNMP counter monitors have no concrete class in the first commit;
+        // The engine's asset and SNMP counter monitors have no concrete class in the project;
         // these, and a performance counter monitor without its counter, count the polls the commands ask for.
         private class CounterMonitor : PerformanceCounterMonitor
         {

@@ -122,7 +122,7 @@ namespace LANRITOR.Tests.Security
         [Fact]
         public void SecurityScans_RunOnTheServicesCommandOnlyWhileTheSiteIsEnrolled()
         {
-            // The first commit holds no scan code beyond the managers' entries: a scan run is logged.
+            // The project holds no scan code beyond the managers' entries: a scan run is logged.
             const string installKey = @"SOFTWARE\Level Platforms\Managed Workplace\Onsite Manager\Install";
             string isOml = LANRITOR.Common.Utils.ReadRegistryValue(installKey, "IsOML");
             var memory = new MemoryAppender();
