@@ -113,7 +113,7 @@ namespace LANRITOR.Tests.Discovery
             Assert.True(address.IcmpStatus.Value);
             Assert.Null(address.ArpMacAddress);
             Assert.Equal(new[] { "localhost" }, store.GetDiscoveryIpAddressDnsReverseLookupNames("127.0.0.1").Select(n => n.Name));
-            Assert.Contains(store.GetDiscoveryDevicePortInfoList(agentGuid), p => p.PortNumber == 22 && p.PortAvailability == 1);
+            Assert.Contains(store.GetDiscoveryDevicePortInfoList(agentGuid), p => p.PortNumber == 22 && p.PortAvailability == (int)LANRITOR.NetworkTools.PortProbe.PortAvailability.Open);
             Assert.DoesNotContain(store.GetDiscoveryIpAddresses(), a => a.Address == "127.0.0.2");
         }
 
