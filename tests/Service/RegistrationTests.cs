@@ -78,10 +78,10 @@ namespace LANRITOR.Tests.Service
             return (Registrar)domain.CreateInstanceAndUnwrap(typeof(Registrar).Assembly.FullName, typeof(Registrar).FullName);
         }
 
-        // Passes with two one-line mends outside 012: 023's AuthenticationHeaderBehavior adds its
-        // inspector to ClientRuntime.ClientMessageInspectors, which Mono does not implement
-        // (MessageInspectors is the same collection), and 039's MonitoringAgent lacks
-        // [KnownType(typeof(DeviceManager))], so the DeviceManager that Main sends is refused.
+        // Rests on two lines outside 012: 023's AuthenticationHeaderBehavior adds its inspector to
+        // ClientRuntime.MessageInspectors (Mono does not implement ClientMessageInspectors, the same
+        // collection), and 039's MonitoringAgent has [KnownType(typeof(DeviceManager))], without
+        // which the DeviceManager that Main sends is refused.
         [Fact]
         public void AnAcceptedCustomerRegistersTheSiteAndAnUnknownOneLeavesItUnregistered()
         {
