@@ -15,7 +15,7 @@ namespace LANRITOR.Tests.Business
 
         static void MakeDatabases()
         {
-            // The test host runs a shadow copy of System.Data.SQLite.dll; its native part goes beside it.
+            // Where the test host runs a shadow copy of System.Data.SQLite.dll, its native part goes beside it.
             string shadow = Path.Combine(Path.GetDirectoryName(typeof(SQLiteConnection).Assembly.Location), "SQLite.Interop.dll");
             if (!File.Exists(shadow) && File.Exists(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SQLite.Interop.dll")))
                 File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SQLite.Interop.dll"), shadow);
