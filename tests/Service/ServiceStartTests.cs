@@ -175,7 +175,7 @@ public class RunCSharp { public static void Run() {
         {
             string site = ServiceProcess.NewSite(), bin = Path.Combine(site, "bin");
             var tfm = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/', '\\'));
-            string build = Path.Combine(tfm.Parent.Parent.Parent.Parent.FullName, "012_MWExpertSystem", "bin", tfm.Parent.Name, tfm.Name);
+            string build = Path.Combine(tfm.Parent.Parent.Parent.Parent.FullName, "MWExpertSystem", "bin", tfm.Parent.Name, tfm.Name);
             foreach (string file in Directory.GetFiles(build).Where(f => Path.GetFileName(f) != "LGPEdit.exe"))
                 File.Copy(file, Path.Combine(bin, Path.GetFileName(file)), true);
             File.WriteAllText(Path.Combine(bin, "updates.txt"), "11111111-1111-1111-1111-111111111111|Update KB1|2099-01-01T00:00:00Z|eula\n");
