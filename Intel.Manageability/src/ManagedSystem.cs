@@ -41,9 +41,7 @@ namespace Intel.Manageability
            
             // The transport string is shared rather than copied, which is fine because strings are
             // immutable.
-            ManagedSystem mg = new ManagedSystem(ci, TransportMechanism);
-
-            return mg;
+            return new ManagedSystem(ci, TransportMechanism);
         }
 
         #endregion

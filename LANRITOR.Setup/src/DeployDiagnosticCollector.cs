@@ -108,8 +108,7 @@ namespace LANRITOR.Setup
             // stall the child.
             pro.BeginErrorReadLine();
             pro.WaitForExit();
-            int code = pro.ExitCode;
-            return code;
+            return pro.ExitCode;
             }
         }
 

@@ -70,8 +70,7 @@ namespace ManageabilityStack
 		}
 		public AmtCallStatus UpdatePostureState(PostureUpdateType postureUpdate)
 		{
-			AmtCallStatus status = (AmtCallStatus)EACA.UpdatePostureState(postureUpdate);
-			return status;
+			return (AmtCallStatus)EACA.UpdatePostureState(postureUpdate);
 		}
 
 

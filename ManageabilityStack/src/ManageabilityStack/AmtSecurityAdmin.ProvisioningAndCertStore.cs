@@ -76,8 +76,7 @@ namespace ManageabilityStack
         public AmtCallStatus ExtendProvisioningPeriod(uint duration) {
             // The duration is passed through unchanged and there is no version or transport check;
             // this call always uses the service.
-            AmtCallStatus status = (AmtCallStatus)service.ExtendProvisioningPeriod(duration);
-            return status;
+            return (AmtCallStatus)service.ExtendProvisioningPeriod(duration);
         }
 
 
@@ -268,8 +267,7 @@ namespace ManageabilityStack
             // A null password makes GetBytes throw before any call is made.
             byte[] otp = System.Text.Encoding.UTF8.GetBytes(password);
 
-            AmtCallStatus status = (AmtCallStatus)service.SetProvisioningServerOTP(otp);
-            return status;
+            return (AmtCallStatus)service.SetProvisioningServerOTP(otp);
         }
 
 
@@ -317,8 +315,7 @@ namespace ManageabilityStack
                     return AmtCallStatus.FAILED_WEB_CALL;
                 }
             } else {
-                AmtCallStatus status = (AmtCallStatus)service.EnableVpnRouting(enable);
-                return status;
+                return (AmtCallStatus)service.EnableVpnRouting(enable);
             }
         }
 

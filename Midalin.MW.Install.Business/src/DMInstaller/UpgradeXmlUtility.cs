@@ -54,9 +54,7 @@ namespace Midalin.MW.Install.Business.DMInstaller
 			UpgradeXmlUtility.CheckFileExists(filePath, "Condition");
 			query = UpgradeXmlUtility.ReadFile(filePath);
 			bool phaseConditionTrue = Convert.ToBoolean(CeCommandHelper.ExecuteScalar(new ParameterizedQuery { Query = query, Parameters = ceParameters.ToArray() }));
-			bool equals = (phaseConditionTrue == applyIf);
-
-			return equals;
+			return (phaseConditionTrue == applyIf);
 		}
 
 		public static void ExecSQLInTransaction(ParameterizedQueryList qList, bool runTwice, string pathToLog)
@@ -114,14 +112,12 @@ namespace Midalin.MW.Install.Business.DMInstaller
 		public static string GetFilePath(XmlNode fileNode, string folder)
 		{
 			string path = fileNode.Attributes["path"].Value;
-			string filePath = Path.Combine(folder, path);
-			return filePath;
+			return Path.Combine(folder, path);
 		}
 
 		public static string GetFilePath(XmlNode fileNode, string folder, string pathAttrName)
 		{
-			string filePath = Path.Combine(folder, fileNode.Attributes[pathAttrName].Value);
-			return filePath;
+			return Path.Combine(folder, fileNode.Attributes[pathAttrName].Value);
 		}
 
 		public static string[] SplitTextSql(string sqlCode, string splitPattern)

@@ -40,8 +40,7 @@ namespace Midalin.MW.Install.Business.Mwus
         public static string GetMwusInstallPath()
         {
             //SOFTWARE\MIDALIN\Managed Workplace\Update Service\Install
-            var MwusInstallPath = LANRITOR.Common.Utils.ReadRegistryValue(MwusInstallKey, "Path");
-            return MwusInstallPath;
+            return LANRITOR.Common.Utils.ReadRegistryValue(MwusInstallKey, "Path");
         }
 
         /// <summary>

@@ -221,8 +221,7 @@ namespace Midalin.MW.Install.Business.SqlScript
 
         public static string GetFilePath( XmlNode fileNode, string folder, string pathAttrName )
         {
-            string returnFile = Path.Combine(folder, fileNode.Attributes[ pathAttrName ].Value);
-            return returnFile;
+            return Path.Combine(folder, fileNode.Attributes[ pathAttrName ].Value);
         }//end of GetFilePath()
 
         /// <summary>

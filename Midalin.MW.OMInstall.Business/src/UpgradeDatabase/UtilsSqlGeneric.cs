@@ -131,8 +131,7 @@ namespace Midalin.MW.OMInstall.Business.UpgradeDatabase
             bool ret = Convert.ToBoolean(SqlHelperGeneric.ExecuteScalar(new ParameterizedQuery(query, parameters.ToArray())));
 
 
-            bool rtRanExpected = (ret == truthValue);
-            return rtRanExpected;
+            return (ret == truthValue);
         }
         #endregion
 
@@ -438,15 +437,13 @@ namespace Midalin.MW.OMInstall.Business.UpgradeDatabase
     
         public static string DirtySqlFileName()
         {
-            string strFilePath = GetValueFromMWConfigTable("DBDirtyFile");
-            return strFilePath;
+            return GetValueFromMWConfigTable("DBDirtyFile");
         }
         public static bool IsMWDataDirty()
         {
             // The comparison is case-sensitive against "True", so a stored "true" reads as not
             // dirty.
-            bool bRtn = (GetValueFromMWConfigTable("IsDBDirty") == bool.TrueString);                
-            return bRtn;
+            return (GetValueFromMWConfigTable("IsDBDirty") == bool.TrueString);
         }  
         #endregion
     }

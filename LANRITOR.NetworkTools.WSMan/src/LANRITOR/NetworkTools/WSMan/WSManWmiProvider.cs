@@ -1607,9 +1607,7 @@ namespace LANRITOR.NetworkTools.WSMan
                     wmiSession, wsmanClient, wmiQuery.WmiNamespace, className, filterString);
 
                 // Convert to a DataSet
-                DataSet ret = ConvertCimObjectsToDataset(cimObjects, classMetaData);
-
-                return ret;
+                return ConvertCimObjectsToDataset(cimObjects, classMetaData);
             }
             finally
             {
