@@ -1,4 +1,4 @@
-// Stand-in for MWMsiTool1.0.exe, an outside tool (not in the first commit) that MWInstallManager
+// Stand-in for MWMsiTool1.0.exe, an outside tool (not in the project) that MWInstallManager
 // starts before every verb as "MWMsiTool1.0.exe -ik" to end running msiexec.exe processes, so
 // that its own MSI work is not blocked. This stand-in does that: with -ik it kills the processes
 // named msiexec and exits 0; other arguments do nothing.

@@ -43,7 +43,7 @@ namespace Midalin.MW.OM.MWExpertSystem.Business.ObsavioProducts.FenvofenBackUp.D
 
     /// <summary>
     /// Keeps the backup-agent deployments the Service Center asks for (DeployFenvofenBackUpAgent),
-    /// one row a device in IBUDeployment. The first commit holds no code that installs the agent,
+    /// one row a device in IBUDeployment. The project holds no code that installs the agent,
     /// so a deployment stays Pending.
     /// </summary>
     public class IBUDeploymentManager : ModuleManager<IBUDeploymentManager>, ICommandProcessor
