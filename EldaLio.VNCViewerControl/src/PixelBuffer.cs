@@ -236,28 +236,28 @@ namespace EldaLio.VNCViewerControl
 
             supportedPixelFormats = new Dictionary<PixelFormat, VNCPixelFormat>();
             byte[] isLittleFormat = new byte[4];
-            bool platformIsLittleEndian;
+            bool platformIsBigEndian;
             fixed (byte * tmp = &isLittleFormat[0])
             {
                 IntPtr isLittleFormatPointer = new IntPtr(tmp);
                 Marshal.WriteInt32(isLittleFormatPointer, 1);
                 // Writing the value 1 and reading the first byte tests byte order. The first byte
                 // is 0 on a big-endian host. The result is passed as the big-endian flag of
-                // VNCPixelFormat, despite its name.
-                platformIsLittleEndian = Marshal.ReadByte(isLittleFormatPointer) == 0;
+                // VNCPixelFormat.
+                platformIsBigEndian = Marshal.ReadByte(isLittleFormatPointer) == 0;
             }
 
             supportedPixelFormats[PixelFormat.Format8bppIndexed] =
-                new VNCPixelFormat(8, 8, platformIsLittleEndian, false, 0, 0, 0, 0, 0, 0);
+                new VNCPixelFormat(8, 8, platformIsBigEndian, false, 0, 0, 0, 0, 0, 0);
 
             supportedPixelFormats[PixelFormat.Format16bppRgb555] =
-                new VNCPixelFormat(16, 15, platformIsLittleEndian, true, 31, 31, 31, 10, 5, 0);
+                new VNCPixelFormat(16, 15, platformIsBigEndian, true, 31, 31, 31, 10, 5, 0);
         
             supportedPixelFormats[PixelFormat.Format16bppRgb565] =
-                new VNCPixelFormat(16, 16, platformIsLittleEndian, true, 31, 63, 31, 11, 5, 0);
+                new VNCPixelFormat(16, 16, platformIsBigEndian, true, 31, 63, 31, 11, 5, 0);
 
             supportedPixelFormats[PixelFormat.Format32bppRgb] =
-                new VNCPixelFormat(32, 24, platformIsLittleEndian, true, 255, 255, 255, 16, 8, 0);
+                new VNCPixelFormat(32, 24, platformIsBigEndian, true, 255, 255, 255, 16, 8, 0);
 
             // We now check that a System.Drawing.Bitmap will allow each pixel mode to
             // be used. For those that fail, we remove them from the list. This is

@@ -23,10 +23,10 @@ namespace Midalin.MW.Business.ASM
 		private static readonly string SQLITE_CONFIG_KEY_MAC = "MacPatchDataDbFileLocation";
 
 		/// <summary>
-		/// Despite the name, this returns a config key, not a path; the key is looked up in the
+		/// Returns a config key, not a path; the key is looked up in the
 		/// JSON config file to find the database file.
 		/// </summary>
-		public string GetSqliteDBFilePathByOSType(OSType osType)
+		public string GetSqliteDBFileConfigKeyByOSType(OSType osType)
 		{
 			switch (osType)
 			{
@@ -115,7 +115,7 @@ namespace Midalin.MW.Business.ASM
 		{
 			// The first argument is passed through to the connection provider as given; the config
 			// path and OS key pick the database file.
-			return ASMMetadataDbConnectionProvider.GetConnection(true, ReadSqliteConfigFilePath(), GetSqliteDBFilePathByOSType(osType));
+			return ASMMetadataDbConnectionProvider.GetConnection(true, ReadSqliteConfigFilePath(), GetSqliteDBFileConfigKeyByOSType(osType));
 		}
 		
 		private string CreateSqlQuery(OSType oSType)

@@ -36,7 +36,7 @@ namespace Midalin.MW.OM.DataAccess.S1
         private const string deleteSql =
             @"DELETE FROM [S1Deployment] WHERE [DeviceGuid] = @DeviceGuid";
         private const string existsQuery = @"SELECT COUNT(*) FROM [S1Deployment] WHERE [DeviceGuid] = @DeviceGuid";
-        private const string installPendingQuery =
+        private const string deploymentsByStatusQuery =
                 @"SELECT [DeviceGuid], [RegistrationToken], [DeploymentStatus], [DeploymentStatusReasonCode] FROM [S1Deployment] WHERE [DeploymentStatus] = @DeploymentStatus";
 
         public void InsertS1Deployment(S1DeploymentOm s1Deployment)
@@ -85,14 +85,14 @@ namespace Midalin.MW.OM.DataAccess.S1
 
         /// <summary>
         /// The status is passed as a parameter, so this returns rows for any status, not only
-        /// pending installs as the query name suggests.
+        /// pending installs.
         /// </summary>
         public List<S1DeploymentOm> GetDeploymentsByStatus(S1DeploymentStatus status)
         {
             var dbParams = new DbParameter[] {
                 new SqlParameter("DeploymentStatus", (int)status),
             };
-            return ReadMany(CommandType.Text, installPendingQuery, dbParams);
+            return ReadMany(CommandType.Text, deploymentsByStatusQuery, dbParams);
         }
         protected override S1DeploymentOm CreateObject(IDataReader dataReader)
         {
