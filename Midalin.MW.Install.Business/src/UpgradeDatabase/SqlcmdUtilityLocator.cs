@@ -60,9 +60,9 @@ namespace Midalin.MW.Install.Business.UpgradeDatabase
             RegistryKey registryKey = Registry.LocalMachine.OpenSubKey(key, false);
             if (registryKey != null)
             {
-                object value1 = registryKey.GetValue(registryEntryName);
-                if (value1 != null)
-                    str = value1.ToString();
+                object value = registryKey.GetValue(registryEntryName);
+                if (value != null)
+                    str = value.ToString();
                 registryKey.Close();
             }
             return str;
