@@ -41,9 +41,9 @@ namespace LANRITOR.Common
             //------------------------------
             //Setup the binary formatter that is used to serialize/deserialize messages transmitted accross the boundaries.
             BinaryServerFormatterSinkProvider lBinaryServerFormatterSinkProvider = new BinaryServerFormatterSinkProvider();
-            //By default the type filter level is set to 'low'.  So we need to set it
-            //to 'full' so that callbacks will work
-            lBinaryServerFormatterSinkProvider.TypeFilterLevel = TypeFilterLevel.Full;
+            //The type filter level stays 'low': the remote calls pass only serializable values by value,
+            //no callbacks, so callers cannot have the server build arbitrary types
+            lBinaryServerFormatterSinkProvider.TypeFilterLevel = TypeFilterLevel.Low;
             //------------------------------
 
             // set up the channel properties            
