@@ -9,6 +9,7 @@ namespace LANRITOR.Common {
 	///  Defines an attribute of a custom event type object
 	///  Example person has a "FirstName"
 	/// </summary>
+	[Serializable]
 	public class CustomEventAttributeType {
         /// <summary>
         /// The unique identifier for this attribute

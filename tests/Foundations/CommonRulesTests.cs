@@ -90,6 +90,15 @@ namespace LANRITOR.Tests.Foundations
             Assert.False(File.Exists(Path.Combine(dir, "evil.txt")));
         }
 
+        [Fact]
+        public void CustomEventType_WithAnAttribute_SerializesAndReadsBack()
+        {
+            var type = new CustomEventType(Guid.NewGuid(), "LogEvents", "dbo");
+            type.AddAttribute(new CustomEventAttributeType(type.TypeGuid, Guid.NewGuid(), "Message", DataTypeEnum.Guid));
+            var copy = (CustomEventType)CompressionHelper.Deserialize(CompressionHelper.Serialize(type));
+            Assert.Equal(DataTypeEnum.Guid, copy.GetAttributesDictionary()["Message"].DataType);
+        }
+
         class MemoryOccurrences : IOccurrenceTrackerDataProvider
         {
             public int Inserted, Wiped;
