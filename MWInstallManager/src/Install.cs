@@ -1256,6 +1256,8 @@ namespace MWInstallManager
                     return bRet;
                 }
 
+                BackupDir = prepareUpgradeOM.BackupDir;
+
                 // Reads the connection string again after preparation rather than using the cached
                 // one, because preparation may have changed the database setup.
                 var strUpdatedConnectionString = ConfigurationHelper.GetOMConnectionString(false);
