@@ -248,6 +248,7 @@ namespace MWInstallManager
                 if (omInstallManager.OnStartupHandleExistingMWDataDB(out warning))
                 {
                     SetupLog.Fatal(warning);
+                    iExitCode = 1;
                 }
                 else
                 {
@@ -257,6 +258,7 @@ namespace MWInstallManager
             else
             {
                 SetupLog.Fatal(strError);
+                iExitCode = 1;
             }
 
             return iExitCode;

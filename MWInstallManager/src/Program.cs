@@ -69,10 +69,10 @@ namespace MWInstallManager
                             LaunchOMInstall.OMRegistrationUI();
                             break;
                         case MWInstallManagerArg.OMSilentNewInstall:
-                            LaunchOMInstall.OMSilentNewInstall();
+                            nExitInstall = LaunchOMInstall.OMSilentNewInstall();
                             break;
                         case MWInstallManagerArg.OMSilentNewInstallForImage:
-                            LaunchOMInstall.OMSilentNewInstallNoConfigure();
+                            nExitInstall = LaunchOMInstall.OMSilentNewInstallNoConfigure();
                             break;
                         case MWInstallManagerArg.OMSilentConfigureForImage:
                             LaunchOMInstall.OMSilentNewInstallConfigure();

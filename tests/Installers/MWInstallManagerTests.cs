@@ -135,5 +135,21 @@ namespace LANRITOR.Tests.Installers
                 Assert.Contains("OnStartupValidationWarning", site.Reg("DmExitError"));
             }
         }
+
+        [Fact]
+        public void OnsiteManagerSilentInstallThatFailsTheStartupCheckExitsWithOne()
+        {
+            using (var site = new InstalledSite(false, InstalledSite.Current))
+            {
+                File.WriteAllText(Path.Combine(site.Setup, "InstallPreference.xml"), "<OmIntallPreference/>");
+                File.WriteAllText(Path.Combine(site.Setup, "InstallSupport.xml"), "<OmIntallSupport/>");
+                // SQL Express has the Onsite Manager's instance registered, but its service is not there
+                string sql = Path.Combine(site.Dir, "registry", "LocalMachine", "software", "microsoft", "microsoft sql server", "instance names", "sql");
+                Directory.CreateDirectory(sql);
+                File.WriteAllText(Path.Combine(sql, "values.xml"), "<values>\n<value name=\"MWLPIOMEXPRESS\"\ntype=\"string\">MSSQL10_50.MWLPIOMEXPRESS</value>\n</values>");
+                Assert.Equal(1, site.Run("OMSilentNewInstall"));
+                Assert.Contains("MSSQL$MWLPIOMEXPRESS", site.Log);
+            }
+        }
     }
 }
