@@ -93,6 +93,12 @@ namespace Midalin.MW.OM.Business.RemoteFileIO
                             break;
                         }
                     }
+                    else
+                    {
+                        error = "Failed to copy  " + source + " into " + destDirFromItem + ".  Error: it is neither a file nor a directory.";
+                        succ = false;
+                        break;
+                    }
                 }
             }
             return succ;
