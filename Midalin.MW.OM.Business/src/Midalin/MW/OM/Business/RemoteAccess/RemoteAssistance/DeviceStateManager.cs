@@ -1,3 +1,4 @@
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 
 namespace Midalin.MW.OM.Business.RemoteAccess.RemoteAssistance
@@ -8,9 +9,9 @@ namespace Midalin.MW.OM.Business.RemoteAccess.RemoteAssistance
     class DeviceStateManager
     {
         private static object lockObj = new object();
-        private static Dictionary<string, MsraDeviceState> deviceStates = new Dictionary<string, MsraDeviceState>();
+        private static IDictionary<string, MsraDeviceState> deviceStates = new ConcurrentDictionary<string, MsraDeviceState>();
 
-        internal static Dictionary<string, MsraDeviceState> DeviceStates
+        internal static IDictionary<string, MsraDeviceState> DeviceStates
         {
             get
             {
