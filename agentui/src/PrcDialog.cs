@@ -43,12 +43,12 @@ namespace agentui
 
 		private void PrcDialog_Load(object sender, EventArgs e)
 		{
-			// Fills the label before the first tick; with a timeout of 0 or less the process exits
-			// with Timeout here, before the form shows.
-			OnTimedEvent(null, null);
-
+			// A timeout of 0 shows no countdown and waits for the user; otherwise the label is
+			// filled before the first tick, and a timeout below 0 exits with Timeout here.
+			countdown.Visible = timeout != 0;
 			if (timeout != 0)
 			{
+				OnTimedEvent(null, null);
 				var myTimer = new System.Windows.Forms.Timer();
 				myTimer.Tick += new EventHandler(OnTimedEvent);
 				myTimer.Interval = 1000;

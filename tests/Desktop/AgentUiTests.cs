@@ -72,6 +72,13 @@ namespace LANRITOR.Tests.Desktop
         }
 
         [Fact]
+        public void ConsentDialog_WithoutTimeout_WaitsForTheAnswer()
+        {
+            string output;
+            Assert.Equal(PrcDialog.UiResponse.Allow, Click("prcDialog", 314, 406, 0, out output, "-dialog", "prc", "-email", "a@b.c"));
+        }
+
+        [Fact]
         public void ConsentDialog_CountdownEnds_WithTimeoutCode()
         {
             Assert.Equal(PrcDialog.UiResponse.Timeout, Run("-dialog", "prc", "-timeout", "2", "-email", "a@b.c"));
