@@ -115,9 +115,9 @@ namespace EldaLio.VNCViewerControl
 		/// </remarks>
 		public void RefreshScreen()
 		{
-			// Throws if called before a pixel buffer has been created, because the picture box is
-			// null until then.
-			pixelBufferPictureBox.Invalidate();
+			// Nothing to refresh before a pixel buffer has been created or after it was destroyed.
+			if (pixelBufferPictureBox != null)
+				pixelBufferPictureBox.Invalidate();
 		}
 
 		/// <summary>
