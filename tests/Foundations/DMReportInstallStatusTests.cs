@@ -63,13 +63,18 @@ namespace LANRITOR.Tests.Foundations
                     Assert.False(File.Exists(posted));
 
                     ProgramRunner.Run("DMReportInstallStatus.exe", dir, out output, omGuid, "0", "Success");
-                    // The program exits once its request is sent, without reading the answer.
-                    for (int i = 0; i < 100 && !File.Exists(posted); i++) System.Threading.Thread.Sleep(100);
                     var status = new XmlDocument();
                     status.Load(posted);
                     Assert.Equal("var.example.test", status.SelectSingleNode("/status/add[@name='VarDomainName']/@value").Value);
                     Assert.Equal("0", status.SelectSingleNode("/status/add[@name='ErrorCode']/@value").Value);
                     Assert.Equal("Success", status.SelectSingleNode("/status/add[@name='InstallStatus']/@value").Value);
+
+                    // A report the SC rejects (here one without an OMGuid) is logged as a failure.
+                    string drive = Environment.GetEnvironmentVariable("SystemDrive");
+                    Environment.SetEnvironmentVariable("SystemDrive", dir);
+                    try { ProgramRunner.Run("DMReportInstallStatus.exe", dir, out output, "", "0", "Success"); }
+                    finally { Environment.SetEnvironmentVariable("SystemDrive", drive); }
+                    Assert.Contains("(400) Bad Request", File.ReadAllText(Path.Combine(dir, "Program Files", "Level Platforms", "LANRITORSetupLogs", "LanritorSetups.log")));
                 }
                 finally
                 {

@@ -73,11 +73,12 @@ namespace DMReportInstallStatus
                 request.ContentType = "application/x-www-form-urlencoded";
                 request.ContentLength = data.Length;
 
-                // The response is never read, so a server-side rejection goes unnoticed; only
-                // exceptions raised while sending reach the catch.
+                // The response is awaited, so the post completes before exit and a server-side
+                // rejection throws into the catch as well.
                 Stream stream = request.GetRequestStream();
                 stream.Write(data, 0, data.Length);
                 stream.Close();
+                request.GetResponse().Close();
             }
             catch (Exception ex)
             {
