@@ -369,9 +369,12 @@ namespace LANRITOR.OM.Desktop
                 if (m_omlRemoteSessionActive)
                 {
                     m_omlRemoteSessionMessage = m_resMgr.GetString("omRASActiveStr");
-                    omNotifyIcon.BalloonTipTitle = m_rasConnectedBalloonItem.balloonTitle;
-                    omNotifyIcon.BalloonTipText = m_rasConnectedBalloonItem.balloonText;
-                    omNotifyIcon.BalloonTipIcon = m_rasConnectedBalloonItem.balloonIconType;
+                    if (m_rasConnectedBalloonItem != null)
+                    {
+                        omNotifyIcon.BalloonTipTitle = m_rasConnectedBalloonItem.balloonTitle;
+                        omNotifyIcon.BalloonTipText = m_rasConnectedBalloonItem.balloonText;
+                        omNotifyIcon.BalloonTipIcon = m_rasConnectedBalloonItem.balloonIconType;
+                    }
                 }
                 else
                 {
@@ -398,7 +401,7 @@ namespace LANRITOR.OM.Desktop
 
             omNotifyIcon.Text = m_notifyiconTooltip;
 
-            if (m_refreshBalloon && m_configuration.NotificationFeature)
+            if (m_refreshBalloon && m_configuration.NotificationFeature && m_rasConnectedBalloonItem != null)
             {
                 omNotifyIcon.ShowBalloonTip(30);
             }

@@ -204,6 +204,19 @@ namespace LANRITOR.Tests.Desktop
             }
         }
 
+        [Fact]
+        public void RemoteSessionStatus_WithoutItsBalloon_UpdatesTheTray()
+        {
+            string xml = Path.Combine(install, "bin", "omdesktop.xml");
+            File.WriteAllText(xml, System.Text.RegularExpressions.Regex.Replace(File.ReadAllText(xml), "<balloons>.*</balloons>", "", System.Text.RegularExpressions.RegexOptions.Singleline));
+            Assert.True(LANRITOR.OM.Desktop.ConfigurationManager.Instance.ReLoadConfigurationInfo());
+            using (var form = new LANRITOR.OM.Desktop.DesktopForm())
+            {
+                // What the desktop service posts to the form when a remote session connects.
+                Assert.Null(Record.Exception(() => form.UpdateOmStatus(LANRITOR.OM.Desktop.OMLSTATUS.OML_RAS_CONNECTED)));
+            }
+        }
+
         /// <summary>DesktopReporter in the AppDomain that plays the service's process.</summary>
         public class ReporterHost : MarshalByRefObject
         {
