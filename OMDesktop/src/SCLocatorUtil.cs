@@ -25,7 +25,7 @@ namespace LANRITOR.OM.Desktop
         /// send out a request and process the response. SC will return [SC Console URL];[SC Messaging URL]. 
         /// </summary>
         /// <param name="customerGuid"></param>
-        /// <returns>The SC message Url</returns>
+        /// <returns>The SC message Url; null when the request fails or the reply has no messaging url</returns>
         public static Uri GetScMessagingUrl(Guid customerGuid)
         {
             SCLocatorData scLocatorData = new SCLocatorData();
@@ -74,7 +74,7 @@ namespace LANRITOR.OM.Desktop
             {
                 logger.DebugFormat("GetScMessagingUrl: ScUrl({0}) ScMUrl({1}) RGFQDN({2})", scLocatorData.SCUrl, scLocatorData.SCMessagingUrl, scLocatorData.RGFQDN);
             }
-            return new Uri(scLocatorData.SCMessagingUrl);
+            return scLocatorData.IsValid ? new Uri(scLocatorData.SCMessagingUrl) : null;
         }
     }
 }

@@ -217,6 +217,23 @@ namespace LANRITOR.Tests.Desktop
             }
         }
 
+        [Fact]
+        public void ScLocatorUnreachable_GivesNoMessagingUrl()
+        {
+            string config = Path.Combine(install, "locator.config");
+            File.WriteAllText(config, "<configuration><appSettings><add key='SCLocatorURL' value='http://127.0.0.1:1/ScLocator'/></appSettings></configuration>");
+            AppDomain domain = AppDomain.CreateDomain("OMDesktop", null, new AppDomainSetup { ApplicationBase = Here, ConfigurationFile = config });
+            try
+            {
+                domain.DoCallBack(() => AppDomain.CurrentDomain.SetData("url", LANRITOR.OM.Desktop.SCLocatorUtil.GetScMessagingUrl(Guid.NewGuid())));
+                Assert.Null(domain.GetData("url"));
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+            }
+        }
+
         /// <summary>DesktopReporter in the AppDomain that plays the service's process.</summary>
         public class ReporterHost : MarshalByRefObject
         {
