@@ -78,6 +78,23 @@ namespace LANRITOR.Tests.Automation
             Assert.Equal(Utc(2024, 3, 15, 8, 0), s.GetNextRunTimeAfter(Utc(2024, 2, 15, 10, 0), true));
         }
 
+        [Fact]
+        public void Monthly_DeepCopyAndLegacyForm_KeepItsDaysLastDayAndStartTime()
+        {
+            var s = new AutomationMonthSchedule();
+            s.SetMonthSchedule(new DateTime(2024, 1, 15, 8, 0, 0), 15, null, "UTC");
+            s.MonthDays = new System.Collections.Generic.List<byte> { 1, 15 };
+            s.RunOnLastDay = true;
+            var copy = (AutomationMonthSchedule)s.DeepCopy();
+            Assert.Equal(Utc(2024, 2, 15, 8, 0), copy.GetNextRunTimeAfter(Utc(2024, 2, 2, 0, 0), true));
+            Assert.Equal(Utc(2024, 2, 29, 8, 0), copy.GetNextRunTimeAfter(Utc(2024, 2, 16, 0, 0), true));
+            Assert.Equal(Utc(2024, 2, 29, 8, 0), s.ConvertToLegacySchedule().GetNextRunTimeAfter(Utc(2024, 2, 16, 0, 0), true));
+
+            var lastDay = new AutomationMonthSchedule();
+            lastDay.SetMonthSchedule(new DateTime(2024, 1, 15, 8, 0, 0), MonthSchedule.LastDayOfTheMonth, null, "UTC");
+            Assert.Equal(Utc(2024, 2, 29, 8, 0), ((AutomationMonthSchedule)lastDay.DeepCopy()).GetNextRunTimeAfter(Utc(2024, 2, 2, 0, 0), true));
+        }
+
         /// <summary>
         /// 010's Scheduler, as the automation module runs it: a wake of its thread by a schedule change
         /// (here removing the schedules of another tag) does not run the task it waits for before its time.

@@ -339,17 +339,17 @@ namespace Midalin.MW.SCInterface.RmmAgent.Scheduling.AutomationScheduling
         public Schedule DeepCopy()
         {
             AutomationMonthSchedule copy = new AutomationMonthSchedule();
+            DateTime startRunDateTime = this.StartDate.Value + this.DaySchedule.StartTime.Value;
 
             if (this.WeekIntervalMode == true)
             {
-                copy.SetMonthSchedule(this.StartDate.Value, (WeekOfMonth)this.WeekIntervalModePositionIndex, this.WeekIntervalModeDayOfWeek, this.EndDate, this.TimeZoneID);
+                copy.SetMonthSchedule(startRunDateTime, (WeekOfMonth)this.WeekIntervalModePositionIndex, this.WeekIntervalModeDayOfWeek, this.EndDate, this.TimeZoneID);
             }
             else
             {
-                // Only the first selected month day is carried over, so a schedule with several
-                // days copies to one day. Neither RunOnLastDay nor the day schedule's times are
-                // passed on.
-                copy.SetMonthSchedule(this.StartDate.Value, this.MonthDays[0], this.EndDate, this.TimeZoneID);
+                // The last day (32) sets RunOnLastDay; every selected month day is then carried over.
+                copy.SetMonthSchedule(startRunDateTime, this.RunOnLastDay ? LastDayOfTheMonth : this.MonthDays[0], this.EndDate, this.TimeZoneID);
+                copy.MonthDays = this.MonthDays;
             }
             copy.ScheduleID = 0;
 
@@ -368,7 +368,8 @@ namespace Midalin.MW.SCInterface.RmmAgent.Scheduling.AutomationScheduling
             }
             else
             {
-                monthSchedule.SetMonthSchedule(this.StartRunDateTimeUtc, this.MonthDays[0], this.EndDateTimeUtc, TimeZoneIDUTC);
+                monthSchedule.SetMonthSchedule(this.StartRunDateTimeUtc, this.RunOnLastDay ? LastDayOfTheMonth : this.MonthDays[0], this.EndDateTimeUtc, TimeZoneIDUTC);
+                monthSchedule.MonthDays = this.MonthDays;
             }
 
             return monthSchedule;
