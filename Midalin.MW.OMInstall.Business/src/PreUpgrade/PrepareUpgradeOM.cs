@@ -219,14 +219,10 @@ namespace Midalin.MW.OMInstall.Business.PreUpgrade
             if (!ret)
             {
                 //need to do additional restoration, since we can modify files in the bin folder
-                if (! ProductVersionBeforeUpgrade.ToString().StartsWith("6.2.0"))
-                {
-                    // Only versions whose string does not start with 6.2.0 get Lighttpd and bin
-                    // restored here, before OM, because by this point both folders have already
-                    // been deleted.
-                    RollBackGoodBackup(Path.Combine(BackupDir, "Lighttpd"), Path.Combine(InstallRootDir, "Lighttpd"), out strErr);
-                    RollBackGoodBackup(Path.Combine(BackupDir, "bin"), Path.Combine(InstallRootDir, "bin"), out strErr);
-                }
+                // Lighttpd and bin are restored here, before OM, because by this point both
+                // folders have already been deleted.
+                RollBackGoodBackup(Path.Combine(BackupDir, "Lighttpd"), Path.Combine(InstallRootDir, "Lighttpd"), out strErr);
+                RollBackGoodBackup(Path.Combine(BackupDir, "bin"), Path.Combine(InstallRootDir, "bin"), out strErr);
                 RollBackGoodBackup(Path.Combine(BackupDir, "OM"), Path.Combine(InstallRootDir, "OM"), out strErr);
 
                 RollBackService("OMNetworkService");
