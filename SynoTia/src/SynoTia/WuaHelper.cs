@@ -92,8 +92,8 @@ namespace SynoTia
 
         /// <summary>
         /// Returns a new collection holding only updates that report IsDownloaded after a download
-        /// call that returned orcSucceeded, or all of them when none needed downloading. Otherwise it
-        /// stays empty.
+        /// call that returned orcSucceeded or orcSucceededWithErrors, or all of them when none needed
+        /// downloading. Otherwise it stays empty.
         /// </summary>
         private UpdateCollection DownloadUpdatesInternal(UpdateCollection updateCollection)
         {
@@ -132,10 +132,9 @@ namespace SynoTia
                     updateDownloader.Updates = updatesToDownload;
                     Logger.Info($"Downloading Updates... This may take several minutes. UpdatesToDownload: {updatesToDownload.Count}");
                     var downloadResult = updateDownloader.Download();
-                    if (downloadResult.ResultCode == OperationResultCode.orcSucceeded)
+                    if (downloadResult.ResultCode == OperationResultCode.orcSucceeded || downloadResult.ResultCode == OperationResultCode.orcSucceededWithErrors)
                     {
-                        //Adds only the updates whose downloadResult succeeded.
-                        //If not success or partially download then it will be reattempted to download 
+                        //Adds only the updates that are on disk, so a partial download still installs them.
                         foreach (IUpdate update in updateCollection)
                         {
                             if (update.IsDownloaded)
