@@ -105,9 +105,9 @@ namespace IXTADOR.Common.DataContracts
                 }
                 else if (subnet is IIpAddressRange)
                 {
-                    // This mutates the caller's own range object, so trimming changes the
-                    // configuration's stored start and end values.
+                    // A copy is trimmed, so the configuration's stored start and end values stay.
                     var range = subnet as IIpAddressRange;
+                    range = new IpAddressRange { StartIpAddress = range.StartIpAddress, EndIpAddress = range.EndIpAddress };
                     bool skip = false;
                     foreach (var exists in rangesToUse.ToList())
                     {
