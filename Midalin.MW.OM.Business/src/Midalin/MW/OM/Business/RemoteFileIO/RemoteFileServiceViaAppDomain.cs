@@ -131,7 +131,7 @@ namespace Midalin.MW.OM.Business.RemoteFileIO.RemoteFileServiceViaAppDomain
         /// <summary>
         /// Copies each item from the local source to the remote destination. A directory source is
         /// copied recursively, a file source overwrites any existing target, and a source that
-        /// exists as neither is skipped without changing the result. The result reflects only the
+        /// exists as neither is a FileIOFailure. The result reflects only the
         /// last item that was handled, so an earlier failure can be hidden by a later success.
         /// </summary>
         public RemoteFileServiceResult PushFiles(string ipaddress, WindowsCredential credential, List<FileIOItem> filesToCopy, string destDir)
@@ -194,6 +194,11 @@ namespace Midalin.MW.OM.Business.RemoteFileIO.RemoteFileServiceViaAppDomain
                             result.Error = RemoteFileServiceError.FileIOFailure;
                             result.Message = string.Format("Failed to copy {0} to  {1} . Error: {2}", sourceFile, destFilePath, excep.ToString());
                         }
+                    }
+                    else
+                    {
+                        result.Error = RemoteFileServiceError.FileIOFailure;
+                        result.Message = string.Format("Failed to copy {0} to  {1} . Error: it is neither a file nor a directory.", sourceFile, destFilePath);
                     }
 
                 }
