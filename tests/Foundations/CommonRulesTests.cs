@@ -256,6 +256,12 @@ namespace LANRITOR.Tests.Foundations
                     var credential = loaded.BuildWebProxy().Credentials.GetCredential(new Uri("http://127.0.0.1:3128"), "Digest");
                     Assert.Equal(new[] { "site", "ops", "s3cret" }, new[] { credential.Domain, credential.UserName, credential.Password });
 
+                    string longPassword = new string('p', 60); // 120 bytes in UTF-16, more than one RSA block holds
+                    loaded.Password = longPassword;
+                    loaded.PersistSettings();
+                    loaded.LoadSettings();
+                    Assert.Equal(longPassword, loaded.Password);
+
                     new ProxyConfiguration { EnableProxy = false }.PersistSettings();
                     loaded.LoadSettings();
                     Assert.False(loaded.EnableProxy);

@@ -34,7 +34,7 @@ namespace IXTADOR.Common.Encryption
 
             try
             {
-                if ((proxyEncryption ? clearText.Length : Encoding.UTF8.GetByteCount(clearText)) <= 117)
+                if ((proxyEncryption ? Encoding.Unicode.GetByteCount(clearText) : Encoding.UTF8.GetByteCount(clearText)) <= 117)
                 {
                     provider = new RSACryptoServiceProvider(new CspParameters { Flags = CspProviderFlags.UseMachineKeyStore });
                     provider.FromXmlString(this.rsaKey);
@@ -115,7 +115,7 @@ namespace IXTADOR.Common.Encryption
                         return EncryptionCache[encryptedText];
                     }
 
-                    if (encryptedText.Length == 172 || proxyEncryption)
+                    if (proxyEncryption ? encryptedText.Contains(" ") : encryptedText.Length == 172)
                     {
                         provider = new RSACryptoServiceProvider(new CspParameters { Flags = CspProviderFlags.UseMachineKeyStore });
                         provider.FromXmlString(this.rsaKey);
