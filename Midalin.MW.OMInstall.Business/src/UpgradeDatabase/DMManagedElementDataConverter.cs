@@ -439,11 +439,13 @@ namespace Midalin.MW.OMInstall.Business.UpgradeDatabase
                 SetupLog.Info(string.Format("Start converting data for ME type Device."));
                 // The instance query throwing stops this block before cleanup, so nothing is
                 // deleted when the instance list cannot be read.
-                ConvertManagedElement_Device();
                 // Cleanup must come after the conversion: it deletes the source rows the
                 // conversion reads. Reversing the order would insert null scan times for every
-                // device.
-                ConvertManagedElement_Device_Cleanup();
+                // device. It is skipped when any device failed, so that device keeps its data.
+                if (ConvertManagedElement_Device())
+                {
+                    ConvertManagedElement_Device_Cleanup();
+                }
                 SetupLog.Info(string.Format("Successfully converting data for ME type Device."));
             }
             catch (Exception ex)
@@ -517,9 +519,11 @@ namespace Midalin.MW.OMInstall.Business.UpgradeDatabase
         #region "ME type Device"
         /// <summary>
         /// Copies each Device's last asset scan time into Asset_Device, one row per device.
+        /// Returns false when any device failed to convert.
         /// </summary>
-        private static void ConvertManagedElement_Device()
+        private static bool ConvertManagedElement_Device()
         {
+            bool allConverted = true;
             // Item1 is the device guid, Item2 the managed element guid and Item3 the element's
             // creation date, as GetMEInstanaces builds the tuple.
             List<Tuple<Guid, Guid, DateTime>> instances = GetMEInstanaces(ME_NAME_Device, ME_TYPE_GUID_Device); 
@@ -570,9 +574,11 @@ namespace Midalin.MW.OMInstall.Business.UpgradeDatabase
                     {
                         // The logged id is the managed element guid, not the device guid.
                         SetupLog.Fatal(string.Format("Failed to converting data for ME type Device instance: {0}. Error: {1}", instance.Item2, ex.ToString()));
+                        allConverted = false;
                     }
                 }
             }
+            return allConverted;
         }
 
 
@@ -580,9 +586,7 @@ namespace Midalin.MW.OMInstall.Business.UpgradeDatabase
         {
             try
             {
-                // This cleanup runs after the Device conversion and whether or not each instance
-                // converted. Rows for an instance whose insert failed are still deleted here, so
-                // their last asset scan value is no longer in the attribute store.
+                // This cleanup runs only after every Device instance converted.
                 string sql = @"delete from ManagedElementAttributeData where ManagedElementAttributeTypeGuid in ('9A5B8474-0E7E-4299-BC24-F0013226237F', 'A4487DCF-93BB-4233-9FBA-2D68A6621EC9')";
                 // Attribute data is deleted before its type row. Any data row that still pointed
                 // at the type would block the type delete through a reference, or be left with no
