@@ -21,7 +21,7 @@ namespace LANRITOR.Common.OMInstall
 
         /// <summary>
         /// An empty list returns at once without touching the batch file. sevenZipPath is prepended
-        /// as-is, so it must be empty or end with a separator.
+        /// as-is, so it must be empty or end with a separator. A failing 7z run throws.
         /// </summary>
         public static void CreateZipFile(string directory, string zipFileName, List<string> filesToInclude, bool useZipFormat = false, string sevenZipPath = "" )
         {
@@ -75,17 +75,18 @@ namespace LANRITOR.Common.OMInstall
                     string lineFormat;
                     if (useZipFormat)
                     {
-                        lineFormat = sevenZipPath + "7z.exe a -tzip {0} {1}";
+                        lineFormat = sevenZipPath + "7z.exe a -tzip {0} {1} || exit /b";
                     }
                     else
                     {
-                        lineFormat = sevenZipPath + "7z.exe a {0} {1}";
+                        lineFormat = sevenZipPath + "7z.exe a {0} {1} || exit /b";
                     }
                     foreach (string s in filesToInclude)
                     {
                         string filename = QuoteForCommand(s);
                         // Each file is appended to the same archive by its own 7z invocation, so
-                        // the archive grows one entry per line.
+                        // the archive grows one entry per line; a failing line ends the batch with
+                        // its exit code.
                         writer.WriteLine(string.Format(lineFormat, QuoteForCommand(zipFileName), filename));
 
                         bHasRows = true;
@@ -95,7 +96,11 @@ namespace LANRITOR.Common.OMInstall
 
             if (bHasRows == true)
             {
-                RunProcess(directory, Path.Combine(directory, batchFilename), "");
+                int exitCode = RunProcess(directory, Path.Combine(directory, batchFilename), "");
+                if (exitCode != 0)
+                {
+                    throw new Exception("7z failed to create " + zipFileName + ", exit code " + exitCode);
+                }
             }
 
         }
