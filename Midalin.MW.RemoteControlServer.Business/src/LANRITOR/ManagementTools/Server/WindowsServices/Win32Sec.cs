@@ -339,6 +339,8 @@ namespace LANRITOR.ManagementTools.Server.WindowsServices
                                  Environment.UserName;
 
                 CurUser = CurUser.ToLower();
+                // The right may also be held through one of the user's groups.
+                IdentityReferenceCollection CurGroups = WindowsIdentity.GetCurrent().Groups;
 
                 foreach (LSA_ENUMERATION_INFORMATION Entry in Entries)
                 {
@@ -358,7 +360,7 @@ namespace LANRITOR.ManagementTools.Server.WindowsServices
                         continue;
                     }
 
-                    if (acc.ToString().ToLower() == CurUser)
+                    if (acc.ToString().ToLower() == CurUser || CurGroups.Contains(sidIdentifier))
                     {
                         bRes = true;
                         break;
