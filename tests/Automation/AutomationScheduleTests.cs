@@ -32,6 +32,19 @@ namespace LANRITOR.Tests.Automation
         }
 
         [Fact]
+        public void Daily_DeepCopy_KeepsItsIntervalAndRunTimes()
+        {
+            var byInterval = new AutomationDaySchedule();
+            byInterval.SetDaySchedule(new DateTime(2024, 3, 1, 8, 0, 0), DaySchedule.RunFrequency.Every4Hours, new TimeSpan(20, 0, 0), null, "UTC");
+            Assert.Equal(Utc(2024, 3, 2, 12, 0), ((AutomationDaySchedule)byInterval.DeepCopy()).GetNextRunTimeAfter(Utc(2024, 3, 2, 9, 0), true));
+
+            var atTimes = new AutomationDaySchedule();
+            atTimes.SetDaySchedule(new DateTime(2024, 3, 1, 8, 0, 0), DaySchedule.RunFrequency.OnceADay, null, null, "UTC");
+            atTimes.SetRunTimes(new System.Collections.Generic.List<TimeSpan> { new TimeSpan(8, 0, 0), new TimeSpan(17, 0, 0) });
+            Assert.Equal(Utc(2024, 3, 2, 17, 0), ((AutomationDaySchedule)atTimes.DeepCopy()).GetNextRunTimeAfter(Utc(2024, 3, 2, 9, 0), true));
+        }
+
+        [Fact]
         public void Weekly_LocalEveningFallsOnTheNextUtcDay()
         {
             var days = new WeekSchedule.DaysOfWeekConfig();

@@ -355,6 +355,10 @@ namespace Midalin.MW.SCInterface.RmmAgent.Scheduling.AutomationScheduling
             DateTime combinedStartDate = this.StartDate.Value + this.StartTime.Value;
 
             copy.SetDaySchedule(combinedStartDate, this.EndTime, this.EndDate, this.TimeZoneID);
+            // SetDaySchedule leaves a single run time at the start; the interval and the run times
+            // are carried over as they are.
+            copy.Interval = this.Interval;
+            copy.SetRunTimes(this.m_runTimes);
 
             copy.ScheduleID = 0;
 
