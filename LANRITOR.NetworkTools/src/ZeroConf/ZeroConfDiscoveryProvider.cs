@@ -497,7 +497,7 @@ namespace LANRITOR.NetworkTools.ZeroConf
 			Boolean timeOut = true;
 			DateTime endTime = DateTime.Now.AddSeconds(timeout);
 
-			Byte[] bytes = new Byte[512];
+			Byte[] bytes = new Byte[9000];
 			int len = 0;
 
 			try
@@ -515,9 +515,9 @@ namespace LANRITOR.NetworkTools.ZeroConf
 					EndPoint peer = new IPEndPoint(IPAddress.Any, 5353);
 					SocketFlags flags = SocketFlags.None;
 					IPPacketInformation info;
-					// Replies longer than 512 bytes are cut to the buffer size. The copy below
+					// The buffer holds the largest mDNS message (9000 bytes). The copy below
 					// keeps only the len bytes that were actually received.
-					len = receiveSocket.ReceiveMessageFrom(bytes, 0, 512, ref flags, ref peer, out info );
+					len = receiveSocket.ReceiveMessageFrom(bytes, 0, bytes.Length, ref flags, ref peer, out info );
 
 					Interlocked.Increment(ref m_receivedPackets);
 
