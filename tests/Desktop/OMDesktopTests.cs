@@ -209,11 +209,27 @@ namespace LANRITOR.Tests.Desktop
         {
             string xml = Path.Combine(install, "bin", "omdesktop.xml");
             File.WriteAllText(xml, System.Text.RegularExpressions.Regex.Replace(File.ReadAllText(xml), "<balloons>.*</balloons>", "", System.Text.RegularExpressions.RegexOptions.Singleline));
-            Assert.True(LANRITOR.OM.Desktop.ConfigurationManager.Instance.ReLoadConfigurationInfo());
-            using (var form = new LANRITOR.OM.Desktop.DesktopForm())
+            string config = Path.Combine(install, "bin", "MWExpertSystem.exe.config");
+            AppDomain domain = AppDomain.CreateDomain("MWExpertSystem", null, new AppDomainSetup { ApplicationBase = Here, ConfigurationFile = config });
+            Process desktop = StartDesktop("/l");
+            try
             {
-                // What the desktop service posts to the form when a remote session connects.
-                Assert.Null(Record.Exception(() => form.UpdateOmStatus(LANRITOR.OM.Desktop.OMLSTATUS.OML_RAS_CONNECTED)));
+                WaitFor(() => IconIs(true), 30);
+                var reporter = (ReporterHost)domain.CreateInstanceAndUnwrap(typeof(ReporterHost).Assembly.FullName, typeof(ReporterHost).FullName);
+                reporter.Start(config);
+                // A remote session connects with no balloon configured for it; the next status still reaches the tooltip.
+                reporter.Status(OMLSTATUS.OML_SC_CONNECTED);
+                reporter.Status(OMLSTATUS.OML_RAS_CONNECTED);
+                reporter.Status(OMLSTATUS.OML_SC_NOTCONNECTED);
+                WaitFor(() => IconIs(false), 10);
+                int[] at = Icon();
+                Run("xdotool", "mousemove 0 0 mousemove " + at[0] + " " + at[1]);
+                Assert.NotEqual("", Window("^Onsite Manager: Not connected to the Service Center$")); // the icon's tooltip
+            }
+            finally
+            {
+                End(desktop);
+                AppDomain.Unload(domain);
             }
         }
 
