@@ -1217,11 +1217,11 @@ namespace LANRITOR.NetworkTools.ZeroConf
 				EndPoint srcEndPoint = new IPEndPoint(IPAddress.Any, 5353);
 
 				SocketState state = new SocketState();
-				state.data = new Byte[512];
+				state.data = new Byte[9000];
 				state.sock = mCastSocket;
 
 				// Setup the asynch listener for this multicast address
-				mCastSocket.BeginReceiveMessageFrom(state.data, 0, 512, SocketFlags.None, ref srcEndPoint, new AsyncCallback(ZeroConfMulticastReceiverCallback), state);
+				mCastSocket.BeginReceiveMessageFrom(state.data, 0, state.data.Length, SocketFlags.None, ref srcEndPoint, new AsyncCallback(ZeroConfMulticastReceiverCallback), state);
 			}
 			catch (SocketException sex)
 			{
@@ -1258,7 +1258,7 @@ namespace LANRITOR.NetworkTools.ZeroConf
 				int rc = mCastSocket.EndReceiveMessageFrom(ar, ref sf, ref srcEndPoint, out ipPacketInfo);
 
 				serverIp = (IPEndPoint)srcEndPoint;
-				// The whole 512-byte buffer is parsed without being trimmed to rc. The same buffer
+				// The whole buffer is parsed without being trimmed to rc. The same buffer
 				// is also reused for the next receive, which starts below.
 				Response response = new Response(serverIp, state.data);
 
@@ -1286,7 +1286,7 @@ namespace LANRITOR.NetworkTools.ZeroConf
 				// Don't re-enter the receive until endRecieve has been called
 				if (!endQuery)
 				{
-					mCastSocket.BeginReceiveMessageFrom(state.data, 0, 512, SocketFlags.None, ref srcEndPoint, new AsyncCallback(ZeroConfMulticastReceiverCallback), state);
+					mCastSocket.BeginReceiveMessageFrom(state.data, 0, state.data.Length, SocketFlags.None, ref srcEndPoint, new AsyncCallback(ZeroConfMulticastReceiverCallback), state);
 				}
 			}
 			catch (SocketException sex)
@@ -1312,7 +1312,7 @@ namespace LANRITOR.NetworkTools.ZeroConf
 			{
 				SocketState state = (SocketState)ar.AsyncState;
 				EndPoint srcEndPoint = new IPEndPoint(IPAddress.Any, 5353);
-				state.sock.BeginReceiveMessageFrom(state.data, 0, 512, SocketFlags.None, ref srcEndPoint, new AsyncCallback(ZeroConfMulticastReceiverCallback), state);
+				state.sock.BeginReceiveMessageFrom(state.data, 0, state.data.Length, SocketFlags.None, ref srcEndPoint, new AsyncCallback(ZeroConfMulticastReceiverCallback), state);
 			}
 			catch (Exception ex)
 			{
