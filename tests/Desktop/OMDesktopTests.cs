@@ -102,10 +102,12 @@ namespace LANRITOR.Tests.Desktop
             return happy ? green > red + 40 : red > green + 40;
         }
 
+        // The first check that holds ends the wait: a tray icon being redrawn reads as neither colour for a moment.
         static void WaitFor(Func<bool> done, int seconds)
         {
-            for (int i = 0; i < seconds * 4 && !done(); i++) Thread.Sleep(250);
-            Assert.True(done());
+            bool held = done();
+            for (int i = 0; i < seconds * 4 && !held; i++) { Thread.Sleep(250); held = done(); }
+            Assert.True(held);
         }
 
         static string Window(string title)
@@ -228,6 +230,7 @@ namespace LANRITOR.Tests.Desktop
             }
             finally
             {
+                Run("xdotool", "mousemove 0 0"); // off the icon, where the next test's tray icon shows no tooltip
                 End(desktop);
                 AppDomain.Unload(domain);
             }
