@@ -158,15 +158,8 @@ namespace LANRITOR.Tests.Desktop
         [Fact]
         public void DesktopReporter_ReachesTheDesktop_AndStopSwitchEndsIt()
         {
-            string config = Path.Combine(install, "bin", "MWExpertSystem.exe.config");
-            AppDomain domain = AppDomain.CreateDomain("MWExpertSystem", null, new AppDomainSetup { ApplicationBase = Here, ConfigurationFile = config });
-            Process desktop = StartDesktop("/l");
-            try
+            WithReporter((reporter, desktop) =>
             {
-                WaitFor(() => IconIs(true), 30);
-                var reporter = (ReporterHost)domain.CreateInstanceAndUnwrap(typeof(ReporterHost).Assembly.FullName, typeof(ReporterHost).FullName);
-                reporter.Start(config);
-
                 reporter.Status(OMLSTATUS.OML_SC_NOTCONNECTED);
                 WaitFor(() => IconIs(false), 10);
                 reporter.Status(OMLSTATUS.OML_SC_CONNECTED);
@@ -198,12 +191,7 @@ namespace LANRITOR.Tests.Desktop
                 string output;
                 Assert.Equal(1, ProgramRunner.Run("OMDesktop.exe", Here, out output, "/stop_mysession_services"));
                 Assert.True(desktop.WaitForExit(10000));
-            }
-            finally
-            {
-                End(desktop);
-                AppDomain.Unload(domain);
-            }
+            });
         }
 
         [Fact]
@@ -211,14 +199,8 @@ namespace LANRITOR.Tests.Desktop
         {
             string xml = Path.Combine(install, "bin", "omdesktop.xml");
             File.WriteAllText(xml, System.Text.RegularExpressions.Regex.Replace(File.ReadAllText(xml), "<balloons>.*</balloons>", "", System.Text.RegularExpressions.RegexOptions.Singleline));
-            string config = Path.Combine(install, "bin", "MWExpertSystem.exe.config");
-            AppDomain domain = AppDomain.CreateDomain("MWExpertSystem", null, new AppDomainSetup { ApplicationBase = Here, ConfigurationFile = config });
-            Process desktop = StartDesktop("/l");
-            try
+            WithReporter((reporter, desktop) =>
             {
-                WaitFor(() => IconIs(true), 30);
-                var reporter = (ReporterHost)domain.CreateInstanceAndUnwrap(typeof(ReporterHost).Assembly.FullName, typeof(ReporterHost).FullName);
-                reporter.Start(config);
                 // A remote session connects with no balloon configured for it; the next status still reaches the tooltip.
                 reporter.Status(OMLSTATUS.OML_SC_CONNECTED);
                 reporter.Status(OMLSTATUS.OML_RAS_CONNECTED);
@@ -227,6 +209,21 @@ namespace LANRITOR.Tests.Desktop
                 int[] at = Icon();
                 Run("xdotool", "mousemove 0 0 mousemove " + at[0] + " " + at[1]);
                 Assert.NotEqual("", Window("^Onsite Manager: Not connected to the Service Center$")); // the icon's tooltip
+            });
+        }
+
+        /// <summary>OMDesktop (/l) with its icon up, and DesktopReporter started in the AppDomain that plays the service's process.</summary>
+        void WithReporter(Action<ReporterHost, Process> run)
+        {
+            string config = Path.Combine(install, "bin", "MWExpertSystem.exe.config");
+            AppDomain domain = AppDomain.CreateDomain("MWExpertSystem", null, new AppDomainSetup { ApplicationBase = Here, ConfigurationFile = config });
+            Process desktop = StartDesktop("/l");
+            try
+            {
+                WaitFor(() => IconIs(true), 30);
+                var reporter = (ReporterHost)domain.CreateInstanceAndUnwrap(typeof(ReporterHost).Assembly.FullName, typeof(ReporterHost).FullName);
+                reporter.Start(config);
+                run(reporter, desktop);
             }
             finally
             {
